@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using elviZo.Models;
+
+namespace elviZo.Azures
+{
+    /// <summary>
+    /// Talks to the backend's /api/MaintainStep resource, sending and reading items as JSON.
+    /// </summary>
+    public class JalmeBex_MaintainStepDataStore : JalmeBex_IDataStore<JalmeBex_T_MaintainStep>
+    {
+        HttpClient client;
+        IEnumerable<JalmeBex_T_MaintainStep> items;
+
+        public JalmeBex_MaintainStepDataStore()
+        {
+            client = new HttpClient();
+            // The trailing slash lets paths without a leading slash, such as the delete path,
+            // resolve under the base path. Paths that start with "/" resolve from the host root.
+            client.BaseAddress = new Uri($"{App.AzureBackendUrl}/");
+        }
+
+        #region <<< items >>>
+
+        /// <summary>
+        /// Returns the item as the server echoes it back. Returns null for a null item, a
+        /// non-success status, or any exception, so these cases look the same.
+        /// </summary>
+        public async Task<JalmeBex_T_MaintainStep> AddItemAsync(JalmeBex_T_MaintainStep item)
+        {
+            try
+            {
+                if (item == null)
+                    return null;
+
+                var serializedItem = JsonConvert.SerializeObject(item);
+
+                var response = await client.PostAsync($"/api/MaintainStep", new StringContent(serializedItem, Encoding.UTF8, "application/json"));
+
+                if (response.IsSuccessStatusCode)
+                {
+                    // The body is deserialized only after a success status.
+                    string json = response.Content.ReadAsStringAsync().Result;
+                    return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainStep>(json));
+                }
+
+                return null;
+            }
+            catch (Exception)
+            {
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Returns false without sending when the item or its Id is null. Otherwise the result
+        /// reflects only the status code.
+        /// </summary>
+        public async Task<bool> UpdateItemAsync(JalmeBex_T_MaintainStep item)
+        {
+            if (item == null || item.Id == null)
+                return false;
+
+            var serializedItem = JsonConvert.SerializeObject(item);
+
+            var response = await client.PutAsync($"/api/MaintainStep/{item.Id}", new StringContent(serializedItem, Encoding.UTF8, "application/json"));
+
+            return response.IsSuccessStatusCode;
+        }
+
+        public async Task<bool> DeleteItemAsync(Guid id)
+        {
+            if (string.IsNullOrEmpty(id.ToString()))
+                return false;
+
+            // There is no leading slash here, so this path is resolved relative to the base
+            // address path.
+            var response = await client.DeleteAsync($"api/MaintainStep/{id}");
+
+            return response.IsSuccessStatusCode;
+        }
+
+        /// <summary>
+        /// GetStringAsync throws on a non-success status. The GetItemAsync overloads let that
+        /// exception reach the caller.
+        /// </summary>
+        public async Task<JalmeBex_T_MaintainStep> GetItemAsync(Guid id)
+        {
+            string json = await client.GetStringAsync($"/api/MaintainStep/{id}");
+
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainStep>(json));
+        }
+
+        public async Task<JalmeBex_T_MaintainStep> GetItemAsync(string sObject = "")
+        {
+            // An empty sObject gives "/api/MaintainStep/", which has a trailing slash.
+            string json = await client.GetStringAsync("/api/MaintainStep/" + sObject);
+
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainStep>(json));
+        }
+
+        public async Task<JalmeBex_T_MaintainStep> GetItemAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "")
+        {
+            // Empty parts leave empty segments. For example, ("a", "b", "") gives
+            // "/api/MaintainStep/a/b/".
+            string json = await client.GetStringAsync("/api/MaintainStep/" + sObjectA + "/" + sObjectB + "/" + sObjectC);
+
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainStep>(json));
+        }
+
+        /// <summary>
+        /// The array argument is not used in the request.
+        /// </summary>
+        public async Task<JalmeBex_T_MaintainStep> GetItemAsync(String[] sObjectArray)
+        {
+            string json = await client.GetStringAsync("/api/MaintainStep");
+
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainStep>(json));
+        }
+
+        /// <summary>
+        /// The GetItemsAsync overloads return null on any failure rather than an empty list.
+        /// </summary>
+        public async Task<IEnumerable<JalmeBex_T_MaintainStep>> GetItemsAsync()
+        {
+            try
+            {
+                string json = await client.GetStringAsync("/api/MaintainStep");
+
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainStep>>(json));
+            }
+            catch
+            { return null; }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_MaintainStep>> GetItemsAsync(string sObject = "")
+        {
+            try
+            {
+                string json = await client.GetStringAsync("/api/MaintainStep/" + sObject);
+
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainStep>>(json));
+            }
+            catch
+            { return null; }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_MaintainStep>> GetItemsAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "")
+        {
+            try
+            {
+                string json = await client.GetStringAsync("/api/MaintainStep/" + sObjectA + "/" + sObjectB + "/" + sObjectC);
+
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainStep>>(json));
+            }
+            catch
+            { return null; }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_MaintainStep>> GetItemsAsync(String[] sObjectArray)
+        {
+            try
+            {
+                string json = await client.GetStringAsync("/api/MaintainStep/");
+
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainStep>>(json));
+            }
+            catch
+            { return null; }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_MaintainStep>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
+        {
+            try
+            {
+                // The dates are inserted with DateTime's default string form.
+                string json = await client.GetStringAsync($"/api/MaintainStep/{fromDate}/{toDate}/{sObject}");
+
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainStep>>(json));
+            }
+            catch
+            { return null; }
+        }
+
+        #endregion
+
+        #region <<< public class ItemList >>>
+        public class ItemList
+        {
+            public IEnumerable<JalmeBex_T_MaintainStep> rows { get; set; }
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,35 @@
+using Newtonsoft.Json;
+using elviZo.Models;
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+
+namespace elviZo.Azures
+{
+    /// <summary>
+    /// Sends push messages through the backend to devices registered under a tag.
+    /// </summary>
+    public class sShop_PushMessageDataStore
+    {
+        HttpClient client;
+
+        public sShop_PushMessageDataStore()
+        {
+            client = new HttpClient();
+            client.BaseAddress = new Uri($"{App.AzureBackendUrl}/");
+        }
+        /// <summary>
+        /// tag and msg go into the path unescaped, so a '/' or '?' in either changes the route.
+        /// This returns true whenever the GET succeeds. A non-success status throws.
+        /// </summary>
+        public async Task<bool> PushMessageAsync(String tag, String msg)
+        {
+            var json = await client.GetStringAsync("/api/PushMessage/" + tag + "/" + msg);
+            // The result is discarded. A body that is not valid JSON for this type still throws.
+            await Task.Run(() => JsonConvert.DeserializeObject<sShop_T_Vendor>(json));
+            return true;
+        }
+
+    }
+}

@@ -1,0 +1,13 @@
+using elviZo.DataModels;
+using elviZo.Models;
+using elviZo.Views.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace elviZo.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class JalmeBex_DashboardTechnicalView : ContentPage
+	{
+	}
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using sApp.Models;
+using Newtonsoft.Json;
+
+namespace sApp.Azures
+{
+    /// <summary>
+    /// Data store for automatic-fix records. Every call goes to the api/AutoFixing route. Unlike
+    /// the other stores, it implements JalmeBex_IDataStore.
+    /// </summary>
+    public class JalmeBex_AutoFixingDataStore : JalmeBex_IDataStore<JalmeBex_T_AutoFixing>
+    {
+        HttpClient client;
+
+        IEnumerable<JalmeBex_T_AutoFixing> items;
+        #region Constructor
+        public JalmeBex_AutoFixingDataStore()
+        {
+            // Each store instance owns its own HttpClient, which lives as long as the store does.
+            client = new HttpClient();
+            // The trailing slash lets relative paths resolve under any path in the backend URL.
+            // Paths that start with "/" replace that path instead.
+            client.BaseAddress = new Uri($"{App.AzureBackendUrl}/");
+        }
+        #endregion
+
+        #region method
+        /// <summary>
+        /// Posts the record as UTF-8 JSON and returns the server's copy. A null item, a non-success
+        /// status or an exception all give null.
+        /// </summary>
+        public async Task<JalmeBex_T_AutoFixing> AddItemAsync(JalmeBex_T_AutoFixing item)
+        {
+            try
+            {
+                if (item == null)
+                {
+                    return null;
+                }
+                var serializedItem = JsonConvert.SerializeObject(item);
+                var response = await client.PostAsync($"/api/AutoFixing", new StringContent(serializedItem, System.Text.Encoding.UTF8, "application/json"));
+                if (response.IsSuccessStatusCode)
+                {
+                    // The response body is already received by this point, so reading it here
+                    // returns without waiting on the network.
+                    var json = response.Content.ReadAsStringAsync().Result;
+                    return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_AutoFixing>(json));
+                }
+                return null;
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+
+        }
+
+        /// <summary>
+        /// Returns false without a request when the item or its Id is null. Transport errors are
+        /// not caught and reach the caller.
+        /// </summary>
+        public async Task<bool> UpdateItemAsync(JalmeBex_T_AutoFixing item)
+        {
+            if (item == null || item.Id == null)
+            {
+                return false;
+            }
+
+            var serializedItem = JsonConvert.SerializeObject(item);
+
+            var response = await client.PutAsync($"/api/AutoFixing/{item.Id}", new StringContent(serializedItem, System.Text.Encoding.UTF8, "application/json"));
+
+            return response.IsSuccessStatusCode;
+        }
+
+        public async Task<bool> DeleteItemAsync(Guid id)
+        {
+            if (string.IsNullOrEmpty(id.ToString()))
+            {
+                return false;
+            }
+
+            // This path has no leading "/", so it resolves relative to the base address, unlike
+            // the other routes.
+            var response = await client.DeleteAsync($"api/AutoFixing/{id}");
+
+            return response.IsSuccessStatusCode;
+        }
+
+        /// <summary>
+        /// Not wrapped in try. A 404 or other non-success status throws HttpRequestException to the
+        /// caller.
+        /// </summary>
+        public async Task<JalmeBex_T_AutoFixing> GetItemAsync(Guid id)
+        {
+            var json = await client.GetStringAsync($"/api/AutoFixing/{id}");
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_AutoFixing>(json));
+        }
+
+        public async Task<JalmeBex_T_AutoFixing> GetItemAsync(string sObject = "")
+        {
+            // The segment is appended without escaping. With the default "", the request goes to
+            // "/api/AutoFixing/".
+            var json = await client.GetStringAsync($"/api/AutoFixing/" + sObject);
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_AutoFixing>(json));
+        }
+        public async Task<JalmeBex_T_AutoFixing> GetItemAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "")
+        {
+            // Empty arguments still add their separators. For example, ("a","","") requests
+            // "/api/AutoFixing/a//".
+            var json = await client.GetStringAsync($"/api/AutoFixing/" + sObjectA + "/" + sObjectB + "/" + sObjectC);
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_AutoFixing>(json));
+        }
+
+        public async Task<JalmeBex_T_AutoFixing> GetItemAsync(string[] sObjectArray)
+        {
+            var json = await client.GetStringAsync($"/api/AutoFixing");
+            return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_AutoFixing>(json));
+        }
+
+        /// <summary>
+        /// All list reads return null on any failure, so callers must check for null before
+        /// iterating.
+        /// </summary>
+        public async Task<IEnumerable<JalmeBex_T_AutoFixing>> GetItemsAsync()
+        {
+            try
+            {
+                var json = await client.GetStringAsync($"/api/AutoFixing");
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_AutoFixing>> GetItemsAsync(string sObject = "")
+        {
+            try
+            {
+                var json = await client.GetStringAsync($"/api/AutoFixing/" + sObject);
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_AutoFixing>> GetItemsAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "")
+        {
+            try
+            {
+                var json = await client.GetStringAsync($"/api/AutoFixing/" + sObjectA + "/" + sObjectB + "/" + sObjectC);
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public async Task<IEnumerable<JalmeBex_T_AutoFixing>> GetItemsAsync(string[] sObjectArray)
+        {
+            try
+            {
+                var json = await client.GetStringAsync($"/api/AutoFixing/");
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
+            }
+            catch
+            {
+                return null;
+            }
+        }
+        public async Task<IEnumerable<JalmeBex_T_AutoFixing>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
+        {
+            try
+            {
+                // The dates use the current culture's format, so "/" and ":" in the formatted
+                // dates become part of the URL path.
+                var json = await client.GetStringAsync($"/api/AutoFixing/{fromDate}/{toDate}/{sObject}");
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
+            }
+            catch
+            {
+                return null;
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Wrapper with a "rows" property for list responses that come inside an object.
+        /// </summary>
+        public class ItemList
+        {
+            public IEnumerable<JalmeBex_T_AutoFixing> rows { get; set; }
+        }
+    }
+}

@@ -1,0 +1,168 @@
+using sApp.Azures;
+using sApp.Models;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Xamarin.Forms;
+using sApp.Views;
+
+namespace sApp.ViewModels
+{
+    public class sHome_LoginViewModel : ViewModelBase
+    {
+        /// <summary>
+        /// Resolved on every access; with no registered store, each read creates a fresh
+        /// sHome_T_IOTBoardDataStore.
+        /// </summary>
+        public sHome_IDataStore<sHome_T_IOTBoard> DataStore => DependencyService.Get<sHome_IDataStore<sHome_T_IOTBoard>>() ?? new sHome_T_IOTBoardDataStore();
+        private ObservableCollection<sHome_T_IOTBoard> _items;
+        private sHome_T_IOTBoard _selectedItem;
+
+        private string _pageTitle;
+        public string PageTitle
+        {
+            get
+            {
+                return _pageTitle;
+            }
+            set
+            {
+                if (SetProperty(ref _pageTitle, value))
+                {
+                    RaisePropertyChanged("PageTitle");
+                }
+            }
+        }
+
+        public sHome_T_IOTBoard SelectedItem
+        {
+            get
+            {
+                return this._selectedItem;
+            }
+            set
+            {
+                if (SetProperty(ref _selectedItem, value))
+                {
+                    RaisePropertyChanged("SelectedItem");
+                }
+            }
+        }
+
+        public ObservableCollection<sHome_T_IOTBoard> Items
+        {
+            get
+            {
+                return this._items;
+            }
+            set
+            {
+                if (SetProperty(ref _items, value))
+                {
+                    RaisePropertyChanged("Items");
+                }
+            }
+        }
+        public sHome_LoginViewModel()
+        {
+            Items = new ObservableCollection<sHome_T_IOTBoard>();
+        }
+
+        /// <summary>
+        /// Pushes the main view without checking any credentials.
+        /// </summary>
+        public ICommand LoginCommand => new Command(async (e) =>
+        {
+            await Application.Current.MainPage.Navigation.PushAsync(new sHome_MainView());
+
+        });
+
+
+        /// <summary>
+        /// Unlike the board view model there is no IsBusy guard, so overlapping runs can interleave
+        /// their Clear and Add calls.
+        /// </summary>
+        public ICommand LoadDataCommand => new Command(async (e) =>
+        {
+            IEnumerable<sHome_T_IOTBoard> _items = await DataStore.GetItemsAsync();
+            Items.Clear();
+            foreach (var amt in _items)
+            {
+                // IsOn is true only for the exact string "ON"; any other value, null included,
+                // reads as off.
+                if (amt.BoardEntityValue == "ON")
+                {
+                    amt.IsOn = true;
+                }
+                else
+                {
+                    amt.IsOn = false;
+                }
+                Items.Add(amt);
+            }
+
+        });
+
+
+        /// <summary>
+        /// Each item's IsOn is copied into BoardEntityValue before its write, so the stored value
+        /// matches the switch.
+        /// </summary>
+        public ICommand UpdateCommand => new Command(async (e) =>
+        {
+            foreach (var amt in Items)
+            {
+                if (amt.IsOn == true)
+                {
+                    amt.BoardEntityValue = "ON";
+                }
+                else
+                {
+                    amt.BoardEntityValue = "OFF";
+                }
+                await DataStore.UpdateItemAsync(amt);
+            }
+        });
+        /// <summary>
+        /// SelectedItem must be non-null; the new state is set locally before the write is awaited.
+        /// </summary>
+        public ICommand PowerOnCommand => new Command(async (e) =>
+        {
+            var amt = SelectedItem;
+            amt.IsOn = true;
+            amt.BoardEntityValue = "ON";
+            await DataStore.UpdateItemAsync(amt);
+        });
+        /// <summary>
+        /// Same order as PowerOnCommand; a failed write leaves the local item showing off.
+        /// </summary>
+        public ICommand PowerOffCommand => new Command(async (e) =>
+        {
+            var amt = SelectedItem;
+            amt.IsOn = false;
+            amt.BoardEntityValue = "OFF";
+            await DataStore.UpdateItemAsync(amt);
+        });
+
+
+        public ICommand EditContactorCommand => new Command(async (e) =>
+        {
+        });
+        public ICommand CloseCommand => new Command(e =>
+        {
+            try
+            {
+                Application.Current.MainPage.Navigation.PopAsync();
+            }
+            catch (Exception e1)
+            {
+            }
+
+        });
+
+    }
+
+
+}

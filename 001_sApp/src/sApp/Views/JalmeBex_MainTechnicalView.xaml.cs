@@ -1,0 +1,32 @@
+using sApp.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+using sApp.AppCode;
+using sApp.Models;
+using Newtonsoft.Json;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class JalmeBex_MainTechnicalView : TabbedPage
+    {                                                
+        public JalmeBex_MainTechnicalView()
+        {
+            // Hides the outer bar when this page is pushed; each tab's own NavigationPage supplies
+            // its bar, so two never stack.
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+
+        }
+
+        protected override void OnAppearing()
+        {
+        }
+
+        protected override void OnDisappearing()
+        {
+        }
+    }
+}

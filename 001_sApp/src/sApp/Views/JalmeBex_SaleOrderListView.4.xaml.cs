@@ -1,0 +1,15 @@
+using DLibraries;
+using sApp.Views.C.Report;
+using sApp.Views.S;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using XLabs.Forms.Controls;
+using XLabs.Platform.Services.Geolocation;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class JalmeBex_SaleOrderListView : ContentPage
+    {
+    }
+}

@@ -1,0 +1,111 @@
+using sApp.ViewModels;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Net.Sockets;
+using sApp.DependencyServices;
+using sApp.Favorite;
+using System.Text;
+using System.Linq;
+using System.IO;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    public partial class sHome_DeviceView : ContentPage
+    {
+        TcpClient m_client;
+        private readonly IWifiConnector _wifiService;
+        public sHome_DeviceView()
+        {
+            NavigationPage.SetHasNavigationBar(this, true);
+            InitializeComponent();
+
+            this.BindingContext = new sHome_LoginViewModel();
+        }
+
+        public async void ConnectTCP(string address, int port)
+        {
+            try
+            {
+                TcpClient client = new TcpClient();
+                await client.ConnectAsync(address, port);
+                if (client.Connected)
+                {
+                    // A connection that fails leaves the shared client unchanged.
+                    Connection.Instance.client = client;
+                }
+                return;
+            }
+            catch (Exception)
+            {
+                return;
+            }
+
+        }
+
+        void SendData(string s)
+        {
+            NetworkStream ns = Connection.Instance.client.GetStream();
+            byte[] bytes = Encoding.ASCII.GetBytes(s);
+            ns.Write(bytes, 0, bytes.Length);
+        }
+        public byte[] getData(TcpClient client)
+        {
+            NetworkStream ns = client.GetStream();
+            byte[] bytes = new byte[sizeof(int)];
+            ns.Read(bytes, 0, bytes.Length);
+            // The length prefix is a 4-byte int decoded in this platform's byte order. A length of
+            // zero returns an empty array.
+            int length = BitConverter.ToInt32(bytes, 0);
+            if (length < 0)
+                throw new InvalidDataException("Invalid message length.");
+
+            int block_size = 1024;
+            byte[] block = new byte[block_size];
+            using (MemoryStream data = new MemoryStream())
+            {
+                while (length > 0)
+                {
+                    int to_read = Math.Min(block_size, length);
+                    // Each read is capped at the bytes already buffered, so to_read can drop to
+                    // zero while the message is still incomplete.
+                    if (client.Available < to_read)
+                        to_read = client.Available;
+                    int read = ns.Read(block, 0, to_read);
+                    // A zero-byte read counts as end of stream only when bytes were requested,
+                    // because to_read may be zero.
+                    if (read == 0 && to_read > 0)
+                        throw new EndOfStreamException();
+                    data.Write(block, 0, read);
+                    length -= read;
+                }
+                return data.ToArray();
+            }
+        }
+        public void Connect()
+        {
+            try
+            {
+                // The connection check uses the SSID wrapped in double quotes, while ConnectToWifi
+                // gets the bare name.
+                string ssid = string.Format(@"""{0}""", "S00000068");
+                bool isConnected = _wifiService.IsWifiConnected(ssid);
+                if (isConnected)
+                {
+                    ConnectTCP("192.168.4.22", 47);
+                    SendData("alo");
+                }
+                else
+                {
+                  _wifiService.ConnectToWifi("S00000068", "<wifi-password>")  ;
+                }
+            }
+            catch (Exception)
+            {
+                return;
+            }
+        }
+    }
+}

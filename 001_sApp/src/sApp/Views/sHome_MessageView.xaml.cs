@@ -1,0 +1,25 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using sApp.ViewModels;
+using sApp.Data;
+using sApp.DAL;
+
+namespace sApp.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class sHome_MessageView : ContentPage
+	{
+		public sHome_MessageView ()
+        {
+            // Hides the navigation bar when pushed on a NavigationPage, so the in-page label
+            // serves as heading.
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Setting this does not set BindingContext.
+        /// </summary>
+        public sHome_MessageViewModel VmsHome_MessageViewModel { get; set; }
+   }
+}

@@ -1,0 +1,12 @@
+using sApp.Definition;
+using sApp.Language;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class sHome_RegisterUserView : ContentPage
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Net.NetworkInformation;
+using sConnect.Data;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class sStore_Client_OrderListView : ContentPage
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json.Linq;
+using sApp.Models;
+using sCommon;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class sStore_CustomerView : ContentPage
+    {
+    }
+}

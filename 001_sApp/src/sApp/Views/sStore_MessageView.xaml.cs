@@ -1,0 +1,31 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using sApp.Models;
+using sApp.ViewModels;
+using System.Net.Http;
+using Newtonsoft.Json;
+using sApp.sStoreOrg;
+using Xamarin.Forms.Extensions;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using Xamarin.Essentials;
+using sApp.Favorite;
+
+namespace sApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class sStore_MessageView : ContentPage
+    {
+        /// <summary>
+        /// XAML bindings to Items, IsBusy and LoadDataCommand resolve against BindingContext, which
+        /// this property does not set by itself.
+        /// </summary>
+        public sStore_MessageViewModel VmsStore_MessageViewModel { get; set; }
+        public sStore_MessageView()
+        {
+            // Hides the bar when pushed on a NavigationPage, so the XAML Title is not shown there.
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+        }        
+    }
+}
