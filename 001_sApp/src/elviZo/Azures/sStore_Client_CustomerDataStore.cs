@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using elviZo.AppCode;
 using elviZo.Models;
 
 namespace elviZo.Azures

@@ -6,7 +6,7 @@ namespace elviZo.Models
     /// One step of a receive shipment timeline, with every field notifying so a step can be updated
     /// in place while shown.
     /// </summary>
-    public class JalmeBex_ReceiveShipmentDetail : Mvvm.BindableBase
+    public class JalmeBex_ReceiveShipmentDetail : sApp.Mvvm.BindableBase
     {
 		private string _title;
 		private string _description;

@@ -1,4 +1,3 @@
-using elviZo.Mvvm;
 using Xamarin.Forms;
 
 namespace elviZo.Models

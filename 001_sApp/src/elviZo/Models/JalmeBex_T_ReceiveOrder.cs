@@ -1,5 +1,4 @@
 using System;
-using elviZo.Favorite;
 
 namespace elviZo.Models
 {
@@ -8,7 +7,7 @@ namespace elviZo.Models
     /// color, and extra-display flag raise change notices; the other fields are plain and a change
     /// to them will not refresh a binding.
     /// </summary>
-    public class JalmeBex_T_ReceiveOrder : Mvvm.BindableBase
+    public class JalmeBex_T_ReceiveOrder : sApp.Mvvm.BindableBase
     {
 		private string _latitude;
 		private string _longtitude;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using elviZo.Favorite;
 
 namespace elviZo.Models
 {
@@ -8,7 +7,7 @@ namespace elviZo.Models
     /// Editable receive line. Number fields push a formatted text copy with zero decimals; the
     /// quantity works the other way, text in and number out.
     /// </summary>
-    public class JalmeBex_T_ReceiveOrderDetailEx : Mvvm.BindableBase
+    public class JalmeBex_T_ReceiveOrderDetailEx : sApp.Mvvm.BindableBase
     {
 		private double? _quantity;
 		private string _quantityEx;

@@ -6,7 +6,7 @@ namespace elviZo.Models
     /// <summary>
     /// Pairs a header with its lines for transfer in one object.
     /// </summary>
-    public class JalmeBex_T_ReceiveOrderList : Mvvm.BindableBase
+    public class JalmeBex_T_ReceiveOrderList : sApp.Mvvm.BindableBase
     {
 		public Guid Id { get; set; }
 

@@ -1,5 +1,4 @@
 using System;
-using elviZo.Mvvm;
 using SQLite;
 
 namespace elviZo.Models

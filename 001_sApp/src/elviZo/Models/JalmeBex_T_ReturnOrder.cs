@@ -7,7 +7,7 @@ namespace elviZo.Models
     /// Return order header. Almost every field notifies, so list rows update in place when amounts,
     /// customer or steps change.
     /// </summary>
-    public class JalmeBex_T_ReturnOrder : Mvvm.BindableBase
+    public class JalmeBex_T_ReturnOrder : sApp.Mvvm.BindableBase
     {
 		private string _latitude;
 		private string _longtitude;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using elviZo.Favorite;
 
 namespace elviZo.Models
 {
@@ -8,7 +7,7 @@ namespace elviZo.Models
     /// Editable return line. Text inputs are parsed with vi-VN rules and then rewritten into the
     /// formatted form.
     /// </summary>
-    public class JalmeBex_T_ReturnOrderDetailEx : Mvvm.BindableBase
+    public class JalmeBex_T_ReturnOrderDetailEx : sApp.Mvvm.BindableBase
     {
 		private double? _priceOut;
 		private string _priceOutEx;

@@ -1,5 +1,4 @@
 using System;
-using elviZo.Favorite;
 
 namespace elviZo.Models
 {
@@ -7,7 +6,7 @@ namespace elviZo.Models
     /// Read-only view row of a return line; only IsLocalOwner notifies, so it is the one field a
     /// bound control can toggle and see refreshed.
     /// </summary>
-    public class JalmeBex_V_G_ReturnOrderDetailEx : Mvvm.BindableBase
+    public class JalmeBex_V_G_ReturnOrderDetailEx : sApp.Mvvm.BindableBase
     {
 		private bool? _isLocalOwner;
 

@@ -1,5 +1,4 @@
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Models;
 using System;
 using System.Collections.ObjectModel;

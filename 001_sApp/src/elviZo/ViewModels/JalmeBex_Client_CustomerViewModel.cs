@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 using elviZo.Views;
-using elviZo.Favorite;
 using Xamarin.Essentials;
 using System.Globalization;
 

@@ -12,7 +12,6 @@ namespace elviZo.ViewModels
     using Plugin.Media;
     using Plugin.Media.Abstractions;
     using elviZo.Azures;
-    using elviZo.Favorite;
     using elviZo.Models;
     using elviZo.Views;
     using Rg.Plugins.Popup.Services;

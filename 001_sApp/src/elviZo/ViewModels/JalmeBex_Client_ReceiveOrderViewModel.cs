@@ -4,17 +4,14 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using System.Windows.Input;
 using elviZo.Models;
-using elviZo.Favorite;
 using System.Linq;
 using elviZo.Azures;
 using elviZo.Views;
-using elviZo.Class;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Extensions;
 
-using elviZo.Views.JalmeBex_Popup;
 using elviZo.DependencyServices;
 
 namespace elviZo.ViewModels

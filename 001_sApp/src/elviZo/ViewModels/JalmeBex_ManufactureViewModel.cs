@@ -10,7 +10,6 @@ using Rg.Plugins;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using elviZo.Favorite;
 
 namespace elviZo.ViewModels
 {

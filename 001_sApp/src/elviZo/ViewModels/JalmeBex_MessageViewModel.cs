@@ -11,7 +11,6 @@ using Syncfusion.DataSource.Extensions;
 
 using elviZo.Models;
 using elviZo.Azures;
-using elviZo.Favorite;
 using Syncfusion.SfListView.XForms;
 
 namespace elviZo.ViewModels

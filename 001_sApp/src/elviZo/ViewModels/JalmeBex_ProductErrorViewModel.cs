@@ -11,7 +11,6 @@ using Syncfusion.DataSource.Extensions;
 
 using elviZo.Models;
 using elviZo.Azures;
-using elviZo.Favorite;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 

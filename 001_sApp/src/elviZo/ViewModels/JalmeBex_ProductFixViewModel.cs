@@ -1,5 +1,4 @@
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Models;
 using Com.Zebra.Rfid.Api3;
 using ZXing.Net.Mobile.Forms;
@@ -22,7 +21,6 @@ using Xamarin.Forms;
 using elviZo.DependencyServices;
 using elviZo.Views;
 using System.Runtime.CompilerServices;
-using elviZo.Mvvm;
 
 namespace elviZo.ViewModels
 {
@@ -939,7 +937,7 @@ namespace elviZo.ViewModels
                         {
                             // Tags are keyed by the value UString.Right returns for 9, so two IDs
                             // that give the same value count as one tag.
-                            string newTag = Favorite.UString.Right(aryTags[index].TagID, 9);
+                            string newTag = sApp.Favorite.UString.Right(aryTags[index].TagID, 9);
                             if (!tagListDict.ContainsKey(newTag))
                             {
                                 UpdateList(newTag, aryTags[index].TagSeenCount);

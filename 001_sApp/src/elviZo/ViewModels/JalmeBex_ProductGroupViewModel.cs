@@ -5,11 +5,9 @@ using System.Linq;
 using System.Windows.Input;
 using elviZo.Azures;
 using elviZo.Models;
-using elviZo.Favorite;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
-using static elviZo.Favorite.JalmeBexAppEnum;
 
 namespace elviZo.ViewModels
 {

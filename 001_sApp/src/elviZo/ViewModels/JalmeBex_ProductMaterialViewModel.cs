@@ -9,7 +9,6 @@ using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using elviZo.Azures;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 using Plugin.Media;

@@ -9,7 +9,6 @@ using elviZo.Views;
 using System.Threading.Tasks;
 using System.IO;
 using elviZo.Azures;
-using elviZo.Favorite;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Plugin.Media.Abstractions;

@@ -5,7 +5,6 @@ using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Services;
 using elviZo.Azures;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 using System;
@@ -1222,10 +1221,10 @@ namespace elviZo.ViewModels
                     return;
 
                 // Create the blob client.
-                CloudBlobClient blobClient = CloudStorageAccount.Parse(Favorite.JalmeBexAppUserInfo.StorageKey).CreateCloudBlobClient();
+                CloudBlobClient blobClient = CloudStorageAccount.Parse(sApp.Favorite.JalmeBexAppUserInfo.StorageKey).CreateCloudBlobClient();
 
                 // Retrieve a reference to a container.
-                CloudBlobContainer container = blobClient.GetContainerReference(Favorite.JalmeBexAppUserInfo.StorageContainer);
+                CloudBlobContainer container = blobClient.GetContainerReference(sApp.Favorite.JalmeBexAppUserInfo.StorageContainer);
 
                 // Create the container if it doesn't already exist.
                 await container.CreateIfNotExistsAsync();

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Services;
 using elviZo.Views;
 using elviZo.Azures;
-using elviZo.Favorite;
 
 namespace elviZo.ViewModels
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using System.Windows.Input;
 using elviZo.Models;
 using System.Data;
-using elviZo.Favorite;
 using elviZo.DependencyServices;
 using Plugin.Media;
 using Plugin.Media.Abstractions;

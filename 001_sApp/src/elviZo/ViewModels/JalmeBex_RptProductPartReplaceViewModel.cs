@@ -1,6 +1,5 @@
 using elviZo.Azures;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Views;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;

@@ -2,7 +2,6 @@ using System;
 using Model = elviZo.Models.JalmeBex_T_Transaction;
 using System.Windows.Input;
 using Xamarin.Forms;
-using elviZo.Favorite;
 using Xamarin.Essentials;
 using System.Net.Http;
 using System.Net.Http.Headers;

@@ -5,11 +5,8 @@ using elviZo.Models;
 using elviZo.Azures;
 using System.Linq;
 using System.Collections.ObjectModel;
-using elviZo.Services;
-using elviZo.Favorite;
 using System.Windows.Input;
 using Xamarin.Essentials;
-using elviZo.Helpers;
 using ZXing.Net.Mobile.Forms;
 using Rg.Plugins.Popup.Services;
 using System.IO;
@@ -21,7 +18,6 @@ using Microsoft.WindowsAzure.Storage.Blob;
 using elviZo.DependencyServices;
 using Syncfusion.SfPicker.XForms;
 using System.Threading.Tasks;
-using elviZo.Methods;
 using System.Runtime.CompilerServices;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
@@ -1206,7 +1202,7 @@ namespace elviZo.ViewModels
                         return;
                     }
 
-                    if (SelectedItem.Tag.Length >= 20 && elviZo.Favorite.UString.Left(SelectedItem.Tag, 0) != SelectedItem.ProductKindCode)
+                    if (SelectedItem.Tag.Length >= 20 && sApp.Favorite.UString.Left(SelectedItem.Tag, 0) != SelectedItem.ProductKindCode)
                     {
                         _toastService.ShortAlert("Nhãn không hợp lệ: nhãn không chứa mã công nghệ");
                         return;
@@ -1682,7 +1678,7 @@ namespace elviZo.ViewModels
                         {
                             // The value UString.Right returns for 9 is used both as the dedup key
                             // and as the Tag written into items, so the two must stay the same.
-                            string tagid = elviZo.Favorite.UString.Right(aryTags[index].TagID, 9);
+                            string tagid = sApp.Favorite.UString.Right(aryTags[index].TagID, 9);
 
 
                             // The key is checked here but only added later in UpdateList on the UI
@@ -1776,13 +1772,13 @@ namespace elviZo.ViewModels
         [MethodImpl(MethodImplOptions.Synchronized)]
         void StopInventory()
         {
-            elviZo.Mvvm.BindableBase.rfidModel.StopInventory();
+            sApp.Mvvm.BindableBase.rfidModel.StopInventory();
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         void PerformInventory()
         {
-            elviZo.Mvvm.BindableBase.rfidModel.PerformInventory();
+            sApp.Mvvm.BindableBase.rfidModel.PerformInventory();
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Services;
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 using System;

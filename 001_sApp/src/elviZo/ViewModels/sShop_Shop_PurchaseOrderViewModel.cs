@@ -1,9 +1,6 @@
 using elviZo.Azures;
-using elviZo.Controllers;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
-using elviZo.Mvvm.Commands;
 using elviZo.Views;
 using System;
 using System.Collections.ObjectModel;

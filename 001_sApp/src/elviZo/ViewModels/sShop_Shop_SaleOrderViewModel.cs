@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 
 using elviZo.Azures;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 

@@ -8,7 +8,6 @@ using Microsoft.WindowsAzure.Storage.Blob;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 using Xamarin.Forms;

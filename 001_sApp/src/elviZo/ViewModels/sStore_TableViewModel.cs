@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using elviZo.Azures;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
 using Xamarin.Forms;
 

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using elviZo.Azures;
 using elviZo.DependencyServices;
 using elviZo.Models;
-using elviZo.Favorite;
 using elviZo.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -6,9 +6,7 @@ using elviZo.Models;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
-using elviZo.Favorite;
 using elviZo.Views;
-using elviZo.Mvvm.Commands;
 
 namespace elviZo.ViewModels
 {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Newtonsoft.Json;
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 using Xamarin.Essentials;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using elviZo.Azures;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.Views;
 using Xamarin.Forms;

@@ -1,11 +1,7 @@
-using elviZo.App.iEStudy.Datas;
-using elviZo.Modules.Commons;
 using Syncfusion.ListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static elviZo.App.iEStudy.Datas.LatestNews;
-using static elviZo.App.iEStudy.Settings.GlobalSettings;
 
 namespace elviZo.Views
 {

@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using elviZo.Favorite;
 using Syncfusion.XForms.TabView;
 using System;
 using Xamarin.Forms;

@@ -1,9 +1,7 @@
 using Syncfusion.SfPicker.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using elviZo.Favorite;
 using elviZo.ViewModels;
-using elviZo.CustomRenderer;
 
 namespace elviZo.Views
 {

@@ -1,4 +1,3 @@
-using elviZo.Favorite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
 using elviZo.ViewModels;
-using elviZo.CustomRenderer;
 using Syncfusion.XForms.TabView;
 using Syncfusion.SfChart.XForms;
 using Rg.Plugins.Popup.Pages;
@@ -177,8 +176,8 @@ namespace elviZo.Views
                 extraGrid.SetBinding(VisualElement.IsVisibleProperty, "IsDisplayExtra");
 
                 // Row 0 edits and row 1 deletes; both take the same row item as their parameter.
-                extraGrid.Children.Add(CreateActionFrame(0, "BindingContext.EditProductPartOnTagCommand", elviZo.Favorite.IconFont.Pen, null, "Cập nhật", orderItem));
-                extraGrid.Children.Add(CreateActionFrame(1, "BindingContext.DeleteProductPartOnTagCommand", elviZo.Favorite.IconFont.Delete, Color.Red, "Xóa", orderItem));
+                extraGrid.Children.Add(CreateActionFrame(0, "BindingContext.EditProductPartOnTagCommand", sApp.Favorite.IconFont.Pen, null, "Cập nhật", orderItem));
+                extraGrid.Children.Add(CreateActionFrame(1, "BindingContext.DeleteProductPartOnTagCommand", sApp.Favorite.IconFont.Delete, Color.Red, "Xóa", orderItem));
 
                 itemGrid.Children.Add(extraGrid);
                 orderItem.Children.Add(itemGrid);

@@ -1,6 +1,4 @@
-using elviZo.DataModels;
 using elviZo.Models;
-using elviZo.Views.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using elviZo.Favorite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
 using System.Runtime.CompilerServices;
-using elviZo.Favorite;
 
 namespace elviZo.Views
 {

@@ -78,9 +78,9 @@ namespace elviZo.Views
 				object itemsListView = root.FindByName<object>("ItemsListView");
 				// The first argument is the row inside actionsGrid, so 0, 1 and 2 put edit,
 				// checklist and delete in that order from the top.
-				actionsGrid.Children.Add(CreateActionFrame(0, itemsListView, "BindingContext.EditCommand", elviZo.Favorite.IconFont.Pen, null, "Chỉnh sửa"));
-				actionsGrid.Children.Add(CreateActionFrame(1, itemsListView, "BindingContext.UpdateMaintainStepCommand", elviZo.Favorite.IconFont.StepForward, null, "Bước bảo trì (checklist)"));
-				actionsGrid.Children.Add(CreateActionFrame(2, itemsListView, "BindingContext.DeleteCommand", elviZo.Favorite.IconFont.Delete, Color.Red, "Xóa"));
+				actionsGrid.Children.Add(CreateActionFrame(0, itemsListView, "BindingContext.EditCommand", sApp.Favorite.IconFont.Pen, null, "Chỉnh sửa"));
+				actionsGrid.Children.Add(CreateActionFrame(1, itemsListView, "BindingContext.UpdateMaintainStepCommand", sApp.Favorite.IconFont.StepForward, null, "Bước bảo trì (checklist)"));
+				actionsGrid.Children.Add(CreateActionFrame(2, itemsListView, "BindingContext.DeleteCommand", sApp.Favorite.IconFont.Delete, Color.Red, "Xóa"));
 
 				cardGrid.Children.Add(actionsGrid);
 				container.Children.Add(cardGrid);

@@ -5,7 +5,6 @@ using ZXing;
 using Corcav.Behaviors;
 using elviZo.ViewModels;
 using elviZo.Models;
-using elviZo.Favorite;
 
 namespace elviZo.Views
 {

@@ -1,6 +1,4 @@
 using Corcav.Behaviors;
-using elviZo.CustomRenderer;
-using elviZo.Favorite;
 using elviZo.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;

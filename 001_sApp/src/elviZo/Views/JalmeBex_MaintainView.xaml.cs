@@ -1,5 +1,3 @@
-using elviZo.CustomRenderer;
-using elviZo.Helpers.HelperServices;
 using elviZo.Models;
 using elviZo.ViewModels;
 using Syncfusion.XForms.Buttons;

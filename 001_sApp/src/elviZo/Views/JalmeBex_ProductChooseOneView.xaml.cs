@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.ViewModels;
 using Syncfusion.ListView.XForms;

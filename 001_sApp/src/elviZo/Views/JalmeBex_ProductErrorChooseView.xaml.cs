@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using Rg.Plugins.Popup.Services;
-using elviZo.Resources;
 using Xamarin.Essentials;
 using Rg.Plugins.Popup.Pages;
 using XLabs.Ioc;

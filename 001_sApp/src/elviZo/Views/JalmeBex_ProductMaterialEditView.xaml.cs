@@ -2,12 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using elviZo.ViewModels;
 using elviZo.Models;
-using elviZo.Controllers;
-using static elviZo.StaticResource;
-using elviZo.Favorite;
-using static elviZo.App;
-using elviZo.Views.A.Business;
-using elviZo.Setting;
 using Syncfusion.SfPicker.XForms;
 
 namespace elviZo.Views

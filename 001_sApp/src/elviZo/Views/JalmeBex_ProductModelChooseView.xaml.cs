@@ -6,7 +6,6 @@ using XLabs.Forms.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfPicker.XForms;
-using elviZo.Favorite;
 using Syncfusion.ListView.XForms;
 using elviZo.Models;
 

@@ -1,4 +1,3 @@
-using elviZo.CustomRenderer;
 using elviZo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

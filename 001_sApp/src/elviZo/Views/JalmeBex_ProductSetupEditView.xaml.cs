@@ -1,14 +1,9 @@
 using System.Net.Http;
 using Newtonsoft.Json;
-using elviZo.Host.Standards;
-using elviZo.Models.Business;
-using elviZo.Models.CarCon;
-using elviZo.Models.ProcessData;
 using Syncfusion.XForms.ComboBox;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static elviZo.Models.Business._Option;
 
 namespace elviZo.Views
 {

@@ -1,15 +1,9 @@
 using System;
 using Xamarin.Forms;
 using elviZo.Models;
-using elviZo.Services;
-using elviZo.Views.B.Sale;
 using elviZo.ViewModels;
-using elviZo.App;
 using Xamarin.Essentials;
-using elviZo.Common.RFID;
 using Newtonsoft.Json;
-using elviZo.CustomRenderer;
-using elviZo.Favorite;
 using Corcav.Behaviors;
 
 namespace elviZo.Views

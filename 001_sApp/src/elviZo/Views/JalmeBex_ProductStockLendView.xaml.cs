@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Controls;
-using elviZo.Resources;
 
 using Corcav.Behaviors;
 

@@ -1,8 +1,6 @@
 using System;
 using Corcav.Behaviors;
 using FFImageLoading.Forms;
-using elviZo.Favorite;
-using elviZo.Resource;
 using elviZo.ViewModels;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfPullToRefresh.XForms;

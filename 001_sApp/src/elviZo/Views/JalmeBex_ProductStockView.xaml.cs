@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using elviZo.Favorite;
 using Syncfusion.DataSource;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;

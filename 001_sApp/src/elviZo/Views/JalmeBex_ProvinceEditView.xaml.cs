@@ -1,5 +1,3 @@
-using elviZo.Favorite;
-using elviZo.iModels;
 using elviZo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using elviZo.DependencyServices;
-using elviZo.Favorite;
 using elviZo.Models;
 using elviZo.ViewModels;
 using XLabs.Forms.Behaviors;

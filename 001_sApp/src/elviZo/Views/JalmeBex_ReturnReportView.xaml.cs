@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using elviZo.Favorite;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.TabView;
 using System;

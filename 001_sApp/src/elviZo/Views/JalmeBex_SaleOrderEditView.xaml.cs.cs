@@ -1,6 +1,3 @@
-using elviZo.CustomRenderer;
-using elviZo.Views.CustomView;
-using elviZo.Views.PopupView;
 using System.Linq.Expressions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

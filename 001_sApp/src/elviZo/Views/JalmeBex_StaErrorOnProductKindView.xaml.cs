@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using elviZo.Models;
-using elviZo.Services;
 using elviZo.ViewModels;
 using Xamarin.Forms.Internals;
 using Syncfusion.SfDataGrid.XForms;

@@ -3,8 +3,6 @@ using Corcav.Behaviors;
 using Xamarin.Forms;
 
 using elviZo.ViewModels;
-using elviZo.Favorite;
-using elviZo.Classifier;
 
 namespace elviZo.Views
 {

@@ -1,4 +1,3 @@
-using elviZo.Favorite;
 using elviZo.DependencyServices;
 using Syncfusion.XForms.TabView;
 

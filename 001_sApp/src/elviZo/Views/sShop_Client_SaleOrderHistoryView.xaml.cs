@@ -1,11 +1,5 @@
 using Corcav.Behaviors;
-using elviZo.Favorite;
-using elviZo.Helpers;
 using elviZo.Models;
-using elviZo.Models.Base;
-using elviZo.Service.BarcodeService;
-using elviZo.Service.RfidService;
-using elviZo.sShop.ViewModels;
 using Syncfusion.XForms.BadgeView;
 using System;
 using Xamarin.Forms;

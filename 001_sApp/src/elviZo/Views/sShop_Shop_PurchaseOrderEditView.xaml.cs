@@ -1,4 +1,3 @@
-using elviZo.Favorite;
 using Xamarin.Forms;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;

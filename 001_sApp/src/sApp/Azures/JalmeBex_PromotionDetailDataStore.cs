@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using sApp.Helpers;
 using sApp.Models;
 using System;
 using System.Net.Http;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
 using sApp.Models;
-using sApp.Services;
 using Xamarin.Forms;
 
 namespace sApp.Azures

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using sApp.Helpers;
 using sApp.Models;
 using Newtonsoft.Json;
 using System.Net.Http;

@@ -1,5 +1,4 @@
 using sApp.Models;
-using static sApp.Favorite.CVariables;
 
 namespace sApp.Favorite
 {

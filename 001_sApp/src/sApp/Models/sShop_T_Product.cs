@@ -1,5 +1,4 @@
 using System;
-using sApp.Models.Base;
 using sApp.Favorite;
 
 

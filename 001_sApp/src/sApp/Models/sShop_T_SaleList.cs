@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using sApp.Models.Base;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 

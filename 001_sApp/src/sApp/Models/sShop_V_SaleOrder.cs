@@ -1,5 +1,4 @@
 using System;
-using sApp.Models.Base;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 

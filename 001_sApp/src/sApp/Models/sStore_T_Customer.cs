@@ -1,6 +1,5 @@
 using Corcav.Behaviors;
 using Newtonsoft.Json;
-using SQLKit_App;
 using System;
 using System.Threading .Tasks;
 using Xamarin.Essentials;

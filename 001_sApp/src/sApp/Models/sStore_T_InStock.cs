@@ -1,6 +1,5 @@
 using Corcav.Behaviors;
 using Newtonsoft.Json;
-using SQLKit_App;
 using System;
 using Newtonsoft.Json;
 using sApp;
@@ -8,7 +7,6 @@ using sApp;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using sApp.Favorite;
-using sApp.DM;
 using Corcav.Behaviors;
 
 

@@ -1,7 +1,6 @@
 using Corcav.Behaviors;
 using Newtonsoft.Json;
 using sApp.Favorite;
-using SQLKit_App;
 using System;
 using System.Globalization;
 

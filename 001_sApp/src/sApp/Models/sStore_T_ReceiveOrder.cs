@@ -1,9 +1,6 @@
 using Corcav.Behaviors;
 using Newtonsoft.Json;
-using SQLKit_App;
 using System;
-using sApp.Main;
-using sApp.DM;
 using sApp.Favorite;
 
 using Xamarin.Essentials;

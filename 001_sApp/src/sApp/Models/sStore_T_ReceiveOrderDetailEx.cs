@@ -1,13 +1,10 @@
 using Corcav.Behaviors;
 using Newtonsoft.Json;
-using SQLKit_App;
 using System;
 using Syncfusion.XForms.ProgressBar;
 using Xamarin.Essentials;
 using sApp.Favorite;
 using System.Globalization;
-using sApp.Main;
-using sApp.DM;
 
 namespace sApp.Models{
     /// <summary>

@@ -1,9 +1,5 @@
 using sApp;
-using sApp.Constants;
-using sApp.Logs;
 using sApp.Mvvm;
-using sApp.Navigation;
-using sApp.Settings;
 using Xamarin.Essentials;
 using Syncfusion.XForms.ComboBox;
 using Syncfusion.XlsIO;

@@ -19,7 +19,6 @@ using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using sApp.Controls;
 using Xamarin.Essentials;
 
 namespace sApp.ViewModels

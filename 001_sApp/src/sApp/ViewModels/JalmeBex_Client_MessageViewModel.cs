@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using sApp.Azures;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Services;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Essentials;

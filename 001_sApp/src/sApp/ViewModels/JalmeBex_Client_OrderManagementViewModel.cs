@@ -3,10 +3,7 @@ using sApp.Favorite;
 using System;
 using Xamarin.Forms;
 using sApp.Models;
-using static sApp.Models.JalmeBex_Enums;
 using System.Windows.Input;
-using sApp.Services;
-using sApp.Config;
 using sApp.Azures;
 using System.Security.Cryptography;
 

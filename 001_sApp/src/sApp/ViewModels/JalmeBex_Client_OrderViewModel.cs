@@ -5,10 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using sApp.Models;
-using static sApp.Models.JalmeBex_Enums;
 using System.Windows.Input;
-using sApp.Services;
-using sApp.Config;
 using sApp.Azures;
 using System.Security.Cryptography;
 

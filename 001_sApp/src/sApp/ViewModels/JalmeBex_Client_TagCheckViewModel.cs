@@ -21,7 +21,6 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
-using static sApp.Models.UOrg;
 
 namespace sApp.ViewModels
 {

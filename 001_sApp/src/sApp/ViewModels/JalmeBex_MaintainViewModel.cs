@@ -14,7 +14,6 @@ using sApp.Azures;
 using System.Collections.ObjectModel;
 using sApp.DependencyServices;
 using System.Collections.Concurrent;
-using sApp.Clients;
 using sApp.Favorite;
 
 namespace sApp.ViewModels

@@ -13,7 +13,6 @@ using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Rg.Plugins.Popup.Services;
 
-using sObjectxls.WS;
 using sApp.Models;
 using sApp.Azures;
 using sApp.Resources;

@@ -16,16 +16,13 @@ using Xamarin.Essentials;
 using Microsoft.WindowsAzure.Storage;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using sApp.Views.Popup;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Interfaces.Animations;
-using sApp.Common.SQLite;
 using ZXing.Net.Mobile.Forms;
 using System.IO;
-using sApp.Common;
 using Com.Zebra.Rfid.Api3;
 using System.Runtime.CompilerServices;
 

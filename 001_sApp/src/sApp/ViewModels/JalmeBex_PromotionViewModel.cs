@@ -12,7 +12,6 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
-using static Xamarin.Essentials.Permissions;
 
 namespace sApp.ViewModels
 {

@@ -1,6 +1,4 @@
-using sApp.Licensing;
 using sApp.Models;
-using sApp.Services;
 using System;
 using System.Windows.Input;
 using Xamarin.Essentials;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using sApp.Annotations;
 using sApp.Azures;
 using Xamarin.Forms;
 using sApp.Favorite;

@@ -1,5 +1,4 @@
 using sApp.Azures;
-using sApp.Events;
 using sApp.Models;
 using System;
 using System.Collections.Generic;

@@ -26,9 +26,6 @@ using sApp.Azures;
 using sApp.Models;
 using sApp.Views;
 using sApp.Favorite;
-using sApp.Favorite.Converters;
-using sApp.Favorite.Services;
-using sApp.Favorite.Advanced;
 using System.Runtime.CompilerServices;
 
 

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using sApp.Azures;
 using sApp.Models;
 using sApp.Views;
-using sApp.Models.Other;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Newtonsoft.Json;
@@ -12,7 +11,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XlsIO;
 using Xamarin.Essentials;
 using sApp.Mvvm.Commands;
-using sApp.Controls;
 
 namespace sApp.ViewModels
 {

@@ -2,7 +2,6 @@ using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Plugin.Media.Abstractions;
 using sApp.Azures;
-using sApp.DataProcess;
 using sApp.Favorite;
 using sApp.Models;
 using sApp.Views;

@@ -3,7 +3,6 @@ using Microsoft.WindowsAzure.Storage.Blob;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using sApp.Azures;
-using sApp.DataProcess;
 using sApp.Favorite;
 using sApp.Models;
 using sApp.Views;

@@ -1,5 +1,4 @@
 using sApp.Azures;
-using sApp.DataProcess;
 using sApp.Favorite;
 using sApp.Models;
 using sApp.Resources;

@@ -5,7 +5,6 @@ using sApp.Azures;
 using sApp.Models;
 using sApp.Mvvm;
 using sApp.Mvvm.Commands;
-using sApp.Mvvm.Services;
 using Xamarin.Forms;
 
 namespace sApp.ViewModels

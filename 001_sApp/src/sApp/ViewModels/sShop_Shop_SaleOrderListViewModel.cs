@@ -10,8 +10,6 @@ using sApp.Models;
 using sApp.Views;
 using sApp.Favorite;
 using sApp.Azures;
-using static sApp.Favorite.DefineAll;
-using sApp.Interfaces;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;

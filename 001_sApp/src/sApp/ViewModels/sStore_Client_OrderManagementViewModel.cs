@@ -14,7 +14,6 @@ namespace sApp.ViewModels
 
     using sApp.Models;
     using sApp.Azures;
-    using sApp.Services;
     using sApp.Views;
     using sApp.DependencyServices;
     using sApp.Favorite;

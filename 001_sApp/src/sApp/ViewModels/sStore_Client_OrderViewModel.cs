@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static sApp.Models.Enums;
 
 namespace sApp.ViewModels
 {

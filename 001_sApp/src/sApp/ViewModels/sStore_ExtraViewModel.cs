@@ -5,7 +5,6 @@ using System;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static sApp.Models.MessageDevice;
 
 namespace sApp.ViewModels
 {

@@ -5,7 +5,6 @@ using sApp.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using sApp.Exceptions;
 using sApp.Favorite;
 using sApp.Views;
 

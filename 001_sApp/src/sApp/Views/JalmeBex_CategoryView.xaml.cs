@@ -1,6 +1,5 @@
 using sApp.Models;
 using sApp.ViewModels;
-using sApp.Views._ComParams;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

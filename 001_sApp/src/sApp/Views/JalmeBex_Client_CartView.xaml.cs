@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using sApp.Common;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Pages;
 using sApp.Resources;
 using sApp.ViewModels;
 using Syncfusion.Licensing;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Corcav.Behaviors;
 using Rg.Plugins.Popup.Services;
-using sApp.Common;
 using sApp.Favorite;
 using sApp.Models;
 using sApp.ViewModels;

@@ -4,8 +4,6 @@ using sApp.ViewModels;
 using sApp.Models;
 using Xamarin.Essentials;
 using Corcav.Behaviors;
-using sApp.CustomControls;
-using sApp.Interface;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.SfChart.XForms;
 

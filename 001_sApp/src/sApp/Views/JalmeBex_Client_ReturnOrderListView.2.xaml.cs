@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 using sApp.Favorite;
 using sApp.Models;
-using sApp.PopupPages;
 using sApp.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 

@@ -7,13 +7,9 @@ using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.ViewModel;
 using sApp.ViewModels;
-using sApp.DynamicTable;
 using XLabs.Forms.Mvvm;
 using Syncfusion.SfDataGrid.XForms;
-using sApp.CustomView;
-using static sApp.Api.ApiService;
 
 namespace sApp.Views
 {

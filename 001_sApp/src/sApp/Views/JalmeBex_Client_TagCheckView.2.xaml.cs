@@ -1,8 +1,4 @@
 using sApp.Models;
-using sApp.Models.CustomItems;
-using sApp.Templates;
-using sApp.Views.Popup;
-using XamarinZebraRFID;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -17,7 +17,6 @@ using sApp.Azures;
 using sApp.DependencyServices;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
-using sApp.Constant;
 
 namespace sApp.Views
 {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using Corcav.Behaviors;
 using Syncfusion.ListView.XForms;
 using sApp.Favorite;
-using sApp.Module;
 using sApp.Models;
 using sApp.ViewModels;
 

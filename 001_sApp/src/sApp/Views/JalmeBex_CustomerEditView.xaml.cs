@@ -1,8 +1,5 @@
 using Syncfusion.ListView.XForms;
 using sApp.CustomRenderer;
-using sApp.CustomRenderer.Syncfusions;
-using sApp.Services.DataStores;
-using sApp.Services.Mocks;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

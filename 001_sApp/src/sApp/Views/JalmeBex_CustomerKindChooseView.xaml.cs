@@ -1,5 +1,4 @@
 using System;
-using Contacts;
 using sApp.ViewModels;
 using sApp.Models;
 using Xamarin.Forms;

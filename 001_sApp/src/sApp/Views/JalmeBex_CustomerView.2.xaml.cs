@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Pages;
 using sApp.CustomRenderer;
-using sApp.Lib;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

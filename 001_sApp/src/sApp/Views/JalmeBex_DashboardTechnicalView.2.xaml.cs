@@ -1,8 +1,6 @@
 using sApp.Models;
-using sApp.jalmeBexService;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using sApp.Helpers;
 using sApp.ViewModels;
 using Syncfusion.SfChart.XForms;
 using System.Linq.Expressions;

@@ -1,9 +1,3 @@
-using sApp.Common.Settings;
-using sApp.HeThong.ViewModels;
-using sApp.Technical.Services;
-using sApp.Technical.ViewModels;
-using sApp.Technical.Views;
-using sApp.ViewModels.B.Main;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;

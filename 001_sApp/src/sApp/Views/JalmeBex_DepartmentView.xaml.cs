@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
-using sApp.Common;
 using sApp.Favorite;
 using sApp.Models;
 using sApp.ViewModels;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
-using static sApp.Models.Base.NavigateModel;
 using sApp.Models;
 
 namespace sApp.Views

@@ -1,4 +1,3 @@
-using sApp.Controls;
 using sApp.CustomRenderer;
 using sApp.Models;
 using sApp.ViewModels;

@@ -2,7 +2,6 @@ using sApp.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using sApp.AppCode;
 using sApp.Models;
 using Newtonsoft.Json;
 

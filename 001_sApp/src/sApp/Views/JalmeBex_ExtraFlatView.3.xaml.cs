@@ -15,7 +15,6 @@ using Syncfusion.SfListView.XForms;
 using Syncfusion.SfProgressBar.XForms;
 using Syncfusion.SfTabView.XForms;
 using Newtonsoft.Json;
-using static sApp.Helpers;
 
 
 namespace sApp.Views {

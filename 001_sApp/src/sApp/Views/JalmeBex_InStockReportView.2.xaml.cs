@@ -1,7 +1,6 @@
 using Corcav.Behaviors;
 using sApp.CustomRenderer;
 using sApp.Favorite;
-using sApp.Models.Bussiness.JalmeBex.ViewModel;
 using sApp.Service;
 using sApp.ViewModels;
 using Syncfusion.SfDataGrid.XForms;

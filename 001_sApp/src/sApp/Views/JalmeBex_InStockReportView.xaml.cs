@@ -1,5 +1,4 @@
 using Rg.Plugins.Popup.Extensions;
-using sApp.Views.JalmeBexOrg;
 using sApp.Models;
 using sApp.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
@@ -7,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Controls;
 using XLabs.Platform.Device;
-using static sApp.StaticValue;
 using XLabs.Forms.Behaviors;
 
 namespace sApp.Views

@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using sApp.Views;
-using sApp.iCoffee;
 using sApp.ViewModels;
 
 namespace sApp.Views

@@ -1,6 +1,4 @@
-using sApp.Services;
 using sApp.ViewModels;
-using sApp.Views.Popup;
 using XLabs.Forms.Behaviors;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Forms;

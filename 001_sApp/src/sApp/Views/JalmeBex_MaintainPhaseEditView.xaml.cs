@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 using XLabs;
 using sApp.ViewModels;
-using sApp.ViewModels.Report;
 using XLabs.Forms.Controls;
 namespace sApp.Views
 {

@@ -2,8 +2,6 @@ using Rg.Plugins.Popup.Services;
 using sApp.Models;
 using sApp.Resources;
 using sApp.ViewModels;
-using sApp.Views.A.Popup;
-using sApp.Views.Ce.Upload.Z_Com.popup;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;

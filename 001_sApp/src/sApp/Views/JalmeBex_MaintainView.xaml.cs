@@ -1,5 +1,4 @@
 using Plugin.Media;
-using sApp.Helpers;
 using sApp.CustomRenderer;
 using sApp.Models;
 using sApp.ViewModels;

@@ -1,5 +1,4 @@
 using sApp.Models;
-using sApp.StaticValue;
 using sApp.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.TabView;

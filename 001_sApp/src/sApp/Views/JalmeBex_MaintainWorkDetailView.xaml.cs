@@ -7,11 +7,8 @@
 
 
     using sApp.CustomRenderer;
-    using sApp.Services;
     using sApp.Models;
     using sApp.ViewModels;
-    using sApp.ViewModels.CRRService;
-    using sApp.ViewModels.CRRService.vmMaintenance;
 
     namespace sApp.Views
     {

@@ -1,4 +1,3 @@
-using sApp.Helpers;
 using sApp.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using sApp.Favorite;
-using sApp.ViewModels.Category;
 using System;
 using FFImageLoading.Forms;
 using XLabs.Forms.Behaviors;

@@ -1,5 +1,4 @@
 using sApp.ViewModels;
-using sResources.Resources;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Corcav.Behaviors;
 using FFImageLoading.Forms;
-using sApp.Controllers.Category.ProductType;
 using sApp.Favorite;
 using sApp.Models;
 using System.Linq;
@@ -10,7 +9,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
-using static sApp.Models.ProductError;
 
 namespace sApp.Views
 {

@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Extensions;
 using sApp.Favorite;
-using sApp.Interface;
 using sApp.Models;
 using sApp.ViewModels;
 using Xamarin.Forms;

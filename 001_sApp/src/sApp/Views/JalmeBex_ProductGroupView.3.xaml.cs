@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Corcav.Behaviors;
 using System;
-using IOrg_WarehouseRestClient;
 using sApp.Models;
 using sApp.ViewModels;
 using XLabs.Forms.Behaviors;

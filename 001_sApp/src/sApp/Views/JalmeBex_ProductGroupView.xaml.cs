@@ -1,5 +1,4 @@
 using sApp.Models;
-using sApp.Services;
 using sApp.ViewModels;
 using System.Linq;
 using Xamarin.Essentials;

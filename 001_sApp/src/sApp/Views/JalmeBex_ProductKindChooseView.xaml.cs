@@ -1,5 +1,4 @@
 using Rg.Plugins.Popup.Pages;
-using sApp.Configs;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

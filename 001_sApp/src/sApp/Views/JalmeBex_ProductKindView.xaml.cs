@@ -1,13 +1,11 @@
 using Newtonsoft.Json;
 using sApp.Favorite;
-using sApp.ZModels;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
-using static sApp.jalmeBexCommon;
 
 namespace sApp.Views
 {

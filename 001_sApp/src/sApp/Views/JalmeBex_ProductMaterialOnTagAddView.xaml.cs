@@ -11,7 +11,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Forms;
-using sApp.Services.Helper;
 
 namespace sApp.Views
 {

@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using sApp.Services;
 using sApp.ViewModels;
 using System;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using sApp.Backup_restore.Model;
 using sApp.Models;
 using sApp.ViewModels;
 using sApp.Favorite;

@@ -4,7 +4,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using sApp.Services;
 using sApp.Models;
 using sApp.ViewModels;
 

@@ -1,7 +1,4 @@
 using Rg.Plugins.Popup.Pages;
-using sApp.ContentTemplates;
-using sApp.Core;
-using sApp.Core.JalmeBex_Db.Main;
 using sApp.Favorite;
 using sApp.ViewModels;
 using Xamarin.Forms;

@@ -5,7 +5,6 @@ using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Views.Popup;
 
 namespace sApp.Views
 {

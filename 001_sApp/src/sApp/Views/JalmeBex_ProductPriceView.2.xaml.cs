@@ -1,7 +1,5 @@
 using Corcav.Behaviors;
-using sApp.Dtos;
 using sApp.Favorite;
-using sApp.Views.D;
 using Syncfusion.DataSource;
 using Syncfusion.DataSource.Events;
 using Syncfusion.SfDataGrid.XForms;

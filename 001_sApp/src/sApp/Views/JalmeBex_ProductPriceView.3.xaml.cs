@@ -1,9 +1,7 @@
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using sApp.ViewModels;
-using sApp.Services;
 using sApp.Models;
-using sApp.Helpers;
 using sApp.Favorite;
 using FFImageLoading.Forms;
 using XLabs.Forms.Behaviors;

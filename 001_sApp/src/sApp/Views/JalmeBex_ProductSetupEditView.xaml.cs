@@ -7,9 +7,7 @@ using XLabs.Forms.Controls;
 using sApp.Models;
 using sApp.CustomRenderer;
 using sApp.Views;
-using sApp.Interfaces;
 using sApp.ViewModels;
-using sApp.Helpers;
 using XLabs.Forms.Behaviors;
 
 namespace sApp.Views

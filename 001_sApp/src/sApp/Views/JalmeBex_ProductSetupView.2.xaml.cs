@@ -6,7 +6,6 @@ using Syncfusion.SfPicker.XForms;
 using sApp.CustomRenderer;
 using Xamarin.Essentials;
 using ZXing;
-using sApp.Resources.Localization;
 using Syncfusion.SfDataGrid.XForms;
 using FFImageLoading.Forms;
 using sApp.Favorite;

@@ -11,11 +11,8 @@ using Newtonsoft.Json;
 
 
 using Rg.Plugins.Popup.Services;
-using sApp.Quantifier;
-using GS.Server.Models;
 using Rg.Plugins.Popup.Pages;
 using Syncfusion.DataSource;
-using sApp.iOrg.DataServices.Enum;
 using Syncfusion.SfPicker.XForms;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;

@@ -1,16 +1,12 @@
 using sApp.Models;
-using sApp.MultiLanguage;
-using sApp.Tools;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using sApp.Views.A.BoltMessageManager;
 using System.ComponentModel.Design;
 using System.Linq;
 using Corcav.Behaviors;
 using XLabs.Forms.Controls;
 using Xamarin.Essentials;
-using TagXZ.Models;
 
 namespace sApp.Views
 {

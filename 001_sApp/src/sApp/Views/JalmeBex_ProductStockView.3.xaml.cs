@@ -11,11 +11,9 @@ using Rg.Plugins.Popup.Extensions;
 using FFImageLoading.Forms;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfDataGrid.XForms;
-using sApp.Common;
 using Corcav.Behaviors;
 using Syncfusion.XForms.BadgeView;
 using System.Windows.Input;
-using sApp.Views.C.Org; 
 namespace sApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -7,7 +7,6 @@ using XLabs.Forms.Controls;
 
 using sApp.Models;
 using sApp.ViewModels;
-using sApp.AppConstant;
 using sApp.Favorite;
 
 namespace sApp.Views

@@ -2,7 +2,6 @@ using Syncfusion.ListView.XForms;
 using FFImageLoading.Forms;
 using sApp.CustomRenderer;
 using sApp.Resources;
-using sApp.Utilities;
 using sApp.ViewModels;
 using Syncfusion.XForms.PullToRefresh;
 using Syncfusion.XForms.Buttons;
@@ -10,7 +9,6 @@ using Syncfusion.DataSource;
 using Syncfusion.DataSource.Extensions;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Forms;
-using WareHouse;
 using Syncfusion.XForms.ComboBox;
 using ZXing.Rendering;
 using Xamarin.Forms;
@@ -24,8 +22,6 @@ using Plugin.Media.Abstractions;
 using Plugin.Media;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
-using Org.W3c.Dom;
-using static sApp.ViewModels.FormViewModels.ListNotificationsViewModel;
 
 namespace sApp.Views
 {

@@ -1,4 +1,3 @@
-using sApp.ApiService;
 using sApp.CustomRenderer;
 using sApp.Favorite;
 using sApp.Models;
@@ -6,7 +5,6 @@ using sApp.ViewModels;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using Xamarin.Forms;
-using sApp.Views.History;
 
 namespace sApp.Views
 {

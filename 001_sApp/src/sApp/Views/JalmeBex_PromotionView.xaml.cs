@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using sApp.ViewModels;
-using sApp.Managers;
 using sApp.Models;
 using ZXing.Net.Mobile.Forms;
 using System.Collections.Concurrent;

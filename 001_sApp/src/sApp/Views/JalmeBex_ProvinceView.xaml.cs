@@ -1,7 +1,6 @@
 using System.Linq;
 using Xamarin.Forms;
 using sApp.Models;
-using sApp.Services;
 using XLabs.Forms.Controls;
 using sApp.ViewModels;
 using Plugin.Media.Abstractions;

@@ -1,7 +1,5 @@
 using FFImageLoading.Forms;
-using Java.Util;
 using Syncfusion.DataSource.Extensions;
-using sApp.ViewModels.Infor;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -8,7 +8,6 @@ using sApp.ViewModels;
 using sApp.Models;
 using sApp.Views;
 using sApp.Favorite;
-using sApp.Tables;
 
 namespace sApp.Views
 {

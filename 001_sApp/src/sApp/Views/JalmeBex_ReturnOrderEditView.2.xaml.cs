@@ -1,6 +1,3 @@
-using sApp.CustomControl;
-using sApp.Helpers;
-using sApp.mimeMex.Helpers.Enums;
 using sApp.ViewModels;
 using System;
 using Xamarin.Forms;

@@ -1,5 +1,3 @@
-using sApp.Common;
-using sApp.Popup;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfBadgeView.XForms;
 using System;

@@ -10,7 +10,6 @@ using sApp.Favorite;
 using sApp.ViewModels;
 using System.IO;
 using Xamarin.Essentials;
-using sApp.Helpers;
 namespace sApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -1,12 +1,8 @@
 using System.Linq;
-using sApp.Helpers;
 using sApp.ViewModels;
 using sApp.Models;
 using sApp.Favorite;
 using sApp.Resources;
-using sApp.Interface;
-using sApp.View;
-using sApp.CustomView;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.ListView.XForms;
 using XLabs.Forms;

@@ -1,6 +1,4 @@
 using Syncfusion.SfDataGrid.XForms;
-using sApp.MimeMex.Core;
-using sApp.MimeMex.Core.Enums;
 using sApp.Models;
 using sApp.ViewModels;
 using System;

@@ -5,7 +5,6 @@ using sApp.Models;
 using sApp.ViewModels;
 using System.ComponentModel;
 using System.Net.Http;
-using sApp.BusyIndicator;
 using SQLite;
 
 namespace sApp.Views

@@ -8,8 +8,6 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using zDll.Service;
-using static sApp.Resources.Cart;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using Rg.Plugins.Popup.Animations;

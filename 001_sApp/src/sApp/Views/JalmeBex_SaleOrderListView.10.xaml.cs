@@ -1,20 +1,11 @@
 using Corcav.Behaviors;
-using MethodDao;
 using sApp.Models;
-using sCommon;
-using LanguageUtil.Localization;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfNumericUpDown.XForms;
 using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.ComboBox;
-using sWMS;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Forms;
-using static sWMS.MethodInventoryRF;
-using static sCORE.MethodOrgSalePIC;
-using static sApp.MethodApps;
-using static sApp.MethodC.MethodC;
-using static sCORE.MethodCallWebService;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

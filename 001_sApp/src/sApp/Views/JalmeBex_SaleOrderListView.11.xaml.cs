@@ -4,7 +4,6 @@ using sApp.ViewModels;
 using XLabs.Forms.Pages;
 using XLabs.Forms.Helpers;
 using Rg.Plugins.Popup.Services;
-using sApp.Views.Popups;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 namespace sApp.Views

@@ -1,7 +1,4 @@
-using sApp.Account;
-using sApp.C.Org;
 using sApp.Favorite;
-using sApp.I.Customer;
 using Syncfusion.DataSource.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,6 +1,3 @@
-using DLibraries;
-using sApp.Views.C.Report;
-using sApp.Views.S;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Controls;

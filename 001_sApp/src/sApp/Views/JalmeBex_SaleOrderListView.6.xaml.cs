@@ -1,4 +1,3 @@
-using sApp.Interfaces;
 using sApp.Models;
 using sApp.ViewModels;
 using Syncfusion.ListView.XForms;

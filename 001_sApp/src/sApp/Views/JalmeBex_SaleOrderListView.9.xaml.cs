@@ -1,10 +1,6 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using sApp.Class.API;
-using sApp.Class.Global;
-using sApp.Class.Helper;
-using sApp.DataAccess;
 using Corcav.Behaviors;
 using Newtonsoft.Json;
 using ZXing.Mobile;
@@ -16,7 +12,6 @@ using NavigationPage = Xamarin.Forms.NavigationPage;
 using XLabs.Forms.Controls;
 using XLabs.Forms.Behaviors;
 using GestureType = XLabs.Forms.Controls.GestureType;
-using sApp.BasePage;
 using Syncfusion.Data.Extensions;
 
 namespace sApp.Views

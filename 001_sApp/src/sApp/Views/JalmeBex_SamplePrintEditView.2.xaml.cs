@@ -1,10 +1,8 @@
 using sApp.Models;
-using sApp.Staticres;
 using sApp.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static sApp.Models.PopupListData;
 
 namespace sApp.Views
 {

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using sApp.ViewModels;
-using sApp.Controls;
 using System.Net.Http;
 using sApp.Models;
 using XLabs.Forms.Controls;

@@ -1,7 +1,5 @@
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using sApp.Common;
-using sApp.Navigation;
 using sApp.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

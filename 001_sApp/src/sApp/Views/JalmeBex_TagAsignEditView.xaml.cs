@@ -3,7 +3,6 @@ using Syncfusion.ListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static sApp.Common_Class;
 namespace sApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

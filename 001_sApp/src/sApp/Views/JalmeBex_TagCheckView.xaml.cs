@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.ViewModels;
 using sApp.Models;
-using sApp.Services;
 using XLabs.Forms.Controls;
 using XLabs;
 using XLabs.Forms.Behaviors;

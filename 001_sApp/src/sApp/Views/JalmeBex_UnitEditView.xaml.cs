@@ -1,8 +1,6 @@
 using Syncfusion.XForms.Inputs;
 using sApp.CustomRenderer;
-using sApp.DataAccess;
 using sApp.Favorite;
-using sApp.Interfaces;
 using sApp.Models;
 using sApp.Service;
 using sApp.ViewModels;

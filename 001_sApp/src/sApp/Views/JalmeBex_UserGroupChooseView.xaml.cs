@@ -3,14 +3,12 @@ using Xamarin.Forms.Xaml;
 using XLabs.Forms.Mvvm;
 
 using sApp.Models;
-using sApp.Controls;
 using sApp.ViewModels;
 using sApp.Resources;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
 using XLabs.Forms.Behaviors;
 using Rg.Plugins.Popup.Extensions;
-using sApp.Classes;
 
 namespace sApp.Views
 {

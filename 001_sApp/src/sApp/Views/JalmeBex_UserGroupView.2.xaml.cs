@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using XLabs.Forms.Behaviors;
 
-using sApp.ModelViews;
 
 namespace sApp.Views
 {

@@ -1,4 +1,3 @@
-using sApp.Helpers;
 using sApp.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -6,14 +5,8 @@ using sApp.Resx;
 
 using Newtonsoft.Json;
 using System.Xml.Serialization;
-using sApp.Views.Base;
-using sApp.Models.Base;
-using static sApp.Models.Base.clsViewListModel;
 using Xamarin.Forms.Shapes;
 using static Xamarin.Forms.DataTemplateSelector;
-using sApp.Models.Business;
-using sApp.Views.Bus.ContracterRegisterAttendanceMng;
-using sApp.Views.Base.PMs;
 
 namespace sApp.Views
 {

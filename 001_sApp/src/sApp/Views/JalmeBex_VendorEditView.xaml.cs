@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using sApp.ViewModels;
 using sApp.CustomRenderer;
 using Xamarin.Forms.Xaml;
-using sApp.AnimationView;
 
 namespace sApp.Views
 {

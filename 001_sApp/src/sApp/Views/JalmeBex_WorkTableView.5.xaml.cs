@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using sApp.Converters;
 using sApp.Models;
 using sApp.ViewModels;
 using Syncfusion.DataSource.Extensions;
@@ -7,12 +6,6 @@ using Syncfusion.ListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DLToolkit.Forms.Controls;
-using sApp.Models.Business;
-using sApp.Models.Business.Service.C;
-using sApp.Cells;
-using sApp.Models.Business.General;
-using sApp.Models.General;
 
 namespace sApp.Views
 {

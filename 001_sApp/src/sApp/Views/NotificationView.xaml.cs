@@ -1,6 +1,5 @@
 using sApp.Model;
 using sApp.ViewModels;
-using sApp.ViewModels.App.iEStudy;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

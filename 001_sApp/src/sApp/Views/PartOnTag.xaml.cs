@@ -1,12 +1,8 @@
-using sApp.ModalView;
 using sApp.Models;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.ViewModels;
-using sApp.ViewModels.AppModelView;
-using sApp.Models.ServiceModels;
-using sApp.Message;
 using sApp.Favorite;
 using FFImageLoading.Forms;
 

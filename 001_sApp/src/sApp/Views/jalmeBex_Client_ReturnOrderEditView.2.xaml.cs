@@ -1,6 +1,5 @@
 using Corcav.Behaviors;
 using sApp.Favorite;
-using sApp.View_Models.Products;
 using Syncfusion.XForms.BadgeView;
 using Xamarin.Forms;
 

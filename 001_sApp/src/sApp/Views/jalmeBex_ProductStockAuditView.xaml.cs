@@ -2,10 +2,7 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.ViewModels;
-using sApp.Helpers;
 using sApp.Models;
-using sApp_Framework.Servicemedia;
-using sApp_Framework.Views;
 using XLabs.Forms.Controls;
 
 namespace sApp.Views

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.ViewModels;
 using sApp.Data;
-using sApp.DAL;
 
 namespace sApp.Views
 {

@@ -1,5 +1,3 @@
-using sApp.Definition;
-using sApp.Language;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

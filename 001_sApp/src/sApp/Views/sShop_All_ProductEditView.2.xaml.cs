@@ -1,10 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using sApp_Shared;
 using Syncfusion.SfComboBox.XForms;
-using sApp.Helpers;
-using sApp.HelperViews; 
 namespace sApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

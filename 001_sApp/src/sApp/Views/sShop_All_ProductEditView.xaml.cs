@@ -1,7 +1,6 @@
 namespace sApp.Views
 {
     using Syncfusion.SfBadgeView.XForms;
-    using ViewModels;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 

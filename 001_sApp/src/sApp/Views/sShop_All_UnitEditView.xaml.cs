@@ -3,7 +3,6 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.ViewModels;
-using sApp.Helpers;
 using sApp.Models;
 
 namespace sApp.Views

@@ -8,10 +8,7 @@ namespace sApp.Views
     using Xamarin.Forms.Xaml;
     using Xamarin.Forms;
 
-    using sApp.Views.Utils;
-    using sApp.Models.Utils;
 
-    using sApp.ModelViews;
     using sApp.Models;
     using XLabs;
     using SkiaSharp;

@@ -3,9 +3,6 @@ using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Controls;
-using static sApp.Models.ConstantsModel;
-using static sApp.Models.ConstantsModel;
-using static sApp.sShop.sShop_DAO;
 
 namespace sApp.Views
 {

@@ -8,8 +8,6 @@ using Syncfusion.SfGridConverter.XForms;
 using System.Timers;
 using Xamarin.Essentials;
 using Syncfusion.SfComboBox.XForms;
-using sApp.Behavior;
-using sApp.CustomerForm;
 using Xamarin.Forms.Xaml;
 
 namespace sApp.Views

@@ -2,13 +2,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using sApp.Models;
-using sApp.Database;
 
 using System.Net.Sockets;
 
 using Newtonsoft.Json;
-using sApp.Repositories;
-using sApp.Behaviors;
 using Xamarin.Forms.Internals;
 
 using sApp.Favorite;

@@ -1,5 +1,4 @@
 using sApp.Favorite;
-using sApp.sShop.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Corcav.Behaviors;

@@ -1,5 +1,4 @@
 using sApp.Favorite;
-using sApp.Helpers;
 using sApp.Models;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;

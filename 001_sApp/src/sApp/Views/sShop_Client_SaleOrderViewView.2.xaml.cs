@@ -2,7 +2,6 @@ using Corcav.Behaviors;
 using sApp.CustomRenderer;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Services;
 using Syncfusion.XForms.BadgeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Controls;
 using sApp.Models;
-using sApp.Controllers;
 using System.Linq;
 
 namespace sApp.Views

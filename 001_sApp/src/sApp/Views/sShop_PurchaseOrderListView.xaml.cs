@@ -1,9 +1,6 @@
 using Corcav.Behaviors;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.sShop.Models;
-using sApp.sShop.ViewModels;
-using sApp.Utilities;
 using sApp.Views;
 using Syncfusion.XForms.BadgeView;
 using System;

@@ -1,6 +1,4 @@
-using sApp.Helpers;
 using sApp.Models;
-using sApp.Services;
 using sApp.Views;
 using System.Security.Cryptography;
 using Xamarin.Forms;

@@ -19,7 +19,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.ProgressBar;
 
 using Syncfusion.SfBadgeView.XForms;
-using sApp.PartialViews;
 using Xamarin.Essentials;
 using Syncfusion.XForms.TabView;
 

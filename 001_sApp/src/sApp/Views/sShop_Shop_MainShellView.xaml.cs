@@ -1,6 +1,3 @@
-using sApp.Helpers;
-using sApp.Resources.Effects;
-using sApp.Services;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;

@@ -1,7 +1,3 @@
-using sApp.Helpers;
-using sApp.Resources.Effects;
-using sApp.Resources.Languages;
-using sApp.Services;
 using sApp.ViewModels;
 using System;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using Xamarin.Forms.Xaml;
 using sApp.Models;
 using Xamarin.Forms;
-using sApp.Views.Rep;
 using System.Runtime.CompilerServices;
 
 namespace sApp.Views

@@ -1,9 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.Models;
-using sApp.Helpers;
-using sApp.Common;
-using sApp.Global;
 using sApp.ViewModels;
 
 namespace sApp.Views

@@ -1,6 +1,5 @@
 using Corcav.Behaviors;
 using sApp.Models;
-using sApp.sShop.ViewModels;
 using Syncfusion.XForms.BadgeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -8,7 +8,6 @@ using XLabs.Forms.Controls;
 using XLabs.Forms.Behaviors;
 
 using sApp.Models;
-using sApp.Controllers;
 using sApp.Views;
 using sApp.ViewModels;
 using sApp.Favorite;

@@ -1,4 +1,3 @@
-using sApp.Popup;
 using System;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
@@ -7,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.DependencyServices;
 using sApp.ViewModels;
-using sApp.Services;
 using sApp.Models;
 using static sApp.CustomRenderer.MyStackLayout;
 using sApp.Favorite;

@@ -1,4 +1,3 @@
-using sApp.Common;
 using sApp.Models;
 using Xamarin.Forms;
 using sApp.ViewModels;

@@ -1,9 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using sApp.Models;
-using sApp.Helpers;
 using sApp.ViewModels;
-using sApp.sShop.ViewModels;
 using sApp.Views;
 
 namespace sApp.Views

@@ -1,5 +1,3 @@
-using sApp.Models.Base;
-using sApp.Renders;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,3 @@
-using sPortal.Models;
-using sPortal.SQLite;
-using sPortal.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using sApp.Extension;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

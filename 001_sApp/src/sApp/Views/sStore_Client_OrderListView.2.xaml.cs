@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 using Plugin.Media;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.Essentials;
-using sApp.Models.Azure_Blob_Storage;
 using System.Resources;
 using Syncfusion.XForms.TabView;
 

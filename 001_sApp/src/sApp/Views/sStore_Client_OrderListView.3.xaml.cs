@@ -1,5 +1,4 @@
 using System.Net.NetworkInformation;
-using sConnect.Data;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,6 @@
 using Plugin.Media;
-using sApp.Convention;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.sStore.ViewModels;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using sApp.Databases;
 using sApp.Favorite;
-using sApp.Interfaces;
 using sApp.Models;
 using sApp.ViewModels;
 using System.Linq;

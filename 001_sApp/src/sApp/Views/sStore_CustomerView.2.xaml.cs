@@ -5,7 +5,6 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Corcav.Behaviors;
 
 using sApp.Models;
-using sApp.Services;
 using sApp.ViewModels;
 using sApp.Favorite;
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using sApp.Models;
-using sCommon;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

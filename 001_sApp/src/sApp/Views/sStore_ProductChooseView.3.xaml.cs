@@ -2,10 +2,6 @@ using XLabs.Forms.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
-using sLib;
-using sLib.Api.Product;
-using sLib.Api.Partner;
-using sApp.Lib;
 using sApp.Favorite;
 using System.Timers;
 

@@ -1,18 +1,12 @@
 using System;
-using sEvent;
-using sEvent.Interface;
-using sDatabaseManager;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using sApp.Services;
-using sTrackingLoad.Services;
 using FFImageLoading.Forms;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
-using static sApp.RedirectHelper;
 
 namespace sApp.Views
 {

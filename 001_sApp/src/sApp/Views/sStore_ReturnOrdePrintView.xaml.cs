@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 using sApp.Favorite;
 using sApp.DependencyServices;
-using sApp.Resource;
 using sApp.ViewModels;
 using sApp.Models;
 

@@ -2,14 +2,12 @@ using sApp.Favorite;
 using sApp.Service;
 using sApp.ViewModels;
 using Xamarin.Essentials;
-using TinyIoC;
 using sApp.Models;
 
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using sApp.Double;
 
 using Syncfusion.SfDataGrid.XForms;
 

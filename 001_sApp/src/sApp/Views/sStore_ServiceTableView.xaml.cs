@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using sApp.ViewModels;
 using sApp.Models;
 using XLabs.Forms.Behaviors;
-using sApp.Base;
 using XLabs.Forms.Controls;
 using sApp.Resx;
 using Corcav.Behaviors;

@@ -1,5 +1,4 @@
 using sApp.ViewModels;
-using sLaundry.Get;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

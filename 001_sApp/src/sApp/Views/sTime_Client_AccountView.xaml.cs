@@ -1,6 +1,5 @@
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Views.TBU;
 using sApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,8 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using sApp.DbAccess;
-using sSimpleListClass;
-using sSharedClass;
 using sApp.ViewModels;
 
 

@@ -4,7 +4,6 @@ using sApp.Favorite;
 using sApp.Models;
 using sApp.Mvvm;
 using sApp.ViewModels;
-using sApp.Views.Contents.ICares.Actions;
 using Xamarin.Forms;
 
 namespace sApp.Views.BaseCode.jalmeBex.BaseContentPage
