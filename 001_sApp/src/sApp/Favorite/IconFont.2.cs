@@ -4607,5 +4607,7 @@ namespace sApp.Favorite
         public static string SignDirectionPlus = "�";
         public static string SignDirectionRemove = "\uFFFE";
         public static string SilverwareClean = "\uFFFF";
+        public static string Gear = "\uf013";
+        public static string Search = "\ue8b6";
     }
 }
