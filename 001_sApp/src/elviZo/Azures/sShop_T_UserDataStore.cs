@@ -183,5 +183,9 @@ namespace elviZo.Azures
         }
 
         #endregion
+        public Task<IEnumerable<sShop_T_User>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -159,5 +159,9 @@ namespace elviZo.Azures
         }
 
         #endregion
+        public Task<IEnumerable<sShop_T_Vendor>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

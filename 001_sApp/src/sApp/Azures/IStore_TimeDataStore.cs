@@ -35,6 +35,5 @@ namespace sApp.Azures
         Task<IEnumerable<T>> GetItemsAsync(Guid id, string filter);
         Task<T> GetItemAsync(string s = "");
         Task<IEnumerable<T>> GetItemsAsync();
-        Task<IEnumerable<T>> GetItemsAsync(string s = "");
     }
 }

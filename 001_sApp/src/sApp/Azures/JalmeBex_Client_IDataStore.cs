@@ -23,10 +23,6 @@ namespace sApp.Azures
         Task<T> GetItemAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "");
         Task<T> GetItemAsync(string[] sObjectArray);
         Task<IEnumerable<T>> GetItemsAsync();
-        /// <summary>
-        /// The default filter is "order". What it selects is up to the implementation.
-        /// </summary>
-        Task<IEnumerable<T>> GetItemsAsync(Guid id, string filter = "order");
         Task<IEnumerable<T>> GetItemsAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "");
         Task<IEnumerable<T>> GetItemsAsync(string[] sObjectArray);
         /// <summary>
@@ -54,7 +50,6 @@ namespace sApp.Azures
         Task<T> GetItemAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "");
         Task<T> GetItemAsync(string[] sObjectArray);
         Task<IEnumerable<T>> GetItemsAsync();
-        Task<IEnumerable<T>> GetItemsAsync(Guid id, string filter = "order");
         Task<IEnumerable<T>> GetItemsAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "");
         Task<IEnumerable<T>> GetItemsAsync(string[] sObjectArray);
     }

@@ -101,5 +101,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sApp.Models.sShop_T_Customer> rows { get; set; }
         }
+        public Task<IEnumerable<sShop_T_Customer>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

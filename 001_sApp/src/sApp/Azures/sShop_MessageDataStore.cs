@@ -125,5 +125,9 @@ namespace sApp.Azures
 
 
         }
+        public Task<IEnumerable<sShop_T_Message>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -107,5 +107,9 @@ namespace sApp.Azures
 
 
         }
+        public Task<IEnumerable<sShop_T_Product>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

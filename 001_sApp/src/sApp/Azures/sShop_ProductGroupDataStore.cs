@@ -96,5 +96,9 @@ namespace sApp.Azures
 
 
         }
+        public Task<IEnumerable<sShop_T_ProductGroup>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -103,5 +103,9 @@ namespace sApp.Azures
 
 
         }
+        public Task<IEnumerable<sShop_T_PurchaseList>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -115,5 +115,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sShop_T_Shop> rows { get; set; }
         }
+        public Task<IEnumerable<sShop_T_Shop>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

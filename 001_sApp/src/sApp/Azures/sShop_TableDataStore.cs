@@ -112,5 +112,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sShop_T_Table> rows { get; set; }
         }
+        public Task<IEnumerable<sShop_T_Table>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -110,5 +110,9 @@ namespace sApp.Azures
             var json = await client.GetStringAsync($"/api/TableStatus/" + s);
             return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<sShop_T_TableStatus>>(json); });
         }
+        public Task<IEnumerable<sShop_T_TableStatus>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -114,5 +114,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sShop_V_TopSale> rows { get; set; }
         }
+        public Task<IEnumerable<sShop_V_TopSale>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -113,5 +113,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sShop_T_Unit> rows { get; set; }
         }
+        public Task<IEnumerable<sShop_T_Unit>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

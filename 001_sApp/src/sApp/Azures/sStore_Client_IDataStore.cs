@@ -14,10 +14,6 @@ namespace sApp.Azures
         Task<T> GetItemAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "");
         Task<T> GetItemAsync(string[] sObjectArray);
         Task<IEnumerable<T>> GetItemsAsync();
-        /// <summary>
-        /// The filter defaults to "order", as in the store interface.
-        /// </summary>
-        Task<IEnumerable<T>> GetItemsAsync(Guid id, string filter = "order");
         Task<IEnumerable<T>> GetItemsAsync(string sObjectA = "", string sObjectB = "", string sObjectC = "");
         Task<IEnumerable<T>> GetItemsAsync(string[] sObjectArray);
         /// <summary>

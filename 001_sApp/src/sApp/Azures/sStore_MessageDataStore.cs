@@ -207,5 +207,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sStore_T_Message> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_Message>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

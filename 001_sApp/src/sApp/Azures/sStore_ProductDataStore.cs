@@ -204,5 +204,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sStore_T_Product> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_Product>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -210,6 +210,10 @@ namespace sApp.Azures
         {
             public IEnumerable<sStore_T_ReceiveOrder> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_ReceiveOrder>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 
 }

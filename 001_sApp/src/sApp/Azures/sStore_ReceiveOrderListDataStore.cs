@@ -216,6 +216,10 @@ namespace sApp.Azures
         {
             public IEnumerable<sStore_T_ReceiveOrderList> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_ReceiveOrderList>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 
 }

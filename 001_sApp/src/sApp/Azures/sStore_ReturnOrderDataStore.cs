@@ -203,6 +203,10 @@ namespace sApp.Azures
         {
             public IEnumerable<sStore_T_ReturnOrder> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_ReturnOrder>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 
 }

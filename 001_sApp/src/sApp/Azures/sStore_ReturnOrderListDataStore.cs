@@ -195,5 +195,9 @@ namespace sApp.Azures
         {
             public IEnumerable<sStore_T_ReturnOrderList> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_ReturnOrderList>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

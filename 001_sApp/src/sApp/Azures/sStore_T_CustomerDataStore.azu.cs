@@ -186,5 +186,9 @@ namespace sApp.Azures {
         public class ItemList {
             public IEnumerable<sStore_T_Customer> rows { get; set; }
         }
+        public Task<IEnumerable<sStore_T_Customer>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

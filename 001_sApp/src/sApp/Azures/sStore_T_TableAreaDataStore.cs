@@ -197,5 +197,9 @@ namespace sApp.Azures
 
         }
 
+        public Task<IEnumerable<sStore_TableArea>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -247,5 +247,9 @@ namespace sApp.Azures
                 return null;
             }
         }
+        public Task<IEnumerable<sStore_Table>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -122,5 +122,9 @@ namespace sApp.Azures
             });
             return result;
         }
+        public Task<IEnumerable<sTime_T_SchoolMessage>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -195,5 +195,9 @@ namespace sApp.Azures
             return result;
 
         }
+        public Task<IEnumerable<sTime_T_Message>> GetItemsAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
+        }
     }
 }
