@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Windows.Input;
-using Microcharts;
 using sApp.Models;
 using sApp.Views;
 using sApp.Favorite;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using XLabs.Forms.Services;
 using XLabs.Ioc;
 using sApp.ViewModels.sShop.View;
-using Microcharts;
 using sApp.Models;
 using ZXing.Net.Mobile.Forms;
 using Plugin.Media;

@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using Microcharts;
 using Newtonsoft.Json;
 using sApp.Favorite;
 using sApp.InterfaceCustom;
