@@ -1,0 +1,30 @@
+// Stand-in for namespaces of Syncfusion's libraries that the app imports (using/xmlns) without using any
+// member of them. An empty internal class makes each namespace exist; nothing else is here.
+
+namespace Syncfusion.DataSource.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Syncfusion.DataSource.Events
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Syncfusion.Data
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Syncfusion.Data.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

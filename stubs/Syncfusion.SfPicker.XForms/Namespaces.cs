@@ -1,0 +1,23 @@
+// Stand-in for namespaces of Syncfusion's libraries that the app imports (using/xmlns) without using any
+// member of them. An empty internal class makes each namespace exist; nothing else is here.
+
+namespace Syncfusion.SfPicker.XForms
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Syncfusion.XForms.Picker
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Syncfusion.XForms.Pickers
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
