@@ -1,9 +1,9 @@
 // Stand-in for Syncfusion.SfDataGrid.XForms.SfDataGrid (assembly Syncfusion.SfDataGrid.XForms): a grid
 // that holds its ItemsSource and Columns (made from the record's properties when AutoGenerateColumns is
 // on and none are given), sorts by a column when AllowSorting is on, keeps the selected record, and
-// sizes its rows: row 0 is the header, row i the i-th record; each row's height is asked of
-// QueryRowHeight (as the real grid does when it lays rows out), else RowHeight. GetRowHeight measures
-// a row from its text. TapRow does what a touch on a record does.
+// sizes its rows: row 0 is the header, row i the i-th record; when RowHeights is read after a change,
+// each row's height is asked of QueryRowHeight, else it is RowHeight. GetRowHeight measures a row from
+// its text. TapRow does what a touch on a record does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -107,18 +107,21 @@ namespace Syncfusion.SfDataGrid.XForms
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, record, Records.ToList().IndexOf(record)));
         }
 
-        /// <summary>The height a row's text needs: its most lines at the cell text size, plus padding.</summary>
-        internal double MeasureRow(int rowIndex)
+        /// <summary>
+        /// The height a row's text needs (row 0 is the header): its most lines at the cell text size, plus
+        /// padding. Columns named in excludedColumns (by MappingName) are not measured.
+        /// </summary>
+        public double GetRowHeight(int rowIndex, IEnumerable<string> excludedColumns = null)
         {
             IReadOnlyList<object> shown = Records;
             double columnWidth = Width > 0 && Columns.Count > 0 ? Width / Columns.Count : double.PositiveInfinity;
             double height = 0;
-            foreach (GridColumn column in Columns)
+            foreach (GridColumn column in Columns.Where(c => excludedColumns == null || !excludedColumns.Contains(c.MappingName)))
             {
                 string text = rowIndex == 0 ? column.HeaderText : column.GetCellText(shown[rowIndex - 1]);
                 double size = rowIndex == 0 ? column.HeaderCellTextSize : column.CellTextSize;
-                int charsPerLine = Math.Max(1, (int)(columnWidth / (size * 0.55)));
-                int lines = (text ?? "").Split('\n').Sum(line => Math.Max(1, (line.Length + charsPerLine - 1) / charsPerLine));
+                int charsPerLine = Math.Max(1, (int)Math.Min(int.MaxValue, columnWidth / (size * 0.55)));
+                int lines = (text ?? "").Split('\n').Sum(line => Math.Max(1, (int)Math.Ceiling((double)line.Length / charsPerLine)));
                 height = Math.Max(height, lines * size * 1.3 + 8);
             }
             return height;
@@ -184,12 +187,12 @@ namespace Syncfusion.SfDataGrid.XForms
         }
     }
 
-    /// <summary>GetRowHeight as the app calls it, both as dataGrid.GetRowHeight(i) and SfDataGridHelpers.GetRowHeight(grid, i).</summary>
+    /// <summary>GetRowHeight as the app also calls it: SfDataGridHelpers.GetRowHeight(grid, i[, excludedColumns]).</summary>
     public static class SfDataGridHelpers
     {
-        public static double GetRowHeight(this SfDataGrid dataGrid, int rowIndex)
+        public static double GetRowHeight(SfDataGrid dataGrid, int rowIndex, IEnumerable<string> excludedColumns = null)
         {
-            return dataGrid.MeasureRow(rowIndex);
+            return dataGrid.GetRowHeight(rowIndex, excludedColumns);
         }
     }
 }

@@ -98,6 +98,23 @@ namespace Syncfusion.ListView.XForms
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item, index));
         }
 
+        /// <summary>Closes every group.</summary>
+        public void CollapseAll()
+        {
+            if (DataSource == null)
+                return;
+            DataSource.Source = ItemsSource;
+            foreach (GroupResult group in DataSource.Groups)
+                DataSource.SetExpanded(group, false);
+            views = null;
+        }
+
+        /// <summary>Makes the views again from the current items.</summary>
+        public void RefreshView()
+        {
+            views = null;
+        }
+
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
