@@ -1,4 +1,4 @@
-using elviZo.Data;
+using sApp.Data;
 using elviZo.Models;
 using elviZo.Views;
 using System;

@@ -14,7 +14,7 @@ namespace elviZo.Views
 
             InitializeComponent();
             // Card tap commands and IsBusy bind to this view model.
-            BindingContext = new ViewModels.ExtraViewModel();
+            BindingContext = new sApp.ViewModels.ExtraViewModel();
         }
     }
 }

@@ -1,4 +1,4 @@
-using elviZo.DependencyServices;
+using sApp.DependencyServices;
 using Syncfusion.XForms.TabView;
 
 using System;

@@ -19,7 +19,7 @@ namespace sApp.ViewModels
             {
                 // Navigation errors are caught and ignored, for example when MainPage is not a
                 // NavigationPage.
-                await Application.Current.MainPage.Navigation.PushAsync(new Views.EVDictView());
+                await Application.Current.MainPage.Navigation.PushAsync(new elviZo.Views.EVDictView());
             }
             catch (Exception ex)
             {

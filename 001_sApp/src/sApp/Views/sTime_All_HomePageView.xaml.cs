@@ -3,7 +3,7 @@ namespace sApp.Views
 	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class sTime_All_HomePageView : global::Xamarin.Forms.ContentPage
 	{
-		public sApp.ViewModels.sTime_All_SchoolMessageViewModel VmsTime_All_SchoolMessageViewModel { get; set; }
+		public elviZo.ViewModels.sTime_All_SchoolMessageViewModel VmsTime_All_SchoolMessageViewModel { get; set; }
 
 		/// <summary>
 		/// Page for the announcements list and the news browser; the view model comes from
@@ -13,7 +13,7 @@ namespace sApp.Views
 		{
 			global::Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 			InitializeComponent();
-			VmsTime_All_SchoolMessageViewModel = global::Xamarin.Forms.DependencyService.Get<sApp.ViewModels.sTime_All_SchoolMessageViewModel>();
+			VmsTime_All_SchoolMessageViewModel = global::Xamarin.Forms.DependencyService.Get<elviZo.ViewModels.sTime_All_SchoolMessageViewModel>();
 			BindingContext = VmsTime_All_SchoolMessageViewModel;
 		}
 

@@ -10,7 +10,7 @@ namespace sApp.Views
     public partial class sTime_Client_LoginView: global::Xamarin.Forms.ContentPage 
     {
         
-        public sApp.ViewModels.sTime_All_LoginViewModel VmsTime_LoginViewModel 
+        public elviZo.ViewModels.sTime_All_LoginViewModel VmsTime_LoginViewModel 
         {
             
             get; set;

@@ -30,8 +30,8 @@ namespace sApp.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var root = new Grid();
             root.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
