@@ -53,10 +53,13 @@ namespace sApp.ViewModels
                     IsBusy = true;
                     try
                     {
-                        var items = await DataStore.GetItemsAsync(ClassTeacher.IdClass.Value, "all");
-                        this.Items = new ObservableCollection<sTime_T_Student>(items ?? Enumerable.Empty<sTime_T_Student>());
+                        var items = await DataStore.GetItemsAsync();
+                        this.Items = new ObservableCollection<sTime_T_Student>(items.Where(s => s.IdClass == ClassTeacher.IdClass));
                         foreach (var name in new[] { "TotalAbsent", "TotalLate", "TotalOnTime", "TotalAbsent2", "TotalLate2", "TotalOnTime2", "ClassTeacher", "CurrentDateEx" })
                             RaisePropertyChanged(name);
+                    }
+                    catch (Exception)
+                    {
                     }
                     finally
                     {
