@@ -1,0 +1,504 @@
+// Stands in for the phone's screen: the pages on top, their toolbar items and tabs, each visible element with
+// its type, x:Name, text, placeholder and value, list items through their item templates, the top popup and the
+// alert on top, as indented text; and what a touch on each thing does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace Host
+{
+    // One thing on the screen and what touching it does.
+    public sealed class Node
+    {
+        public Element Element;
+        public string Name, Text, Placeholder;
+        public int? Index;
+        public Action Tap;
+        public Element Owner;
+        public Action<string> Type, Select;
+
+        // Whether the thing that takes the touch is enabled.
+        public bool Enabled => !(Owner is VisualElement visual && !visual.IsEnabled) && !(Owner is MenuItem item && !item.IsEnabled);
+    }
+
+    // One row of a list-like control: its view (made from the item template and bound to the item) or its text,
+    // and what touching it does.
+    public sealed class ListItem
+    {
+        public object Item;
+        public View View;
+        public string Text;
+        public Action Tap;
+        public bool Header, Selected;
+    }
+
+    public sealed class ScreenText
+    {
+        // How list-like controls show their rows: each gives the rows of a control it knows, or null.
+        // A stand-in list control (SfListView, SfDataGrid ...) is added here.
+        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, TemplatedRows };
+
+        static readonly MethodInfo NameOf = typeof(NameScope).GetMethod("NameOf", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>> Realized = new ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>>();
+
+        readonly StringBuilder text = new StringBuilder();
+        readonly List<NameScope> scopes = new List<NameScope>();
+        public readonly List<Node> Nodes = new List<Node>();
+        int touchFrom;
+
+        public ScreenText(Phone phone)
+        {
+            var depth = 0;
+            foreach (var page in phone.Pages())
+            {
+                Page(page, depth++, page == phone.App.MainPage ? "" : phone.App.MainPage.Navigation.ModalStack.Contains(page) ? "modal " : "");
+            }
+            var popups = Phone.Popups();
+            if (popups.Count > 0)
+            {
+                touchFrom = Nodes.Count;
+                Page(popups[popups.Count - 1], 0, "popup ");
+            }
+            switch (phone.Alert)
+            {
+                case AlertArguments a:
+                    Line(0, "ALERT" + Quote(a.Title) + Quote(a.Message) + Buttons(a.Accept, a.Cancel));
+                    break;
+                case ActionSheetArguments s:
+                    Line(0, "ACTIONS" + Quote(s.Title) + Buttons(s.Buttons.Concat(new[] { s.Destruction, s.Cancel }).ToArray()));
+                    break;
+                case PromptArguments p:
+                    Line(0, "PROMPT" + Quote(p.Title) + Quote(p.Message) + " text:" + Quote(phone.Prompted ?? p.InitialValue) + " (" + p.Placeholder + ")" + Buttons(p.Accept, p.Cancel));
+                    break;
+            }
+        }
+
+        public string Text => text.ToString();
+
+        // The thing a command means: by x:Name, by its text or placeholder, by its index in a list, or by a part of
+        // its text; only among the top popup's things when a popup is shown.
+        public Node Find(string key, Func<Node, bool> can, bool loose = true)
+        {
+            var nodes = Nodes.Skip(touchFrom).Where(can).ToList();
+            bool Is(string s) => string.Equals(s?.Trim(), key, StringComparison.OrdinalIgnoreCase);
+            return nodes.FirstOrDefault(n => n.Name == key)
+                ?? nodes.FirstOrDefault(n => Is(n.Text) || Is(n.Placeholder))
+                ?? nodes.FirstOrDefault(n => n.Index != null && n.Index.ToString() == key)
+                ?? (loose ? nodes.FirstOrDefault(n => n.Text != null && n.Text.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0) : null);
+        }
+
+        void Page(Page page, int depth, string mark)
+        {
+            var own = NameScope.GetNameScope(page) as NameScope;
+            if (own != null)
+            {
+                scopes.Add(own);
+            }
+            var line = mark + page.GetType().Name + Quote(page.Title);
+            if (page is NavigationPage navigation)
+            {
+                line += navigation.Navigation.NavigationStack.Count > 1 ? " (back)" : "";
+            }
+            Line(depth, line);
+            if (page is MultiPage<Page> tabs)
+            {
+                var titles = tabs.Children.Select(c => c == tabs.CurrentPage ? "[" + c.Title + "]" : c.Title);
+                Line(depth + 1, "tabs: " + string.Join(" | ", titles));
+                Nodes.Add(new Node { Element = page, Name = Name(page) ?? "tabs", Select = s => tabs.CurrentPage = Pick(tabs.Children, s, c => c.Title) ?? tabs.CurrentPage });
+                foreach (var child in tabs.Children)
+                {
+                    Nodes.Add(new Node { Element = child, Text = child.Title, Tap = () => tabs.CurrentPage = child, Owner = page });
+                }
+            }
+            if (page.ToolbarItems.Count > 0)
+            {
+                Line(depth + 1, "toolbar: " + string.Join(" ", page.ToolbarItems.Select(t => "[" + t.Text + "]")));
+                foreach (var item in page.ToolbarItems)
+                {
+                    Nodes.Add(new Node { Element = item, Name = Name(item), Text = item.Text, Tap = () => ((IMenuItemController)item).Activate(), Owner = item });
+                }
+            }
+            if (!(page is IPageContainer<Page>))
+            {
+                foreach (var child in page.LogicalChildren)
+                {
+                    Walk(child, depth + 1, null, null);
+                }
+            }
+            if (own != null)
+            {
+                scopes.Remove(own);
+            }
+        }
+
+        void Walk(Element element, int depth, Action around, Element aroundOwner)
+        {
+            var visual = element as VisualElement;
+            if (visual != null && !visual.IsVisible || element is Page)
+            {
+                return;
+            }
+            var node = new Node { Element = element, Name = Name(element) };
+            var own = NameScope.GetNameScope(element) as NameScope;
+            if (own != null)
+            {
+                scopes.Add(own);
+            }
+            var value = Describe(element, node);
+            node.Tap = Touch(element);
+            node.Owner = node.Tap != null ? element : aroundOwner;
+            node.Tap = node.Tap ?? around;
+            Nodes.Add(node);
+            var line = element.GetType().Name + (node.Name == null ? "" : " #" + node.Name) + Quote(node.Text)
+                + (string.IsNullOrEmpty(node.Placeholder) ? "" : " (" + node.Placeholder + ")") + (value == null ? "" : " = " + value)
+                + (visual != null && !visual.IsEnabled ? " [disabled]" : "") + (element is View v && v.GestureRecognizers.Any() ? " (tap)" : "");
+            Line(depth, line);
+            var rows = element is View view ? Lists.Select(l => l(view)).FirstOrDefault(r => r != null) : null;
+            if (rows != null)
+            {
+                var index = 0;
+                node.Select = s => Pick(rows.Where(r => !r.Header).ToList(), s, r => r.Text ?? Texts(r.View))?.Tap?.Invoke();
+                foreach (var row in rows)
+                {
+                    var item = new Node { Element = row.View ?? element, Text = row.Text, Tap = row.Tap, Owner = element, Index = row.Header ? (int?)null : index++ };
+                    Nodes.Add(item);
+                    Line(depth + 1, (row.Header ? "--" : "[" + item.Index + "]" + (row.Selected ? "*" : "")) + Quote(row.Text));
+                    if (row.View != null)
+                    {
+                        Walk(row.View, depth + 2, row.Tap ?? around, row.Tap != null ? element : aroundOwner);
+                    }
+                }
+            }
+            else
+            {
+                foreach (var child in element.LogicalChildren)
+                {
+                    Walk(child, depth + 1, node.Tap, node.Owner);
+                }
+            }
+            if (own != null)
+            {
+                scopes.Remove(own);
+            }
+        }
+
+        // Fills the node's text and placeholder, and gives the element's value.
+        static string Describe(Element element, Node node)
+        {
+            switch (element)
+            {
+                case Label label:
+                    node.Text = label.FormattedText?.ToString() ?? label.Text;
+                    return null;
+                case Button button:
+                    node.Text = button.Text;
+                    return null;
+                case Entry entry:
+                    node.Text = entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text;
+                    node.Placeholder = entry.Placeholder;
+                    node.Type = s => entry.Text = s;
+                    return null;
+                case Editor editor:
+                    node.Text = editor.Text;
+                    node.Placeholder = editor.Placeholder;
+                    node.Type = s => editor.Text = s;
+                    return null;
+                case SearchBar search:
+                    node.Text = search.Text;
+                    node.Placeholder = search.Placeholder;
+                    node.Type = s => search.Text = s;
+                    return null;
+                case Picker picker:
+                    node.Placeholder = picker.Title;
+                    node.Select = s => picker.SelectedIndex = picker.Items.IndexOf(Pick(picker.Items, s, i => i));
+                    return (picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? Quote(picker.Items[picker.SelectedIndex]).Trim() : "none")
+                        + " of " + string.Join(" | ", picker.Items);
+                case DatePicker date:
+                    node.Type = s => date.Date = DateTime.Parse(s, CultureInfo.InvariantCulture);
+                    return date.Date.ToString(date.Format);
+                case TimePicker time:
+                    node.Type = s => time.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture);
+                    return DateTime.Today.Add(time.Time).ToString(time.Format);
+                case Switch toggle:
+                    return toggle.IsToggled ? "on" : "off";
+                case CheckBox check:
+                    return check.IsChecked ? "[x]" : "[ ]";
+                case RadioButton radio:
+                    node.Text = radio.Content?.ToString();
+                    return radio.IsChecked ? "(o)" : "( )";
+                case Stepper stepper:
+                    node.Type = s => stepper.Value = double.Parse(s, CultureInfo.InvariantCulture);
+                    return stepper.Value.ToString();
+                case Slider slider:
+                    node.Type = s => slider.Value = double.Parse(s, CultureInfo.InvariantCulture);
+                    return slider.Value.ToString();
+                case ProgressBar progress:
+                    return progress.Progress.ToString();
+                case ActivityIndicator busy:
+                    return busy.IsRunning ? "running" : "stopped";
+                case Image image:
+                    return Source(image.Source);
+                case ImageButton imageButton:
+                    return Source(imageButton.Source);
+                case WebView web:
+                    return (web.Source as UrlWebViewSource)?.Url ?? (web.Source != null ? "html" : null);
+                default:
+                    return null;
+            }
+        }
+
+        // What a finger on the element does, if anything.
+        static Action Touch(Element element)
+        {
+            switch (element)
+            {
+                case Button button:
+                    return button.SendClicked;
+                case ImageButton imageButton:
+                    return imageButton.SendClicked;
+                case Switch toggle:
+                    return () => toggle.IsToggled = !toggle.IsToggled;
+                case CheckBox check:
+                    return () => check.IsChecked = !check.IsChecked;
+                case RadioButton radio:
+                    return () => radio.IsChecked = true;
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    return () =>
+                    {
+                        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                        {
+                            tap.SendTapped(view);
+                        }
+                    };
+                default:
+                    return null;
+            }
+        }
+
+        // ListView: its cells, grouped under their headers where it groups; a touch taps the row.
+        static IList<ListItem> ListViewRows(View view)
+        {
+            if (!(view is ListView list))
+            {
+                return null;
+            }
+            var rows = new List<ListItem>();
+            if (list.Header is View header)
+            {
+                rows.Add(new ListItem { View = header, Header = true });
+            }
+            var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            if (list.IsGroupingEnabled)
+            {
+                for (var g = 0; g < cells.Count; g++)
+                {
+                    var group = cells.GetGroup(g);
+                    rows.Add(Row(group.HeaderContent, null));
+                    rows[rows.Count - 1].Header = true;
+                    for (var i = 0; i < group.Count; i++)
+                    {
+                        int gi = g, ii = i;
+                        var cell = group[i];
+                        rows.Add(Row(cell, () => list.NotifyRowTapped(gi, ii, cell)));
+                    }
+                }
+            }
+            else
+            {
+                for (var i = 0; i < cells.Count; i++)
+                {
+                    int ii = i;
+                    var cell = cells[i];
+                    rows.Add(Row(cell, () => list.NotifyRowTapped(ii, cell)));
+                }
+            }
+            if (list.Footer is View footer)
+            {
+                rows.Add(new ListItem { View = footer, Header = true });
+            }
+            return rows;
+
+            ListItem Row(Cell cell, Action tap)
+            {
+                var row = new ListItem { Item = cell?.BindingContext, Tap = tap, Selected = cell?.BindingContext != null && cell.BindingContext == list.SelectedItem };
+                switch (cell)
+                {
+                    case ViewCell viewCell:
+                        row.View = viewCell.View;
+                        break;
+                    case TextCell textCell:
+                        row.Text = textCell.Text + (string.IsNullOrEmpty(textCell.Detail) ? "" : " / " + textCell.Detail);
+                        break;
+                    case SwitchCell switchCell:
+                        row.Text = switchCell.Text + (switchCell.On ? " on" : " off");
+                        break;
+                    case EntryCell entryCell:
+                        row.Text = entryCell.Label + " " + entryCell.Text;
+                        break;
+                }
+                return row;
+            }
+        }
+
+        // CollectionView, CarouselView: items through the item template, under group headers where grouped; a
+        // touch selects the item where the view selects.
+        static IList<ListItem> ItemsViewRows(View view)
+        {
+            if (!(view is ItemsView items))
+            {
+                return null;
+            }
+            var rows = new List<ListItem>();
+            var selectable = items as SelectableItemsView;
+            var grouped = items as GroupableItemsView;
+            foreach (var row in items.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+            {
+                if (grouped != null && grouped.IsGrouped && row is IEnumerable group)
+                {
+                    var header = Realize(grouped.GroupHeaderTemplate, row, items);
+                    rows.Add(new ListItem { Item = row, View = header, Text = header == null ? row.ToString() : null, Header = true });
+                    rows.AddRange(group.Cast<object>().Select(Item));
+                }
+                else
+                {
+                    rows.Add(Item(row));
+                }
+            }
+            if (rows.Count == 0 && items.EmptyView != null)
+            {
+                rows.Add(new ListItem { View = items.EmptyView as View, Text = items.EmptyView is View ? null : items.EmptyView.ToString(), Header = true });
+            }
+            return rows;
+
+            ListItem Item(object item)
+            {
+                var row = new ListItem { Item = item, View = Realize(items.ItemTemplate, item, items), Text = items.ItemTemplate == null ? item?.ToString() : null };
+                if (selectable != null && selectable.SelectionMode == SelectionMode.Single)
+                {
+                    row.Tap = () => selectable.SelectedItem = item;
+                    row.Selected = Equals(selectable.SelectedItem, item);
+                }
+                else if (selectable != null && selectable.SelectionMode == SelectionMode.Multiple)
+                {
+                    row.Tap = () =>
+                    {
+                        if (!selectable.SelectedItems.Remove(item))
+                        {
+                            selectable.SelectedItems.Add(item);
+                        }
+                    };
+                    row.Selected = selectable.SelectedItems.Contains(item);
+                }
+                return row;
+            }
+        }
+
+        // Any other control with an ItemsSource and an ItemTemplate: its items through the template; a touch sets
+        // its SelectedItem, where it has one.
+        static IList<ListItem> TemplatedRows(View view)
+        {
+            var type = view.GetType();
+            var source = type.GetProperty("ItemsSource");
+            var template = type.GetProperty("ItemTemplate");
+            if (source == null || template == null)
+            {
+                return null;
+            }
+            var selected = type.GetProperty("SelectedItem");
+            return ((IEnumerable)source.GetValue(view))?.Cast<object>().Select(item => new ListItem
+            {
+                Item = item,
+                View = Realize(template.GetValue(view) as DataTemplate, item, view),
+                Text = template.GetValue(view) == null ? item?.ToString() : null,
+                Tap = selected?.CanWrite == true ? () => selected.SetValue(view, item) : (Action)null,
+                Selected = selected != null && Equals(selected.GetValue(view), item),
+            }).ToList() ?? new List<ListItem>();
+        }
+
+        // The view a template makes for an item, bound to the item, inside the list; made once per list and item.
+        public static View Realize(DataTemplate template, object item, Element list)
+        {
+            if (template is DataTemplateSelector selector)
+            {
+                template = selector.SelectTemplate(item, list);
+            }
+            if (template == null)
+            {
+                return null;
+            }
+            var made = Realized.GetOrCreateValue(list);
+            if (!made.TryGetValue((template, item), out var view))
+            {
+                var content = template.CreateContent();
+                view = content as View ?? (content as ViewCell)?.View;
+                if (content is BindableObject bindable)
+                {
+                    bindable.BindingContext = item;
+                }
+                if (content is Element element)
+                {
+                    element.Parent = list;
+                }
+                made[(template, item)] = view;
+            }
+            return view;
+        }
+
+        string Name(Element element)
+        {
+            for (var i = scopes.Count - 1; i >= 0; i--)
+            {
+                if (NameOf.Invoke(scopes[i], new object[] { element }) is string name)
+                {
+                    return name;
+                }
+            }
+            return null;
+        }
+
+        static string Texts(View view) => view == null ? null : string.Join(" ", Descendants(view).OfType<Label>().Select(l => l.Text));
+
+        static IEnumerable<Element> Descendants(Element element) => new[] { element }.Concat(element.LogicalChildren.SelectMany(Descendants));
+
+        // The item meant by an index or by (a part of) its text.
+        static T Pick<T>(IList<T> items, string key, Func<T, string> text) where T : class
+        {
+            if (int.TryParse(key, out var index) && index >= 0 && index < items.Count)
+            {
+                return items[index];
+            }
+            return items.FirstOrDefault(i => string.Equals(text(i), key, StringComparison.OrdinalIgnoreCase))
+                ?? items.FirstOrDefault(i => text(i)?.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0);
+        }
+
+        static string Source(ImageSource source)
+        {
+            switch (source)
+            {
+                case FileImageSource file:
+                    return file.File;
+                case UriImageSource uri:
+                    return uri.Uri?.ToString();
+                case FontImageSource font:
+                    return "glyph " + font.Glyph;
+                case null:
+                    return null;
+                default:
+                    return "(" + source.GetType().Name + ")";
+            }
+        }
+
+        static string Quote(string s) => string.IsNullOrEmpty(s) ? "" : " \"" + s.Replace("\n", "\\n") + "\"";
+
+        static string Buttons(params string[] buttons) => string.Concat(buttons.Where(b => b != null).Select(b => " [" + b + "]"));
+
+        void Line(int depth, string line) => text.Append(' ', depth * 2).Append(line.TrimStart()).Append('\n');
+    }
+}
