@@ -1,6 +1,6 @@
 // Stands in for the phone that runs sApp: starts the app as Android's Xamarin.Forms would (platform services,
 // sApp.Droid's DependencyService registrations, the backend setting, OnStart, pages appearing as they come to
-// the top), shows its screen as text and touches it: tap, type, select, back, scan, show.
+// the top), shows its screen as text and touches it: tap, hold (long press), type, select, back, scan, show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,7 +87,7 @@ namespace Host
             return loop.Run(() => new ScreenText(this).Text) + errors + string.Concat(Notes.Select(n => n + "\n"));
         }
 
-        // Runs one command (tap, type, select, back, scan, show), waits for the app to settle and gives the screen,
+        // Runs one command (tap, hold, type, select, back, scan, show), waits for the app to settle and gives the screen,
         // led by a line starting with "??" when the command could not be done.
         public string Do(string command)
         {
@@ -225,7 +225,9 @@ namespace Host
                 case "back":
                     return Back();
                 case "tap":
-                    return Alert != null ? Answer(rest) : Tap(rest);
+                    return Alert != null ? Answer(rest) : Tap(rest, n => n.Tap);
+                case "hold":
+                    return Alert != null ? "?? answer the alert first" : Tap(rest, n => n.Hold);
                 case "type":
                     if (Alert is PromptArguments)
                     {
@@ -238,23 +240,24 @@ namespace Host
                 case "scan":
                     return Scan(rest);
                 default:
-                    return "?? commands: tap <name|text|index>, type <name> <text>, select <name> <index|text>, back, scan <code>, show, quit";
+                    return "?? commands: tap <name|text|index>, hold <name|text|index>, type <name> <text>, select <name> <index|text>, back, scan <code>, show, quit";
             }
         }
 
-        string Tap(string key)
+        // A finger on the thing named (by x:Name, text or list index) taps or holds it, or what holds it.
+        string Tap(string key, Func<Node, Action<Element>> touch)
         {
-            var screen = new ScreenText(this);
-            var node = screen.Find(key, n => n.Tap != null);
+            var node = new ScreenText(this).Find(key, n => n.Taker(touch) != null);
             if (node == null)
             {
-                return "?? nothing to tap: " + key;
+                return "?? nothing to touch: " + key;
             }
-            if (!node.Enabled)
+            var taker = node.Taker(touch);
+            if (!taker.Enabled)
             {
                 return "?? disabled: " + key;
             }
-            node.Tap();
+            touch(taker)(node.Element);
             return null;
         }
 

@@ -1,5 +1,5 @@
 // Stands in for the phone's screen and touch: prints the app's current page, then reads one command a line
-// (tap, type, select, back, scan, show, quit) and prints the page again after each.
+// (tap, hold, type, select, back, scan, show, quit) and prints the page again after each.
 using System;
 using System.IO;
 

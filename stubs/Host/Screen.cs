@@ -11,21 +11,33 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using XLabs.Forms.Behaviors;
+using XLabs.Forms.Controls;
 
 namespace Host
 {
-    // One thing on the screen and what touching it does.
+    // One thing on the screen, inside its parent, and what a touch on it does (given the element under the finger).
     public sealed class Node
     {
         public Element Element;
+        public Node Parent;
         public string Name, Text, Placeholder;
         public int? Index;
-        public Action Tap;
-        public Element Owner;
+        public Action<Element> Tap, Hold;
         public Action<string> Type, Select;
 
-        // Whether the thing that takes the touch is enabled.
-        public bool Enabled => !(Owner is VisualElement visual && !visual.IsEnabled) && !(Owner is MenuItem item && !item.IsEnabled);
+        // The node that takes a touch made on this one: itself or the nearest one around it that can.
+        public Node Taker(Func<Node, Action<Element>> touch)
+        {
+            var node = this;
+            while (node != null && touch(node) == null)
+            {
+                node = node.Parent;
+            }
+            return node;
+        }
+
+        public bool Enabled => !(Element is VisualElement visual && !visual.IsEnabled) && !(Element is MenuItem item && !item.IsEnabled);
     }
 
     // One row of a list-like control: its view (made from the item template and bound to the item) or its text,
@@ -82,15 +94,15 @@ namespace Host
 
         public string Text => text.ToString();
 
-        // The thing a command means: by x:Name, by its text or placeholder, by its index in a list, or by a part of
+        // The thing a command means: by x:Name, by its index in a list, by its text or placeholder, or by a part of
         // its text; only among the top popup's things when a popup is shown.
         public Node Find(string key, Func<Node, bool> can, bool loose = true)
         {
             var nodes = Nodes.Skip(touchFrom).Where(can).ToList();
             bool Is(string s) => string.Equals(s?.Trim(), key, StringComparison.OrdinalIgnoreCase);
             return nodes.FirstOrDefault(n => n.Name == key)
-                ?? nodes.FirstOrDefault(n => Is(n.Text) || Is(n.Placeholder))
                 ?? nodes.FirstOrDefault(n => n.Index != null && n.Index.ToString() == key)
+                ?? nodes.FirstOrDefault(n => Is(n.Text) || Is(n.Placeholder))
                 ?? (loose ? nodes.FirstOrDefault(n => n.Text != null && n.Text.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0) : null);
         }
 
@@ -114,7 +126,7 @@ namespace Host
                 Nodes.Add(new Node { Element = page, Name = Name(page) ?? "tabs", Select = s => tabs.CurrentPage = Pick(tabs.Children, s, c => c.Title) ?? tabs.CurrentPage });
                 foreach (var child in tabs.Children)
                 {
-                    Nodes.Add(new Node { Element = child, Text = child.Title, Tap = () => tabs.CurrentPage = child, Owner = page });
+                    Nodes.Add(new Node { Element = child, Text = child.Title, Tap = _ => tabs.CurrentPage = child });
                 }
             }
             if (page.ToolbarItems.Count > 0)
@@ -122,14 +134,14 @@ namespace Host
                 Line(depth + 1, "toolbar: " + string.Join(" ", page.ToolbarItems.Select(t => "[" + t.Text + "]")));
                 foreach (var item in page.ToolbarItems)
                 {
-                    Nodes.Add(new Node { Element = item, Name = Name(item), Text = item.Text, Tap = () => ((IMenuItemController)item).Activate(), Owner = item });
+                    Nodes.Add(new Node { Element = item, Name = Name(item), Text = item.Text, Tap = _ => ((IMenuItemController)item).Activate() });
                 }
             }
             if (!(page is IPageContainer<Page>))
             {
                 foreach (var child in page.LogicalChildren)
                 {
-                    Walk(child, depth + 1, null, null);
+                    Walk(child, depth + 1, null);
                 }
             }
             if (own != null)
@@ -138,27 +150,24 @@ namespace Host
             }
         }
 
-        void Walk(Element element, int depth, Action around, Element aroundOwner)
+        void Walk(Element element, int depth, Node parent)
         {
             var visual = element as VisualElement;
             if (visual != null && !visual.IsVisible || element is Page)
             {
                 return;
             }
-            var node = new Node { Element = element, Name = Name(element) };
+            var node = new Node { Element = element, Parent = parent, Name = Name(element), Tap = Touch(element, Taps), Hold = Touch(element, Holds) };
             var own = NameScope.GetNameScope(element) as NameScope;
             if (own != null)
             {
                 scopes.Add(own);
             }
             var value = Describe(element, node);
-            node.Tap = Touch(element);
-            node.Owner = node.Tap != null ? element : aroundOwner;
-            node.Tap = node.Tap ?? around;
             Nodes.Add(node);
             var line = element.GetType().Name + (node.Name == null ? "" : " #" + node.Name) + Quote(node.Text)
                 + (string.IsNullOrEmpty(node.Placeholder) ? "" : " (" + node.Placeholder + ")") + (value == null ? "" : " = " + value)
-                + (visual != null && !visual.IsEnabled ? " [disabled]" : "") + (element is View v && v.GestureRecognizers.Any() ? " (tap)" : "");
+                + (visual != null && !visual.IsEnabled ? " [disabled]" : "") + (element is View v && v.GestureRecognizers.Any() || node.Tap != null && element is Layout ? " (tap)" : "");
             Line(depth, line);
             var rows = element is View view ? Lists.Select(l => l(view)).FirstOrDefault(r => r != null) : null;
             if (rows != null)
@@ -167,12 +176,12 @@ namespace Host
                 node.Select = s => Pick(rows.Where(r => !r.Header).ToList(), s, r => r.Text ?? Texts(r.View))?.Tap?.Invoke();
                 foreach (var row in rows)
                 {
-                    var item = new Node { Element = row.View ?? element, Text = row.Text, Tap = row.Tap, Owner = element, Index = row.Header ? (int?)null : index++ };
+                    var item = new Node { Element = element, Parent = node, Text = row.Text, Tap = row.Tap == null ? (Action<Element>)null : _ => row.Tap(), Index = row.Header ? (int?)null : index++ };
                     Nodes.Add(item);
                     Line(depth + 1, (row.Header ? "--" : "[" + item.Index + "]" + (row.Selected ? "*" : "")) + Quote(row.Text));
                     if (row.View != null)
                     {
-                        Walk(row.View, depth + 2, row.Tap ?? around, row.Tap != null ? element : aroundOwner);
+                        Walk(row.View, depth + 2, item);
                     }
                 }
             }
@@ -180,7 +189,7 @@ namespace Host
             {
                 foreach (var child in element.LogicalChildren)
                 {
-                    Walk(child, depth + 1, node.Tap, node.Owner);
+                    Walk(child, depth + 1, node);
                 }
             }
             if (own != null)
@@ -254,23 +263,32 @@ namespace Host
             }
         }
 
-        // What a finger on the element does, if anything.
-        static Action Touch(Element element)
+        // XLabs' gesture names for a tap and for a long press.
+        static readonly string[] Taps = { "Tap", "SingleTap", "Singletap", "SingleTapConfirmed", "OneTap", "OneFingerSingleTap", "Tapped" };
+        static readonly string[] Holds = { "LongPress", "LongTap", "Long", "OneFingerLongPress" };
+
+        // What a finger on the element does (a tap, or a long press with the gestures given), if anything.
+        static Action<Element> Touch(Element element, string[] gestures)
         {
             switch (element)
             {
+                case GesturesContentView view:
+                    var gesture = Gestures.GetInterests(view)?.Select(i => (GestureType?)i.GestureType).FirstOrDefault(g => gestures.Contains(g.ToString()));
+                    return gesture == null ? (Action<Element>)null : touched => view.ReportGesture(gesture.Value, touched);
+                case Element _ when gestures == Holds:
+                    return null;
                 case Button button:
-                    return button.SendClicked;
+                    return _ => button.SendClicked();
                 case ImageButton imageButton:
-                    return imageButton.SendClicked;
+                    return _ => imageButton.SendClicked();
                 case Switch toggle:
-                    return () => toggle.IsToggled = !toggle.IsToggled;
+                    return _ => toggle.IsToggled = !toggle.IsToggled;
                 case CheckBox check:
-                    return () => check.IsChecked = !check.IsChecked;
+                    return _ => check.IsChecked = !check.IsChecked;
                 case RadioButton radio:
-                    return () => radio.IsChecked = true;
+                    return _ => radio.IsChecked = true;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
-                    return () =>
+                    return _ =>
                     {
                         foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         {
