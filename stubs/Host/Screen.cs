@@ -9,6 +9,9 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using Syncfusion.DataSource;
+using Syncfusion.ListView.XForms;
+using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using XLabs.Forms.Behaviors;
@@ -55,7 +58,7 @@ namespace Host
     {
         // How list-like controls show their rows: each gives the rows of a control it knows, or null.
         // A stand-in list control (SfListView, SfDataGrid ...) is added here.
-        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, TemplatedRows };
+        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, SfListViewRows, SfDataGridRows, TemplatedRows };
 
         static readonly MethodInfo NameOf = typeof(NameScope).GetMethod("NameOf", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>> Realized = new ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>>();
@@ -398,12 +401,12 @@ namespace Host
             ListItem Item(object item)
             {
                 var row = new ListItem { Item = item, View = Realize(items.ItemTemplate, item, items), Text = items.ItemTemplate == null ? item?.ToString() : null };
-                if (selectable != null && selectable.SelectionMode == SelectionMode.Single)
+                if (selectable != null && selectable.SelectionMode == Xamarin.Forms.SelectionMode.Single)
                 {
                     row.Tap = () => selectable.SelectedItem = item;
                     row.Selected = Equals(selectable.SelectedItem, item);
                 }
-                else if (selectable != null && selectable.SelectionMode == SelectionMode.Multiple)
+                else if (selectable != null && selectable.SelectionMode == Xamarin.Forms.SelectionMode.Multiple)
                 {
                     row.Tap = () =>
                     {
@@ -416,6 +419,57 @@ namespace Host
                 }
                 return row;
             }
+        }
+
+        // SfListView (Syncfusion stand-in): the header, group headers and items as the list makes their views; a
+        // touch is the list's TapItem.
+        static IList<ListItem> SfListViewRows(View view)
+        {
+            if (!(view is SfListView list))
+            {
+                return null;
+            }
+            var views = list.ItemViews;
+            var next = 0;
+            var rows = new List<ListItem>();
+            if (list.HeaderTemplate != null)
+            {
+                rows.Add(new ListItem { View = views[next++], Header = true });
+            }
+            foreach (var item in list.DisplayItems)
+            {
+                var group = item as GroupResult;
+                var template = group != null ? list.GroupHeaderTemplate : list.ItemTemplate;
+                rows.Add(new ListItem
+                {
+                    Item = item,
+                    View = template != null ? views[next++] : null,
+                    Text = template == null ? (group?.Key ?? item)?.ToString() : null,
+                    Tap = () => list.TapItem(item),
+                    Header = group != null,
+                    Selected = Equals(item, list.SelectedItem),
+                });
+            }
+            return rows;
+        }
+
+        // SfDataGrid (Syncfusion stand-in): the column headers, then each record's cells; a touch is the grid's TapRow.
+        static IList<ListItem> SfDataGridRows(View view)
+        {
+            if (!(view is SfDataGrid grid))
+            {
+                return null;
+            }
+            var records = grid.Records;
+            var rows = new List<ListItem> { new ListItem { Text = string.Join(" | ", grid.Columns.Select(c => c.HeaderText ?? c.MappingName)), Header = true } };
+            rows.AddRange(records.Select(record => new ListItem
+            {
+                Item = record,
+                Text = string.Join(" | ", grid.Columns.Select(c => c.GetCellText(record))),
+                Tap = () => grid.TapRow(record),
+                Selected = Equals(record, grid.SelectedItem),
+            }));
+            return rows;
         }
 
         // Any other control with an ItemsSource and an ItemTemplate: its items through the template; a touch sets
