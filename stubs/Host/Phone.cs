@@ -139,6 +139,12 @@ namespace Host
             return false;
         }
 
+        // The page on top: the top popup, or the innermost current page.
+        public Page CurrentPage => OnMainThread(() => (Page)Popups().LastOrDefault() ?? Pages().LastOrDefault());
+
+        // Runs code on the phone's main thread, as the app's own code runs.
+        public T OnMainThread<T>(Func<T> f) => loop.Run(f);
+
         // Toasts and other short notes shown since the last command.
         public IReadOnlyList<string> Notes
         {
