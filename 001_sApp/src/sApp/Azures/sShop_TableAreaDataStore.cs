@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using sApp.Helpers;
 using sApp.Models;
 using Newtonsoft.Json;
 using System.Net.Http;
@@ -110,6 +109,10 @@ namespace sApp.Azures
         {
             var json = await client.GetStringAsync($"/api/TableArea/" + s);
             return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<sShop_T_TableArea>>(json); });
+        }
+        public Task<IEnumerable<sShop_T_TableArea>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
         }
     }
 }

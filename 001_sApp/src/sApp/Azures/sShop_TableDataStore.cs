@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using sApp.Helpers;
 using sApp.Models;
 using Newtonsoft.Json;
 using System.Net.Http;
@@ -112,6 +111,10 @@ namespace sApp.Azures
         public class ItemList
         {
             public IEnumerable<sShop_T_Table> rows { get; set; }
+        }
+        public Task<IEnumerable<sShop_T_Table>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,6 @@
 using Corcav.Behaviors;
 using Newtonsoft.Json;
 using sApp.Favorite;
-using sApp.InterfaceCustom;
-using sApp.RestfulAPI;
-using sApp.Store;
 using Syncfusion.XForms.TabView;
 using System.Collections.Generic;
 using XLabs.Forms.Behaviors;
