@@ -1,5 +1,5 @@
 using elviZo.Azures;
-using elviZo.DependencyServices;
+using sApp.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using System;

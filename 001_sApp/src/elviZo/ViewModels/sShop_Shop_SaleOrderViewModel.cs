@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 
 using elviZo.Azures;
-using elviZo.DependencyServices;
+using sApp.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 

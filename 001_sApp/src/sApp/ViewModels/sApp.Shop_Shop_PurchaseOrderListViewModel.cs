@@ -50,7 +50,7 @@ namespace sApp.ViewModels
         /// The store is resolved on every access. When DependencyService has no registration, a new
         /// sShop_PurchaseOrderDataStore is created each time.
         /// </summary>
-        public sApp.Azures.sShop_IDataStore<sApp.Models.sShop_V_PurchaseOrder> DataStore => DependencyService.Get<sApp.Azures.sShop_IDataStore<sShop_V_PurchaseOrder>>() ?? new sApp.Azures.sShop_PurchaseOrderDataStore();
+        public sApp.Azures.sShop_IDataStore<sApp.Models.sShop_V_PurchaseOrder> DataStore => DependencyService.Get<sApp.Azures.sShop_IDataStore<sShop_V_PurchaseOrder>>() ?? new elviZo.Azures.sShop_PurchaseOrderDataStore();
 
         #endregion Manager IDataStore<sShop_V_PurchaseOrder>
 

@@ -1,7 +1,6 @@
 using sApp.Azures;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Resources;
 using sApp.Views;
 using System;
 using System.Runtime.CompilerServices;

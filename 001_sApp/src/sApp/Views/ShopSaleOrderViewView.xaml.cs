@@ -11,6 +11,8 @@ namespace sApp.Views
 	{
 		private sealed partial class da
 		{
+			internal sShop_Shop_SaleOrderViewView root;
+			internal object[] parentValues;
 			internal object LoadDataTemplate()
 			{
 				var cell = new ViewCell();

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 namespace sApp.Views {
 	public partial class sShop_Client_SaleOrderAddView : ContentPage {
 		private sealed partial class OrderItemTemplateLoader {
+			internal sShop_Client_SaleOrderAddView root;
 			internal object LoadDataTemplate() {
 				ViewCell cell = new ViewCell();
 

@@ -14,16 +14,10 @@ using Syncfusion.XForms.BadgeView;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Client_SaleOrderAddView : ContentPage
     {
-        public sShop_Client_SaleOrderAddView()
-        {
-            // Builds the whole page in code; every binding path here resolves against the
-            // BindingContext, which this constructor never sets.
-            InitializeComponent();
-        }
-
+        private SearchBar txtSearchBar;
+        private ListView ItemsListView;
         /// <summary>
         /// Throws KeyNotFoundException when the key is not in the application resources.
         /// </summary>
@@ -162,7 +156,7 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 0);
             ItemsListView.SetBinding(ListView.ItemsSourceProperty, new Binding("CartProducts"));
-            var cartProductTemplate = new CartProductTemplate();
+            var cartProductTemplate = new OrderItemTemplateLoader();
             cartProductTemplate.root = this;
             ItemsListView.ItemTemplate = new DataTemplate(cartProductTemplate.LoadDataTemplate);
             listGrid.Children.Add(ItemsListView);

@@ -30,10 +30,10 @@ namespace sApp.Views
             VmsShop_Client_SaleOrderViewModel.Id = saleOrder.Id;
             // The casts throw if the order has no customer or table id, so an order being edited
             // must carry both.
-            VmsShop_Client_SaleOrderViewModel.Customer.Id = (int)saleOrder.IdCustomer;
+            VmsShop_Client_SaleOrderViewModel.Customer.Id = (System.Guid)saleOrder.IdCustomer;
             // An empty customer name falls back to the default "Khách hàng".
             VmsShop_Client_SaleOrderViewModel.Customer.Name = string.IsNullOrEmpty(saleOrder.Customer) ? "Khách hàng" : saleOrder.Customer;
-            VmsShop_Client_SaleOrderViewModel.Table.Id = (int)saleOrder.IdTable;
+            VmsShop_Client_SaleOrderViewModel.Table.Id = (System.Guid)saleOrder.IdTable;
             VmsShop_Client_SaleOrderViewModel.Table.Name = saleOrder.Table;
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();

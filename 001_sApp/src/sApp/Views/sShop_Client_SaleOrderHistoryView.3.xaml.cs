@@ -8,6 +8,7 @@ namespace sApp.Views
     {
         private sealed partial class bi
         {
+            internal sShop_Client_SaleOrderHistoryView root;
             internal object LoadDataTemplate()
             {
                 // The card's BindingContext is one order, so commands on the list's view model are

@@ -5,18 +5,11 @@ using Corcav.Behaviors;
 using Syncfusion.XForms.BadgeView;
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Client_SaleOrderStatusView : ContentPage
     {
         private CollectionView ItemsListView2;
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
-
-        public sShop_Client_SaleOrderStatusView()
-        {
-            // Builds the whole page in code; bindings resolve once BindingContext is set.
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -142,7 +135,7 @@ namespace sApp.Views
             Grid.SetRow(ItemsListView, 2);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
 
-            var orderTemplateLoader = new OrderItemTemplateLoader { root = this };
+            var orderTemplateLoader = new bl { root = this };
             var orderTemplate = new DataTemplate(orderTemplateLoader.LoadDataTemplate);
             orderTemplateLoader.parentValues = new object[] { orderTemplate, ItemsListView, ordersLayout, ordersScrollView, contentLayout, rootLayout, this };
             ItemsListView.ItemTemplate = orderTemplate;

@@ -10,6 +10,8 @@ namespace sApp.Views
     {
         private sealed partial class bl
         {
+            internal sShop_Client_SaleOrderStatusView root;
+            internal object[] parentValues;
             /// <summary>
             /// Builds the visual tree for a single order card. It runs once per created cell, so
             /// every card gets its own gesture view and its own handler subscription.

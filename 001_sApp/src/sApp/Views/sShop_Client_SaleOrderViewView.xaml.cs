@@ -39,11 +39,11 @@ namespace sApp.Views
             VmsShop_Client_SaleOrderViewModel.Id = saleOrder.Id;
             // The casts throw if the order has no customer or table id, so an order passed in here
             // must carry both.
-            VmsShop_Client_SaleOrderViewModel.Customer.Id = (long)saleOrder.IdCustomer;
+            VmsShop_Client_SaleOrderViewModel.Customer.Id = (System.Guid)saleOrder.IdCustomer;
             // A missing customer name falls back to the generic "Khách hàng" label, while the
             // table name is copied as is, even when empty.
             VmsShop_Client_SaleOrderViewModel.Customer.Name = string.IsNullOrEmpty(saleOrder.Customer) ? "Khách hàng" : saleOrder.Customer;
-            VmsShop_Client_SaleOrderViewModel.Table.Id = (long)saleOrder.IdTable;
+            VmsShop_Client_SaleOrderViewModel.Table.Id = (System.Guid)saleOrder.IdTable;
             VmsShop_Client_SaleOrderViewModel.Table.Name = saleOrder.Table;
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_PurchaseOrderListView : ContentPage
     {
         private CollectionView ItemsListView2;
@@ -17,21 +16,12 @@ namespace sApp.Views
         private CollectionView ItemsListView;
 
         /// <summary>
-        /// InitializeComponent here is a hand-written method building the page in code, so no XAML
-        /// file backs this view.
-        /// </summary>
-        public sShop_PurchaseOrderListView()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
         /// LoadCommand runs on every Appearing, not only on first construction.
         /// </summary>
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Quản lý mua hàng";
 
             var appearingCommand = new EventToCommand();
@@ -96,7 +86,7 @@ namespace sApp.Views
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal) { Span = 1 },
-                ItemTemplate = new DataTemplate(CreateOrderStatusItemView)
+                ItemTemplate = CreateStatusItemTemplate()
             };
             ItemsListView2.SetBinding(ItemsView.ItemsSourceProperty, "OrderStatusItems");
 
@@ -119,7 +109,7 @@ namespace sApp.Views
 
             ItemsListView = new CollectionView
             {
-                ItemTemplate = new DataTemplate(CreatePurchaseOrderItemView)
+                ItemTemplate = new DataTemplate(CreateOrderItemView)
             };
             Grid.SetRow(ItemsListView, 2);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");

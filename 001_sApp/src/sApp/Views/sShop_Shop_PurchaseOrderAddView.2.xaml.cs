@@ -7,9 +7,10 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_PurchaseOrderAddView : ContentPage
     {
+        private SearchBar txtSearchBar;
+        private ListView ItemsListView;
         /// <summary>
         /// Builds the page in code; Appearing runs LoadAddCommand, and the zero-star title row
         /// collapses.
@@ -19,7 +20,7 @@ namespace sApp.Views
             var resources = Application.Current.Resources;
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Tạo đơn hàng";
 
             var appearingCommand = new EventToCommand();
@@ -146,7 +147,7 @@ namespace sApp.Views
             };
             Grid.SetRow(itemsListView, 0);
             itemsListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "CartProducts");
-            itemsListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            itemsListView.ItemTemplate = new DataTemplate(LoadOrderItemTemplate);
             listGrid.Children.Add(itemsListView);
 
             var summaryGrid = new Grid();

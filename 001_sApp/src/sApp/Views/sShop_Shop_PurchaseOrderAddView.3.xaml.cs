@@ -9,7 +9,6 @@ using Plugin.Media.Abstractions;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_PurchaseOrderAddView : ContentPage
     {
         /// <summary>

@@ -50,17 +50,5 @@ namespace sApp.Views
 				return statusItem;
 			});
 		}
-
-		private Style FindStyle(string key)
-		{
-			object value;
-			// Page resources take precedence over application resources; a missing key gives a
-			// null Style, leaving the default look.
-			if (Resources != null && Resources.TryGetValue(key, out value))
-				return value as Style;
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-				return value as Style;
-			return null;
-		}
 	}
 }

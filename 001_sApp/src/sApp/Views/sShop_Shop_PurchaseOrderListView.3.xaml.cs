@@ -6,10 +6,9 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class sShop_PurchaseOrderListView : Xamarin.Forms.ContentPage
     {
-        sShop_PurchaseOrderListViewModel PageViewModel;
+        sShop_Shop_PurchaseOrderListViewModel PageViewModel;
         object FlashlightMode = new object();
         string _barcode;
 

@@ -7,34 +7,14 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Shop_SaleOrderAddView : ContentPage
 	{
-		public sShop_Shop_SaleOrderAddView ()
-		{
-            Title = "Tạo đơn hàng";
-            // BindingContext is set before InitializeComponent so the bindings created there,
-            // including IsBusy and the cart list, resolve against this view model at once.
-            BindingContext = new sShop_Shop_SaleOrderAddViewModel();          
-            InitializeComponent ();
-
-            var eventToCommandBehavior = new EventToCommand
-            {
-                EventName = "Appearing",
-            };
-            // Appearing runs RefreshUICommand each time the page is shown.
-            eventToCommandBehavior.SetBinding(EventToCommand.CommandProperty, "RefreshUICommand");
-
-            SetValue(Interaction.BehaviorsProperty, new BehaviorCollection
-            {
-                eventToCommandBehavior,
-            });
-        }
-
+        private SearchBar txtSearchBar;
+        private ListView ItemsListView;
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
 
             var CreateToolBar = new Grid
             {
@@ -216,7 +196,7 @@ namespace sApp.Views
             ItemsListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "CartProducts");
 
             var cartProductTemplate = new DataTemplate();
-            var cartProductTemplateLoader = new CartProductTemplate
+            var cartProductTemplateLoader = new cn
             {
                 parentValues = new object[] { cartProductTemplate, ItemsListView, SanPham, CreateToolBar, this },
                 root = this

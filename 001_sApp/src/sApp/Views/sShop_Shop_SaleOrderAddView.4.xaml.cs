@@ -15,6 +15,8 @@ namespace sApp.Views
     {
         private sealed partial class cn
         {
+            internal sShop_Shop_SaleOrderAddView root;
+            internal object[] parentValues;
             /// <summary>
             /// Builds one ViewCell for an order line. Row 0 holds the tappable product card and row
             /// 1 holds the optional action bar.

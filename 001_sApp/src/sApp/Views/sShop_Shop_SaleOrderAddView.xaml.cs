@@ -13,13 +13,13 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Shop_SaleOrderAddView : ContentPage
     {
-        public ViewModels.sShop_Shop_SaleOrderViewModel VmsShop_Shop_SaleOrderViewModel { get; set; }
+        public elviZo.ViewModels.sShop_Shop_SaleOrderViewModel VmsShop_Shop_SaleOrderViewModel { get; set; }
 
         public sShop_Shop_SaleOrderAddView()
         {
             // The view model comes from DependencyService, so every page built this way shares its
             // state, and CommandFrom and PageTitle are overwritten on each construction.
-            VmsShop_Shop_SaleOrderViewModel = DependencyService.Get<ViewModels.sShop_Shop_SaleOrderViewModel>();
+            VmsShop_Shop_SaleOrderViewModel = DependencyService.Get<elviZo.ViewModels.sShop_Shop_SaleOrderViewModel>();
             VmsShop_Shop_SaleOrderViewModel.CommandFrom = "Shop_AddSaleOrder";
             VmsShop_Shop_SaleOrderViewModel.PageTitle = "THÊM HÀNG VÀO GIỎ";
 
@@ -35,7 +35,7 @@ namespace sApp.Views
 
         public sShop_Shop_SaleOrderAddView(string command_)
         {
-            VmsShop_Shop_SaleOrderViewModel = DependencyService.Get<ViewModels.sShop_Shop_SaleOrderViewModel>();
+            VmsShop_Shop_SaleOrderViewModel = DependencyService.Get<elviZo.ViewModels.sShop_Shop_SaleOrderViewModel>();
             VmsShop_Shop_SaleOrderViewModel.CommandFrom = command_;
             VmsShop_Shop_SaleOrderViewModel.PageTitle = "THÊM HÀNG VÀO GIỎ";
 

@@ -9,9 +9,11 @@ namespace sApp.Views
     /// <summary>
     /// SaleOrderCurrentView
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Shop_SaleOrderCurrentView : ContentPage
     {
+        private CollectionView ItemsListView2;
+        private SearchBar txtSearchBar;
+        private CollectionView ItemsListView;
         /// <summary>
         /// Every binding here resolves against the page BindingContext, which must expose
         /// LoadConfirmedOrderCommand; that command runs on each Appearing, so orders reload every

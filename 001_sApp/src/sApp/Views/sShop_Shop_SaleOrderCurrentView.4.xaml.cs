@@ -8,6 +8,8 @@ namespace sApp.Views {
     public partial class sShop_Shop_SaleOrderCurrentView : ContentPage {
 
         private sealed partial class cs {
+            internal sShop_Shop_SaleOrderCurrentView root;
+            internal object[] parentValues;
 
             /// <summary>
             /// Builds one order card for the list's item template; the returned gesture view is the

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Shop_SaleOrderEditView : ContentPage
     {
         private ViewCell CreateOrderItemCell()

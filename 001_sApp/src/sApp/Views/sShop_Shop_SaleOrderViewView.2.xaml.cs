@@ -9,6 +9,8 @@ namespace sApp.Views
 {
     public partial class sShop_Shop_SaleOrderViewView : ContentPage
     {
+        private SearchBar txtSearchBar;
+        private ListView ItemsListView;
         /// <summary>
         /// Throws InvalidCastException if the resource is not of type T, and KeyNotFoundException
         /// if the key is absent.
@@ -25,7 +27,7 @@ namespace sApp.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Chi tiết đơn đặt hàng";
 
             var loadOnAppearing = new EventToCommand();
