@@ -4,7 +4,6 @@ using sApp.Views;
 
 namespace sApp.Views
 {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("sApp\\sShop\\Views\\sShop_Client_SaleOrderHistoryView.xaml")]
     public partial class sShop_Client_SaleOrderHistoryView : global::Xamarin.Forms.ContentPage
     {
         
