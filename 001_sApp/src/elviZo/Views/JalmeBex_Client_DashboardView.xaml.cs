@@ -9,6 +9,7 @@ namespace elviZo.Views
 	{
 		private sealed partial class OrderItemTemplate
 		{
+			internal object[] parentValues;
 			internal object LoadDataTemplate()
 			{
 				var nameScope = new NameScope();

@@ -19,6 +19,7 @@ namespace elviZo.Views
 
         private sealed partial class ErrorHistoryItemTemplate
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 // Looked up once per generated card; it returns null when no page sits among the

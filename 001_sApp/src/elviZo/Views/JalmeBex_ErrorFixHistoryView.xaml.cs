@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace elviZo.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_ErrorFixHistoryView : ContentPage
 	{
 		void __InitComponentRuntime ()

@@ -8,6 +8,8 @@ namespace elviZo.Views
 	{
 		sealed partial class bff
 		{
+			internal object[] parentValues;
+			internal JalmeBex_MaintainPhaseView root;
 			internal object LoadDataTemplate()
 			{
 				var gesturesView = new GesturesContentView();

@@ -145,7 +145,7 @@ namespace elviZo.Views
             dataGrid.SetValue(SfDataGrid.AllowDraggingColumnProperty, true);
             dataGrid.SetValue(SfDataGrid.AllowSortingProperty, true);
             dataGrid.SetValue(SfDataGrid.RowHeightProperty, 20d);
-            dataGrid.SetValue(SfDataGrid.SelectionModeProperty, SelectionMode.None);
+            dataGrid.SetValue(SfDataGrid.SelectionModeProperty, Syncfusion.SfDataGrid.XForms.SelectionMode.None);
             dataGrid.SetValue(SfDataGrid.ColumnSizerProperty, ColumnSizer.Star);
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding("Items"));
             dataGrid.SetValue(SfDataGrid.AutoGenerateColumnsProperty, false);

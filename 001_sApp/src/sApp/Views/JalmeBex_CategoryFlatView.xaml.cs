@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_CategoryFlatView : ContentPage
     {
         public JalmeBex_CategoryFlatView()

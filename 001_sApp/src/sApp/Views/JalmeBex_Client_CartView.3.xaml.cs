@@ -10,6 +10,7 @@ namespace sApp.Views
 	{
 		private sealed partial class CartItemTemplate
 		{
+			internal JalmeBex_Client_CartView root;
 			/// <summary>
 			/// Builds one cart row. The whole visual tree is wrapped in a gesture view so single
 			/// tap, long press and double tap anywhere on the row reach the page handler.

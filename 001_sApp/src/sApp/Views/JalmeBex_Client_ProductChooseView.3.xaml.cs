@@ -11,6 +11,8 @@ namespace sApp.Views {
 
     public partial class JalmeBex_Client_ProductChooseView : ContentPage {
         private sealed partial class bdg {
+            internal object[] parentValues;
+            internal JalmeBex_Client_ProductChooseView root;
             /// <summary>
             /// Builds one list row: a GesturesContentView wrapping the OrderItem StackLayout. Each
             /// call returns a fresh tree with its own name scope, so names repeated across rows

@@ -7,7 +7,6 @@ using Syncfusion.XForms.ProgressBar;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_Client_ReturnOrderDetailView : ContentPage
     {
         /// <summary>

@@ -1,5 +1,4 @@
 using Corcav.Behaviors;
-using sApp.Resources;
 using sApp.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.ProgressBar;

@@ -5,6 +5,7 @@ namespace sApp.Views {
 
 	public partial class JalmeBex_Client_ReturnOrderEditView : ContentPage {
 		private sealed partial class ReturnOrderItemTemplate {
+			internal JalmeBex_Client_ReturnOrderEditView root;
 			internal object LoadDataTemplate() {
 				var itemView = new XLabs.Forms.Controls.GesturesContentView();
 				var orderItem = new StackLayout();

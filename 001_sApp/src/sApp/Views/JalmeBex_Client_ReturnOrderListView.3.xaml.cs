@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views {
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("App\\mimeMex\\B.Client\\Views\\JalmeBex_Client_ReturnOrderListView.xaml")]
     public partial class JalmeBex_Client_ReturnOrderListView : global::Xamarin.Forms.ContentPage {
         
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

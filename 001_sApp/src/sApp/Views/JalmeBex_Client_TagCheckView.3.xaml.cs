@@ -10,6 +10,8 @@ namespace sApp.Views
     {
         private sealed partial class beg
         {
+            internal object[] parentValues;
+            internal JalmeBex_Client_TagCheckView root;
             /// <summary>
             /// Builds one material card for the list. The returned StackLayout is the row's root;
             /// taps on the photo and on the action frames pass its BindingContext (the material) as

@@ -5,7 +5,6 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_CustomerChooseView : ContentPage
     {
         /// <summary>

@@ -8,11 +8,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
-using sApp.Resources;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_CustomerChooseView : ContentPage
     {
         public JalmeBex_CustomerViewModel VmJalmeBex_CustomerViewModel { get; set; }

@@ -13,6 +13,7 @@ namespace sApp.Views
     {
         private sealed partial class CustomerItemTemplate
         {
+            internal JalmeBex_CustomerView root;
             /// <summary>
             /// Builds one customer entry in code. The result binds to Code, Name, Phone,
             /// ProvinceName, ChosenColor and IsDisplayExtra on the item's binding context.

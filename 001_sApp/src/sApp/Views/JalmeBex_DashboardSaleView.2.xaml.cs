@@ -7,6 +7,8 @@ namespace sApp.Views
     {
         private sealed partial class bkf
         {
+            internal object[] parentValues;
+            internal JalmeBex_DashboardSaleView root;
             internal object LoadDataTemplate()
             {
                 // Resolved once, before any child is built, and shared by both text labels.

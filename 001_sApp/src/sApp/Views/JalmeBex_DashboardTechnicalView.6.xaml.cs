@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_DashboardTechnicalView : ContentPage
     {
         private DataTemplate CreateGroupHeaderTemplate()

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_DashboardView : ContentPage
     {
         public JalmeBex_DashboardViewModel VmJalmeBex_DashboardViewModel { get; set; }

@@ -15,7 +15,7 @@ namespace sApp.Views
             // DependencyService.Get returns the registered instance, so this page shares its view
             // model with other views rather than creating its own.
             VmJalmeBex_ExtraViewModel = DependencyService.Get<JalmeBex_ExtraViewModel>();
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
             // Bindings resolve against the view model only once this runs after
             // InitializeComponent.

@@ -10,7 +10,7 @@ namespace sApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
 
-    public partial class JalmeBex_MainOrderView : TabbedPage
+    public partial class JalmeBex_MainOrderView : Xamarin.Forms.TabbedPage
     {
         public JalmeBex_DashboardViewModel VmJalmeBex_DashboardViewModel { get; set; }
         public JalmeBex_TableViewModel VmJalmeBex_TableViewModel { get; set; }

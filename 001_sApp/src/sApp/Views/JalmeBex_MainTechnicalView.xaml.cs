@@ -1,4 +1,3 @@
-using sApp.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -9,13 +8,13 @@ using Newtonsoft.Json;
 namespace sApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class JalmeBex_MainTechnicalView : TabbedPage
+    public partial class JalmeBex_MainTechnicalView : Xamarin.Forms.TabbedPage
     {                                                
         public JalmeBex_MainTechnicalView()
         {
             // Hides the outer bar when this page is pushed; each tab's own NavigationPage supplies
             // its bar, so two never stack.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
 
         }

@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Services;
 using sApp.Models;
-using sApp.Resources;
 using sApp.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;

@@ -130,11 +130,11 @@ namespace sApp.Views
                 doneCaption.HorizontalTextAlignment = TextAlignment.Start;
                 doneGrid.Children.Add(doneCaption);
 
-                var doneSwitch = new Switch();
+                var doneSwitch = new Xamarin.Forms.Switch();
                 Grid.SetColumn(doneSwitch, 1);
                 // The binding uses the default mode, so whether a toggle writes back to IsDone
                 // depends on how Switch defines IsToggled.
-                doneSwitch.SetBinding(Switch.IsToggledProperty, "IsDone");
+                doneSwitch.SetBinding(Xamarin.Forms.Switch.IsToggledProperty, "IsDone");
                 doneSwitch.VerticalOptions = LayoutOptions.End;
                 doneSwitch.HorizontalOptions = LayoutOptions.StartAndExpand;
                 doneGrid.Children.Add(doneSwitch);

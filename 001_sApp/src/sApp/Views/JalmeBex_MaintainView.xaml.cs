@@ -10,7 +10,6 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_MaintainView : ContentPage
 	{
         public JalmeBex_MaintainViewModel VmJalmeBex_MaintainViewModel { get; set; }

@@ -12,7 +12,6 @@
 
     namespace sApp.Views
     {
-        [XamlCompilation(XamlCompilationOptions.Compile)]
         public partial class JalmeBex_MaintainWorkDetailView : ContentPage
         {
                 public JalmeBex_MaintainViewModel VmJalmeBex_MaintainViewModel { set; get; }
