@@ -1,0 +1,108 @@
+using Xamarin.Forms;
+using XLabs.Forms.Controls;
+
+namespace sApp.Views
+{
+    // The item-template loaders the JalmeBex list pages (A-O) name, after OrderItemTemplateLoader
+    // (sShop_Client_SaleOrderAddView.2.cs): each builds one row, and uses the page's own builder where it has one.
+    public partial class JalmeBex_CustomerChooseView
+    {
+        private sealed class ItemTemplateLoader
+        {
+            internal object[] parentValues;
+            internal JalmeBex_CustomerChooseView root;
+            internal object LoadDataTemplate() => root.CreateCustomerItemView();
+        }
+    }
+
+    public partial class JalmeBex_MaintainWorkHistoryView
+    {
+        private sealed class GroupHeaderTemplateLoader
+        {
+            internal object[] parentValues;
+            internal JalmeBex_MaintainWorkHistoryView root;
+            internal object LoadDataTemplate() => root.CreateGroupHeaderTemplate().CreateContent();
+        }
+
+        private sealed class ItemTemplateLoader
+        {
+            internal object[] parentValues;
+            internal JalmeBex_MaintainWorkHistoryView root;
+            internal object LoadDataTemplate() => root.LoadDataTemplate();
+        }
+    }
+
+    public partial class JalmeBex_ErrorFixHistoryView
+    {
+        private sealed class GroupHeaderTemplateLoader
+        {
+            internal JalmeBex_ErrorFixHistoryView root;
+            internal object LoadDataTemplate() => ErrorFixTemplates.GroupHeader();
+        }
+
+        private sealed class ItemTemplateLoader
+        {
+            internal JalmeBex_ErrorFixHistoryView root;
+            internal object LoadDataTemplate() => ErrorFixTemplates.Item();
+        }
+    }
+
+    public partial class JalmeBex_ErrorFixWorkHistoryView
+    {
+        private sealed class HistoriDateHeaderTemplate
+        {
+            internal object[] parentValues;
+            internal JalmeBex_ErrorFixWorkHistoryView root;
+            internal object LoadDataTemplate() => ErrorFixTemplates.GroupHeader();
+        }
+
+        private sealed class ErrorFixWorkHistoryDataTemplate
+        {
+            internal object[] parentValues;
+            internal JalmeBex_ErrorFixWorkHistoryView root;
+            internal object LoadDataTemplate() => ErrorFixTemplates.Item();
+        }
+    }
+
+    public partial class JalmeBex_Client_OrderListView
+    {
+        private sealed class bdd
+        {
+            internal object[] parentValues;
+            internal JalmeBex_Client_OrderListView root;
+            internal object LoadDataTemplate()
+            {
+                var gestures = new GesturesContentView();
+                gestures.SetValue(GesturesContentView.ExcludeChildrenProperty, false);
+                gestures.GestureRecognized += root.GesturesContentView_GestureRecognized;
+                var code = new Label();
+                code.SetBinding(Label.TextProperty, new Binding("Code"));
+                gestures.Content = new StackLayout { StyleId = "OrderItem", Margin = new Thickness(3), Children = { code } };
+                return gestures;
+            }
+        }
+    }
+
+    // One error-fix history row (JalmeBex_T_ErrorFix) and its date group header (the GroupDateEx key).
+    internal static class ErrorFixTemplates
+    {
+        internal static View GroupHeader()
+        {
+            var key = new Label { FontAttributes = FontAttributes.Bold, Margin = new Thickness(10, 5) };
+            key.SetBinding(Label.TextProperty, new Binding("Key"));
+            return key;
+        }
+
+        internal static View Item()
+        {
+            var layout = new StackLayout { Margin = new Thickness(10, 3) };
+            foreach (var path in new[] { "CollectDateEx", "CustomerName", "ProductName", "Note" })
+            {
+                var label = new Label();
+                label.SetBinding(Label.TextProperty, new Binding(path));
+                layout.Children.Add(label);
+            }
+            return layout;
+        }
+    }
+}
