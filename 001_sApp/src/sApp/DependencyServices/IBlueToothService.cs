@@ -6,6 +6,7 @@ namespace sApp.DependencyServices
     public interface IBlueToothService
     {
         IList<string> GetDeviceList();
+        IList<BtPrinter> GetDeviceList2();
         /// <summary>
         /// Print and PrintData take the same arguments: a device name and raw bytes.
         /// </summary>

@@ -1,0 +1,8 @@
+namespace sApp.DependencyServices
+{
+    public class BtPrinter
+    {
+        public string Name { get; set; }
+        public string Address { get; set; }
+    }
+}
