@@ -21,7 +21,7 @@ namespace sApp.Droid.DependencyServices
     /// DependencyService by the assembly attribute above. Connect keeps its socket in a field that
     /// PrintData2 and CloseSoket reuse.
     /// </summary>
-    class AndroidBlueToothService : IBlueToothService
+    public class AndroidBlueToothService : IBlueToothService
     {
 
         /// <summary>

@@ -6,12 +6,13 @@ using sApp.DependencyServices;
 using System;
 using System.Linq;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.Droid.DependencyServices.AndroidWifiService))]
 namespace sApp.Droid.DependencyServices
 {
     /// <summary>
     /// Reads the current Wi-Fi network name and joins a network by SSID and password.
     /// </summary>
-    class AndroidWifiService : IWifiConnector
+    public class AndroidWifiService : IWifiConnector
     {
         /// <summary>
         /// Returns null when Wi-Fi is not connected or the name is empty.

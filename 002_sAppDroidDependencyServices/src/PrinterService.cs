@@ -3,7 +3,6 @@ using Android.Content;
 using Java.IO;
 using Java.Util;
 using sApp.DependencyServices;
-using sApp.Persistence;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,13 +11,14 @@ using Xamarin.Essentials;
 using OutputStream = Java.IO.OutputStream;
 using Thread = System.Threading.Thread;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.Droid.DependencyServices.PrinterService))]
 namespace sApp.Droid.DependencyServices
 {
     /// <summary>
     /// Keeps one socket in _socket: Connect opens it by MAC address, and SendDataByte,
     /// PrintLargeTextInChunks and Close need it set first.
     /// </summary>
-    class PrinterService : IMobilePrinter
+    public class PrinterService : IMobilePrinter
     {
 
         readonly BluetoothAdapter _mBluetoothAdapter = BluetoothAdapter.DefaultAdapter;
