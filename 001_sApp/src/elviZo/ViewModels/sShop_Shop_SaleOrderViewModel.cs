@@ -1,8 +1,7 @@
 using Newtonsoft.Json;
 
 using elviZo.Azures;
-using elviZo.DependencyServices;
-using elviZo.Favorite;
+using sApp.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using sApp.Helpers;
 using sApp.Models;
 using Newtonsoft.Json;
 using System.Net.Http;
@@ -114,6 +113,10 @@ namespace sApp.Azures
         public class ItemList
         {
             public IEnumerable<sShop_V_TopSale> rows { get; set; }
+        }
+        public Task<IEnumerable<sShop_V_TopSale>> GetItemAsync(Guid id, string filter)
+        {
+            throw new NotImplementedException();
         }
     }
 }

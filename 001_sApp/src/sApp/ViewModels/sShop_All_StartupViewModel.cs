@@ -1,8 +1,6 @@
 using sApp.Azures;
-using sApp.DataProcess;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Resources;
 using sApp.Views;
 using System;
 using System.Runtime.CompilerServices;

@@ -2,14 +2,12 @@ using Corcav.Behaviors;
 using sApp.CustomRenderer;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Services;
 using Syncfusion.XForms.BadgeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Client_SaleOrderViewView : ContentPage
     {
         private SearchBar txtSearchBar;

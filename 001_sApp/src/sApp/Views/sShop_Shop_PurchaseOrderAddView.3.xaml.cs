@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XLabs.Forms.Services;
 using XLabs.Ioc;
-using sApp.ViewModels.sShop.View;
 using sApp.Models;
 using ZXing.Net.Mobile.Forms;
 using Plugin.Media;
@@ -10,7 +9,6 @@ using Plugin.Media.Abstractions;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_PurchaseOrderAddView : ContentPage
     {
         /// <summary>

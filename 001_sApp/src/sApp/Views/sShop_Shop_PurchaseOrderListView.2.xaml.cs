@@ -1,7 +1,6 @@
 using Xamarin.Forms.Xaml;
 using sApp.Models;
 using Xamarin.Forms;
-using sApp.Views.Rep;
 using System.Runtime.CompilerServices;
 
 namespace sApp.Views
@@ -50,18 +49,6 @@ namespace sApp.Views
 				statusItem.Content = stackLayout;
 				return statusItem;
 			});
-		}
-
-		private Style FindStyle(string key)
-		{
-			object value;
-			// Page resources take precedence over application resources; a missing key gives a
-			// null Style, leaving the default look.
-			if (Resources != null && Resources.TryGetValue(key, out value))
-				return value as Style;
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-				return value as Style;
-			return null;
 		}
 	}
 }

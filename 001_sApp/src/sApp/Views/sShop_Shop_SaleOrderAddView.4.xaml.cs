@@ -2,17 +2,8 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using XLabs.Forms.Services;
-using sApp.Feature.Ecom.Repository.Order;
 using sApp.CustomRenderer;
-using sApp.Feature.Ecom.Repository.Customer;
-using sApp.Feature.Ecom.Repository.ProductWarehouse;
-using sApp.Feature.Ecom.Repository.ProductWarehouseQuantity;
 using System.Windows.Input;
-using sApp.Ultilities;
-using sApp.CustomRenderer.Mode;
-using sApp.Feature.Ecom.Repository.Voucher;
-using sApp.Feature.Ecom.Repository.Product;
-using sApp.Feature.Ecom.Repository.Price;
 using sApp.Favorite;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
@@ -24,6 +15,8 @@ namespace sApp.Views
     {
         private sealed partial class cn
         {
+            internal sShop_Shop_SaleOrderAddView root;
+            internal object[] parentValues;
             /// <summary>
             /// Builds one ViewCell for an order line. Row 0 holds the tappable product card and row
             /// 1 holds the optional action bar.
