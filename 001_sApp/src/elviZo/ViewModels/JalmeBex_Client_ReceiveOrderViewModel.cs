@@ -12,7 +12,6 @@ using Plugin.Media;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Extensions;
 
-using elviZo.DependencyServices;
 
 namespace elviZo.ViewModels
 {

@@ -2,7 +2,6 @@ using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using System;
@@ -907,7 +906,7 @@ namespace elviZo.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ErrorFixHistoryView());
+                await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ErrorFixHistoryView());
             }
             catch (Exception)
             {
@@ -2444,7 +2443,7 @@ namespace elviZo.ViewModels
             try
             {
 
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductErrorChooseForErrorCollectView("Tiếp nhận"));
+                await Application.Current.MainPage.Navigation.PushAsync(new sApp.Views.JalmeBex_ProductErrorChooseForErrorCollectView("Tiếp nhận"));
             }
             catch (Exception)
             {

@@ -4,7 +4,6 @@ using System.Windows.Input;
 
 using Xamarin.Forms;
 
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Azures;
 using Xamarin.Essentials;

@@ -18,7 +18,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using elviZo.DependencyServices;
 using elviZo.Views;
 using System.Runtime.CompilerServices;
 

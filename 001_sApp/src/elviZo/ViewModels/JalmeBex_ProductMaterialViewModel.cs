@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using Plugin.Media;

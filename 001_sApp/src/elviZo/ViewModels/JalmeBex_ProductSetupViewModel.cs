@@ -16,7 +16,6 @@ using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Services;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using Xamarin.Forms;
@@ -1382,7 +1381,7 @@ namespace elviZo.ViewModels
                         return;
                     }
                     // A missing model id is passed as Guid.Empty.
-                    await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductChooseOneView(PageAction: "Lắp đặt", OptionId: SelectedItem.IdProductKind.Value, ProtBuyId: SelectedItem.IdProductModel ?? default(Guid)));
+                    await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductChooseOneView("Lắp đặt", SelectedItem.IdProductKind.Value, SelectedItem.IdProductModel ?? default(Guid)));
                 });
 
             }

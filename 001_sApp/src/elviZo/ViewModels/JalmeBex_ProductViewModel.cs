@@ -4,7 +4,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Services;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using System;
@@ -733,7 +732,7 @@ namespace elviZo.ViewModels
                         // the product it came from.
                         if (!VmJalmeBex_ReturnViewModel.CartProducts.Any(s => s.Id == item.Id))
                         {
-                            Models.JalmeBex_T_Product addProduct = new Models.JalmeBex_T_Product();
+                            sApp.Models.JalmeBex_T_Product addProduct = new sApp.Models.JalmeBex_T_Product();
 
                             addProduct.Id = item.Id;
 
@@ -827,7 +826,7 @@ namespace elviZo.ViewModels
                     {
                         if (!VmJalmeBex_PurchaseViewModel.CartProducts.Any(s => s.Id == item.Id))
                         {
-                            Models.JalmeBex_T_Product addProduct = new Models.JalmeBex_T_Product();
+                            sApp.Models.JalmeBex_T_Product addProduct = new sApp.Models.JalmeBex_T_Product();
 
                             addProduct.Id = item.Id;
 
@@ -1443,7 +1442,7 @@ namespace elviZo.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_MaintainPhaseView(SelectedItem));
+                await Application.Current.MainPage.Navigation.PushAsync(new sApp.Views.JalmeBex_MaintainPhaseView(SelectedItem));
             }
             catch (Exception)
             {

@@ -139,7 +139,7 @@ namespace elviZo.ViewModels
                         // matches every row. If the text is null or a Name is null, the exception
                         // is swallowed and Items stays as it was.
                         this.Items = new ObservableCollection<JalmeBex_T_Province>
-        (from x in this.CurItems where x.Name.ToUpper().Contains(_searchText.ToUpper()) select x).ToList();
+        ((from x in this.CurItems where x.Name.ToUpper().Contains(_searchText.ToUpper()) select x).ToList());
 
                     }
                     catch (Exception)

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using System.Windows.Input;
 using elviZo.Models;
 using System.Data;
-using elviZo.DependencyServices;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using System.Collections.Generic;
@@ -64,8 +63,8 @@ namespace elviZo.ViewModels
             // picked.
             Table = new JalmeBex_T_Table(); Table.Name = "Chọn bàn";
             TableForEdit = new JalmeBex_T_Table(); TableForEdit.Name = "Chọn bàn";
-            Vendor = new Models.JalmeBex_T_Vendor(); Vendor.Name = "Tên nhà cung cấp"; Vendor.Phone = "Số điện thoại";
-            VendorForEdit = new Models.JalmeBex_T_Vendor(); VendorForEdit.Name = "Tên nhà cung cấp"; VendorForEdit.Phone = "Số điện thoại";
+            Vendor = new sApp.Models.JalmeBex_T_Vendor(); Vendor.Name = "Tên nhà cung cấp"; Vendor.Phone = "Số điện thoại";
+            VendorForEdit = new sApp.Models.JalmeBex_T_Vendor(); VendorForEdit.Name = "Tên nhà cung cấp"; VendorForEdit.Phone = "Số điện thoại";
             SelectedItem = new Models.JalmeBex_T_ReceiveOrder();
             SelectedProduct = new JalmeBex_T_Product();
             // The collections are created here because the commands call Clear, Add and Sum on
@@ -789,7 +788,7 @@ namespace elviZo.ViewModels
                         {
                             CartProducts = new ObservableCollection<JalmeBex_T_Product>();
                             IsBusy = false;
-                            Vendor = new Models.JalmeBex_T_Vendor(); Vendor.Name = "Tên Nhà cung cấp"; Vendor.Phone = "Số diện thoại";
+                            Vendor = new sApp.Models.JalmeBex_T_Vendor(); Vendor.Name = "Tên Nhà cung cấp"; Vendor.Phone = "Số diện thoại";
                             AddCartQuantity = "0";
                             _toastService.ShortAlert($"Đã ghi nhận");
                         }
@@ -970,7 +969,7 @@ namespace elviZo.ViewModels
                         if (response.ReturnCode == "Thành công")
                         {
                             DetailItems = new ObservableCollection<JalmeBex_T_ReceiveOrderDetailEx>();
-                            VendorForEdit = new Models.JalmeBex_T_Vendor(); VendorForEdit.Name = "Tên nhà cung cấp"; VendorForEdit.Phone = "Số diện thoại";
+                            VendorForEdit = new sApp.Models.JalmeBex_T_Vendor(); VendorForEdit.Name = "Tên nhà cung cấp"; VendorForEdit.Phone = "Số diện thoại";
                             EditCartQuantity = "0";
                             _toastService.ShortAlert($"Đã ghi nhận");
                             // The edit page is closed only after the server confirms success. On
@@ -1142,7 +1141,7 @@ namespace elviZo.ViewModels
                         {
                             CartProducts = new ObservableCollection<JalmeBex_T_Product>();
                             IsBusy = false;
-                            Vendor = new Models.JalmeBex_T_Vendor(); Vendor.Name = "Tên Nhà cung cấp"; Vendor.Phone = "Số diện thoại";
+                            Vendor = new sApp.Models.JalmeBex_T_Vendor(); Vendor.Name = "Tên Nhà cung cấp"; Vendor.Phone = "Số diện thoại";
                             AddCartQuantity = "0";
                             try
                             {
@@ -1161,7 +1160,7 @@ namespace elviZo.ViewModels
                         {
                             DetailItems = new ObservableCollection<JalmeBex_T_ReceiveOrderDetailEx>();
                             IsBusy = false;
-                            VendorForEdit = new Models.JalmeBex_T_Vendor(); VendorForEdit.Name = "Tên nhà cung cấp"; VendorForEdit.Phone = "Số diện thoại";
+                            VendorForEdit = new sApp.Models.JalmeBex_T_Vendor(); VendorForEdit.Name = "Tên nhà cung cấp"; VendorForEdit.Phone = "Số diện thoại";
                             EditCartQuantity = "0";
                             try
                             {

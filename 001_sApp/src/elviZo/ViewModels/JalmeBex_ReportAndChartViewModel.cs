@@ -1,5 +1,4 @@
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using System;
@@ -235,11 +234,11 @@ namespace elviZo.ViewModels
 
                         errorkinds = errorkinds.OrderByDescending(s => s.Quantity);
 
-                        foreach (var q in errorkinds)
+                        foreach (var kind in errorkinds)
                         {
                             // Kinds are added largest first with no "other" cut, so every kind
                             // with a fault gets its own slice.
-                            var k = new JalmeBex_T_Stock(q.Name, q.Quantity);
+                            var k = new JalmeBex_T_Stock(kind.Name, kind.Quantity);
                             ErrorOnKinds.Add(k);
                         }
 

@@ -1,5 +1,4 @@
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.Views;
 using Rg.Plugins.Popup.Services;
@@ -45,8 +44,8 @@ namespace elviZo.ViewModels
             OrgItems = new ObservableCollection<JalmeBex_T_Staff>();
             VmJalmeBex_ReceiveViewModel = DependencyService.Get<ViewModels.JalmeBex_ReceiveOrderViewMode>();
             VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<ViewModels.JalmeBex_TransTabbedPageViewModel>();
-            VmJalmeBex_ErrorFixViewModel = DependencyService.Get<ViewModels.JalmeBex_ErrorFixViewModel>();
-            VmJalmeBex_UserViewModel = DependencyService.Get<ViewModels.JalmeBex_UserViewModel>();
+            VmJalmeBex_ErrorFixViewModel = DependencyService.Get<sApp.ViewModels.JalmeBex_ErrorFixViewModel>();
+            VmJalmeBex_UserViewModel = DependencyService.Get<sApp.ViewModels.JalmeBex_UserViewModel>();
             _toastService = DependencyService.Get<IToastService>();
         }
 
@@ -63,7 +62,7 @@ namespace elviZo.ViewModels
             OrgItems = new ObservableCollection<JalmeBex_T_Staff>();
             VmJalmeBex_ReceiveViewModel = DependencyService.Get<ViewModels.JalmeBex_ReceiveOrderViewMode>();
             VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<ViewModels.JalmeBex_TransTabbedPageViewModel>();
-            VmJalmeBex_ErrorFixViewModel = DependencyService.Get<ViewModels.JalmeBex_ErrorFixViewModel>();
+            VmJalmeBex_ErrorFixViewModel = DependencyService.Get<sApp.ViewModels.JalmeBex_ErrorFixViewModel>();
             VmJalmeBex_UserViewModel = DependencyService.Get<JalmeBex_UserViewModel>();
             _toastService = DependencyService.Get<IToastService>();
         }
@@ -76,7 +75,7 @@ namespace elviZo.ViewModels
         public JalmeBex_IDataStore<JalmeBex_T_ErrorFix> DataStoreErrorFix => DependencyService.Get<JalmeBex_IDataStore<JalmeBex_T_ErrorFix>>() ?? new JalmeBex_ErrorFixDataStore();
         public ViewModels.JalmeBex_TransTabbedPageViewModel VmJalmeBex_TransTabbedPageViewModel { get; set; }
         public ViewModels.JalmeBex_ReceiveOrderViewMode VmJalmeBex_ReceiveViewModel { get; set; }
-        public ViewModels.JalmeBex_ErrorFixViewModel VmJalmeBex_ErrorFixViewModel { get; set; }
+        public sApp.ViewModels.JalmeBex_ErrorFixViewModel VmJalmeBex_ErrorFixViewModel { get; set; }
         public JalmeBex_UserViewModel VmJalmeBex_UserViewModel { get; set; }
         public bool IsFirstLoad
         {
@@ -441,7 +440,7 @@ namespace elviZo.ViewModels
         {
             try
             {
-                Views.JalmeBex_DepartmentChooseView popupPage = new Views.JalmeBex_DepartmentChooseView();
+                sApp.Views.JalmeBex_DepartmentChooseView popupPage = new sApp.Views.JalmeBex_DepartmentChooseView();
                 Rg.Plugins.Popup.Animations.ScaleAnimation sa = new Rg.Plugins.Popup.Animations.ScaleAnimation();
                 sa.PositionIn = Rg.Plugins.Popup.Enums.MoveAnimationOptions.Right;
                 sa.PositionOut = Rg.Plugins.Popup.Enums.MoveAnimationOptions.Left;

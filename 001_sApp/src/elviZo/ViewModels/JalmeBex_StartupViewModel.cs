@@ -1,5 +1,4 @@
 using System;
-using Model = elviZo.Models.JalmeBex_T_Transaction;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Essentials;

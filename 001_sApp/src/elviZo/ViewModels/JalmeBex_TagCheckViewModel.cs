@@ -15,7 +15,6 @@ using Plugin.Media;
 using elviZo.Views;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
-using elviZo.DependencyServices;
 using Syncfusion.SfPicker.XForms;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;

@@ -82,6 +82,16 @@ namespace sApp.Azures
             return response.IsSuccessStatusCode;
         }
 
+        /// <summary>
+        /// Product types have long keys; this is the delete their view model calls.
+        /// </summary>
+        public async Task<bool> DeleteItemAsync(long id)
+        {
+            var response = await client.DeleteAsync($"api/ProductType/{id}");
+
+            return response.IsSuccessStatusCode;
+        }
+
         public async Task<JalmeBex_T_ProductType> GetItemAsync(Guid id)
         {
             // No try/catch here: request and deserialization failures are thrown to the caller.

@@ -49,11 +49,11 @@ namespace sApp.Favorite
         }
 
         /// <summary>
-        /// Pads a one-digit number with a leading zero, as in 09:05:03.
+        /// Pads a one-digit number with the given leading digit, as in 09:05:03 for AddZeroBefore(0).
         /// </summary>
-        public static string AddZeroBefore(string s)
+        public static string AddZeroBefore(this string s, int digit = 0)
         {
-            return s != null && s.Length < 2 ? "0" + s : s;
+            return s != null && s.Length < 2 ? digit + s : s;
         }
     }
 }

@@ -7,7 +7,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Rg.Plugins.Popup.Services;
 using sApp.Models;
 using sApp.Azures;
-using static Android.Provider.UserDictionary;
 using Newtonsoft.Json;
 
 namespace sApp.ViewModels
@@ -98,7 +97,7 @@ namespace sApp.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductKindView());
+                await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ProductKindView());
 
             }
             catch (Exception)
@@ -269,7 +268,7 @@ namespace sApp.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_TableView());
+                await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_TableView());
 
             }
             catch (Exception)

@@ -115,7 +115,7 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_Client_TagCheckView());
+                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_Client_TagCheckView());
                     }
                     catch (Exception)
                     {

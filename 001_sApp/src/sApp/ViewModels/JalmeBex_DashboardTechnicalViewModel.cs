@@ -766,7 +766,7 @@ namespace sApp.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ErrorFixHistoryView(SelectedItem));
+                await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ErrorFixHistoryView(SelectedItem));
             }
             catch (Exception)
             {
@@ -2113,7 +2113,7 @@ namespace sApp.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductErrorChooseForErrorCollectView());
+                await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ProductErrorChooseForErrorCollectView());
             }
             catch (Exception)
             {

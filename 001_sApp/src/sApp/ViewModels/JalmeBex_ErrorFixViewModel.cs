@@ -37,6 +37,9 @@ namespace sApp.ViewModels
 
         #region Constructor
 
+        public string ErrorFileIcon { get; set; }
+        public GridLength ReportExpandLayout { get; set; }
+
         /// <summary>
         /// Every collection is created here, so bindings and the Add/Remove calls below never start
         /// from null. The selected objects start as blank instances for the same reason.
@@ -1125,7 +1128,7 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ErrorFixHistoryView(SelectedItem));
+                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ErrorFixHistoryView(SelectedItem));
                     }
                     catch (Exception)
                     {
@@ -3943,7 +3946,7 @@ namespace sApp.ViewModels
 
                         IsBusy = true;
 
-                        await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductErrorChooseForErrorCollectView("Sửa lỗi"));
+                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ProductErrorChooseForErrorCollectView("Sửa lỗi"));
 
                     }
                     catch (Exception)

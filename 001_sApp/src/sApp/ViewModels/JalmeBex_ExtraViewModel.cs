@@ -86,7 +86,7 @@ namespace sApp.ViewModels
                 return new Command(
                    async (e) =>
                    {
-                        await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_UserView());
+                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_UserView());
                    });
             }
         }
@@ -207,7 +207,7 @@ namespace sApp.ViewModels
                        //Exception: Navigation list của popup nav không hoạt động của MainPage
                        try
                        {
-                           await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_TaskAsignView());
+                           await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_TaskAsignView());
                        }
                        catch (Exception) { }
 
@@ -264,7 +264,7 @@ namespace sApp.ViewModels
                        //Exception: Navigation list của popup nav không hoạt động của MainPage
                        try
                        {
-                           await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_MaintainView());
+                           await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_MaintainView());
                        }
                        catch (Exception) { }
 
@@ -283,7 +283,7 @@ namespace sApp.ViewModels
                        //Exception: Navigation list của popup nav không hoạt động của MainPage
                        try
                        {
-                           await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductStockView());
+                           await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ProductStockView());
                        }
                        catch (Exception) { }
 
@@ -321,7 +321,7 @@ namespace sApp.ViewModels
                        //Exception: Navigation list của popup nav không hoạt động của MainPage
                        try
                        {
-                           await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_SamplePrintView());
+                           await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_SamplePrintView());
                        }
                        catch (Exception) { }
 
@@ -435,7 +435,7 @@ namespace sApp.ViewModels
                        //Exception: Navigation list của popup nav không hoạt động của MainPage
                        try
                        {
-                           await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ErrorFixWorkHistoryView());
+                           await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ErrorFixWorkHistoryView());
                        }
                        catch (Exception) { }
 

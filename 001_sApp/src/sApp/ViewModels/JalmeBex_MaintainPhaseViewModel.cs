@@ -54,7 +54,7 @@ namespace sApp.ViewModels
         /// The data store is resolved on every access, and a new JalmeBex_MaintainPhaseDataStore is
         /// created whenever no service is registered.
         /// </summary>
-        public Azures.JalmeBex_IDataStore<Models.JalmeBex_T_MaintainPhase> DataStore => DependencyService.Get<Azures.JalmeBex_IDataStore<Models.JalmeBex_T_MaintainPhase>>() ?? new Azures.JalmeBex_MaintainPhaseDataStore();
+        public Azures.JalmeBex_IDataStore<Models.JalmeBex_T_MaintainPhase> DataStore => DependencyService.Get<Azures.JalmeBex_IDataStore<Models.JalmeBex_T_MaintainPhase>>() ?? new elviZo.Azures.JalmeBex_MaintainPhaseDataStore();
 
         public JalmeBex_TransTabbedPageViewModel VmJalmeBex_TransTabbedPageViewModel { get; set; }
         public JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnViewModel { get; set; }

@@ -118,7 +118,7 @@ namespace sApp.ViewModels
             MaintainWorkHistoryItems = new ObservableCollection<JalmeBex_T_MaintainWork>();
             MaintainWorkDetailItems = new ObservableCollection<JalmeBex_T_MaintainWork_MaintainStep>();
             MessageItems = new ObservableCollection<JalmeBex_T_Message>();
-            VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<ViewModels.JalmeBex_TransTabbedPageViewModel>();
+            VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_TransTabbedPageViewModel>();
             _toastService = DependencyService.Get<IToastService>();
             IsBusy = false;
         }

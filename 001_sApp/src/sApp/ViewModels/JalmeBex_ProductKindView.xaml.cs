@@ -299,7 +299,7 @@ namespace sApp.ViewModels
    
                         PageTitle = "Thêm chủng loại";
                         Item = new JalmeBex_T_ProductKind();
-                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ProductKindEditView());
+                        await Application.Current.MainPage.Navigation.PushAsync(new elviZo.Views.JalmeBex_ProductKindEditView());
                     }
                     catch (Exception)
                     { }
@@ -321,7 +321,7 @@ namespace sApp.ViewModels
                         // not a copy. Changes made on the edit page are visible in the list before
                         // they are saved.
                         Item = SelectedItem;
-                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ProductKindEditView());
+                        await Application.Current.MainPage.Navigation.PushAsync(new elviZo.Views.JalmeBex_ProductKindEditView());
                     }
                     catch (Exception)
                     {

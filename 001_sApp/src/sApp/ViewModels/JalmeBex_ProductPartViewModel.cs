@@ -69,11 +69,11 @@ namespace sApp.ViewModels
             ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
 
             VmJalmeBex_ReturnViewModel = DependencyService.Get<ViewModels.JalmeBex_ReturnOrderViewModel>();
-            VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<ViewModels.JalmeBex_TransTabbedPageViewModel>();
-            VmJalmeBex_ProductViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductViewModel>();
+            VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_TransTabbedPageViewModel>();
+            VmJalmeBex_ProductViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ProductViewModel>();
             VmJalmeBex_TagAsignViewModel = DependencyService.Get<ViewModels.JalmeBex_TagAsignViewModel>();
             VmJalmeBex_ProductStockViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductStockViewModel>();
-            VmJalmeBex_ProductSetupViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductSetupViewModel>();
+            VmJalmeBex_ProductSetupViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ProductSetupViewModel>();
         }
 
         /// <summary>
@@ -93,15 +93,15 @@ namespace sApp.ViewModels
             ProductKindItems = new ObservableCollection<JalmeBex_T_ProductKind>();
             ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
 
-            VmJalmeBex_ProductSetupViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductSetupViewModel>();
+            VmJalmeBex_ProductSetupViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ProductSetupViewModel>();
             VmJalmeBex_ReturnViewModel = DependencyService.Get<ViewModels.JalmeBex_ReturnOrderViewModel>();
-            VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<ViewModels.JalmeBex_TransTabbedPageViewModel>();
-            VmJalmeBex_ProductViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductViewModel>();
+            VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_TransTabbedPageViewModel>();
+            VmJalmeBex_ProductViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ProductViewModel>();
             VmJalmeBex_TagAsignViewModel = DependencyService.Get<ViewModels.JalmeBex_TagAsignViewModel>();
             VmJalmeBex_ProductStockViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductStockViewModel>();
             // Fetched a second time, with the same result as the first assignment in this
             // constructor.
-            VmJalmeBex_ProductSetupViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductSetupViewModel>();
+            VmJalmeBex_ProductSetupViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ProductSetupViewModel>();
         }
 
         #region Properties
@@ -788,7 +788,7 @@ namespace sApp.ViewModels
                     {
                         // Opens the phase page for the link selected now. This is the last one
                         // tapped for a photo or set by the list.
-                        await Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_MaintainPhaseView(SelectedProductPartOnKind));
+                        await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_MaintainPhaseView(SelectedProductPartOnKind));
                     }
                     catch (Exception ex) { }
                 });

@@ -92,7 +92,7 @@ namespace sApp.ViewModels
         public JalmeBex_IDataStore<Models.JalmeBex_T_ProductPartOnTag> DataStoreProductPartOnTag => Xamarin.Forms.DependencyService.Get<JalmeBex_IDataStore<Models.JalmeBex_T_ProductPartOnTag>>() ?? new JalmeBex_ProductPartOnTagDataStore();
         public JalmeBex_IDataStore<Models.JalmeBex_T_ProductMaterialOnTag> DataStoreProductMaterialOnTag => Xamarin.Forms.DependencyService.Get<JalmeBex_IDataStore<Models.JalmeBex_T_ProductMaterialOnTag>>() ?? new JalmeBex_ProductMaterialOnTagDataStore();
 
-        public JalmeBex_IDataStore<Models.JalmeBex_T_ReceiveOrderList> DataStoreReceiveOrderList => Xamarin.Forms.DependencyService.Get<JalmeBex_IDataStore<Models.JalmeBex_T_ReceiveOrderList>>() ?? new JalmeBex_ReceiveOrderListDataStore();
+        public JalmeBex_IDataStore<elviZo.Models.JalmeBex_T_ReceiveOrderList> DataStoreReceiveOrderList => Xamarin.Forms.DependencyService.Get<JalmeBex_IDataStore<elviZo.Models.JalmeBex_T_ReceiveOrderList>>() ?? new JalmeBex_ReceiveOrderListDataStore();
 
         bool _isloadforasign = false;
         bool _isloadforedit = false;

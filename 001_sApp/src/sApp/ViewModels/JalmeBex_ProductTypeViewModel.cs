@@ -52,7 +52,7 @@ namespace sApp.ViewModels
             get; set;
         }
 
-        public JalmeBex_IDataStore<JalmeBex_T_ProductType> DataStore => DependencyService.Get<JalmeBex_IDataStore<JalmeBex_T_ProductType>>() ?? new JalmeBex_ProductTypeDataStore();
+        public JalmeBex_ProductTypeDataStore DataStore => DependencyService.Get<JalmeBex_IDataStore<JalmeBex_T_ProductType>>() as JalmeBex_ProductTypeDataStore ?? new JalmeBex_ProductTypeDataStore();
         private bool _isFirstLoad;
         public bool IsFirstLoad
         {

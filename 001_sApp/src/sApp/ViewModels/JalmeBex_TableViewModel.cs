@@ -293,7 +293,7 @@ namespace sApp.ViewModels
             VmJalmeBex_ReturnOrderViewModel.SelectedItem.TableName="Bàn "+ item.TableName;
             VmJalmeBex_ReturnOrderViewModel.IsEditLoaded = false;
             VmJalmeBex_ReturnOrderViewModel.PageTitle = "Chỉnh sửa đơn hàng bán";
-            await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_SaleOrderEditView());
+            await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_SaleOrderEditView());
         });
         [Obsolete]
         public ICommand PrintOrderCommand => new Command(async (e) =>

@@ -102,12 +102,12 @@ namespace sApp.ViewModels
         public JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel { get; set; }
 
         // Properties -> thuoc tinh dung bind databinding
-        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_Tag> DataStore => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_Tag>>() ?? new sApp.Azures.JalmeBex_TagDataStore();
-        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductKind> DataStoreProductKind => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductKind>>() ?? new sApp.Azures.JalmeBex_ProductKindDataStore();
-        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductPartOnKind> DataStoreProductPartOnKind => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductPartOnKind>>() ?? new sApp.Azures.JalmeBex_ProductPartOnKindDataStore();
+        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_Tag> DataStore => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_Tag>>() ?? new elviZo.Azures.JalmeBex_TagDataStore();
+        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductKind> DataStoreProductKind => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductKind>>() ?? new elviZo.Azures.JalmeBex_ProductKindDataStore();
+        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductPartOnKind> DataStoreProductPartOnKind => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductPartOnKind>>() ?? new elviZo.Azures.JalmeBex_ProductPartOnKindDataStore();
         public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductPartOnTag> DataStoreProductPartOnTag => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductPartOnTag>>() ?? new sApp.Azures.JalmeBex_ProductPartOnTagDataStore();
         public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductMaterialOnTag> DataStoreProductMaterialOnTag => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ProductMaterialOnTag>>() ?? new sApp.Azures.JalmeBex_ProductMaterialOnTagDataStore();
-        public sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ReceiveOrderList> DataStoreReceiveOrderList => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<sApp.Models.JalmeBex_T_ReceiveOrderList>>() ?? new sApp.Azures.JalmeBex_ReceiveOrderListDataStore();
+        public sApp.Azures.JalmeBex_IDataStore<elviZo.Models.JalmeBex_T_ReceiveOrderList> DataStoreReceiveOrderList => DependencyService.Get<sApp.Azures.JalmeBex_IDataStore<elviZo.Models.JalmeBex_T_ReceiveOrderList>>() ?? new sApp.Azures.JalmeBex_ReceiveOrderListDataStore();
         public string PageTitle
         {
             get => _pageTitle; set

@@ -36,6 +36,22 @@ namespace sApp.ViewModels
         }
 
         #region RFID reader events
+        /// <summary>
+        /// The view model the reader's events go to: the one whose page is on screen.
+        /// </summary>
+        public static ViewModelBase ReaderEventTarget { get; private set; }
+
+        public void UpdateIn()
+        {
+            ReaderEventTarget = this;
+        }
+
+        public void UpdateOut()
+        {
+            if (ReaderEventTarget == this)
+                ReaderEventTarget = null;
+        }
+
         public virtual void TagReadEvent(Com.Zebra.Rfid.Api3.TagData[] aryTags)
         {
         }
