@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace elviZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductStockView : ContentPage
     {
         private Grid stkGroupHeight;

@@ -10,6 +10,10 @@ namespace sApp.Views
 
     public partial class JalmeBex_ProductChooseView : ContentPage
   {
+		private Grid grdAll;
+		private SearchBar txtSearchBar;
+		private CollectionView ItemsListView;
+
 		/// <summary>
 		/// Builds the page in code; the BindingContext is set here before the bindings are added.
 		/// </summary>

@@ -9,7 +9,6 @@ using sApp.ViewModels;
 
 namespace sApp.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_ProductMaterialView : ContentPage
     {
 		DataTemplate CreateProductKindItemTemplate()

@@ -10,7 +10,6 @@ using XLabs.Forms.Controls;
 namespace sApp.Views
 {
 	//點擊顯示
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_ProductMaterialView : ContentPage
 	{
 		public JalmeBex_ProductMaterialViewModel VmJalmeBex_ProductMaterialViewModel { get; set; }

@@ -8,7 +8,6 @@ using sApp.Models;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductPartView : ContentPage
     {
         /// <summary>

@@ -6,6 +6,8 @@ namespace sApp.Views {
     
     public partial class JalmeBex_ProductPartView : ContentPage {
         private sealed partial class bhc {
+            internal JalmeBex_ProductPartView root;
+
             /// <summary>
             /// Builds one row of the product-part list in code: a gesture view wrapping the card,
             /// an optional strip of action buttons and a separator line. The returned view is the

@@ -22,7 +22,6 @@ using Newtonsoft.Json;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_PromotionView : ContentPage
     {
         public JalmeBex_PromotionViewModel VmJalmeBex_PromotionViewModel { get; set; }

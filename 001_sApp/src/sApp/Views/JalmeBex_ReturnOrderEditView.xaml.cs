@@ -14,7 +14,6 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderEditView : ContentPage
     {
         public JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel { get; set; }

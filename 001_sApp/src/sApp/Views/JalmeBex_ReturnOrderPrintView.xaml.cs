@@ -12,7 +12,6 @@ using System.IO;
 using Xamarin.Essentials;
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderPrintView : ContentPage
     {
         public JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel { get; set; }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_SaleOrderListView : ContentPage
     {
         /// <summary>

@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Services;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_SaleOrderListView : ContentPage
     {
         public JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel { get; set; }

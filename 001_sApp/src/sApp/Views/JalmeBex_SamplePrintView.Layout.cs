@@ -9,10 +9,6 @@ namespace sApp.Views
 {
     public partial class JalmeBex_SamplePrintView : ContentPage
     {
-        private JalmeBex_SamplePrintViewModel printSampleVM;
-        private Grid stkGroupHeight;
-        private SfListView SamplePrintListView;
-
         /// <summary>
         /// Groups the list by PrintDateEx, so each item needs that property to fall into a date
         /// group.

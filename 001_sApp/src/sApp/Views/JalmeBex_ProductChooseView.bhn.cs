@@ -1,0 +1,20 @@
+// The item-template loader JalmeBex_ProductChooseView.2 creates for its product list; it hands
+// the row over to the page's own LoadOrderItemTemplate.
+using Xamarin.Forms;
+
+namespace sApp.Views
+{
+    public partial class JalmeBex_ProductChooseView : ContentPage
+    {
+        private sealed class bhn
+        {
+            internal object[] parentValues;
+            internal JalmeBex_ProductChooseView root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.LoadOrderItemTemplate();
+            }
+        }
+    }
+}
