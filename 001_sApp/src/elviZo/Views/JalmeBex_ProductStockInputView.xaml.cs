@@ -12,6 +12,10 @@ namespace elviZo.Views
     {
 
         #region ===== khai bao =====
+        private JalmeBex_TagAsignViewModel tagAsignVM;
+        private StackLayout stkStandardWidth;
+        private DatePicker stkStandardHeight;
+        private CollectionView ItemsListView;
 
         #endregion
 
@@ -45,7 +49,7 @@ namespace elviZo.Views
 
             // Page
             SetDynamicResource(VisualElement.BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(Page.IsBusyProperty, "IsBusy");
+            this.SetBinding(Page.IsBusyProperty, "IsBusy");
             Title = "Lắp đặt máy in";
 
             Resources.Add("FontFamilyName", new OnPlatform<string> { Android = "Arial.ttf", iOS = "Samantha.ttf" });
@@ -418,6 +422,18 @@ namespace elviZo.Views
             rootGrid.Children.Add(footerStack);
 
             Content = rootGrid;
+        }
+
+        private object LoadItemTemplate()
+        {
+            var item = new StackLayout();
+            var tag = new Label { Style = StaticResource<Style>("MediumBlackLabelStyle") };
+            tag.SetBinding(Label.TextProperty, "Tag");
+            item.Children.Add(tag);
+            var product = new Label { Style = StaticResource<Style>("MediumGrayLabelStyle") };
+            product.SetBinding(Label.TextProperty, "ProductName");
+            item.Children.Add(product);
+            return item;
         }
     }
 

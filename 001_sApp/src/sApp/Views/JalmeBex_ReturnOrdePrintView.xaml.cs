@@ -12,6 +12,10 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderPrintView : ContentPage
     {
+        private Grid grdAll;
+        private MyStackLayout CaptureView;
+        private SfDataGrid dataGrid;
+
         /// <summary>
         /// Builds the page in code. The header and button rows size to content, and the printable
         /// area takes the remaining height.

@@ -12,6 +12,10 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderDetailView : ContentPage
     {
+        private Grid grdAll;
+        private SfDataGrid dataGrid;
+        private SfStepProgressBar returnProgressBar;
+
         /// <summary>
         /// Builds the whole layout in code; the view model is created inside InitializeComponent,
         /// so every bound path below resolves against that instance.
@@ -19,6 +23,13 @@ namespace sApp.Views
         public JalmeBex_ReturnOrderDetailView()
         {
             InitializeComponent();
+        }
+
+        public JalmeBex_ReturnOrderDetailView(JalmeBex_T_ReturnOrder _order)
+        {
+            InitializeComponent();
+            // The step bar gets its own ReturnShipmentViewModel built from the order's status and date.
+            returnProgressBar.BindingContext = new ReturnShipmentViewModel(new sStore_T_ReturnOrder { IdOrderStatus = _order.IdOrderStatus, OrderDate = _order.OrderDate });
         }
 
         /// <summary>

@@ -63,5 +63,10 @@ namespace sApp.Views
 
 			return stepView;
 		}
+
+		private object LoadShipmentStepTemplate()
+		{
+			return CreateStepView();
+		}
     }
 }

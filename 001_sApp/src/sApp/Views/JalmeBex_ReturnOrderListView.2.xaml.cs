@@ -9,6 +9,10 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderListView : ContentPage
     {
+        private CollectionView ItemsListView2;
+        private SearchBar txtSearchBar;
+        private CollectionView ItemsListView;
+
         /// <summary>
         /// Page is built entirely in code; all data and commands come from the BindingContext view
         /// model.

@@ -10,6 +10,7 @@ using sApp.Favorite;
 using sApp.ViewModels;
 using System.IO;
 using Xamarin.Essentials;
+using XLabs.Forms.Behaviors;
 namespace sApp.Views
 {
     public partial class JalmeBex_ReturnOrderPrintView : ContentPage
