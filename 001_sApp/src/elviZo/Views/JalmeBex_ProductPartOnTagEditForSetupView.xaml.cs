@@ -12,7 +12,7 @@ namespace elviZo.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductPartOnTagEditForSetupView : Rg.Plugins.Popup.Pages.PopupPage
     {
-        public ViewModels.JalmeBex_ProductPartViewModel VmJalmeBex_ProductPartViewModel { get; set; }
+        public JalmeBex_ProductPartViewModel VmJalmeBex_ProductPartViewModel { get; set; }
 
 
         public JalmeBex_ProductPartOnTagEditForSetupView()
@@ -22,7 +22,7 @@ namespace elviZo.Views
             InitializeComponent();
             // DependencyService.Get returns a shared instance by default, so the part data and
             // settings persist across pop-ups.
-            VmJalmeBex_ProductPartViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductPartViewModel>();
+            VmJalmeBex_ProductPartViewModel = DependencyService.Get<JalmeBex_ProductPartViewModel>();
             // InitializeComponent already built a view model from the XAML BindingContext; this
             // assignment must come after it, or the XAML instance would stay bound and the
             // Appearing load command would run against it.
@@ -34,7 +34,7 @@ namespace elviZo.Views
             NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
-            VmJalmeBex_ProductPartViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductPartViewModel>();
+            VmJalmeBex_ProductPartViewModel = DependencyService.Get<JalmeBex_ProductPartViewModel>();
             // Set before binding, so the Appearing load command sees this caller's CallFrom.
             VmJalmeBex_ProductPartViewModel.CallFrom = _callfrom;
             BindingContext = VmJalmeBex_ProductPartViewModel;
@@ -45,7 +45,7 @@ namespace elviZo.Views
             NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
-            VmJalmeBex_ProductPartViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductPartViewModel>();
+            VmJalmeBex_ProductPartViewModel = DependencyService.Get<JalmeBex_ProductPartViewModel>();
             VmJalmeBex_ProductPartViewModel.CallFrom = _callfrom;
             // Overrides whatever title a previous opener left on the shared instance.
             VmJalmeBex_ProductPartViewModel.PageTitle = _title;

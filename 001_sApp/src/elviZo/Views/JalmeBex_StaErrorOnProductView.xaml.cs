@@ -12,10 +12,10 @@ namespace elviZo.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_StaErrorOnProductView : ContentPage
 	{
-		public elviZo.ViewModels.JalmeBex_StaErrorOnProductViewModel VmJalmeBex_StaErrorOnProductViewModel { get; set; }
+		public JalmeBex_StaErrorOnProductViewModel VmJalmeBex_StaErrorOnProductViewModel { get; set; }
 		public JalmeBex_StaErrorOnProductView()
 		{
-			VmJalmeBex_StaErrorOnProductViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_StaErrorOnProductViewModel>();
+			VmJalmeBex_StaErrorOnProductViewModel = DependencyService.Get<JalmeBex_StaErrorOnProductViewModel>();
 			NavigationPage.SetHasNavigationBar(this, false);
 			InitializeComponent();
 			// Runs after InitializeComponent so it replaces the view model that the XAML
@@ -26,7 +26,7 @@ namespace elviZo.Views
 
 		public JalmeBex_StaErrorOnProductView(string command_)
 		{
-			VmJalmeBex_StaErrorOnProductViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_StaErrorOnProductViewModel>();
+			VmJalmeBex_StaErrorOnProductViewModel = DependencyService.Get<JalmeBex_StaErrorOnProductViewModel>();
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
 			BindingContext = VmJalmeBex_StaErrorOnProductViewModel;

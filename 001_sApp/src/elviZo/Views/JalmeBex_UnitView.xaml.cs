@@ -28,7 +28,7 @@ namespace elviZo.Views
         {
             // The DataTemplate sets each row's BindingContext to its unit, so the sender
             // identifies the tapped item.
-            Models.JalmeBex_T_Unit item = (sender as GesturesContentView).BindingContext as Models.JalmeBex_T_Unit;
+            JalmeBex_T_Unit item = (sender as GesturesContentView).BindingContext as JalmeBex_T_Unit;
             switch (e.GestureType)
             {
                 case GestureType.LongPress:

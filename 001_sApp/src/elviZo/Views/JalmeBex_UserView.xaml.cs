@@ -44,7 +44,7 @@ namespace elviZo.Views
         {
             var grid = (GesturesContentView)sender;
 
-            var item = (elviZo.Models.JalmeBex_T_User)grid.BindingContext;
+            var item = (JalmeBex_T_User)grid.BindingContext;
 
             switch (e.GestureType)
             {

@@ -15,7 +15,7 @@ namespace sApp.Views
 
         public JalmeBex_ProductErrorChooseForErrorCollectView()
         {
-            this.VmJalmeBex_ProductErrorViewModel = (Xamarin.Forms.DependencyService.Get<sApp.ViewModels.JalmeBex_ProductErrorViewModel>());
+            this.VmJalmeBex_ProductErrorViewModel = (Xamarin.Forms.DependencyService.Get<JalmeBex_ProductErrorViewModel>());
             Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
@@ -28,7 +28,7 @@ namespace sApp.Views
         /// </summary>
         public JalmeBex_ProductErrorChooseForErrorCollectView(String _callfrom)
         {
-            VmJalmeBex_ProductErrorViewModel = (Xamarin.Forms.DependencyService.Get<sApp.ViewModels.JalmeBex_ProductErrorViewModel>());
+            VmJalmeBex_ProductErrorViewModel = (Xamarin.Forms.DependencyService.Get<JalmeBex_ProductErrorViewModel>());
             Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
 

@@ -10,7 +10,7 @@ namespace sApp.Views
         {
             // The view model comes from DependencyService, so it must be registered beforehand;
             // the page shares whatever instance the service returns rather than creating its own.
-            VmJalmeBex_ProductOwnerViewModel = DependencyService.Get<ViewModels.JalmeBex_ProductOwnerViewModel>();
+            VmJalmeBex_ProductOwnerViewModel = DependencyService.Get<JalmeBex_ProductOwnerViewModel>();
 
             // Use base Content Page as android native title already created when we navigate to new page
             NavigationPage.SetHasNavigationBar(this, false);
@@ -21,6 +21,6 @@ namespace sApp.Views
             BindingContext = VmJalmeBex_ProductOwnerViewModel;
         }
 
-        public ViewModels.JalmeBex_ProductOwnerViewModel VmJalmeBex_ProductOwnerViewModel { get; set; }
+        public JalmeBex_ProductOwnerViewModel VmJalmeBex_ProductOwnerViewModel { get; set; }
     }
 }

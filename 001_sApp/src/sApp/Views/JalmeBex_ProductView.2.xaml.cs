@@ -23,7 +23,7 @@ namespace sApp.Views
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
             SetBinding(IsBusyProperty, "IsBusy");
             Title = "Danh mục sản phẩm";
-            BindingContext = new ViewModels.JalmeBex_ProductViewModel();
+            BindingContext = new JalmeBex_ProductViewModel();
 
             var appearingCommand = new Corcav.Behaviors.EventToCommand();
             appearingCommand.SetValue(Corcav.Behaviors.EventToCommand.EventNameProperty, "Appearing");

@@ -1,7 +1,6 @@
 using Syncfusion.ListView.XForms;
 using FFImageLoading.Forms;
 using sApp.CustomRenderer;
-using sApp.Resources;
 using sApp.ViewModels;
 using Syncfusion.XForms.PullToRefresh;
 using Syncfusion.XForms.Buttons;

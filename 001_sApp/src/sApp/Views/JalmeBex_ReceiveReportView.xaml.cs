@@ -13,11 +13,11 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReceiveReportView : Xamarin.Forms.ContentPage
     {
-        public sApp.ViewModels.JalmeBex_ReceiveOrderViewMode VmJalmeBex_ReceiveOrderViewModel { get; set; }
+        public JalmeBex_ReceiveOrderViewMode VmJalmeBex_ReceiveOrderViewModel { get; set; }
 
         public JalmeBex_ReceiveReportView()
         {
-            VmJalmeBex_ReceiveOrderViewModel = DependencyService.Get<sApp.ViewModels.JalmeBex_ReceiveOrderViewMode>();
+            VmJalmeBex_ReceiveOrderViewModel = DependencyService.Get<JalmeBex_ReceiveOrderViewMode>();
 
             NavigationPage.SetHasNavigationBar(this, false);
 
@@ -32,7 +32,7 @@ namespace sApp.Views
         /// </summary>
         public JalmeBex_ReceiveReportView(string command_)
         {
-            VmJalmeBex_ReceiveOrderViewModel = DependencyService.Get<sApp.ViewModels.JalmeBex_ReceiveOrderViewMode>();
+            VmJalmeBex_ReceiveOrderViewModel = DependencyService.Get<JalmeBex_ReceiveOrderViewMode>();
 
             NavigationPage.SetHasNavigationBar(this, false);
 
@@ -55,7 +55,7 @@ namespace sApp.Views
 
         private void GesturesContentView_GestureRecognized(object sender, GestureResult e)
         {
-            var item_ = (sApp.Models.JalmeBex_T_ReceiveOrderDetailEx)((GesturesContentView)sender).BindingContext;
+            var item_ = (JalmeBex_T_ReceiveOrderDetailEx)((GesturesContentView)sender).BindingContext;
             switch (e.GestureType)
             {
                 case GestureType.LongPress:

@@ -2,7 +2,6 @@ using System.Linq;
 using sApp.ViewModels;
 using sApp.Models;
 using sApp.Favorite;
-using sApp.Resources;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.ListView.XForms;
 using XLabs.Forms;

@@ -1,7 +1,6 @@
 using sApp.CustomRenderer;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Resx;
 using sApp.Views;
 using System;
 using System.Linq;

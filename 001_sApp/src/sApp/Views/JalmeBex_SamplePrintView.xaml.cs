@@ -14,7 +14,7 @@ namespace sApp.Views
 	public partial class JalmeBex_SamplePrintView : ContentPage
 	{
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::sApp.ViewModels.JalmeBex_SamplePrintViewModel printSampleVM;
+        private JalmeBex_SamplePrintViewModel printSampleVM;
         
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private global::Xamarin.Forms.Grid stkGroupHeight;

@@ -4,7 +4,6 @@ using XLabs.Forms.Mvvm;
 
 using sApp.Models;
 using sApp.ViewModels;
-using sApp.Resources;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
 using XLabs.Forms.Behaviors;
