@@ -10,9 +10,9 @@ using sApp.Favorite;
 using sApp.ViewModels;
 using System.IO;
 using Xamarin.Essentials;
+using XLabs.Forms.Behaviors;
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderPrintView : ContentPage
     {
         public JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel { get; set; }
