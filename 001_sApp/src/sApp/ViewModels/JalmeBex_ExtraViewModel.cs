@@ -54,9 +54,10 @@ namespace sApp.ViewModels
                             // Takes the user from the shared sign-in state rather than loading it,
                             // so the menu shows whoever is current when the command runs.
                             User = JalmeBexAppUserInfo.CurUser;
-                            // Sets the tag reader flag once the menu has loaded, so tag reading is
-                            // flagged ready only after this screen is open.
+                            // Sets the tag reader flag and connects the reader once the menu has
+                            // loaded, so tag reading is ready only after this screen is open.
                             JalmeBexAppUserInfo.IsReadyForRFID = true;
+                            rfidModel ??= new sApp.Model.RfidModel();
                         }
                         catch  { }
                         finally { IsBusy = false; }
