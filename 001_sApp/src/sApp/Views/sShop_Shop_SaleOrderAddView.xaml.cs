@@ -30,6 +30,19 @@ namespace sApp.Views
             InitializeComponent();
 
             BindingContext = VmsShop_Shop_SaleOrderViewModel;
+            Title = "Tạo đơn hàng";
+
+            var eventToCommandBehavior = new Corcav.Behaviors.EventToCommand
+            {
+                EventName = "Appearing",
+            };
+            // Appearing runs RefreshUICommand each time the page is shown.
+            eventToCommandBehavior.SetBinding(Corcav.Behaviors.EventToCommand.CommandProperty, "RefreshUICommand");
+
+            SetValue(Corcav.Behaviors.Interaction.BehaviorsProperty, new Corcav.Behaviors.BehaviorCollection
+            {
+                eventToCommandBehavior,
+            });
         }
 
 
