@@ -1,15 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_BorrowPurposeView : ContentPage
     {
-        public JalmeBex_BorrowPurposeView()
-        {
-            InitializeComponent();
-        }
         void GesturesContentView_GestureRecognized(object sender, XLabs.Forms.Behaviors.GestureResult e)
         {
             System.Diagnostics.Debug.WriteLine("Gesture recognized: " + e.GestureType);

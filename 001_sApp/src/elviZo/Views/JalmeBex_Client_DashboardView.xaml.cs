@@ -3,7 +3,7 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 
-namespace elviZo.Views
+namespace sApp.Views
 {
 	public partial class JalmeBex_Client_DashboardView : ContentPage
 	{

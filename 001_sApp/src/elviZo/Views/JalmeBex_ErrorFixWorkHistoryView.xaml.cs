@@ -3,9 +3,8 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
 using System.Runtime.CompilerServices;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
-    [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     [global::Xamarin.Forms.Xaml.XamlFilePath("App\\iCoffee\\C.Org\\Views\\D.Service\\E.ErrorFix\\ViewHistory\\JalmeBex_ErrorFixWorkHistoryView.xaml")]
     public partial class JalmeBex_ErrorFixWorkHistoryView : global::Xamarin.Forms.ContentPage
     {

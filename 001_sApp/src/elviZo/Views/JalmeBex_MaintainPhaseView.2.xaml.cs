@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
 	public partial class JalmeBex_MaintainPhaseView : ContentPage
 	{

@@ -6,21 +6,13 @@ using Corcav.Behaviors;
 using elviZo.ViewModels;
 using elviZo.Models;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_MaintainPhaseView : ContentPage
     {
         private JalmeBex_MaintainPhaseViewModel maintainphaseVM;
         private Grid grdAll;
         private CollectionView ItemsListView;
-
-        public JalmeBex_MaintainPhaseView()
-		{
-			InitializeComponent();
-
-			maintainphaseVM = new JalmeBex_MaintainPhaseViewModel();
-        }
 
         /// <summary>
         /// Builds the page in code and binds it to the view model created here; the grid rows are
@@ -31,7 +23,7 @@ namespace elviZo.Views
             maintainphaseVM = new JalmeBex_MaintainPhaseViewModel();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Đợt bảo trì linh kiện";
             BindingContext = maintainphaseVM;
 
@@ -82,7 +74,7 @@ namespace elviZo.Views
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");
             ItemsListView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
-            ItemsListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            ItemsListView.ItemTemplate = new DataTemplate(new bff { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
 
             refreshView.Content = ItemsListView;
             grdAll.Children.Add(refreshView);

@@ -4,7 +4,7 @@ using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
     public partial class JalmeBex_MaintainStepView : ContentPage
     {

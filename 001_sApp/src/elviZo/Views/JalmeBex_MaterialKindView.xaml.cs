@@ -28,7 +28,7 @@ namespace elviZo.Views
         {
             // Each card's BindingContext is the list item, so a card whose context is another type
             // throws here.
-            var item = (Models.JalmeBex_T_MaterialKind)((XLabs.Forms.Controls.GesturesContentView)sender).BindingContext;
+            var item = (sApp.Models.JalmeBex_T_MaterialKind)((XLabs.Forms.Controls.GesturesContentView)sender).BindingContext;
             switch (e.GestureType)
             {
                 case XLabs.Forms.Controls.GestureType.SingleTap:

@@ -1,4 +1,3 @@
-using sar = elviZo.Resources;
 using elviZo.ViewModels;
 using Corcav.Behaviors;
 using Xamarin.Forms;

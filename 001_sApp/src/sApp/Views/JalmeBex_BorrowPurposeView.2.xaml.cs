@@ -69,7 +69,7 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");
-            ItemsListView.ItemTemplate = new DataTemplate(LoadItemTemplate);
+            ItemsListView.ItemTemplate = new DataTemplate(CreateItemTemplate);
             refreshView.Content = ItemsListView;
             grdAll.Children.Add(refreshView);
 

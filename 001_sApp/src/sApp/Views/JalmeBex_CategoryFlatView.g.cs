@@ -5,7 +5,6 @@ namespace sApp.Views {
     using Xamarin.Forms.Xaml;
     
     
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("App\\iCoffee\\C.Org\\Views\\B.Main\\Admin\\JalmeBex_CategoryFlatView.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class JalmeBex_CategoryFlatView : global::Xamarin.Forms.ContentPage {
         

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using sApp.Favorite;
 using sApp.Models;
-using sApp.Resources;
 using sApp.ViewModels;
 using Syncfusion.Licensing;
 using Syncfusion.SfDataGrid.XForms;

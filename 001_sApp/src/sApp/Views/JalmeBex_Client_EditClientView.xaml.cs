@@ -8,13 +8,13 @@ namespace sApp.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_Client_EditClientView : ContentPage
 	{
-		public ViewModels.JalmeBex_Client_CustomerViewModel VmJalmeBex_Client_ClientViewModel { get; set; }
+		public elviZo.ViewModels.JalmeBex_Client_CustomerViewModel VmJalmeBex_Client_ClientViewModel { get; set; }
 
 		public JalmeBex_Client_EditClientView(string title)
 		{
 			// DependencyService.Get returns one shared instance by default, so setting the title
 			// here also changes it for other views bound to it.
-			VmJalmeBex_Client_ClientViewModel = DependencyService.Get<ViewModels.JalmeBex_Client_CustomerViewModel>();
+			VmJalmeBex_Client_ClientViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_Client_CustomerViewModel>();
 			VmJalmeBex_Client_ClientViewModel.PageTitle = title;
 			NavigationPage.SetHasNavigationBar(this, false);
 

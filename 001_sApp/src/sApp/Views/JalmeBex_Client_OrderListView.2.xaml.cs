@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_Client_OrderListView : ContentPage
     {
-        public JalmeBex_Client_OrderListView()
-        {
-            InitializeComponent();
-        }
-
         // Status card: a frame coloured by the status, showing its name;
         // tapping it runs the list's ChooseStatusCommand with the status as parameter.
         private object LoadDataTemplate()

@@ -204,6 +204,7 @@ namespace sApp.Views
         {
             internal object[] parentValues;
             internal JalmeBex_Client_OrderListView root;
+            internal object LoadDataTemplate() => root.LoadDataTemplate();
         }
     }
 }

@@ -9,17 +9,11 @@ namespace sApp.Views
     using Corcav.Behaviors;
     using Syncfusion.XForms.BadgeView;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_Client_ProductChooseView : ContentPage
     {
         private Grid grdAll;
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
-
-        public JalmeBex_Client_ProductChooseView()
-        {
-            InitializeComponent();
-        }
 
         private object FindResource(string key)
         {
@@ -36,7 +30,7 @@ namespace sApp.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Chọn sản phẩm";
 
             var appearingCommand = new EventToCommand();
@@ -105,7 +99,7 @@ namespace sApp.Views
             ItemsListView = new CollectionView
             {
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 },
-                ItemTemplate = new DataTemplate(CreateProductItemView)
+                ItemTemplate = new DataTemplate(new bdg { root = this, parentValues = new object[] { this } }.LoadDataTemplate)
             };
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");

@@ -1,5 +1,6 @@
 using Syncfusion.DataSource;
 using sApp.Models;
+using ItemInfoModel = sApp.Models.JalmeBex_T_Product;
 using sApp.Views;
 using sListViewModels = Syncfusion.ListView.XForms;
 using XLabs.Forms.Controls;

@@ -17,17 +17,12 @@ namespace sApp.Views
         private SfDataGrid dataGrid;
         private SfStepProgressBar returnProgressBar;
 
-        public JalmeBex_Client_ReturnOrderDetailView()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             grdAll = new Grid();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Đặt hàng";
 
             var fontFamilyName = new OnPlatform<string> { Android = "Arial.ttf", iOS = "Samantha.ttf" };
@@ -123,7 +118,7 @@ namespace sApp.Views
             returnProgressBar.BackgroundColor = Color.Transparent;
             returnProgressBar.TitleSpace = 10d;
             returnProgressBar.Orientation = StepOrientation.Vertical;
-            BindableLayout.SetItemTemplate(returnProgressBar, new DataTemplate(CreateReturnStepView));
+            BindableLayout.SetItemTemplate(returnProgressBar, CreateStepViewTemplate());
             returnProgressBar.BindingContext = new JalmeBex_ReturnShipmentViewModel();
             grdAll.Children.Add(returnProgressBar);
 

@@ -11,7 +11,6 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_Client_ReturnOrderDetailView : ContentPage
     {
         // GLOBAL VARIABLES

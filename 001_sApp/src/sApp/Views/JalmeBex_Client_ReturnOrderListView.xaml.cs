@@ -13,7 +13,6 @@ using Syncfusion.SfDataGrid.XForms;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_Client_ReturnOrderListView : ContentPage
     {
         public JalmeBex_Client_ReturnOrderViewModel VmJalmeBex_Client_ReturnOrderViewModel { get; set; }

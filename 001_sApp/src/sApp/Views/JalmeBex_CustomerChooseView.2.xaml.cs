@@ -32,7 +32,7 @@ namespace sApp.Views
             customerVM = new JalmeBex_CustomerViewModel();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "DANH MỤC KHÁCH HÀNG";
             BindingContext = customerVM;
 

@@ -4,6 +4,7 @@ using Rg.Plugins.Popup.Extensions;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 using sApp.Favorite;
 using sApp.Models;

@@ -8,7 +8,7 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ErrorCollectView : ContentPage
     {
-        public ViewModels.JalmeBex_ErrorCollectViewModel VmJalmeBex_ErrorCollectViewModel { get; set; }
+        public elviZo.ViewModels.JalmeBex_ErrorCollectViewModel VmJalmeBex_ErrorCollectViewModel { get; set; }
 
         public JalmeBex_ErrorCollectView()
         {
@@ -20,7 +20,7 @@ namespace sApp.Views
                 InitializeComponent();
                 // DependencyService.Get returns one shared instance by default, so every page
                 // opened this way binds to the same fault data.
-                VmJalmeBex_ErrorCollectViewModel = DependencyService.Get<ViewModels.JalmeBex_ErrorCollectViewModel>();
+                VmJalmeBex_ErrorCollectViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ErrorCollectViewModel>();
                 BindingContext = VmJalmeBex_ErrorCollectViewModel;
             }
             catch (Exception) { }
@@ -32,7 +32,7 @@ namespace sApp.Views
             {
                 NavigationPage.SetHasNavigationBar(this, false);
                 InitializeComponent();
-                VmJalmeBex_ErrorCollectViewModel = DependencyService.Get<ViewModels.JalmeBex_ErrorCollectViewModel>();
+                VmJalmeBex_ErrorCollectViewModel = DependencyService.Get<elviZo.ViewModels.JalmeBex_ErrorCollectViewModel>();
                 BindingContext = VmJalmeBex_ErrorCollectViewModel;
             }
             catch (Exception) { }

@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ErrorFixHistoryView : ContentPage
     {
         private JalmeBex_ErrorFixViewModel errorFixVM;
@@ -23,11 +22,8 @@ namespace sApp.Views
         /// </summary>
         private Grid stkGroupHeight;
         private SfListView ErrorHistoryListView;
-
-        public JalmeBex_ErrorFixHistoryView()
-        {
-            InitializeComponent();
-        }
+        private bool FilterExpandStatus;
+        private List<String> elementFilter;
 
         /// <summary>
         /// Builds the whole page in code. The view model is created first so that the page binding
@@ -38,7 +34,7 @@ namespace sApp.Views
             errorFixVM = new JalmeBex_ErrorFixViewModel();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Lịch sử sửa chữa";
 
             Resources.Add("FontFamilyName", new OnPlatform<string> { Android = "Arial.ttf", iOS = "Samantha.ttf" });

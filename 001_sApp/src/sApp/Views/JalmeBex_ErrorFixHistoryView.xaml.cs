@@ -35,7 +35,7 @@ namespace sApp.Views
             InitializeComponent();
             this.BindingContext = VmJalmeBex_ErrorFixViewModel;
         }
-        public JalmeBex_ErrorFixHistoryView(Models.JalmeBex_T_ErrorFix _errorfix)
+        public JalmeBex_ErrorFixHistoryView(JalmeBex_T_ErrorFix _errorfix)
         {
             VmJalmeBex_ErrorFixViewModel = Xamarin.Forms.DependencyService.Get<ViewModels.JalmeBex_ErrorFixViewModel>();
             NavigationPage.SetHasNavigationBar(this, false);

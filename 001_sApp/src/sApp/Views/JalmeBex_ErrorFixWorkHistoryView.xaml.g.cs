@@ -7,6 +7,15 @@ using Xamarin.Forms.Internals;
 
 namespace sApp.Views {
     public partial class JalmeBex_ErrorFixWorkHistoryView : ContentPage {
+        private Grid stkGroupHeight;
+        private SfListView ErrorHistoryListView;
+
+        private void __InitComponentRuntime() {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(JalmeBex_ErrorFixWorkHistoryView));
+            stkGroupHeight = this.FindByName<Grid>("stkGroupHeight");
+            ErrorHistoryListView = this.FindByName<SfListView>("ErrorHistoryListView");
+        }
+
         private void InitializeComponent() {
             if (ResourceLoader.IsEnabled && ResourceLoader.CanProvideContentFor(new ResourceLoader.ResourceLoadingQuery {
                 AssemblyName = typeof(JalmeBex_ErrorFixWorkHistoryView).GetTypeInfo().Assembly.GetName(),

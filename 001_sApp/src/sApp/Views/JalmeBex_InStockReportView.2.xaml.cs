@@ -28,7 +28,7 @@ namespace sApp.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Báo cáo tồn kho";
             BindingContext = new JalmeBex_InStockViewModel();
 

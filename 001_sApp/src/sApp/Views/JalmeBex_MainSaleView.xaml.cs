@@ -16,7 +16,7 @@ namespace sApp.Views
         }
         protected override void OnAppearing()
         {
-            MessagingCenter.Subscribe<ViewModels.JalmeBex_TransTabbedPageViewModel, Int32>
+            MessagingCenter.Subscribe<elviZo.ViewModels.JalmeBex_TransTabbedPageViewModel, Int32>
                     (this, "SetActiveTab", (sender, index) =>
                     {
                         // Index counts the five tabs in XAML order, 0 to 4; any other value

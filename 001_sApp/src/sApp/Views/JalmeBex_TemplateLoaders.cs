@@ -83,6 +83,13 @@ namespace sApp.Views
         }
     }
 
+    public partial class JalmeBex_Client_DashboardView
+    {
+        private object LoadDiscountItemTemplate() => ((DataTemplate)LoadDataTemplate()).CreateContent();
+        private object LoadTopSaleItemTemplate() => new OrderItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadAllProductItemTemplate() => new OrderItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+    }
+
     // One error-fix history row (JalmeBex_T_ErrorFix) and its date group header (the GroupDateEx key).
     internal static class ErrorFixTemplates
     {

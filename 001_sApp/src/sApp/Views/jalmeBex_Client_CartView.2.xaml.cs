@@ -10,21 +10,20 @@ using XLabs.Forms;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_Client_CartView : ContentPage
     {
-       public JalmeBex_Client_CartView()
-        {
-            // Builds the whole page in code; this page has no XAML markup.
-            InitializeComponent();
-        }
+        private JalmeBex_Client_ReturnOrderViewModel returnOrderVM;
+        private Grid grdAll;
+        private SearchBar txtSearchBar;
+        private CollectionView ItemsListView;
 
+        // Builds the whole page in code; this page has no XAML markup.
         private void InitializeComponent()
         {
             returnOrderVM = new JalmeBex_Client_ReturnOrderViewModel();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Đặt hàng";
 
             Resources.Add("FontFamilyName", new OnPlatform<string> { Android = "Arial.ttf", iOS = "Samantha.ttf" });
