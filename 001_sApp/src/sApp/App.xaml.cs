@@ -8,7 +8,6 @@ namespace sApp
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    [XamlFilePath("Views\\App.xaml")]
     public partial class App : Application
     {
         public const string NotificationReceivedKey = "NotificationReceived";

@@ -9,7 +9,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using elviZo.Azures;
 using elviZo.Models;
-using elviZo.Views;
 using Xamarin.Forms;
 
 namespace elviZo.ViewModels

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using Xamarin.Forms;
 

@@ -4,9 +4,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
-using elviZo.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

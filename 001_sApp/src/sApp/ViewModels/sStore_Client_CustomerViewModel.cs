@@ -12,7 +12,6 @@ namespace sApp.ViewModels
     using ZXing.Mobile;
     using ZXing.Net.Mobile.Forms;
     using Plugin.Media;
-    using SkiaSharp;
 
     using sApp.Models;
     using sApp.Azures;

@@ -6,7 +6,6 @@ namespace sApp.ViewModels
     using System.Windows.Input;
 
     using Xamarin.Forms;
-    using SkiaSharp;
     using Newtonsoft.Json;
     using Plugin.Media;
 

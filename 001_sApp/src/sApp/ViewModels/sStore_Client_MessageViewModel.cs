@@ -9,7 +9,6 @@ namespace sApp.ViewModels
     using ZXing.Net.Mobile.Forms;
     using Plugin.Media;
     using Plugin.Media.Abstractions;
-    using SkiaSharp;
 
     using sApp.Models;
     using sApp.Azures;

@@ -12,9 +12,6 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_Client_EditClientView : ContentPage
     {
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private StackLayout stkCustomer;
-
         public sStore_Client_CustomerViewModel
             VmsStore_Client_ClientViewModel { get; set; }
 

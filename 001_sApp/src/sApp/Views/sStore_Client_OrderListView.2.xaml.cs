@@ -37,6 +37,12 @@ namespace sApp.Views
             // Only fills StyleId when unset, so a value assigned earlier is kept.
             if (ReceiveItemsListView.StyleId == null) ReceiveItemsListView.StyleId = "ReceiveItemsListView";
             if (ReturnItemsListView.StyleId == null) ReturnItemsListView.StyleId = "ReturnItemsListView";
+
+            // The page holds the instance returned by DependencyService rather than building its
+            // own, so the selection set here is visible to other users of that model.
+            VmsStore_Client_OrderViewModel = DependencyService.Get<sStore_Client_OrderViewModel>();
+
+            BindingContext = VmsStore_Client_OrderViewModel;
         }
 
         private void InitializeComponent()
@@ -133,5 +139,9 @@ namespace sApp.Views
                 Content = contentLayout
             };
         }
+
+        private object CreateReceiveItemView() => CreateReceiveOrderItemTemplate().CreateContent();
+
+        private object CreateReturnItemView() => new dm { root = this }.LoadDataTemplate();
     }
 }

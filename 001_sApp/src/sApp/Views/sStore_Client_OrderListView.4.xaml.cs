@@ -10,49 +10,25 @@ using Image = Xamarin.Forms.Image;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_Client_OrderListView : ContentPage
     {
-        public sStore_Client_OrderListView()
-        {
-            InitializeComponent();
-        }
-        
         #region Receive      
-        /// <summary>
-        /// Swiping left on a card moves to the processing-orders tab and swiping right moves back
-        /// to received orders, so the swipe handler on each card drives tab navigation for the
-        /// whole list.
-        /// </summary>
-        private void ReceiveOrderTabView_GestureRecognized(object sender, GestureResult e)
-        {
-            if (e.GestureType == XLabs.Forms.Controls.GestureType.SwipeLeft)
-            {
-                SwitchTab("ProcessingOrder");
-            }
-            else if (e.GestureType == XLabs.Forms.Controls.GestureType.SwipeRight)
-            {
-                SwitchTab("ReceiveOrder");
-            }
-        }
-
         private DataTemplate CreateReceiveOrderItemTemplate()
         {
             // The factory runs once per realized cell, so every card gets its own controls and its
-            // own subscription to the swipe handler.
+            // own subscription to the long-press handler.
             return new DataTemplate(() =>
             {
                 // ExcludeChildren is false so gestures made over the child labels and frames still
-                // reach this view; otherwise swipes starting on the card content would not switch
-                // tabs.
+                // reach this view.
                 var gesturesView = new XLabs.Forms.Controls.GesturesContentView
                 {
                     ExcludeChildren = false
                 };
                 gesturesView.GestureRecognized += ReceiveOrderTabView_GestureRecognized;
 
-                // Only tap, long-press and double-tap interests are registered, yet the handler
-                // reacts only to swipe gestures.
+                // Only tap, long-press and double-tap interests are registered; the handler reacts
+                // to the long press.
                 var interests = new GestureCollection
                 {
                     new GestureInterest { GestureType = XLabs.Forms.Controls.GestureType.SingleTap },

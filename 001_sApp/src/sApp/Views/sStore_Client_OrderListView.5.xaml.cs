@@ -11,6 +11,8 @@ namespace sApp.Views
     {
         private sealed partial class dm
         {
+            internal sStore_Client_OrderListView root;
+
             /// <summary>
             /// Builds the view for one order card in the list. Each call returns a new, independent
             /// tree, so the list can call it once per row without cards sharing state.

@@ -6,22 +6,9 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_Client_OrderListView : ContentPage
     {
         public sStore_Client_OrderViewModel VmsStore_Client_OrderViewModel { get; set; }
-
-        public sStore_Client_OrderListView()
-        {
-            NavigationPage.SetHasNavigationBar( this, false );
-            InitializeComponent();
-
-            // The page holds the instance returned by DependencyService rather than building its
-            // own, so the selection set here is visible to other users of that model.
-            VmsStore_Client_OrderViewModel = DependencyService.Get<sStore_Client_OrderViewModel>();
-
-            BindingContext = VmsStore_Client_OrderViewModel;
-        }
 
         private void ReceiveOrderTabView_GestureRecognized( object sender, XLabs.Forms.Behaviors.GestureResult e )
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using sApp.Models;
 using sApp.Azures;
 using sApp.ViewModels;

@@ -1,7 +1,6 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Corcav.Behaviors;
 
 using sApp.Models;
@@ -10,7 +9,6 @@ using sApp.Favorite;
 
 namespace sApp.Views
 {	
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_CustomerView : ContentPage
     {
         private Grid grdAll;

@@ -1,6 +1,5 @@
 using Corcav.Behaviors;
 using sApp.Models;
-using sApp.Resources;
 using sApp.Views;
 using sApp.ViewModels;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using sApp.Models;
 using sApp.ViewModels;
 using System.Net.Http;
 using Newtonsoft.Json;
-using Xamarin.Forms.Extensions;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Essentials;

@@ -4,7 +4,6 @@ using sApp.ViewModels;
 using sApp.Models;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
-using sApp.Resx;
 using Corcav.Behaviors;
 using Syncfusion.XForms.BadgeView;
 using sApp.Favorite;
