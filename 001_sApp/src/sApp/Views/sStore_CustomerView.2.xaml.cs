@@ -89,7 +89,7 @@ namespace sApp.Views
             ItemsListView.SetBinding(ListView.ItemsSourceProperty, new Binding("Items"));
             ItemsListView.SetBinding(ListView.RefreshCommandProperty, new Binding("LoadDataCommand"));
             ItemsListView.SetBinding(ListView.IsRefreshingProperty, new Binding("IsBusy", BindingMode.OneWay));
-            ItemsListView.ItemTemplate = new DataTemplate(CreateItemCell);
+            ItemsListView.ItemTemplate = new DataTemplate(CreateCustomerCell);
             grdAll.Children.Add(ItemsListView);
 
             // Footer

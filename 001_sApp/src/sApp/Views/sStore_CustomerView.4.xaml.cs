@@ -10,14 +10,6 @@ namespace sApp.Views
 {
     public partial class sStore_CustomerView : ContentPage
     {
-        public sStore_CustomerView()
-        {
-            InitializeComponent();
-            // The factory runs once per cell, so every cell gets its own views and its own gesture
-            // handler subscription.
-            ItemsListView.ItemTemplate = new DataTemplate(CreateCustomerCell);
-        }
-
         private ViewCell CreateCustomerCell()
         {
             // Gestures are requested on the whole card layout, including its child labels and

@@ -14,6 +14,8 @@ namespace sApp.Views
     {
         private sealed partial class ProductItemTemplate
         {
+            internal sStore_ProductView root;
+
             /// <summary>
             /// Builds one list row by hand: a gesture wrapper holding a two-row grid, with the
             /// product card on top and the action buttons below. Each call returns a fresh cell, so
@@ -59,7 +61,7 @@ namespace sApp.Views
                 cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
                 var frmItem = new StackLayout { Style = FindStyle("itemsCardViewStackLayoutStyle") };
-                nameScope.RegisterName("frmItem", frmItem);
+                ((INameScope)nameScope).RegisterName("frmItem", frmItem);
                 // The style may already set a StyleId; the name is filled in only when it is still
                 // empty.
                 if (frmItem.StyleId == null)

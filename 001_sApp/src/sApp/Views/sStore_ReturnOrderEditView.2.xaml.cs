@@ -17,7 +17,10 @@ namespace sApp.Views
 
         public sStore_ReturnOrderEditView()
         {
+            VmsStore_ReturnOrderViewModel = DependencyService.Get<sStore_ReturnOrderViewModel>();
+            NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+            this.BindingContext = VmsStore_ReturnOrderViewModel;
 
            // Must follow InitializeComponent, which creates grdAll; before that call the field is
            // null.
@@ -313,5 +316,7 @@ namespace sApp.Views
 
             this.Content = grdAll;
         }
+
+        private object CreateDetailItemTemplate() => new OrderItemTemplate { root = this }.LoadDataTemplate();
     }
 }

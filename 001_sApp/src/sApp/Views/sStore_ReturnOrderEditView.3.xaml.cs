@@ -10,6 +10,8 @@ namespace sApp.Views
     {
         private sealed partial class OrderItemTemplate
         {
+            internal sStore_ReturnOrderEditView root;
+
             /// <summary>
             /// Builds one list row: a two-row grid (card on top, action bar below) wrapped in a
             /// gesture view, returned as a ViewCell so the list can host it.

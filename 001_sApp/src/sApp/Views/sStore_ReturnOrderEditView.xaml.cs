@@ -16,7 +16,6 @@ using XLabs.Forms.Behaviors;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_ReturnOrderEditView : ContentPage
     {
         /// <summary>
@@ -24,14 +23,6 @@ namespace sApp.Views
         /// page shares whatever instance that service hands back.
         /// </summary>
         public sStore_ReturnOrderViewModel VmsStore_ReturnOrderViewModel { get; set; }
-
-        public sStore_ReturnOrderEditView()
-        {
-            VmsStore_ReturnOrderViewModel = DependencyService.Get<sStore_ReturnOrderViewModel>();
-            NavigationPage.SetHasNavigationBar(this, false);
-            InitializeComponent();
-            this.BindingContext = VmsStore_ReturnOrderViewModel;
-        }
 
         /// <summary>
         /// command_ is not used; this constructor does the same setup as the parameterless one.

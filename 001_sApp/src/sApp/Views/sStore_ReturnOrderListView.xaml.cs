@@ -100,7 +100,7 @@ namespace sApp.Views
                                     NavigationMode = NavigationMode.None
                                 };
 
-                                await Map.OpenAsync(locationTo, options);
+                                await Xamarin.Essentials.Map.OpenAsync(locationTo, options);
                             }
                             else if (action.Contains("Bắt đầu giao hàng"))
                             {

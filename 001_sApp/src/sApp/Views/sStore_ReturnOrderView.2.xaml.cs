@@ -26,25 +26,21 @@ namespace sApp.Views
     /// <summary>
     /// Page to create a return order for a customer.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_ReturnOrderView : ContentPage
     {
+        private Grid grdAll;
+        private Frame stkStandard;
+        private SearchBar txtSearchBar;
+        private ListView ItemsListView;
 
         /// <summary>
         /// Builds the whole layout in code; bindings resolve against whatever BindingContext is
         /// assigned later, and InitOrderCommand runs on each Appearing.
         /// </summary>
-        public sStore_ReturnOrderView()
-        {
-            InitializeComponent();
-           
-
-        }
-
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Đặt hàng";
 
             var appearingCommand = new EventToCommand();
@@ -318,6 +314,14 @@ namespace sApp.Views
             if (Resources.TryGetValue(key, out value))
                 return (T)value;
             return (T)Application.Current.Resources[key];
+        }
+
+        private class ItemTemplateLoader
+        {
+            public sStore_ReturnOrderView root;
+            public object[] parentValues;
+
+            public object LoadDataTemplate() => root.CreateOrderItemCell();
         }
     }
 }
