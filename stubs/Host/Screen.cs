@@ -12,6 +12,7 @@ using System.Text;
 using Syncfusion.DataSource;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfDataGrid.XForms;
+using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using XLabs.Forms.Behaviors;
@@ -58,7 +59,7 @@ namespace Host
     {
         // How list-like controls show their rows: each gives the rows of a control it knows, or null.
         // A stand-in list control (SfListView, SfDataGrid ...) is added here.
-        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, SfListViewRows, SfDataGridRows, TemplatedRows };
+        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, SfListViewRows, SfDataGridRows, SfTabViewRows, TemplatedRows };
 
         static readonly MethodInfo NameOf = typeof(NameScope).GetMethod("NameOf", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>> Realized = new ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>>();
@@ -470,6 +471,23 @@ namespace Host
                 Selected = Equals(record, grid.SelectedItem),
             }));
             return rows;
+        }
+
+        // SfTabView (Syncfusion stand-in): each tab's title, with the selected tab's content; a touch selects the tab.
+        static IList<ListItem> SfTabViewRows(View view)
+        {
+            if (!(view is SfTabView tabs))
+            {
+                return null;
+            }
+            return tabs.Items.Select((tab, i) => new ListItem
+            {
+                Item = tab,
+                Text = tab.Title,
+                View = i == tabs.SelectedIndex ? tab.Content : null,
+                Tap = () => tabs.SelectedIndex = i,
+                Selected = i == tabs.SelectedIndex,
+            }).ToList();
         }
 
         // Any other control with an ItemsSource and an ItemTemplate: its items through the template; a touch sets

@@ -11,6 +11,8 @@ using elviZo.Azures;
 using elviZo.Models;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_ProductViewModel))]
+
 namespace elviZo.ViewModels
 {
     /// <summary>

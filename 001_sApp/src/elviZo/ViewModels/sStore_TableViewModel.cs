@@ -6,6 +6,8 @@ using elviZo.Azures;
 using elviZo.Models;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_TableViewModel))]
+
 namespace elviZo.ViewModels
 {
     /// <summary>

@@ -1,6 +1,8 @@
 using System.Windows.Input;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_TransTabbedPageViewModel))]
+
 namespace elviZo.ViewModels
 {
     /// <summary>

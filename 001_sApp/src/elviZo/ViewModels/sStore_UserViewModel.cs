@@ -8,6 +8,8 @@ using elviZo.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_UserViewModel))]
+
 namespace elviZo.ViewModels
 {
     /// <summary>

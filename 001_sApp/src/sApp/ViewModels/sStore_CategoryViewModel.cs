@@ -4,6 +4,8 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using sApp.Views;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_CategoryViewModel))]
+
 namespace sApp.ViewModels
 {
     /// <summary>

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_CustomerViewModel))]
+
 namespace sApp.ViewModels
 {
     using System;
@@ -222,13 +224,14 @@ namespace sApp.ViewModels
                 // in that case, so LoginStatus keeps whatever it held before.
                 if (getCustomer != null)
                 {
-                    await Application.Current.MainPage.Navigation.PushAsync(new sStore_Client_MainView());
-
                     // The shared Extra view model and the global current client both receive the
-                    // same instance. Later screens read the signed-in customer from either one.
+                    // same instance. Later screens read the signed-in customer from either one, so
+                    // it is set before the tabs open and load.
                     VmsStore_Client_ExtraViewModel.Client = sStoreAppUserInfo.CurClient = getCustomer;
 
                     SelectedItem = getCustomer;
+
+                    await Application.Current.MainPage.Navigation.PushAsync(new sStore_Client_MainView());
                 }
             }
             catch (System.Exception ex)

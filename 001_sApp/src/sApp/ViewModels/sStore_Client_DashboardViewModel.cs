@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_DashboardViewModel))]
+
 namespace sApp.ViewModels
 {
     using System;

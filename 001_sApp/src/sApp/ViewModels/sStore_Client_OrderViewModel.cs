@@ -10,6 +10,8 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_OrderViewModel))]
+
 namespace sApp.ViewModels
 {
     public class sStore_Client_OrderViewModel : ViewModelBase

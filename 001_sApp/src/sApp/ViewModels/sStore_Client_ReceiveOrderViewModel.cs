@@ -10,6 +10,8 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_ReceiveOrderViewModel))]
+
 namespace sApp.ViewModels
 {
     public class sStore_Client_ReceiveOrderViewModel : ViewModelBase

@@ -12,6 +12,8 @@ using sApp.DependencyServices;
 using Microsoft.WindowsAzure.Storage.Auth;
 using Xamarin.Forms.Internals;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_ReturnOrderViewModel))]
+
 namespace sApp.ViewModels
 {
     public class sStore_Client_ReturnOrderViewModel : ViewModelBase

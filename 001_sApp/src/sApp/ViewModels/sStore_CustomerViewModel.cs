@@ -8,6 +8,8 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using sApp.Azures;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_CustomerViewModel))]
+
 namespace sApp.ViewModels
 {
     /// <summary>

@@ -6,6 +6,8 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_ExtraViewModel))]
+
 namespace sApp.ViewModels
 {
     /// <summary>

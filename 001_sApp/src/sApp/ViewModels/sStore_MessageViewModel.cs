@@ -8,6 +8,8 @@ using Newtonsoft.Json;
 using sApp.Favorite;
 using sApp.Views;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_MessageViewModel))]
+
 namespace sApp.ViewModels
 {
     /// <summary>

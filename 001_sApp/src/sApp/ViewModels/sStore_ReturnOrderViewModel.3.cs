@@ -10,6 +10,8 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_ReturnOrderViewModel))]
+
 namespace sApp.ViewModels
 {
     /// <summary>

@@ -2,6 +2,8 @@ using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_StartupViewModel))]
+
 namespace sApp.ViewModels
 {
     /// <summary>

@@ -4,6 +4,8 @@ using sApp.Favorite;
 using sApp.Models;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sTime_Org_AccountViewModel))]
+
 namespace sApp.ViewModels
 {
     public class sTime_Org_AccountViewModel : ViewModelBase

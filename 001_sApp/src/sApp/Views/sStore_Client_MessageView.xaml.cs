@@ -11,8 +11,7 @@ namespace sApp.Views
     public partial class sStore_Client_MessageView : ContentPage
     {
         /// <summary>
-        /// The XAML binds to a BindingContext, and this property is never assigned here, so setting
-        /// it alone does not wire up the page's bindings.
+        /// The page's binding context, the instance DependencyService shares.
         /// </summary>
         public ViewModels.sStore_Client_MessageViewModel VmsStore_Client_MessageViewModel { get; set; }
         public sStore_Client_MessageView()
@@ -23,6 +22,9 @@ namespace sApp.Views
             // The bar is turned off before the XAML loads, so the page is never laid out with a
             // navigation bar.
             InitializeComponent();
+
+            VmsStore_Client_MessageViewModel = DependencyService.Get<ViewModels.sStore_Client_MessageViewModel>();
+            BindingContext = VmsStore_Client_MessageViewModel;
         }
     }
 }
