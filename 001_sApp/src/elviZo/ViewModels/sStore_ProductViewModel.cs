@@ -403,7 +403,7 @@ namespace elviZo.ViewModels
                 if (IsBusy) return 0;
                 IsBusy = true;
 
-                CloudStorageAccount cloudStorageAccount = CloudStorageAccount.Parse("DefaultEndpointsProtocol=https;AccountName=<account-name>;AccountKey=<account-key>;EndpointSuffix=core.windows.net");
+                CloudStorageAccount cloudStorageAccount = CloudStorageAccount.Parse(JalmeBexAppUserInfo.StorageKey);
                 CloudBlobClient cloudBlobClient = cloudStorageAccount.CreateCloudBlobClient();
                 CloudBlobContainer container = cloudBlobClient.GetContainerReference("<container-name>");
                 // The container is created on first use, so an upload works on an account where it
