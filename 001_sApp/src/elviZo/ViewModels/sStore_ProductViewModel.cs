@@ -9,8 +9,9 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using elviZo.Azures;
 using elviZo.Models;
-using elviZo.Views;
 using Xamarin.Forms;
+
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_ProductViewModel))]
 
 namespace elviZo.ViewModels
 {
@@ -402,7 +403,7 @@ namespace elviZo.ViewModels
                 if (IsBusy) return 0;
                 IsBusy = true;
 
-                CloudStorageAccount cloudStorageAccount = CloudStorageAccount.Parse("DefaultEndpointsProtocol=https;AccountName=<account-name>;AccountKey=<account-key>;EndpointSuffix=core.windows.net");
+                CloudStorageAccount cloudStorageAccount = CloudStorageAccount.Parse(JalmeBexAppUserInfo.StorageKey);
                 CloudBlobClient cloudBlobClient = cloudStorageAccount.CreateCloudBlobClient();
                 CloudBlobContainer container = cloudBlobClient.GetContainerReference("<container-name>");
                 // The container is created on first use, so an upload works on an account where it

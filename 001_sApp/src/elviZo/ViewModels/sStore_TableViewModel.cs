@@ -3,9 +3,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using Xamarin.Forms;
+
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_TableViewModel))]
 
 namespace elviZo.ViewModels
 {

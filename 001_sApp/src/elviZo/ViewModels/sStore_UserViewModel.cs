@@ -4,11 +4,11 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using elviZo.Azures;
-using elviZo.DependencyServices;
 using elviZo.Models;
-using elviZo.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sStore_UserViewModel))]
 
 namespace elviZo.ViewModels
 {

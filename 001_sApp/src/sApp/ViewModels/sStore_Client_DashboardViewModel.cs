@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_DashboardViewModel))]
+
 namespace sApp.ViewModels
 {
     using System;
@@ -6,7 +8,6 @@ namespace sApp.ViewModels
     using System.Windows.Input;
 
     using Xamarin.Forms;
-    using SkiaSharp;
     using Newtonsoft.Json;
     using Plugin.Media;
 

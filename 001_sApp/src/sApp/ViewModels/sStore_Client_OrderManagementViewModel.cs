@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sStore_Client_OrderManagementViewModel))]
+
 namespace sApp.ViewModels
 {
     using System;
@@ -9,7 +11,6 @@ namespace sApp.ViewModels
     using ZXing.Net.Mobile.Forms;
     using Plugin.Media;
     using Plugin.Media.Abstractions;
-    using SkiaSharp;
 
     using sApp.Models;
     using sApp.Azures;

@@ -1,7 +1,6 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Corcav.Behaviors;
 
 using sApp.Models;
@@ -10,7 +9,6 @@ using sApp.Favorite;
 
 namespace sApp.Views
 {	
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sStore_CustomerView : ContentPage
     {
         private Grid grdAll;
@@ -91,7 +89,7 @@ namespace sApp.Views
             ItemsListView.SetBinding(ListView.ItemsSourceProperty, new Binding("Items"));
             ItemsListView.SetBinding(ListView.RefreshCommandProperty, new Binding("LoadDataCommand"));
             ItemsListView.SetBinding(ListView.IsRefreshingProperty, new Binding("IsBusy", BindingMode.OneWay));
-            ItemsListView.ItemTemplate = new DataTemplate(CreateItemCell);
+            ItemsListView.ItemTemplate = new DataTemplate(CreateCustomerCell);
             grdAll.Children.Add(ItemsListView);
 
             // Footer
