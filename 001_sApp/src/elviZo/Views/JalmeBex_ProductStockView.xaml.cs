@@ -35,7 +35,7 @@ namespace elviZo.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Kho hàng";
 
             var tabSizeOnDevice = new OnIdiom<double> { Phone = 19d, Tablet = 29d };

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using elviZo.DependencyServices;
 using elviZo.Models;
 using elviZo.ViewModels;
 using XLabs.Forms.Behaviors;

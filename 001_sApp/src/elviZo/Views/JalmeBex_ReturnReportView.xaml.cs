@@ -35,7 +35,7 @@ namespace elviZo.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Báo cáo xuất hàng";
 
             var appearingCommand = new EventToCommand();

@@ -16,6 +16,7 @@ namespace sApp.Views
     {
         private sealed partial class ErrorItemTemplateLoader
         {
+            internal JalmeBex_ProductErrorChooseForErrorCollectView root;
             /// <summary>
             /// Builds one list row in code: a gesture wrapper around a card with the fault's Code,
             /// Name and Note, plus an action panel shown only while the item's IsDisplayExtra is
@@ -25,7 +26,7 @@ namespace sApp.Views
             internal object LoadDataTemplate()
             {
                 var gesturesView = new GesturesContentView();
-                var nameScope = new NameScope();
+                INameScope nameScope = new NameScope();
                 // Each row needs its own name scope so that every row can register "OrderItem"
                 // without clashing with the other rows.
                 NameScope.SetNameScope(gesturesView, nameScope);

@@ -10,6 +10,9 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductGroupView : ContentPage
     {
+        private Grid grdAll;
+        private CollectionView ItemsListView;
+
         /// <summary>
         /// Builds the page in code; the view model is created here, so Appearing and
         /// pull-to-refresh both run its LoadDataCommand.

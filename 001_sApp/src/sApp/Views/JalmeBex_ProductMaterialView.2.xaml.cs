@@ -8,6 +8,12 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductMaterialView : ContentPage
     {
+        private JalmeBex_ProductMaterialViewModel productMaterialVM;
+        private Grid grdAll;
+        private CollectionView ProductMaterialListView;
+        private CollectionView ProductKindListView;
+        private CollectionView ProductMaterialOnKindListView;
+
         /// <summary>
         /// The view model is created and set as BindingContext before the layout is built.
         /// </summary>

@@ -12,6 +12,7 @@ namespace sApp.Views
     {
         private sealed partial class bgj
         {
+            internal JalmeBex_ProductMaterialView root;
             /// <summary>
             /// Builds one list card: a gesture wrapper around the material details and the
             /// edit/delete row. Every binding path here resolves against the item the template is

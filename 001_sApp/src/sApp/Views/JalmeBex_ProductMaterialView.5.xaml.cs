@@ -9,6 +9,7 @@ namespace sApp.Views
 	{
 		private sealed partial class bgl
 		{
+			internal JalmeBex_ProductMaterialView root;
 			/// <summary>
 			/// Builds one list entry by hand in place of a XAML data template; each call returns a
 			/// fresh view tree with its own name scope, so the names below never collide between

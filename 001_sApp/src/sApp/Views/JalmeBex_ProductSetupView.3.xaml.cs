@@ -11,6 +11,7 @@ namespace sApp.Views
     {
         private sealed partial class bnd
         {
+            internal JalmeBex_ProductSetupView root;
             /// <summary>
             /// Each call builds a separate card tree. Bindings without a source resolve against the
             /// item each card is given.

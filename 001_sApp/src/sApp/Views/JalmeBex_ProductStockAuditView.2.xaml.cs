@@ -6,6 +6,8 @@ using Xamarin.Forms.Internals;
 
 namespace sApp.Views {
     public partial class JalmeBex_ProductStockAuditView : ContentPage {
+        private JalmeBex_TagAsignViewModel tagAsignVM;
+        private CollectionView ItemsListView;
 
         /// <summary>
         /// Builds the page in code; the Appearing behavior triggers audit data loading.
@@ -23,7 +25,7 @@ namespace sApp.Views {
             }
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Kiểm kho hiện vât";
             BindingContext = tagAsignVM;
 

@@ -21,8 +21,10 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductStockAuditView : ContentPage
     {
-        private sealed partial class AuditItemTemplate
+        private sealed partial class ItemTemplateLoader
         {
+            internal object[] parentValues;
+            internal JalmeBex_ProductStockAuditView root;
             /// <summary>
             /// Builds one audit card per item. Every row binds by property name, so renaming a
             /// model property silently blanks its row instead of failing at compile time.

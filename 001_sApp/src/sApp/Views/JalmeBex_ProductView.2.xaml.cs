@@ -21,7 +21,7 @@ namespace sApp.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Danh mục sản phẩm";
             BindingContext = new JalmeBex_ProductViewModel();
 

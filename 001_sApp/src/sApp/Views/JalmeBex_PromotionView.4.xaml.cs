@@ -12,6 +12,7 @@ namespace sApp.Views
     {
         private sealed partial class bml
         {
+            internal JalmeBex_PromotionView root;
             /// <summary>
             /// Builds one promotion card per item, so bindings without an explicit source resolve
             /// against the item, and only the action commands bind to the list's context.

@@ -30,7 +30,7 @@ namespace sApp.Views
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Đặt hàng";
 
             var loadOnAppearing = new Corcav.Behaviors.EventToCommand();

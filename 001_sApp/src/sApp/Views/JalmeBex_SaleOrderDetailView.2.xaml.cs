@@ -37,7 +37,7 @@ namespace sApp.Views
 			SetDynamicResource (BackgroundColorProperty, "PageBackgroundColor");
 			// The busy indicator follows the view model's IsBusy through the inherited binding
 			// context.
-			SetBinding (IsBusyProperty, "IsBusy");
+			this.SetBinding (IsBusyProperty, "IsBusy");
 			Title = "Đặt hàng";
 
 			// Raises LoadPrintDataCommand on the page's Appearing event, so print data is loaded

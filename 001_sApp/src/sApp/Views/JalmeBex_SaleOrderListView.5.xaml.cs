@@ -9,6 +9,8 @@ namespace sApp.Views
     {
         private sealed partial class blv
         {
+            internal object[] parentValues;
+            internal JalmeBex_SaleOrderListView root;
             /// <summary>
             /// Builds the visual for one order card. The unsourced bindings inside it resolve
             /// against the order item the list assigns as the card's BindingContext.

@@ -20,6 +20,7 @@ namespace sApp.Views
 	{
         private sealed partial class blz
         {
+            internal JalmeBex_SaleOrderListView root;
             internal object LoadDataTemplate()
             {
                 // The card tree is built fresh on every call, so no view is shared between list

@@ -18,7 +18,7 @@ namespace sApp.Views
             printSampleVM = new JalmeBex_SamplePrintViewModel();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Mẫu in";
             BindingContext = printSampleVM;
 

@@ -11,6 +11,9 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_StaffView : ContentPage
     {
+        private JalmeBex_StaffViewModel staffVM;
+        private CollectionView ItemsListView;
+
         public JalmeBex_StaffView()
         {
             InitializeComponent();

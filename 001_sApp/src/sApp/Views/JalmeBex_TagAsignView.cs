@@ -3,6 +3,7 @@ namespace sApp.Views {
 
     public partial class JalmeBex_TagAsignView : global::Xamarin.Forms.ContentPage {
         private sealed partial class bmr {
+            internal JalmeBex_TagAsignView root;
             /// <summary>
             /// Builds one list row per call; the row's binding context is the item, so plain
             /// bindings ("ImageURI", "Id", "IsDisplayExtra") resolve against the item, while

@@ -8,6 +8,7 @@ namespace sApp.Views
     {
         private sealed partial class bpt
         {
+            internal object[] parentValues;
             /// <summary>
             /// Builds one list-row template for a part recorded on the tag: a card with photo,
             /// name, serial and warranty date, plus a hidden pair of edit/remove buttons below it.

@@ -11,6 +11,7 @@ namespace sApp.Views
     {
         private sealed partial class bpu
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 var orderItem = new StackLayout();

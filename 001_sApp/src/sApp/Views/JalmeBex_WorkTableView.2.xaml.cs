@@ -35,7 +35,7 @@ namespace sApp.Views
             errorFixVM = new JalmeBex_ErrorFixViewModel();
 
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
-            SetBinding(IsBusyProperty, "IsBusy");
+            this.SetBinding(IsBusyProperty, "IsBusy");
             Title = "Bảng công việc";
 
             Resources.Add("FontFamilyName", new OnPlatform<string> { Android = "Arial.ttf", iOS = "Samantha.ttf" });
@@ -147,7 +147,7 @@ namespace sApp.Views
 
             rootGrid.Children.Add(tabView);
 
-            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("errorFixVM", errorFixVM);
             nameScope.RegisterName("stkGroupHeight", stkGroupHeight);

@@ -12,6 +12,7 @@ namespace sApp.Views
     {
         private sealed partial class PartOnTagItemTemplate
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 var orderItem = new StackLayout();

@@ -1,0 +1,20 @@
+// The item template JalmeBex_VendorView names and nothing holds: one plain row of the bound fields.
+using Xamarin.Forms;
+
+namespace sApp.Views
+{
+    public partial class JalmeBex_VendorView : ContentPage
+    {
+        private object LoadItemTemplate()
+        {
+            var item = new StackLayout { Margin = new Thickness(3) };
+            foreach (var path in new[] { "Code", "Name", "Note" })
+            {
+                var label = new Label();
+                label.SetBinding(Label.TextProperty, path);
+                item.Children.Add(label);
+            }
+            return item;
+        }
+    }
+}
