@@ -6,6 +6,10 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductStockMoveView : ContentPage
     {
+        private StackLayout stkStandardWidth;
+        private DatePicker stkStandardHeight;
+        private CollectionView ItemsListView;
+
         private void InitializeComponent()
         {
             object StaticResource(string key) =>
