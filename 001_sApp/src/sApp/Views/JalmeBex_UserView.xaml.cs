@@ -19,6 +19,9 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_UserView : ContentPage
 	{
+		private Grid grdAll;
+		private CollectionView ItemsListView;
+
 		public JalmeBex_UserView ()
 		{  
             InitializeComponent ();
