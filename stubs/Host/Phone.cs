@@ -49,6 +49,12 @@ namespace Host
                 Assembly.Load("sApp.Droid");
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
                 DependencyService.Register<IDeserializer, PropertiesFile>();
+                // A phone starts the app in a new process: no service or view model resolved on an earlier start is kept.
+                var resolved = (System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                foreach (var data in resolved.Values)
+                {
+                    data?.GetType().GetProperty("GlobalInstance").SetValue(data, null);
+                }
                 MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => Ask(a));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, a) => Ask(a));
                 MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, a) => Ask(a));

@@ -1,6 +1,6 @@
 // Stands in for Xamarin.Forms' Android platform part on a phone: the main (UI) thread with its queue, timers,
-// the animation ticker, named font sizes, the screen's size, system styles and Application.Properties kept in a
-// file of the phone's private folder (SAPP_DATA_DIR).
+// the animation ticker, named font sizes, the screen's size, system styles, and Application.Properties and the
+// isolated storage kept in the phone's private folder (SAPP_DATA_DIR).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -213,7 +213,7 @@ namespace Host
             return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync() : null;
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the host.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStore();
 
         public void OpenUriAction(Uri uri) => phone.Note("OPEN: " + uri);
 
@@ -232,6 +232,30 @@ namespace Host
         public void QuitApplication() => phone.Note("QUIT");
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+    }
+
+    // The app's isolated storage (Xamarin.Forms keeps its image cache there): the folder "isolated" in the phone's
+    // private folder (SAPP_DATA_DIR).
+    sealed class IsolatedStore : IIsolatedStorageFile
+    {
+        static string Full(string path)
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(PropertiesFile.Path), "isolated");
+            Directory.CreateDirectory(dir);
+            return System.IO.Path.Combine(dir, path.TrimStart('/', '\\'));
+        }
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     // Animation frames, about 60 a second, on the main thread.

@@ -11,6 +11,7 @@ using Xunit;
 namespace sApp.Tests
 {
     // The Android services (002) as the app reaches them on the phone: through DependencyService.
+    [Collection("phone")]
     public class AndroidServicesTests : IDisposable
     {
         readonly string printFile = Path.Combine(Path.GetTempPath(), "sapp-test-print-" + Guid.NewGuid().ToString("N") + ".bin");

@@ -33,6 +33,7 @@ namespace sApp.Views
             // SelectedItem for every other user of it. It is set before BindingContext so the
             // labels read this order.
             VmsStore_Client_ReceiveOrderViewModel.SelectedItem = order;
+            VmsStore_Client_ReceiveOrderViewModel.IsEditLoaded = false;
             BindingContext = VmsStore_Client_ReceiveOrderViewModel;
             receiveProgressBar.BindingContext = new ReceiveShipmentViewModel(order);
         }

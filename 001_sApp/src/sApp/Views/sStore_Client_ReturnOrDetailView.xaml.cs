@@ -34,6 +34,7 @@ namespace sApp.Views
             // Set before BindingContext so the header labels bind to this order on first
             // evaluation.
             VmsStore_Client_ReturnOrderViewModel.SelectedItem = order;
+            VmsStore_Client_ReturnOrderViewModel.IsEditLoaded = false;
             BindingContext = VmsStore_Client_ReturnOrderViewModel;
 
             // The step bar gets its own binding context built from the order, so its
