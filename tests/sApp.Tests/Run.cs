@@ -27,7 +27,7 @@ namespace sApp.Tests
         readonly WebApplication backend;
         public readonly string Url, Dir = Path.Combine(Path.GetTempPath(), "sapp-test-" + Guid.NewGuid().ToString("N"));
         public readonly Phone Phone = new Phone();
-        public JObject Customer;
+        public readonly JObject Customer;
 
         public JToken Id => Customer["Id"];
 
@@ -99,6 +99,10 @@ namespace sApp.Tests
             }
             backend.StopAsync().Wait();
             Directory.Delete(Dir, true);
+            foreach (var setting in new[] { "SAPP_BACKEND_URL", "SAPP_LOCATION", "SAPP_DATA_DIR" })
+            {
+                Environment.SetEnvironmentVariable(setting, null);
+            }
         }
     }
 }
