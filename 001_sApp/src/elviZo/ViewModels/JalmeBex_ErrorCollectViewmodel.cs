@@ -906,7 +906,7 @@ namespace elviZo.ViewModels
         {
             try
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new Views.JalmeBex_ErrorFixHistoryView());
+                await Application.Current.MainPage.Navigation.PushAsync(new sApp.Views.JalmeBex_ErrorFixHistoryView());
             }
             catch (Exception)
             {

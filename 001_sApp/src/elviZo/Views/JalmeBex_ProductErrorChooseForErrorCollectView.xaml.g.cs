@@ -1,10 +1,13 @@
 using Corcav.Behaviors;
 using Xamarin.Forms;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
     public partial class JalmeBex_ProductErrorChooseForErrorCollectView : ContentPage
     {
+        private Grid grdAll;
+        private CollectionView ItemsListView;
+
         private void InitializeComponent()
         {
             SetDynamicResource(BackgroundColorProperty, "PageBackgroundColor");
@@ -47,7 +50,7 @@ namespace elviZo.Views
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
             ItemsListView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
-            var itemTemplateLoader = new ItemTemplateLoader();
+            var itemTemplateLoader = new ErrorItemTemplateLoader();
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, ItemsListView, refreshView, grdAll, this };
             itemTemplateLoader.root = this;

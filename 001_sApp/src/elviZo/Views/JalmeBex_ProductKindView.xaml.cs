@@ -4,9 +4,8 @@ using elviZo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductKindView : ContentPage
     {
         public JalmeBex_ProductKindViewModel VmJalmeBex_ProductKindViewModel { get; set; }
@@ -16,6 +15,9 @@ namespace elviZo.Views
             VmJalmeBex_ProductKindViewModel = DependencyService.Get<JalmeBex_ProductKindViewModel>();
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+            // This runs in the constructor, so any popups still stacked are cleared before the
+            // screen is first shown.
+            CloseAllPopup();
             BindingContext = VmJalmeBex_ProductKindViewModel;
         }
 

@@ -6,7 +6,7 @@ using XLabs.Forms.Controls;
 using elviZo.ViewModels;
 using elviZo.Models;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -6,7 +6,7 @@ using Xamarin.Essentials;
 using Newtonsoft.Json;
 using Corcav.Behaviors;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
     public partial class JalmeBex_ProductStockInputView : ContentPage
     {
@@ -20,18 +20,6 @@ namespace elviZo.Views
         #endregion
 
 
-
-        #region ===== INIT =====
-        public JalmeBex_ProductStockInputView()
-        {
-
-            InitializeComponent();
-            // Set again after InitializeComponent, which creates tagAsignVM; assigning before that
-            // call would bind a null context.
-            BindingContext = tagAsignVM;
-
-        }
-        #endregion
 
         private static T StaticResource<T>(string key)
         {

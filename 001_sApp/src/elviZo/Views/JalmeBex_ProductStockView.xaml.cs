@@ -7,26 +7,13 @@ using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
     public partial class JalmeBex_ProductStockView : ContentPage
     {
         private Grid stkGroupHeight;
         private SfListView InputListView;
         private SfListView SaleListView;
-
-        public JalmeBex_ProductStockView()
-        {
-            // Any exception during building is swallowed, leaving the page partly built or empty.
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception ex)
-            {
-
-            }
-        }
 
         /// <summary>
         /// Builds the page in code; resources must be added before the GetStaticResource calls

@@ -2,7 +2,7 @@ using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
     public partial class JalmeBex_SamplePrintView : ContentPage
     {

@@ -4,10 +4,13 @@ using Xamarin.Forms;
 
 using elviZo.ViewModels;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
     public partial class JalmeBex_TableView : ContentPage
     {
+        private Grid grdAll;
+        private CollectionView ItemsListView;
+
         /// <summary>
         /// Builds the page in code; the Appearing event and pull-to-refresh both run
         /// LoadDataForEditCommand to reload the list.
@@ -68,7 +71,7 @@ namespace elviZo.Views
             ItemsListView = new CollectionView
             {
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 },
-                ItemTemplate = new DataTemplate(new TableItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(LoadDataTemplate)
             };
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
             refreshView.Content = ItemsListView;

@@ -7,9 +7,8 @@ using elviZo.ViewModels;
 using XLabs.Forms.Behaviors;
 using XLabs.Forms.Controls;
 
-namespace elviZo.Views
+namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_UserView : ContentPage
     {
         public JalmeBex_UserViewModel VmJalmeBex_UserViewModel { get; set; }

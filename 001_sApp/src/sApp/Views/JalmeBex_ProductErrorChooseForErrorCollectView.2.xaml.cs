@@ -16,6 +16,7 @@ namespace sApp.Views
     {
         private sealed partial class ErrorItemTemplateLoader
         {
+            internal object[] parentValues;
             internal JalmeBex_ProductErrorChooseForErrorCollectView root;
             /// <summary>
             /// Builds one list row in code: a gesture wrapper around a card with the fault's Code,

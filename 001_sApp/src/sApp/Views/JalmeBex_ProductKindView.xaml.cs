@@ -12,13 +12,6 @@ namespace sApp.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_ProductKindView : ContentPage
 	{
-		public JalmeBex_ProductKindView ()
-		{
-			InitializeComponent ();
-            // This runs in the constructor, so any popups still stacked are cleared before the
-            // screen is first shown.
-            CloseAllPopup();
-        }
         public void CloseAllPopup()
         {
             // Both stacks are cleared only when they hold entries, so an empty stack is left

@@ -8,7 +8,6 @@ using sApp.Models;
 using System;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
-using Android.Content.PM;
 using sApp.Resources;
 
 namespace sApp.Views

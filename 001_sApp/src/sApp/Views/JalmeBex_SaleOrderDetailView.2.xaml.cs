@@ -14,22 +14,8 @@ using GridSelectionMode = Syncfusion.SfDataGrid.XForms.SelectionMode;
 
 namespace sApp.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_SaleOrderDetailView : ContentPage
 	{
-		Grid grdAll;
-		SfDataGrid dataGrid;
-		SfStepProgressBar returnProgressBar;
-
-		#region Constructors
-
-		public JalmeBex_SaleOrderDetailView ()
-		{
-			InitializeComponent ();
-		}
-
-		#endregion
-
 		#region Layout
 
 		void InitializeComponent ()

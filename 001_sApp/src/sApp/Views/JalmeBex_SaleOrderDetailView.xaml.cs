@@ -34,7 +34,7 @@ namespace sApp.Views {
             dataGrid.QueryRowHeight += DataGrid_QueryRowHeight;
         }
 
-        public JalmeBex_SaleOrderDetailView(sApp.Models.JalmeBex_T_ReturnOrder _order)
+        public JalmeBex_SaleOrderDetailView(elviZo.Models.JalmeBex_T_ReturnOrder _order)
         {
             VmJalmeBex_ReturnOrderViewModel = Xamarin.Forms.DependencyService.Get<sApp.ViewModels.JalmeBex_ReturnOrderViewModel>();
             
@@ -47,7 +47,7 @@ namespace sApp.Views {
 
             // This gives the progress bar its own binding context instead of the page's view
             // model, so its bindings resolve against the return shipment.
-            this.returnProgressBar.BindingContext = new sApp.ViewModels.ReturnShipmentViewModel(_order);
+            this.returnProgressBar.BindingContext = new elviZo.ViewModels.JalmeBex_ReturnShipmentViewModel(_order);
 
 
             dataGrid.QueryRowHeight += DataGrid_QueryRowHeight;
@@ -84,7 +84,7 @@ namespace sApp.Views {
             var view = (XLabs.Forms.Controls.GesturesContentView)sender;
             // The cast throws if a tapped view's BindingContext is not an
             // JalmeBex_T_ReturnOrderDetailEx.
-            var item = ((sApp.Models.JalmeBex_T_ReturnOrderDetailEx)view.BindingContext);
+            var item = ((elviZo.Models.JalmeBex_T_ReturnOrderDetailEx)view.BindingContext);
 
             switch (e.GestureType)
             {

@@ -1,4 +1,4 @@
-// The list loaders JalmeBex_SamplePrintView names: a plain header of the group key, and the page's own row template.
+// The list loaders JalmeBex_SamplePrintView names: the page's own group header and row templates.
 using Xamarin.Forms;
 
 namespace sApp.Views
@@ -7,9 +7,7 @@ namespace sApp.Views
     {
         private object LoadGroupHeaderTemplate()
         {
-            var key = new Label { FontAttributes = FontAttributes.Bold, Margin = new Thickness(10, 5) };
-            key.SetBinding(Label.TextProperty, "Key");
-            return key;
+            return CreateGroupHeaderTemplate().CreateContent();
         }
 
         private object LoadItemTemplate()

@@ -11,15 +11,6 @@ namespace sApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_TableView : ContentPage
     {
-        public JalmeBex_TableView()
-        {
-            InitializeComponent ();
-
-            // A factory template is used so each row gets its own freshly built view tree and its
-            // own gesture subscription.
-            ItemsListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
-        }
-
         private View LoadDataTemplate()
         {
             var gesturesView = new GesturesContentView();

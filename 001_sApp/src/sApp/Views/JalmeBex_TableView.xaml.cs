@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_TableView : ContentPage
     {
         public JalmeBex_TableViewModel VmJalmeBex_TableViewModel { get; set; }

@@ -22,11 +22,6 @@ namespace sApp.Views
 		private Grid grdAll;
 		private CollectionView ItemsListView;
 
-		public JalmeBex_UserView ()
-		{  
-            InitializeComponent ();
-		}
-
         /// <summary>
         /// Looks up shared styles and colors in the application resources, so the casts at each
         /// call site assume those keys exist there.
