@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.EditEWordViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using elviZo.Views;
 using Xamarin.Essentials;
 using System.Globalization;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_Client_CustomerViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_Client_ProductViewModel))]
 namespace elviZo.ViewModels
 {
     using System;

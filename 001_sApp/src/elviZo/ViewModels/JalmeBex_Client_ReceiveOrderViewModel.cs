@@ -11,6 +11,7 @@ using Plugin.Media.Abstractions;
 using Plugin.Media;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Extensions;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_Client_ReceiveOrderViewModel))]
 
 
 namespace elviZo.ViewModels

@@ -19,6 +19,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
 using Rg.Plugins.Popup.Services;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ErrorCollectViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using Xamarin.Forms.Internals;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_MaintainStepViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -10,6 +10,7 @@ using Rg.Plugins;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_MaterialKindViewModel))]
 
 namespace elviZo.ViewModels
 {

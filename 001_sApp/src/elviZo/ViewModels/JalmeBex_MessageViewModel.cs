@@ -12,6 +12,7 @@ using Syncfusion.DataSource.Extensions;
 using elviZo.Models;
 using elviZo.Azures;
 using Syncfusion.SfListView.XForms;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_MessageViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -13,6 +13,7 @@ using elviZo.Models;
 using elviZo.Azures;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProductErrorViewModel))]
 
 namespace elviZo.ViewModels
 {

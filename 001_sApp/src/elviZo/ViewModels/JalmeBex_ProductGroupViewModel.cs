@@ -8,6 +8,7 @@ using elviZo.Models;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProductGroupViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -15,6 +15,7 @@ using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProductMaterialViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -12,6 +12,7 @@ using elviZo.Azures;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Plugin.Media.Abstractions;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProductModelViewModel))]
 namespace elviZo.ViewModels
 {
     /// <summary>

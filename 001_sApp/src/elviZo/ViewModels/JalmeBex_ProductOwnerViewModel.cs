@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Rg.Plugins.Popup.Services;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProductOwnerViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -21,6 +21,7 @@ using elviZo.Views;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProductSetupViewModel))]
     
 namespace elviZo.ViewModels
 {

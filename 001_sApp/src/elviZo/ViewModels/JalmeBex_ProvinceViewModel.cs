@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Services;
 using elviZo.Views;
 using elviZo.Azures;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ProvinceViewModel))]
 
 namespace elviZo.ViewModels
 {

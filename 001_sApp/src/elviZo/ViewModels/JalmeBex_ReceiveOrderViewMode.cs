@@ -10,6 +10,7 @@ using Plugin.Media.Abstractions;
 using System.Collections.Generic;
 using elviZo.Azures;
 using elviZo.Views;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_ReceiveOrderViewMode))]
 
 namespace elviZo.ViewModels
 {

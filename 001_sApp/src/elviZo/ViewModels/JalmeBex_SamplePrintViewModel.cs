@@ -15,6 +15,7 @@ using Xamarin.Forms;
 using elviZo.Models;
 using Xamarin.Essentials;
 using IO = System.IO;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_SamplePrintViewModel))]
 
 namespace elviZo.ViewModels {
   /// <summary>

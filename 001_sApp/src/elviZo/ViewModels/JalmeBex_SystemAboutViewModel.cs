@@ -6,6 +6,7 @@ using System;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_SystemAboutViewModel))]
 
 namespace elviZo.ViewModels
 {

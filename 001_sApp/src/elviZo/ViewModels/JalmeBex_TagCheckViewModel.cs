@@ -21,6 +21,7 @@ using System.Runtime.CompilerServices;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_TagCheckViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.JalmeBex_TransTabbedPageViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Windows.Input;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sShop_Shop_PurchaseOrderViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sShop_Shop_SaleOrderViewModel))]
 
 namespace elviZo.ViewModels
 {

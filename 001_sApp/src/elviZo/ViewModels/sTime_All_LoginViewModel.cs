@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using elviZo.Views;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sTime_All_LoginViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -8,6 +8,7 @@ using elviZo.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using XLabs.Forms.Mvvm;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sTime_All_StartupViewModel))]
 
 
 namespace elviZo.ViewModels

@@ -8,6 +8,7 @@ using SQLite;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using XLabs.Forms.Mvvm;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sTime_Client_AccountViewModel))]
 
 namespace elviZo.ViewModels
 {

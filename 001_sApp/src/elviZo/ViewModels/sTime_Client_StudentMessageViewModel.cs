@@ -6,6 +6,7 @@ using elviZo.Models;
 using elviZo.Views;
 using Xamarin.Forms;
 using XLabs.Forms.Mvvm;
+[assembly: Xamarin.Forms.Dependency(typeof(elviZo.ViewModels.sTime_Client_StudentMessageViewModel))]
 
 namespace elviZo.ViewModels
 {

@@ -7,6 +7,7 @@ using sApp.Data;
 using System.Collections.ObjectModel;
 using Xamarin.Essentials;
 using System.Linq;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.EVDictViewModel))]
 
 namespace sApp.ViewModels
 {

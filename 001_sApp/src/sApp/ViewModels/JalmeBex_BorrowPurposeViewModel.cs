@@ -10,6 +10,7 @@ using Syncfusion.SfDataGrid.XForms;
 using Rg.Plugins.Popup.Services;
 using sApp.Models;
 using sApp.Azures;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_BorrowPurposeViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -20,6 +20,7 @@ using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_Client_DashboardViewModel))]
 
 namespace sApp.ViewModels
 {

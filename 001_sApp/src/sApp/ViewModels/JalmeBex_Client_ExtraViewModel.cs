@@ -21,6 +21,7 @@ using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_Client_ExtraViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -8,6 +8,7 @@ using sApp.Models;
 using System.Windows.Input;
 using sApp.Azures;
 using System.Security.Cryptography;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_Client_OrderViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using System.Windows.Input;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_Client_ReturnOrderViewModel))]
 
 namespace sApp.ViewModels
 {

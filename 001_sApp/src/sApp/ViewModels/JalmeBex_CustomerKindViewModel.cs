@@ -10,6 +10,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Rg.Plugins.Popup.Services;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_CustomerKindViewModel))]
 
 namespace sApp.ViewModels
 {

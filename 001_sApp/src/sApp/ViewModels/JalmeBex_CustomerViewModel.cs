@@ -16,6 +16,7 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using sApp.Views;
 using sApp.Favorite;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_CustomerViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -7,6 +7,7 @@ using sApp.Views;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_DepartmentViewModel))]
 
 namespace sApp.ViewModels
 {

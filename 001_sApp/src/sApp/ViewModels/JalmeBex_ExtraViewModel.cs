@@ -10,6 +10,7 @@ using sApp.Models;
 using sApp.Views;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.XForms.TabView;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_ExtraViewModel))]
 
 namespace sApp.ViewModels
 {

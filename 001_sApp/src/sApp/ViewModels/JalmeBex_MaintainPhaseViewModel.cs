@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_MaintainPhaseViewModel))]
 
 namespace sApp.ViewModels
 {

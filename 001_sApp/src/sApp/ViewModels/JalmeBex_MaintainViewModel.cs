@@ -15,6 +15,7 @@ using System.Collections.ObjectModel;
 using sApp.DependencyServices;
 using System.Collections.Concurrent;
 using sApp.Favorite;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_MaintainViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using sApp.Azures;
 using sApp.Favorite;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_ProductKindViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -18,6 +18,7 @@ using sApp.Azures;
 using sApp.Resources;
 using sApp.Views;
 using sApp.Favorite;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_ProductPartViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -25,6 +25,7 @@ using ZXing.Net.Mobile.Forms;
 using System.IO;
 using Com.Zebra.Rfid.Api3;
 using System.Runtime.CompilerServices;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_ProductStockViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -11,6 +11,7 @@ using Xamarin.Essentials;
 using sApp.Favorite;
 using Syncfusion.SfDataGrid.XForms.Renderers;
 using Rg.Plugins.Popup.Services;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_ProductTypeViewModel))]
 namespace sApp.ViewModels
 {
     public class JalmeBex_ProductTypeViewModel : ViewModelBase

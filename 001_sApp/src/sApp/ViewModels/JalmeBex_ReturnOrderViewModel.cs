@@ -13,6 +13,7 @@ using sApp.Models;
 using sApp.ViewModels;
 using sApp.Views;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_ReturnOrderViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using sApp.Azures;
 using sApp.Models;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_StaErrorOnCustomerViewModel))]
 
 namespace sApp.ViewModels
 {

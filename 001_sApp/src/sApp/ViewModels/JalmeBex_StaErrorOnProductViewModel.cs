@@ -9,6 +9,7 @@ using sApp.Favorite;
 using sApp.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_StaErrorOnProductViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_TableAreaViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -14,6 +14,7 @@ using sApp.Favorite;
 using Xamarin.Essentials;
 using Rg.Plugins.Popup.Services;
 using sApp.Views;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_TableViewModel))]
 
 namespace sApp.ViewModels 
 { 

@@ -27,6 +27,7 @@ using sApp.Models;
 using sApp.Views;
 using sApp.Favorite;
 using System.Runtime.CompilerServices;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_TagAsignViewModel))]
 
 
 namespace sApp.ViewModels

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_UserGroupViewModel))]
 
 namespace sApp.ViewModels
 {

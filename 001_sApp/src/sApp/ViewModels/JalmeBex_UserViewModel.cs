@@ -13,6 +13,7 @@ using Newtonsoft.Json;
 
 using System.Threading.Tasks;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_UserViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Windows.Input;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Shop_PurchaseOrderListViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 using sApp.Views;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sHome_LoginViewModel))]
 
 namespace sApp.ViewModels
 {

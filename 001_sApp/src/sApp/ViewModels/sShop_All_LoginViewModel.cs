@@ -8,6 +8,7 @@ using sApp.Azures;
 using sApp.Models;
 using sApp.Favorite;
 using sApp.Mvvm.Commands;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_All_LoginViewModel))]
 
 namespace sApp.ViewModels
 {

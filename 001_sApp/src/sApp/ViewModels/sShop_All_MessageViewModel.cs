@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using sApp.Models;
 using sApp.Azures;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_All_MessageViewModel))]
 
 namespace sApp.ViewModels
 {

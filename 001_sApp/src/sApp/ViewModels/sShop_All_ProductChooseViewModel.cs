@@ -7,6 +7,7 @@ using sApp.Favorite;
 using sApp.Models;
 using sApp.Views;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_All_ProductChooseViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -12,6 +12,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_All_ProductGroupViewModel))]
 
 namespace sApp.ViewModels
 {

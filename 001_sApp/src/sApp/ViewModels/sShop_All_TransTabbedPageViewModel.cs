@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_All_TransTabbedPageViewModel))]
 
 namespace sApp.ViewModels
 {

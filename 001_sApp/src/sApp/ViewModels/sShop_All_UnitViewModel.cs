@@ -7,6 +7,7 @@ using sApp.Models;
 using sApp.Mvvm.Commands;
 using sApp.Views;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_All_UnitViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -9,6 +9,7 @@ using sApp.Mvvm.Commands;
 using sApp.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Client_AccountViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -9,6 +9,7 @@ using sApp.Models;
 using sApp.Favorite;
 using sApp.Azures;
 using sApp.Mvvm.Commands;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Client_DashboardViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -10,6 +10,7 @@ using System.Net.Http;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Client_SaleOrderListViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -12,6 +12,7 @@ using sApp.Views;
 using System.Net.Http;
 using Newtonsoft.Json;
 using sApp.DependencyServices;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Client_SaleOrderViewModel))]
 namespace sApp.ViewModels
 {
     /// <summary>

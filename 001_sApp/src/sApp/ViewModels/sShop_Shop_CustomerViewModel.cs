@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Input;
 
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Shop_CustomerViewModel))]
 
 namespace sApp.ViewModels
 {

@@ -17,6 +17,7 @@ using ZXing.Common;
 using ZebraRfidSdk;
 using Xamarin.Essentials;
 using sApp.Views;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Shop_DashboardViewModel))]
 
 namespace sApp.ViewModels
 {

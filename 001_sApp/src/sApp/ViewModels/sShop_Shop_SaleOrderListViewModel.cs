@@ -13,6 +13,7 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sShop_Shop_SaleOrderListViewModel))]
 
 namespace sApp.ViewModels
 {
