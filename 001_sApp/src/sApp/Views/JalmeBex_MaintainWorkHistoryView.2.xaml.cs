@@ -15,7 +15,6 @@ namespace sApp.Views
     /// This class shows the end user the maintenance work history, grouped by date.
     /// </summary>
     /// <seealso cref="Xamarin.Forms.ContentPage" />
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_MaintainWorkHistoryView : ContentPage
     {
 
@@ -30,20 +29,6 @@ namespace sApp.Views
         /// Static, so each new page instance replaces the header grid of the previous one.
         /// </summary>
         static Grid stkGroupHeight = null;
-
-        #endregion
-
-        #region Constructors
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="JalmeBex_MaintainWorkHistoryView"/> class.
-        /// </summary>
-
-        public JalmeBex_MaintainWorkHistoryView()
-        {
-            // Calls the private builder below, not a XAML loader.
-            InitializeComponent();
-        }
 
         #endregion
 

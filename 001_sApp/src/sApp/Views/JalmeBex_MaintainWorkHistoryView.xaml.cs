@@ -19,8 +19,8 @@ namespace sApp.Views
 
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
-            // BindingContext is set after InitializeComponent, so XAML bindings resolve against
-            // this view model.
+            // BindingContext is set after InitializeComponent, so the page's bindings resolve
+            // against this view model.
             this.BindingContext = VmJalmeBex_MaintainViewModel;
         }
 
