@@ -12,11 +12,6 @@ namespace sApp.Views
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
 
-        public JalmeBex_ProductPriceView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Each key must exist in the application resources and hold a T, or the lookup or the cast
         /// throws.

@@ -9,7 +9,6 @@ using sApp.Favorite;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_VendorView : ContentPage
     {
         #region ================================[Khai báo]================================
@@ -17,11 +16,6 @@ namespace sApp.Views
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
         #endregion
-
-        public JalmeBex_VendorView()
-        {
-            InitializeComponent();
-        }
 
         #region ================================[Private function]================================
         /// <summary>

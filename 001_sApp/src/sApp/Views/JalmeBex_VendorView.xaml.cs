@@ -22,7 +22,7 @@ namespace sApp.Views
             NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
-            // Set after InitializeComponent so XAML bindings resolve against the view model.
+            // Set after InitializeComponent so the page's bindings resolve against the view model.
             BindingContext = VmJalmeBex_VendorViewModel;
         }
 
