@@ -17,15 +17,9 @@ using Newtonsoft.Json.Linq;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sTime_RegisterUserView : ContentPage
     {
         private StackLayout stkCustomer;
-
-        public sTime_RegisterUserView()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

@@ -19,7 +19,7 @@ namespace sApp.Views
             VmsTime_Client_AccountViewModel = DependencyService.Get<sTime_Client_AccountViewModel>();
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
-            // The binding context is set after InitializeComponent, so the XAML bindings resolve
+            // The binding context is set after InitializeComponent, so the page's bindings resolve
             // against this view model.
             BindingContext = VmsTime_Client_AccountViewModel;
         }
