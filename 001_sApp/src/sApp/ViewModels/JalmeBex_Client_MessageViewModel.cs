@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.JalmeBex_Client_MessageViewModel))]
 
 namespace sApp.ViewModels
 {

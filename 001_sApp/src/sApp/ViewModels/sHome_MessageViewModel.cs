@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using sApp.Favorite;
 using Xamarin.Essentials;
 using sApp.Mvvm.Commands;
+[assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sHome_MessageViewModel))]
 
 namespace sApp.ViewModels
 {

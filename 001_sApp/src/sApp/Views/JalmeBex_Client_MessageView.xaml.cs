@@ -11,8 +11,7 @@ namespace sApp.Views
         public JalmeBex_Client_MessageViewModel VmJalmeBex_Client_MessageViewModel { get; set; }
 
         /// <summary>
-        /// No BindingContext is set here, so the XAML bindings resolve only once a caller assigns
-        /// one.
+        /// The XAML binds to the view model that DependencyService shares.
         /// </summary>
         public JalmeBex_Client_MessageView()
         {
@@ -20,6 +19,9 @@ namespace sApp.Views
             // it is pushed.
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+
+            VmJalmeBex_Client_MessageViewModel = DependencyService.Get<JalmeBex_Client_MessageViewModel>();
+            BindingContext = VmJalmeBex_Client_MessageViewModel;
         }
     }
 }

@@ -14,10 +14,13 @@ namespace sApp.Views
             // serves as heading.
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+
+            VmsHome_MessageViewModel = DependencyService.Get<sHome_MessageViewModel>();
+            BindingContext = VmsHome_MessageViewModel;
         }
 
         /// <summary>
-        /// Setting this does not set BindingContext.
+        /// The page's binding context, the instance DependencyService shares.
         /// </summary>
         public sHome_MessageViewModel VmsHome_MessageViewModel { get; set; }
    }

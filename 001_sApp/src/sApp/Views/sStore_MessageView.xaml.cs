@@ -15,8 +15,7 @@ namespace sApp.Views
     public partial class sStore_MessageView : ContentPage
     {
         /// <summary>
-        /// XAML bindings to Items, IsBusy and LoadDataCommand resolve against BindingContext, which
-        /// this property does not set by itself.
+        /// The page's binding context (Items, IsBusy, LoadDataCommand), the instance DependencyService shares.
         /// </summary>
         public sStore_MessageViewModel VmsStore_MessageViewModel { get; set; }
         public sStore_MessageView()
@@ -24,6 +23,9 @@ namespace sApp.Views
             // Hides the bar when pushed on a NavigationPage, so the XAML Title is not shown there.
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+
+            VmsStore_MessageViewModel = DependencyService.Get<sStore_MessageViewModel>();
+            BindingContext = VmsStore_MessageViewModel;
         }        
     }
 }
