@@ -21,11 +21,6 @@ namespace sApp.Views
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
 
-        public JalmeBex_Client_ReturnOrderListView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the page in code; bindings resolve against the BindingContext set by the caller.
         /// </summary>
