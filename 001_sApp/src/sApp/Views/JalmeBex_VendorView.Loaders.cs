@@ -1,20 +1,15 @@
-// The item template JalmeBex_VendorView names and nothing holds: one plain row of the bound fields.
+// The item template JalmeBex_VendorView names: the vendor card that bjs builds (.3.xaml.cs) for this page.
 using Xamarin.Forms;
 
 namespace sApp.Views
 {
     public partial class JalmeBex_VendorView : ContentPage
     {
-        private object LoadItemTemplate()
+        private sealed partial class bjs
         {
-            var item = new StackLayout { Margin = new Thickness(3) };
-            foreach (var path in new[] { "Code", "Name", "Note" })
-            {
-                var label = new Label();
-                label.SetBinding(Label.TextProperty, path);
-                item.Children.Add(label);
-            }
-            return item;
+            internal JalmeBex_VendorView root;
         }
+
+        private object LoadItemTemplate() => new bjs { root = this }.LoadDataTemplate();
     }
 }
