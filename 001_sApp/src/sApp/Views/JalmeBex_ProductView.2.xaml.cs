@@ -6,17 +6,11 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductView : ContentPage
     {
         private Grid grdAll;
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
-
-        public JalmeBex_ProductView()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

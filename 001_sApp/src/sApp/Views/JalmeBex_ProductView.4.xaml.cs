@@ -9,14 +9,8 @@ using sApp.Favorite;
 
 namespace sApp.Views
 {		
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_ProductView : ContentPage
 	{		
-		public JalmeBex_ProductView ()
-		{
-			InitializeComponent ();
-		}
-
 		// Builds one product card of the items list.
 		private View LoadItemTemplate ()
 		{

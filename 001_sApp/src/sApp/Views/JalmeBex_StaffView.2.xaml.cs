@@ -8,16 +8,10 @@ namespace sApp.Views
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_StaffView : ContentPage
     {
         private JalmeBex_StaffViewModel staffVM;
         private CollectionView ItemsListView;
-
-        public JalmeBex_StaffView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Throws if the key is absent from the application resources.

@@ -11,19 +11,8 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_StaffView : ContentPage
     {
-        public JalmeBex_StaffView()
-        {
-            InitializeComponent();
-
-            // Each page instance gets its own view model; list items take their data context from
-            // its items.
-            JalmeBex_StaffViewModel vm = new JalmeBex_StaffViewModel();
-            BindingContext = vm;
-        }
-
         // Item template of the staff list: one card per staff member with edit/delete actions.
         private View CreateStaffItemView()
         {

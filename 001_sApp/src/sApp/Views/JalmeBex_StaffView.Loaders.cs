@@ -1,4 +1,4 @@
-// The item template JalmeBex_StaffView names and nothing holds: one plain row of the bound fields.
+// The item-template loader JalmeBex_StaffView names: the staff card CreateStaffItemView builds (.3.xaml.cs).
 using Xamarin.Forms;
 
 namespace sApp.Views
@@ -10,17 +10,7 @@ namespace sApp.Views
             internal object[] parentValues;
             internal JalmeBex_StaffView root;
 
-            internal object LoadDataTemplate()
-            {
-                var item = new StackLayout { Margin = new Thickness(3) };
-                foreach (var path in new[] { "Code", "Name", "StaffTitle", "Department" })
-                {
-                    var label = new Label();
-                    label.SetBinding(Label.TextProperty, path);
-                    item.Children.Add(label);
-                }
-                return item;
-            }
+            internal object LoadDataTemplate() => root.CreateStaffItemView();
         }
     }
 }
