@@ -6,17 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ErrorFixWorkHistoryView : ContentPage
 	{
-		public JalmeBex_ErrorFixWorkHistoryView ()
-		{
-			InitializeComponent ();
-			// The header template is built in code, so each group header gets its own new Grid
-			// from CreateGroupHeaderView rather than sharing one view.
-			ErrorHistoryListView.GroupHeaderTemplate = new DataTemplate (CreateGroupHeaderView);
-		}
-
 		private object FindResource (string key)
 		{
 			object value;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
@@ -37,13 +36,13 @@ namespace sApp.Views
         private sealed class GroupHeaderTemplateLoader
         {
             internal JalmeBex_ErrorFixHistoryView root;
-            internal object LoadDataTemplate() => ErrorFixTemplates.GroupHeader();
+            internal object LoadDataTemplate() => root.CreateGroupHeaderTemplate().CreateContent();
         }
 
         private sealed class ItemTemplateLoader
         {
             internal JalmeBex_ErrorFixHistoryView root;
-            internal object LoadDataTemplate() => ErrorFixTemplates.Item();
+            internal object LoadDataTemplate() => new ErrorHistoryItemTemplate { parentValues = new object[] { root } }.LoadDataTemplate();
         }
     }
 
@@ -53,14 +52,14 @@ namespace sApp.Views
         {
             internal object[] parentValues;
             internal JalmeBex_ErrorFixWorkHistoryView root;
-            internal object LoadDataTemplate() => ErrorFixTemplates.GroupHeader();
+            internal object LoadDataTemplate() => root.CreateGroupHeaderView();
         }
 
         private sealed class ErrorFixWorkHistoryDataTemplate
         {
             internal object[] parentValues;
             internal JalmeBex_ErrorFixWorkHistoryView root;
-            internal object LoadDataTemplate() => ErrorFixTemplates.Item();
+            internal object LoadDataTemplate() => root.CreateErrorHistoryItem();
         }
     }
 
@@ -70,16 +69,7 @@ namespace sApp.Views
         {
             internal object[] parentValues;
             internal JalmeBex_Client_OrderListView root;
-            internal object LoadDataTemplate()
-            {
-                var gestures = new GesturesContentView();
-                gestures.SetValue(GesturesContentView.ExcludeChildrenProperty, false);
-                gestures.GestureRecognized += root.GesturesContentView_GestureRecognized;
-                var code = new Label();
-                code.SetBinding(Label.TextProperty, new Binding("Code"));
-                gestures.Content = new StackLayout { StyleId = "OrderItem", Margin = new Thickness(3), Children = { code } };
-                return gestures;
-            }
+            internal object LoadDataTemplate() => root.CreateOrderItemView();
         }
     }
 
@@ -90,16 +80,9 @@ namespace sApp.Views
         private object LoadAllProductItemTemplate() => new OrderItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
     }
 
-    // One error-fix history row (JalmeBex_T_ErrorFix) and its date group header (the GroupDateEx key).
+    // One error-fix history row (JalmeBex_T_ErrorFix).
     internal static class ErrorFixTemplates
     {
-        internal static View GroupHeader()
-        {
-            var key = new Label { FontAttributes = FontAttributes.Bold, Margin = new Thickness(10, 5) };
-            key.SetBinding(Label.TextProperty, new Binding("Key"));
-            return key;
-        }
-
         internal static View Item()
         {
             var layout = new StackLayout { Margin = new Thickness(10, 3) };
