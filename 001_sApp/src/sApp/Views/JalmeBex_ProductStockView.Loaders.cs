@@ -1,4 +1,5 @@
-// The list loaders JalmeBex_ProductStockView names for its two tabs: the page's own group header, and a plain row of the tag.
+// The list loaders JalmeBex_ProductStockView names for its two tabs: the page's own group header, the in-stock card
+// (CreateStockItemView) and the installed card (LoadStockItemTemplate).
 using Xamarin.Forms;
 
 namespace sApp.Views
@@ -17,24 +18,12 @@ namespace sApp.Views
 
         private object LoadInputItemTemplate()
         {
-            return LoadTagRow();
+            return CreateStockItemView();
         }
 
         private object LoadSaleItemTemplate()
         {
-            return LoadTagRow();
-        }
-
-        private View LoadTagRow()
-        {
-            var item = new StackLayout();
-            var tag = new Label { Style = (Style)FindStaticResource("MediumBlackLabelStyle") };
-            tag.SetBinding(Label.TextProperty, "Tag");
-            item.Children.Add(tag);
-            var product = new Label { Style = (Style)FindStaticResource("MediumGrayLabelStyle") };
-            product.SetBinding(Label.TextProperty, "ProductName");
-            item.Children.Add(product);
-            return item;
+            return LoadStockItemTemplate();
         }
     }
 }
