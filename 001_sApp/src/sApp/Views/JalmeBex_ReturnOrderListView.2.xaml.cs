@@ -6,21 +6,11 @@ namespace sApp.Views
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ReturnOrderListView : ContentPage
     {
         private CollectionView ItemsListView2;
         private SearchBar txtSearchBar;
         private CollectionView ItemsListView;
-
-        /// <summary>
-        /// Page is built entirely in code; all data and commands come from the BindingContext view
-        /// model.
-        /// </summary>
-        public JalmeBex_ReturnOrderListView()
-        {
-            InitializeComponent ();
-        }
 
         /// <summary>
         /// LoadDataCommand runs on Appearing and on pull-to-refresh; the spinner mirrors IsBusy

@@ -1,4 +1,4 @@
-// The item-template loader JalmeBex_ReturnOrderListView creates for its list; the row itself is built by the page.
+// The item-template loader JalmeBex_ReturnOrderListView creates for its list; the order card is the page's LoadItemTemplate (.3.xaml.cs).
 using Xamarin.Forms;
 
 namespace sApp.Views
@@ -12,14 +12,7 @@ namespace sApp.Views
 
             internal object LoadDataTemplate()
             {
-                var item = new StackLayout();
-                foreach (var path in new[] { "CustomerName", "OrderDateEx", "OrderStatus" })
-                {
-                    var label = new Label();
-                    label.SetBinding(Label.TextProperty, path);
-                    item.Children.Add(label);
-                }
-                return item;
+                return root.LoadItemTemplate();
             }
         }
     }
