@@ -170,43 +170,15 @@ namespace sApp.Views
         }
 
         /// <summary>
-        /// Builds one order status card: the status name on a card coloured by ChosenColor; a tap
-        /// runs the page's ChooseStatusCommand with the tapped status.
+        /// The status-strip loader the page names: each call builds one status card with
+        /// CreateStatusItem (.3.xaml.cs).
         /// </summary>
         private sealed class OrderStatusTemplateLoader
         {
             internal sShop_Client_SaleOrderStatusView root;
             internal object[] parentValues;
 
-            internal object LoadDataTemplate()
-            {
-                var statusItem = new Frame
-                {
-                    Style = (Style)GetStaticResource("FrameCardViewStyle2"),
-                    VerticalOptions = LayoutOptions.Center
-                };
-                statusItem.SetBinding(VisualElement.BackgroundColorProperty, "ChosenColor");
-                var tap = new TapGestureRecognizer();
-                tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ChooseStatusCommand", source: root.ItemsListView2));
-                tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("BindingContext", source: statusItem));
-                statusItem.GestureRecognizers.Add(tap);
-
-                var nameLabel = new Label
-                {
-                    Style = (Style)GetStaticResource("SmallLabelStyle"),
-                    HorizontalOptions = LayoutOptions.CenterAndExpand,
-                    HorizontalTextAlignment = TextAlignment.Center,
-                    VerticalOptions = LayoutOptions.Center
-                };
-                nameLabel.SetBinding(Label.TextProperty, "Name");
-                statusItem.Content = new StackLayout
-                {
-                    Style = (Style)GetStaticResource("itemsCardViewStackLayoutStyle2"),
-                    VerticalOptions = LayoutOptions.Center,
-                    Children = { nameLabel }
-                };
-                return statusItem;
-            }
+            internal object LoadDataTemplate() => root.CreateStatusItem();
         }
     }
 }

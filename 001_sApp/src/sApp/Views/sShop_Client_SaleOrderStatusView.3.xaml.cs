@@ -6,17 +6,8 @@ using Xamarin.Essentials;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Client_SaleOrderStatusView : ContentPage
     {
-        public sShop_Client_SaleOrderStatusView()
-        {
-            InitializeComponent();
-            // The template calls CreateStatusItem once per realized cell, so each card gets its
-            // own Frame, label and gesture recognizer.
-            ItemsListView2.ItemTemplate = new DataTemplate(CreateStatusItem);
-        }
-
         private View CreateStatusItem()
         {
             var statusItem = new Frame

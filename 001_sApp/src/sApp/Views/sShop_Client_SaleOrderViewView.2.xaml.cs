@@ -269,106 +269,14 @@ namespace sApp.Views
         }
 
         /// <summary>
-        /// Builds one order line: the product card (picture, name, prices, quantity, status) that
-        /// takes tap, double tap and long press, over a hidden row of delete, decrease, quantity
-        /// and increase controls bound to the page's commands with the line as parameter.
+        /// The item-template loader the page names: each call builds one order line from
+        /// CreateProductTemplate (.4.xaml.cs).
         /// </summary>
         private sealed class ProductTemplateLoader
         {
             internal sShop_Client_SaleOrderViewView root;
 
-            internal object LoadDataTemplate()
-            {
-                var orderItem = new Grid { Padding = new Thickness(3), HorizontalOptions = LayoutOptions.EndAndExpand };
-                orderItem.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
-                orderItem.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-
-                var frmItem = new StackLayout { Style = FindResource<Style>("itemsCardViewStackLayoutStyle") };
-                Grid.SetColumn(frmItem, 1);
-                var idLabel = new Label { Style = FindResource<Style>("SmallLabelStyle"), IsVisible = false };
-                idLabel.SetBinding(Label.TextProperty, "Id");
-                frmItem.Children.Add(idLabel);
-                frmItem.Children.Add(CreateInfoRow("Tên sản phẩm", "Name", true));
-                frmItem.Children.Add(CreateInfoRow("Giá nhập", "PriceIn", false));
-                frmItem.Children.Add(CreateInfoRow("Giá bán", "PriceOutEx", true));
-                frmItem.Children.Add(CreateInfoRow("Số lượng", "Quantity", true));
-                frmItem.Children.Add(CreateInfoRow("Trạng thái", "Status", true));
-
-                var image = new FFImageLoading.Forms.CachedImage { DownsampleWidth = 320, Aspect = Aspect.AspectFill };
-                image.SetBinding(FFImageLoading.Forms.CachedImage.SourceProperty, "ImageURI");
-                image.SetBinding(VisualElement.HeightRequestProperty, new Binding("Height", source: frmItem));
-                image.SetBinding(VisualElement.WidthRequestProperty, new Binding("Height", source: frmItem));
-
-                var cardGrid = new Grid();
-                cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                cardGrid.Children.Add(image);
-                cardGrid.Children.Add(frmItem);
-
-                var gesturesView = new XLabs.Forms.Controls.GesturesContentView
-                {
-                    ExcludeChildren = false,
-                    Content = new Frame { Style = FindResource<Style>("FrameCardViewStyle"), Content = cardGrid }
-                };
-                gesturesView.SetBinding(VisualElement.BackgroundColorProperty, "ChosenColor");
-                gesturesView.GestureRecognized += root.GesturesContentView_GestureRecognized;
-                gesturesView.SetValue(XLabs.Forms.Behaviors.Gestures.InterestsProperty, new XLabs.Forms.Behaviors.GestureCollection
-                {
-                    new XLabs.Forms.Behaviors.GestureInterest { GestureType = XLabs.Forms.Controls.GestureType.LongPress },
-                    new XLabs.Forms.Behaviors.GestureInterest { GestureType = XLabs.Forms.Controls.GestureType.DoubleTap },
-                    new XLabs.Forms.Behaviors.GestureInterest { GestureType = XLabs.Forms.Controls.GestureType.SingleTap }
-                });
-                orderItem.Children.Add(gesturesView);
-
-                var actions = new Grid();
-                foreach (var width in new[] { GridLength.Auto, GridLength.Star, GridLength.Auto, GridLength.Star, GridLength.Auto })
-                    actions.ColumnDefinitions.Add(new ColumnDefinition { Width = width });
-                var deleteButton = CreateActionButton(IconFont.Delete, "BindingContext.DeleteItemCommand", orderItem, 0);
-                deleteButton.TextColor = Color.Red;
-                actions.Children.Add(deleteButton);
-                actions.Children.Add(CreateActionButton(IconFont.MinusBox, "BindingContext.DecreaseCommand", orderItem, 2));
-                var quantityEntry = new Entry
-                {
-                    Style = FindResource<Style>("SmallEntryStyle"),
-                    VerticalOptions = LayoutOptions.FillAndExpand,
-                    VerticalTextAlignment = TextAlignment.Center,
-                    HorizontalOptions = LayoutOptions.FillAndExpand,
-                    HorizontalTextAlignment = TextAlignment.Center,
-                    Keyboard = Keyboard.Numeric
-                };
-                Grid.SetColumn(quantityEntry, 3);
-                quantityEntry.SetBinding(Entry.TextProperty, "Quantity");
-                actions.Children.Add(quantityEntry);
-                actions.Children.Add(CreateActionButton(IconFont.PlusBox, "BindingContext.IncreaseCommand", orderItem, 4));
-
-                var actionsRow = new Grid { IsVisible = false, Children = { actions } };
-                Grid.SetRow(actionsRow, 1);
-                orderItem.Children.Add(actionsRow);
-
-                return new ViewCell { View = orderItem };
-            }
-
-            private static Grid CreateInfoRow(string caption, string path, bool isVisible)
-            {
-                var row = new Grid { IsVisible = isVisible };
-                row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                row.Children.Add(new Label { Text = caption, HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End });
-                var value = new Label { Style = FindResource<Style>("SmallLabelStyle"), HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End };
-                Grid.SetColumn(value, 1);
-                value.SetBinding(Label.TextProperty, path);
-                row.Children.Add(value);
-                return row;
-            }
-
-            private Button CreateActionButton(string icon, string commandPath, Grid orderItem, int column)
-            {
-                var button = new Button { Style = FindResource<Style>("IconButtonRed19"), Text = icon };
-                Grid.SetColumn(button, column);
-                button.SetBinding(Button.CommandProperty, new Binding(commandPath, source: root.ItemsListView));
-                button.SetBinding(Button.CommandParameterProperty, new Binding("BindingContext", source: orderItem));
-                return button;
-            }
+            internal object LoadDataTemplate() => root.CreateProductTemplate().CreateContent();
         }
     }
 }

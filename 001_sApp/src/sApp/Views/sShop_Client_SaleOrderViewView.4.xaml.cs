@@ -8,20 +8,17 @@ using Xamarin.Forms.Xaml;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class sShop_Client_SaleOrderViewView : ContentPage
     {
         /// <summary>
-        /// The style keys read from Application.Current.Resources must exist before this page is
+        /// The style keys read from Application.Current.Resources must exist before a cell is
         /// built, since a missing key makes the indexer throw at template creation time.
         /// </summary>
-        public sShop_Client_SaleOrderViewView()
+        private DataTemplate CreateProductTemplate()
         {
-            InitializeComponent();
-            // The item template is built in code after InitializeComponent, because ItemsListView
-            // only exists once the XAML has been loaded; each call of this factory builds one
-            // independent cell tree.
-            this.ItemsListView.ItemTemplate = new DataTemplate(() =>
+            // The action buttons bind to ItemsListView, so the page must be built first; each call
+            // of this factory builds one independent cell tree.
+            return new DataTemplate(() =>
             {
                 // g_load is the cell's root. Row 0 holds the card and row 1 holds the action
                 // buttons. Its BindingContext is the list item, which is why each button below
