@@ -12,9 +12,9 @@ namespace sApp.Views
             // each product; nothing is shared between cards.
             return new DataTemplate(() =>
             {
-            // The style is looked up in the page's own Resources and cast directly; a missing key
-            // throws when the first card is built.
-            var orderItemFrame = new Frame { StyleId = "OrderItem", Style = (Style)(this).Resources["FrameCardViewStyle"] };
+            // The styles are looked up in the page's resources, then the application's, and cast
+            // directly; an unknown key throws when the first card is built.
+            var orderItemFrame = new Frame { StyleId = "OrderItem", Style = (Style)FindStaticResource("FrameCardViewStyle") };
             orderItemFrame.SetBinding(BackgroundColorProperty, new Binding("ChosenColor"));
 
             // TapGestureRecognizer for activating tap action
@@ -47,23 +47,23 @@ namespace sApp.Views
             imageEcare.SetBinding(FFImageLoading.Forms.CachedImage.SourceProperty, new Binding { Path = "ImageURI" });
             layout.Children.Add(imageEcare);
 
-            var sl = new StackLayout { StyleId = "frmItem", Style = (Style)(this).Resources["CardViewStackLayoutStyle"] };
+            var sl = new StackLayout { StyleId = "frmItem", Style = (Style)FindStaticResource("CardViewStackLayoutStyle") };
             sl.SetValue(Grid.RowProperty, 1);
-            var labelTitle = new Label { Style = (Style)this.Resources["MediumLabelStyle"] };
+            var labelTitle = new Label { Style = (Style)FindStaticResource("MediumLabelStyle") };
             labelTitle.SetBinding(Label.TextProperty, new Binding { Path = "Name" });
             labelTitle.HorizontalOptions = LayoutOptions.CenterAndExpand;
             labelTitle.HorizontalTextAlignment = TextAlignment.Center;
             labelTitle.VerticalOptions = LayoutOptions.End;
             sl.Children.Add(labelTitle);
 
-            var labelPriceOut = new Label { Style = (Style)this.Resources["MediumLabelStyle"] };
+            var labelPriceOut = new Label { Style = (Style)FindStaticResource("MediumLabelStyle") };
             labelPriceOut.SetBinding(Label.TextProperty, new Binding { Path = "PriceOutEx" });
             labelPriceOut.HorizontalOptions = LayoutOptions.CenterAndExpand;
             labelPriceOut.HorizontalTextAlignment = TextAlignment.Center;
             labelPriceOut.VerticalOptions = LayoutOptions.End;
             sl.Children.Add(labelPriceOut);
 
-            var labelPriceOldOut = new Label { Style = (Style)this.Resources["MediumLabelStyle"] };
+            var labelPriceOldOut = new Label { Style = (Style)FindStaticResource("MediumLabelStyle") };
             labelPriceOldOut.SetBinding(Label.TextProperty, new Binding { Path = "PriceOutOldEx" });
             labelPriceOldOut.TextDecorations = TextDecorations.Strikethrough;
             labelPriceOldOut.TextColor = Color.Red;

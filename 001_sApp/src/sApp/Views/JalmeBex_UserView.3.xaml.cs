@@ -37,13 +37,13 @@ namespace sApp.Views
                     HorizontalOptions= LayoutOptions.EndAndExpand
                 };
 
-                Frame frame = new Frame() { Style = (Style)Resources["FrameCardViewStyleNoColor"] };
+                Frame frame = new Frame() { Style = (Style)FindResource("FrameCardViewStyleNoColor") };
                 Grid.SetRow(frame, 0);
                 frame.SetBinding(BackgroundColorProperty, "ChosenColor");
 
-                StackLayout stackLayout = new StackLayout() { Style = (Style)Resources["CardViewStackLayoutStyle"] };
+                StackLayout stackLayout = new StackLayout() { Style = (Style)FindResource("CardViewStackLayoutStyle") };
 
-                Label label_Id = new Label() { Style = (Style)Resources["MediumLabelStyle"], IsVisible = false };
+                Label label_Id = new Label() { Style = (Style)FindResource("MediumLabelStyle"), IsVisible = false };
                 label_Id.SetBinding(Label.TextProperty, "Id");
                 stackLayout.Children.Add(label_Id);
 
@@ -53,7 +53,7 @@ namespace sApp.Views
                 grid_QualityInspection_ItemCode.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
                 #region QualityInspection_ItemCodeName
-                Label label_QualityInspection_ItemCodeName = new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Tên người dùng" };
+                Label label_QualityInspection_ItemCodeName = new Label() { Style = (Style)FindResource("MediumGrayLabelStyle"), Text = "Tên người dùng" };
                 label_QualityInspection_ItemCodeName.VerticalOptions = LayoutOptions.End;
                 label_QualityInspection_ItemCodeName.HorizontalOptions = LayoutOptions.Start;
                 label_QualityInspection_ItemCodeName.HorizontalTextAlignment = TextAlignment.Start;
@@ -61,7 +61,7 @@ namespace sApp.Views
                 #endregion;
 
                 #region QualityInspection_ItemCodeValue
-                Label label_QualityInspection_ItemCodeValue = new Label() { Style = (Style)Resources["MediumBlackLabelStyle"] };
+                Label label_QualityInspection_ItemCodeValue = new Label() { Style = (Style)FindResource("MediumBlackLabelStyle") };
                 Grid.SetColumn(label_QualityInspection_ItemCodeValue, 1);
                 label_QualityInspection_ItemCodeValue.SetBinding(Label.TextProperty, "Name");
                 label_QualityInspection_ItemCodeValue.VerticalOptions = LayoutOptions.End;
@@ -80,7 +80,7 @@ namespace sApp.Views
                 grid_QualityInspection_ToolsReference.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                 grid_QualityInspection_ToolsReference.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                Label label_QualityInspection_ToolsReferenceName = new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Mật khẩu" };
+                Label label_QualityInspection_ToolsReferenceName = new Label() { Style = (Style)FindResource("MediumGrayLabelStyle"), Text = "Mật khẩu" };
                 label_QualityInspection_ToolsReferenceName.VerticalOptions = LayoutOptions.End;
                 label_QualityInspection_ToolsReferenceName.HorizontalOptions = LayoutOptions.Start;
                 label_QualityInspection_ToolsReferenceName.HorizontalTextAlignment = TextAlignment.Start;
@@ -90,7 +90,7 @@ namespace sApp.Views
                 #endregion;
 
                 #region QualityInspection_ToolsReferenceValue
-                Label label_QualityInspection_ToolsReferenceValue = new Label() { Style = (Style)Resources["MediumBlackLabelStyle"] };
+                Label label_QualityInspection_ToolsReferenceValue = new Label() { Style = (Style)FindResource("MediumBlackLabelStyle") };
                 Grid.SetColumn(label_QualityInspection_ToolsReferenceValue, 1);
                 label_QualityInspection_ToolsReferenceValue.SetBinding(Label.TextProperty, "Password");
                 label_QualityInspection_ToolsReferenceValue.VerticalOptions = LayoutOptions.End;
@@ -108,7 +108,7 @@ namespace sApp.Views
                 grid_QualityInspection_CreatedLocale.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                 grid_QualityInspection_CreatedLocale.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                Label label_QualityInspection_CreatedLocaleName = new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Nhân viên" };
+                Label label_QualityInspection_CreatedLocaleName = new Label() { Style = (Style)FindResource("MediumGrayLabelStyle"), Text = "Nhân viên" };
                 label_QualityInspection_CreatedLocaleName.VerticalOptions = LayoutOptions.End;
                 label_QualityInspection_CreatedLocaleName.HorizontalOptions = LayoutOptions.Start;
                 label_QualityInspection_CreatedLocaleName.HorizontalTextAlignment = TextAlignment.Start;
@@ -118,7 +118,7 @@ namespace sApp.Views
                 #endregion;
 
                 #region QualityInspection_CreatedLocaleValue
-                Label label_QualityInspection_CreatedLocaleValue = new Label() { Style = (Style)Resources["MediumBlackLabelStyle"] };
+                Label label_QualityInspection_CreatedLocaleValue = new Label() { Style = (Style)FindResource("MediumBlackLabelStyle") };
                 Grid.SetColumn(label_QualityInspection_CreatedLocaleValue, 1);
                 label_QualityInspection_CreatedLocaleValue.SetBinding(Label.TextProperty, "Staff");
                 label_QualityInspection_CreatedLocaleValue.VerticalOptions = LayoutOptions.End;
@@ -136,7 +136,7 @@ namespace sApp.Views
                 grid_QualityInspection_CreatedBy.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                 grid_QualityInspection_CreatedBy.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                Label label_QualityInspection_CreatedByName = new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Nhóm người dùng" };
+                Label label_QualityInspection_CreatedByName = new Label() { Style = (Style)FindResource("MediumGrayLabelStyle"), Text = "Nhóm người dùng" };
                 label_QualityInspection_CreatedByName.VerticalOptions = LayoutOptions.End;
                 label_QualityInspection_CreatedByName.HorizontalOptions = LayoutOptions.Start;
                 label_QualityInspection_CreatedByName.HorizontalTextAlignment = TextAlignment.Start;
@@ -146,7 +146,7 @@ namespace sApp.Views
                 #endregion;
 
                 #region QualityInspection_CreatedByValue
-                Label label_QualityInspection_CreatedByValue = new Label() { Style = (Style)Resources["MediumBlackLabelStyle"] };
+                Label label_QualityInspection_CreatedByValue = new Label() { Style = (Style)FindResource("MediumBlackLabelStyle") };
                 Grid.SetColumn(label_QualityInspection_CreatedByValue, 1);
                 label_QualityInspection_CreatedByValue.SetBinding(Label.TextProperty, "UserGroup");
                 label_QualityInspection_CreatedByValue.VerticalOptions = LayoutOptions.End;
@@ -164,7 +164,7 @@ namespace sApp.Views
                 grid_QualityInspection_CreatedOn.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                 grid_QualityInspection_CreatedOn.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                Label label_QualityInspection_CreatedOnName = new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Ghi chú" };
+                Label label_QualityInspection_CreatedOnName = new Label() { Style = (Style)FindResource("MediumGrayLabelStyle"), Text = "Ghi chú" };
                 label_QualityInspection_CreatedOnName.VerticalOptions = LayoutOptions.End;
                 label_QualityInspection_CreatedOnName.HorizontalOptions = LayoutOptions.Start;
                 label_QualityInspection_CreatedOnName.HorizontalTextAlignment = TextAlignment.Start;
@@ -173,7 +173,7 @@ namespace sApp.Views
                 #endregion;
 
                 #region QualityInspection_CreatedOnValue
-                Label label_QualityInspection_CreatedOnValue = new Label() { Style = (Style)Resources["MediumBlackLabelStyle"] };
+                Label label_QualityInspection_CreatedOnValue = new Label() { Style = (Style)FindResource("MediumBlackLabelStyle") };
                 Grid.SetColumn(label_QualityInspection_CreatedOnValue, 1);
                 label_QualityInspection_CreatedOnValue.SetBinding(Label.TextProperty, "Note");
                 label_QualityInspection_CreatedOnValue.VerticalOptions = LayoutOptions.End;
@@ -204,13 +204,13 @@ namespace sApp.Views
                 Grid.SetRow(grid_Extra, 1);
                 grid_Extra.SetBinding(IsVisibleProperty, "IsDisplayExtra");
                 #region Edit button
-                Frame frame_Edit = new Frame() { Style = (Style)Resources["FrameCardViewStyleNoColor"], Margin = new Thickness(3) };
+                Frame frame_Edit = new Frame() { Style = (Style)FindResource("FrameCardViewStyleNoColor"), Margin = new Thickness(3) };
                 Grid.SetRow(frame_Edit, 0);
                 TapGestureRecognizer tapGestureRecognizer_Edit = new TapGestureRecognizer();
                 tapGestureRecognizer_Edit.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.EditCommand", source: ItemsListView));
                 frame_Edit.GestureRecognizers.Add(tapGestureRecognizer_Edit);
                 #region EditValue
-                StackLayout stackLayout_Edit = new StackLayout() { Style = (Style)Resources["CardViewStackLayoutStyle"] };
+                StackLayout stackLayout_Edit = new StackLayout() { Style = (Style)FindResource("CardViewStackLayoutStyle") };
 
                 #region IconEdit
                 stackLayout_Edit.Orientation = StackOrientation.Horizontal;
@@ -218,19 +218,19 @@ namespace sApp.Views
                 {
                     Text = IconFont.Pen
                 };
-                label_Edit.Style = (Style)Resources["IconLabel14"];
+                label_Edit.Style = (Style)FindResource("IconLabel14");
                 label_Edit.HorizontalOptions = LayoutOptions.Center;
                 label_Edit.VerticalOptions = LayoutOptions.Center;
                 stackLayout_Edit.Children.Add(label_Edit);
                 #endregion
 
                 Label label_EditValue = new Label() { Text = "Chỉnh sửa" };
-                label_EditValue.Style = (Style)Resources["MediumGrayLabelStyle"];
+                label_EditValue.Style = (Style)FindResource("MediumGrayLabelStyle");
                 label_EditValue.HorizontalOptions = LayoutOptions.Start;
                 label_EditValue.HorizontalTextAlignment = TextAlignment.Start;
                 label_EditValue.VerticalOptions = LayoutOptions.Center;
                 stackLayout_Edit.Children.Add(label_EditValue);
-                stackLayout_Edit.Style = (Style)Resources["CardViewStackLayoutStyle"];
+                stackLayout_Edit.Style = (Style)FindResource("CardViewStackLayoutStyle");
                 StackLayout stackLayout_EditFrame = new StackLayout();
                 stackLayout_EditFrame.Children.Add(stackLayout_Edit);
                 frame_Edit.Content = stackLayout_EditFrame;
@@ -238,14 +238,14 @@ namespace sApp.Views
                 #endregion
                 grid_Extra.Children.Add(frame_Edit);
                 #region Delete button
-                Frame frame_Delete = new Frame() { Style = (Style)Resources["FrameCardViewStyleNoColor"], Margin = new Thickness(3) };
+                Frame frame_Delete = new Frame() { Style = (Style)FindResource("FrameCardViewStyleNoColor"), Margin = new Thickness(3) };
                 Grid.SetRow(frame_Delete, 1);
                 TapGestureRecognizer tapGestureRecognizer_Delete = new TapGestureRecognizer();
                 tapGestureRecognizer_Delete.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.DeleteCommand", source: ItemsListView));
                 frame_Delete.GestureRecognizers.Add(tapGestureRecognizer_Delete);
 
                 #region DeleteValue
-                StackLayout stackLayout_Delete = new StackLayout() { Style = (Style)Resources["CardViewStackLayoutStyle"] };
+                StackLayout stackLayout_Delete = new StackLayout() { Style = (Style)FindResource("CardViewStackLayoutStyle") };
 
 
                 #region IconDelete
@@ -254,7 +254,7 @@ namespace sApp.Views
                 {
                     Text = IconFont.Delete
                 };
-                label_Delete.Style = (Style)Resources["IconLabel14"];
+                label_Delete.Style = (Style)FindResource("IconLabel14");
                 label_Delete.TextColor = Color.Red;
                 label_Delete.HorizontalOptions = LayoutOptions.Center;
                 label_Delete.VerticalOptions = LayoutOptions.Center;
@@ -262,12 +262,12 @@ namespace sApp.Views
                 #endregion
 
                 Label label_DeleteValue = new Label() { Text = "Xóa" };
-                label_DeleteValue.Style = (Style)Resources["MediumGrayLabelStyle"];
+                label_DeleteValue.Style = (Style)FindResource("MediumGrayLabelStyle");
                 label_DeleteValue.HorizontalOptions = LayoutOptions.Start;
                 label_DeleteValue.HorizontalTextAlignment = TextAlignment.Start;
                 label_DeleteValue.VerticalOptions = LayoutOptions.Center;
                 stackLayout_Delete.Children.Add(label_DeleteValue);
-                stackLayout_Delete.Style = (Style)Resources["CardViewStackLayoutStyle"];
+                stackLayout_Delete.Style = (Style)FindResource("CardViewStackLayoutStyle");
                 StackLayout stackLayout_DeleteFrame = new StackLayout();
                 stackLayout_DeleteFrame.Children.Add(stackLayout_Delete);
                 frame_Delete.Content = stackLayout_DeleteFrame;
