@@ -16,6 +16,7 @@ namespace sApp.Views
         {
             // Must run first; it builds the bound XAML, view model and Appearing behavior.
             InitializeComponent();
+            ItemsListView.ItemTemplate = new DataTemplate(new CustomerItemTemplate { root = this }.LoadDataTemplate);
         }
     }
 }

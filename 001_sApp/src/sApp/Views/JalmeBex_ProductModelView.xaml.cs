@@ -20,6 +20,7 @@ namespace sApp.Views
             VmJalmeBex_ProductModelViewModel = DependencyService.Get<JalmeBex_ProductModelViewModel>();
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+            ItemsListView.ItemTemplate = LoadDataTemplate();
             this.BindingContext = VmJalmeBex_ProductModelViewModel;
         }
 
