@@ -73,6 +73,9 @@ namespace sApp.Views
             ItemsListView.StyleId = "ItemsListView";
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
             ItemsListView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
             ItemsListView.ItemTemplate = new DataTemplate(new bff { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
 

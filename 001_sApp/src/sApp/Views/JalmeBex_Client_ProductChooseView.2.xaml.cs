@@ -103,6 +103,9 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
 
             var refreshView = new RefreshView { Content = ItemsListView };
             Grid.SetRow(refreshView, 2);

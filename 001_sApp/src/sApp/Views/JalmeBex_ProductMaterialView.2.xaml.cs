@@ -285,6 +285,10 @@ namespace sApp.Views
                     },
                 }
             };
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ProductMaterialListView", ProductMaterialListView);
+            nameScope.RegisterName("ProductMaterialOnKindListView", ProductMaterialOnKindListView);
         }
 
         /// <summary>

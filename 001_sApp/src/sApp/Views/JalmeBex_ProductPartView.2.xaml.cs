@@ -196,6 +196,10 @@ namespace sApp.Views
             };
             Grid.SetRow(ProductPartOnKindListView, 3);
             ProductPartOnKindListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("ProductPartOnKindItems"));
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ProductKindListView", ProductKindListView);
+            nameScope.RegisterName("ProductPartOnKindListView", ProductPartOnKindListView);
             partOnKindRefresh.Content = ProductPartOnKindListView;
             kindContent.Children.Add(partOnKindRefresh);
 

@@ -182,6 +182,9 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "CartProducts");
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
 
             refreshView.Content = ItemsListView;
             itemsGrid.Children.Add(refreshView);

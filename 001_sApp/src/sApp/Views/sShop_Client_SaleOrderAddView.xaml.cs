@@ -156,6 +156,9 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 0);
             ItemsListView.SetBinding(ListView.ItemsSourceProperty, new Binding("CartProducts"));
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
             var cartProductTemplate = new OrderItemTemplateLoader();
             cartProductTemplate.root = this;
             ItemsListView.ItemTemplate = new DataTemplate(cartProductTemplate.LoadDataTemplate);

@@ -134,6 +134,9 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 2);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
 
             var orderTemplateLoader = new bl { root = this };
             var orderTemplate = new DataTemplate(orderTemplateLoader.LoadDataTemplate);

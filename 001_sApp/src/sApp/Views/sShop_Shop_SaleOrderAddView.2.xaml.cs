@@ -194,6 +194,9 @@ namespace sApp.Views
                 HasUnevenRows = true,
             };
             ItemsListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "CartProducts");
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
 
             var cartProductTemplate = new DataTemplate();
             var cartProductTemplateLoader = new cn

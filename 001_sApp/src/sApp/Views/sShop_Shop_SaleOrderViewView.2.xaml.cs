@@ -193,6 +193,9 @@ namespace sApp.Views
             };
             Grid.SetRow(ItemsListView, 0);
             ItemsListView.SetBinding(ListView.ItemsSourceProperty, "Products");
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ItemsListView", ItemsListView);
             var itemTemplateLoader = new da { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, ItemsListView, productsGrid, rootGrid, this };
