@@ -276,7 +276,7 @@ namespace sApp.ViewModels
 
                 IsBusy = true;
 
-                CloudStorageAccount storageAccount = CloudStorageAccount.Parse("DefaultEndpointsProtocol=https;AccountName=sshopblob;AccountKey=<storage-account-key>;EndpointSuffix=core.windows.net");
+                CloudStorageAccount storageAccount = CloudStorageAccount.Parse(JalmeBexAppUserInfo.StorageKey);
                 CloudBlobClient blobClient = storageAccount.CreateCloudBlobClient();
                 CloudBlobContainer container = blobClient.GetContainerReference("sshopblob");
                 // The container is created on the first upload if it does not exist; later calls
