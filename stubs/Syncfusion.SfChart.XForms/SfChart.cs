@@ -1,15 +1,9 @@
 // Stand-in for Syncfusion.SfChart.XForms (assembly Syncfusion.SfChart.XForms): SfChart holds its series,
-// axes, legend and behaviors, and passes its binding context to them. A series reads its data points
-// (XBindingPath, YBindingPath) from its ItemsSource; a category axis labels the series' X values, a
-// numerical axis labels its range in steps of 1, 2 or 5 x 10^n; each label goes through LabelCreated.
-// TapPoint does what a touch on a pie segment does when ExplodeOnTouch is set.
+// axes, legend and behaviors, and passes its binding context to them. A series keeps its
+// ItemsSource and binding paths (XBindingPath, YBindingPath) as set.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
-using Syncfusion.StandIn;
 using Xamarin.Forms;
 
 namespace Syncfusion.SfChart.XForms
@@ -73,29 +67,6 @@ namespace Syncfusion.SfChart.XForms
         public ChartAxis SecondaryAxis { get => (ChartAxis)GetValue(SecondaryAxisProperty); set => SetValue(SecondaryAxisProperty, value); }
         public ObservableCollection<ChartSeries> Series { get; } = new ObservableCollection<ChartSeries>();
         public ObservableCollection<ChartBehavior> ChartBehaviors { get; } = new ObservableCollection<ChartBehavior>();
-
-        /// <summary>The axis labels (category axis: the X values; numerical axis: its range), after LabelCreated.</summary>
-        public IReadOnlyList<string> GetAxisLabels(ChartAxis axis)
-        {
-            IEnumerable<string> labels;
-            if (axis is CategoryAxis)
-            {
-                labels = Series.SelectMany(s => s.Points).Select(p => Convert.ToString(p.XValue)).Distinct();
-            }
-            else
-            {
-                List<double> ys = Series.SelectMany(s => s.Points).Select(p => p.YValue).ToList();
-                double min = Math.Min(0, ys.DefaultIfEmpty(0).Min()), max = Math.Max(0, ys.DefaultIfEmpty(0).Max());
-                double raw = (max - min) / 5 > 0 ? (max - min) / 5 : 1;
-                double magnitude = Math.Pow(10, Math.Floor(Math.Log10(raw)));
-                double step = new[] { 1d, 2d, 5d, 10d }.Select(m => m * magnitude).First(s => s >= raw);
-                var values = new List<double>();
-                for (double v = Math.Floor(min / step) * step; v <= max + step / 1e6; v += step)
-                    values.Add(v);
-                labels = values.Select(v => v.ToString(CultureInfo.CurrentCulture));
-            }
-            return labels.Select(axis.RaiseLabelCreated).ToList();
-        }
 
         protected override void OnBindingContextChanged()
         {
@@ -164,15 +135,6 @@ namespace Syncfusion.SfChart.XForms
         public static readonly BindableProperty TitleProperty = Bp.Create<ChartAxis>(nameof(Title), typeof(ChartAxisTitle));
 
         public ChartAxisTitle Title { get => (ChartAxisTitle)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
-
-        public event EventHandler<ChartAxisLabelEventArgs> LabelCreated;
-
-        internal string RaiseLabelCreated(string label)
-        {
-            var args = new ChartAxisLabelEventArgs { LabelContent = label };
-            LabelCreated?.Invoke(this, args);
-            return args.LabelContent;
-        }
     }
 
     public class CategoryAxis : ChartAxis
@@ -186,18 +148,6 @@ namespace Syncfusion.SfChart.XForms
 
     public class NumericalAxis : ChartAxis
     {
-    }
-
-    public class ChartDataPoint
-    {
-        public ChartDataPoint(object xValue, double yValue)
-        {
-            XValue = xValue;
-            YValue = yValue;
-        }
-
-        public object XValue { get; }
-        public double YValue { get; }
     }
 
     public abstract class ChartSeries : BindableObject
@@ -215,13 +165,6 @@ namespace Syncfusion.SfChart.XForms
         public string Label { get => (string)GetValue(LabelProperty); set => SetValue(LabelProperty, value); }
         public bool EnableTooltip { get => (bool)GetValue(EnableTooltipProperty); set => SetValue(EnableTooltipProperty, value); }
         public ChartDataMarker DataMarker { get => (ChartDataMarker)GetValue(DataMarkerProperty); set => SetValue(DataMarkerProperty, value); }
-
-        /// <summary>The points read from ItemsSource now (the source's current items and values).</summary>
-        public IReadOnlyList<ChartDataPoint> Points =>
-            ((ItemsSource as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
-                .Select(item => new ChartDataPoint(PropertyPath.GetValue(item, XBindingPath),
-                    Convert.ToDouble(PropertyPath.GetValue(item, YBindingPath) ?? 0d, CultureInfo.InvariantCulture)))
-                .ToList();
     }
 
     public class ColumnSeries : ChartSeries
@@ -240,12 +183,6 @@ namespace Syncfusion.SfChart.XForms
         public bool ExplodeOnTouch { get => (bool)GetValue(ExplodeOnTouchProperty); set => SetValue(ExplodeOnTouchProperty, value); }
         public int ExplodeIndex { get => (int)GetValue(ExplodeIndexProperty); set => SetValue(ExplodeIndexProperty, value); }
         public ChartColorModel ColorModel { get => (ChartColorModel)GetValue(ColorModelProperty); set => SetValue(ColorModelProperty, value); }
-
-        public void TapPoint(int index)
-        {
-            if (ExplodeOnTouch)
-                ExplodeIndex = index;
-        }
     }
 
     public class ChartDataMarker : BindableObject
