@@ -1,9 +1,7 @@
 // Stand-in for Syncfusion.SfDataGrid.XForms.SfDataGrid (assembly Syncfusion.SfDataGrid.XForms): a grid
 // that holds its ItemsSource and Columns (made from the record's properties when AutoGenerateColumns is
-// on and none are given), sorts by a column when AllowSorting is on, keeps the selected record, and
-// sizes its rows: row 0 is the header, row i the i-th record; when RowHeights is read after a change,
-// each row's height is asked of QueryRowHeight, else it is RowHeight. GetRowHeight measures a row from
-// its text. TapRow does what a touch on a record does.
+// on and none are given) and keeps the selected record. GetRowHeight measures a row (row 0 is the
+// header, row i the i-th record) from its text. TapRow does what a touch on a record does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
-using Syncfusion.StandIn;
 using Xamarin.Forms;
 
 namespace Syncfusion.SfDataGrid.XForms
@@ -51,21 +48,13 @@ namespace Syncfusion.SfDataGrid.XForms
         public static readonly BindableProperty AllowGroupExpandCollapseProperty = Create(nameof(AllowGroupExpandCollapse), typeof(bool), false);
         public static readonly BindableProperty AllowDraggingColumnProperty = Create(nameof(AllowDraggingColumn), typeof(bool), false);
         public static readonly BindableProperty AllowSortingProperty = Create(nameof(AllowSorting), typeof(bool), false);
-        public static readonly BindableProperty RowHeightProperty = Create(nameof(RowHeight), typeof(double), 48d, OnRowsChanged);
+        public static readonly BindableProperty RowHeightProperty = Create(nameof(RowHeight), typeof(double), 48d);
         public static readonly BindableProperty SelectionModeProperty = Create(nameof(SelectionMode), typeof(SelectionMode), SelectionMode.None);
         public static readonly BindableProperty ColumnSizerProperty = Create(nameof(ColumnSizer), typeof(ColumnSizer), ColumnSizer.None);
         public static readonly BindableProperty AutoGenerateColumnsProperty = Create(nameof(AutoGenerateColumns), typeof(bool), true);
         public static readonly BindableProperty SelectedItemProperty = Create(nameof(SelectedItem), typeof(object), null, null, BindingMode.TwoWay);
 
         private List<object> records;
-        private List<double> rowHeights;
-        private string sortMappingName;
-        private bool sortDescending;
-
-        public SfDataGrid()
-        {
-            Columns.CollectionChanged += (s, e) => rowHeights = null;
-        }
 
         public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public bool AllowGroupExpandCollapse { get => (bool)GetValue(AllowGroupExpandCollapseProperty); set => SetValue(AllowGroupExpandCollapseProperty, value); }
@@ -79,25 +68,12 @@ namespace Syncfusion.SfDataGrid.XForms
 
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
 
-        /// <summary>The records of ItemsSource in display order (sorted when a sort is set).</summary>
+        /// <summary>The records of ItemsSource in display order.</summary>
         public IReadOnlyList<object> Records => records ?? (records = MakeRecords());
-
-        /// <summary>Row heights, header first, as QueryRowHeight or RowHeight give them.</summary>
-        public IReadOnlyList<double> RowHeights => rowHeights ?? (rowHeights = MakeRowHeights());
 
         public event QueryRowHeightEventHandler QueryRowHeight;
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
-
-        /// <summary>A touch on a column header: sorts by it, ascending first, then the other way.</summary>
-        public void SortBy(string mappingName)
-        {
-            if (!AllowSorting)
-                return;
-            sortDescending = mappingName == sortMappingName && !sortDescending;
-            sortMappingName = mappingName;
-            Refresh();
-        }
 
         /// <summary>A touch on a record: it becomes SelectedItem unless SelectionMode is None.</summary>
         public void TapRow(object record)
@@ -135,40 +111,17 @@ namespace Syncfusion.SfDataGrid.XForms
                 foreach (PropertyInfo property in made[0].GetType().GetRuntimeProperties().Where(p => p.CanRead && p.GetMethod.IsPublic && !p.GetMethod.IsStatic && p.GetIndexParameters().Length == 0))
                     Columns.Add(new GridTextColumn { MappingName = property.Name, HeaderText = property.Name });
             }
-            if (sortMappingName != null)
-            {
-                Func<object, object> key = r => PropertyPath.GetValue(r, sortMappingName);
-                made = (sortDescending ? made.OrderByDescending(key, Comparer<object>.Default) : made.OrderBy(key, Comparer<object>.Default)).ToList();
-            }
             return made;
-        }
-
-        private List<double> MakeRowHeights()
-        {
-            var heights = new List<double>();
-            for (int row = 0; row <= Records.Count; row++)
-            {
-                var args = new QueryRowHeightEventArgs(row, RowHeight);
-                QueryRowHeight?.Invoke(this, args);
-                heights.Add(args.Handled ? args.Height : RowHeight);
-            }
-            return heights;
         }
 
         private void Refresh()
         {
             records = null;
-            rowHeights = null;
         }
 
         private static BindableProperty Create(string name, Type type, object defaultValue, BindableProperty.BindingPropertyChangedDelegate changed = null, BindingMode mode = BindingMode.OneWay)
         {
             return BindableProperty.Create(name, type, typeof(SfDataGrid), defaultValue, mode, propertyChanged: changed);
-        }
-
-        private static void OnRowsChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            ((SfDataGrid)bindable).Refresh();
         }
 
         private static void OnItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
