@@ -1,6 +1,5 @@
 // Stand-in for Syncfusion.XForms.ComboBox.SfComboBox (assembly Syncfusion.SfComboBox.XForms): an editable
-// drop-down over its DataSource. Choosing an item (SelectedItem) shows its DisplayMemberPath text; typed
-// Text narrows the drop-down (FilteredItems) when AllowFiltering is on, to the items whose text contains it.
+// drop-down over its DataSource. Choosing an item (SelectedItem) shows its DisplayMemberPath text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,17 +44,6 @@ namespace Syncfusion.XForms.ComboBox
         public SuggestionMode SuggestionMode { get => (SuggestionMode)GetValue(SuggestionModeProperty); set => SetValue(SuggestionModeProperty, value); }
         public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
         public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
-
-        /// <summary>The drop-down's items: all of DataSource, or those whose text contains Text when filtering.</summary>
-        public IReadOnlyList<object> FilteredItems
-        {
-            get
-            {
-                IEnumerable<object> items = DataSource?.Cast<object>() ?? Enumerable.Empty<object>();
-                bool filter = AllowFiltering && !string.IsNullOrEmpty(Text) && Text != GetText(SelectedItem);
-                return (filter ? items.Where(i => (GetText(i) ?? "").IndexOf(Text, StringComparison.CurrentCultureIgnoreCase) >= 0) : items).ToList();
-            }
-        }
 
         /// <summary>The text an item shows: its DisplayMemberPath value.</summary>
         public string GetText(object item)
