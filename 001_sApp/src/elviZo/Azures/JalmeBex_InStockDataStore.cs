@@ -13,7 +13,7 @@ namespace elviZo.Azures
     /// instance owns its HttpClient, whose base address ends with '/' so that relative paths nest
     /// under it.
     /// </summary>
-    public class JalmeBex_InStockDataStore : JalmeBex_IDataStore<JalmeBex_T_ReceiveReturnQuantity>
+    public class JalmeBex_InStockDataStore : JalmeBex_IDataStore<JalmeBex_T_ReceiveReturnQuantity>, JalmeBex_Client_IDataStore<JalmeBex_T_ReceiveReturnQuantity>
     {
         HttpClient client;
         IEnumerable<JalmeBex_T_ReceiveReturnQuantity> items;

@@ -44,7 +44,7 @@ namespace elviZo.ViewModels
         /// This is resolved on every access. When nothing is registered, each read creates a new
         /// CustomerDataStore.
         /// </summary>
-        public JalmeBex_Client_IDataStore<JalmeBex_T_Customer> DataStore => DependencyService.Get<JalmeBex_Client_IDataStore<JalmeBex_T_Customer>>() ?? new JalmeBex_Client_CustomerDataStore();
+        public JalmeBex_Client_IDataStore<JalmeBex_T_Customer> DataStore => DependencyService.Get<JalmeBex_Client_IDataStore<JalmeBex_T_Customer>>() ?? new JalmeBex_T_CustomerDataStore();
 
         public string PageTitle { get => _pageTitle; set
             {

@@ -12,7 +12,7 @@ namespace sApp.Azures
 	/// This store works like the BorrowPurpose store, but against the Customer endpoints.
 	/// Single-item reads throw on failure, while list reads return null.
 	/// </summary>
-	public class JalmeBex_T_CustomerDataStore : JalmeBex_IDataStore<JalmeBex_T_Customer>
+	public class JalmeBex_T_CustomerDataStore : JalmeBex_IDataStore<JalmeBex_T_Customer>, JalmeBex_Client_IDataStore<JalmeBex_T_Customer>
 	{
 		HttpClient client;
 		IEnumerable<JalmeBex_T_Customer> items;

@@ -80,7 +80,7 @@ namespace sApp.ViewModels
         /// Each store property resolves again on every access, falling back to a new concrete store
         /// when DependencyService has no registration.
         /// </summary>
-        public JalmeBex_Client_IDataStore<JalmeBex_T_ReceiveReturnQuantity> DataStore => DependencyService.Get<JalmeBex_Client_IDataStore<JalmeBex_T_ReceiveReturnQuantity>>() ?? new JalmeBex_Client_InStockDataStore();
+        public JalmeBex_Client_IDataStore<JalmeBex_T_ReceiveReturnQuantity> DataStore => DependencyService.Get<JalmeBex_Client_IDataStore<JalmeBex_T_ReceiveReturnQuantity>>() ?? new JalmeBex_InStockDataStore();
         public JalmeBex_IDataStore<JalmeBex_T_Shop> DataStoreShop => DependencyService.Get<JalmeBex_IDataStore<JalmeBex_T_Shop>>() ?? new JalmeBex_ShopDataStore();
         public JalmeBex_IDataStore<JalmeBex_T_Product> DataStoreProduct => DependencyService.Get<JalmeBex_IDataStore<JalmeBex_T_Product>>() ?? new JalmeBex_ProductDataStore();
         public JalmeBex_Client_IDataStore<JalmeBex_T_TopSale> DataStoreTopSale => DependencyService.Get<JalmeBex_Client_IDataStore<JalmeBex_T_TopSale>>() ?? new JalmeBex_Client_TopSaleDataStore();
