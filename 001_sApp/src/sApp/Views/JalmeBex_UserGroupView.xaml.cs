@@ -7,21 +7,9 @@ using XLabs.Forms.Controls;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_UserGroupView : ContentPage
     {
         public JalmeBex_UserGroupViewModel VmJalmeBex_UserGroupViewModel { get; set; }
-
-        public JalmeBex_UserGroupView()
-        {
-            // The view model comes from DependencyService and is assigned before
-            // InitializeComponent, so it exists before the XAML is built.
-            VmJalmeBex_UserGroupViewModel = DependencyService.Get<JalmeBex_UserGroupViewModel>();
-            NavigationPage.SetHasNavigationBar(this, false);
-            InitializeComponent();
-            BindingContext = VmJalmeBex_UserGroupViewModel;
-
-        }
 
         private void GesturesContentView_GestureRecognized(object sender, XLabs.Forms.Behaviors.GestureResult e)
         {
