@@ -34,19 +34,19 @@ namespace sApp.Views
         /// </summary>
         private DataTemplate LoadDataTemplate()
         {
-            // Styles and colours are looked up in Resources while the factory runs. A missing key
-            // throws when a card is created, not when the page is built.
+            // Styles and colours are looked up in the application's resources while the factory runs.
+            // A missing key throws when a card is created, not when the page is built.
             return new DataTemplate(() =>
             {
                 // The text column comes first because the picture's size is bound to its height.
                 // The id label stays hidden and is only there to carry the bound Id.
                 var frmItem = new StackLayout
                 {
-                    Style = (Style)Resources["CardViewStackLayoutStyle"],
+                    Style = (Style)Application.Current.Resources["CardViewStackLayoutStyle"],
                     Children =
                     {
                         // ID
-                        Bound(new Label() { Style = (Style)Resources["MediumLabelStyle"], IsVisible = false }, Label.TextProperty, new Binding(nameof(ItemInfoModel.Id)))
+                        Bound(new Label() { Style = (Style)Application.Current.Resources["MediumLabelStyle"], IsVisible = false }, Label.TextProperty, new Binding(nameof(ItemInfoModel.Id)))
                         // Tên SP
                         , new Grid()
                         {
@@ -58,8 +58,8 @@ namespace sApp.Views
                           },
                           Children =
                           {
-                            { new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Tên SP", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
-                            ,{ Bound(new Label() { Style = (Style)Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.Name))), 1, 0 }
+                            { new Label() { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Tên SP", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
+                            ,{ Bound(new Label() { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.Name))), 1, 0 }
                           }
                         }
                         // Đơn vị
@@ -73,8 +73,8 @@ namespace sApp.Views
                           },
                           Children =
                           {
-                              { new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Đơn vị", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
-                              ,{ Bound(new Label() { Style = (Style)Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.UnitName))), 1, 0 }
+                              { new Label() { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Đơn vị", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
+                              ,{ Bound(new Label() { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.UnitName))), 1, 0 }
                           }
                         }
                         // Chủng loại
@@ -88,8 +88,8 @@ namespace sApp.Views
                           },
                           Children =
                           {
-                              { new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Chủng loại", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
-                              ,{ Bound(new Label() { Style = (Style)Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.ProductKindName))), 1, 0 }
+                              { new Label() { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Chủng loại", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
+                              ,{ Bound(new Label() { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.ProductKindName))), 1, 0 }
                           }
                         }
                         // Dòng máy
@@ -103,11 +103,11 @@ namespace sApp.Views
                           },
                           Children =
                           {
-                              { new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Dòng máy", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
-                              ,{ Bound(new Label() { Style = (Style)Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.ProductModelName))), 1, 0 }
+                              { new Label() { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Dòng máy", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0 }
+                              ,{ Bound(new Label() { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End }, Label.TextProperty, new Binding(nameof(ItemInfoModel.ProductModelName))), 1, 0 }
                           }
                         }
-                        , Bound(new Label() { Style = (Style)Resources["IconLabel14"], TextColor = (Color)Resources["GrayColor"], Margin = 3 }, Label.TextProperty, new Binding(nameof(ItemInfoModel.ChosenCaption)))
+                        , Bound(new Label() { Style = (Style)Application.Current.Resources["IconLabel14"], TextColor = (Color)Application.Current.Resources["GrayColor"], Margin = 3 }, Label.TextProperty, new Binding(nameof(ItemInfoModel.ChosenCaption)))
                     }
                 };
 
@@ -152,7 +152,7 @@ namespace sApp.Views
                           // Card view 1
                           { Bound(new Frame()
                             {
-                              Style = (Style)Resources["FrameCardViewStyleNoColorNoMargin"],
+                              Style = (Style)Application.Current.Resources["FrameCardViewStyleNoColorNoMargin"],
                               Content = new Grid()
                               {
                                 ColumnDefinitions =
@@ -186,16 +186,16 @@ namespace sApp.Views
                                       // lives on the page model while the card's context is a
                                       // single item. No CommandParameter is set, so the command is
                                       // not told which card was tapped.
-                                      Style = (Style)Resources["FrameCardViewStyleNoColor"],
+                                      Style = (Style)Application.Current.Resources["FrameCardViewStyleNoColor"],
                                       Margin = 3,
                                       Content = new StackLayout() {
                                         Children =
                                         {
-                                          new StackLayout() { Style = (Style)Resources["CardViewStackLayoutStyle"], Orientation = StackOrientation.Horizontal, Children =
+                                          new StackLayout() { Style = (Style)Application.Current.Resources["CardViewStackLayoutStyle"], Orientation = StackOrientation.Horizontal, Children =
                                           {
-                                            new Label() { Style = (Style)Resources["IconLabel14"], Text = Favorite.IconFont.Pen
+                                            new Label() { Style = (Style)Application.Current.Resources["IconLabel14"], Text = Favorite.IconFont.Pen
                                                 , HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center }
-                                            ,new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Chỉnh sửa", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.Center }
+                                            ,new Label() { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Chỉnh sửa", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.Center }
                                           }}
                                         }
                                       },
@@ -207,16 +207,16 @@ namespace sApp.Views
                                       // Like edit, delete is taken from the list's BindingContext
                                       // and gets no CommandParameter. The red icon is the only
                                       // thing that sets it apart visually.
-                                      Style = (Style)Resources["FrameCardViewStyleNoColor"],
+                                      Style = (Style)Application.Current.Resources["FrameCardViewStyleNoColor"],
                                       Margin = 3,
                                       Content = new StackLayout() {
                                         Children =
                                         {
-                                          new StackLayout() { Style = (Style)Resources["CardViewStackLayoutStyle"], Orientation = StackOrientation.Horizontal, Children =
+                                          new StackLayout() { Style = (Style)Application.Current.Resources["CardViewStackLayoutStyle"], Orientation = StackOrientation.Horizontal, Children =
                                           {
-                                            new Label() { Style = (Style)Resources["IconLabel14"], Text = Favorite.IconFont.Delete, TextColor = Color.Red
+                                            new Label() { Style = (Style)Application.Current.Resources["IconLabel14"], Text = Favorite.IconFont.Delete, TextColor = Color.Red
                                                 , HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center }
-                                            ,new Label() { Style = (Style)Resources["MediumGrayLabelStyle"], Text = "Xóa", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.Center }
+                                            ,new Label() { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Xóa", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.Center }
                                           }}
                                         }
                                       },

@@ -19,6 +19,7 @@ namespace sApp.Views {
 			VmJalmeBex_Client_ProductViewModel = DependencyService.Get<JalmeBex_Client_ProductViewModel>(DependencyFetchTarget.GlobalInstance);
 			NavigationPage.SetHasNavigationBar(this, false);
 			InitializeComponent ();
+			ItemsListView.ItemTemplate = LoadDataTemplate();
 			// The binding context is set after InitializeComponent, so XAML bindings resolve
 			// against the view model fetched above.
 			BindingContext = VmJalmeBex_Client_ProductViewModel;

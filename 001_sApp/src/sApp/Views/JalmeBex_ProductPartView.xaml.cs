@@ -9,7 +9,6 @@ using sApp.ViewModels;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_ProductPartView : ContentPage
     {
         public JalmeBex_ProductPartViewModel VmJalmeBex_ProductPartViewModel { get; set; }

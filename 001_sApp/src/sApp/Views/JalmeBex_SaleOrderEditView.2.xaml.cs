@@ -7,11 +7,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using System.Linq;
-using XLabs.Forms.Behaviors;
-using XLabs.Forms.Controls;
-using Rg.Plugins.Popup.Animations;
-using Rg.Plugins.Popup.Enums;
 
 namespace sApp.Views
 {
@@ -22,15 +17,10 @@ namespace sApp.Views
         private StackLayout stkStandardWidth;
         private SEntry stkStandardHeight;
         private CollectionView ProductCartListView;
-        private JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel => returnOrderVM;
-
-        public JalmeBex_SaleOrderEditView()
-        {
-            this.InitializeComponent();
-        }
 
         /// <summary>
-        /// Builds the whole layout in code and binds it to a new JalmeBex_ReturnOrderViewModel.
+        /// Builds the whole layout in code and binds it to a new JalmeBex_ReturnOrderViewModel, which the
+        /// constructors then replace with the shared one from DependencyService.
         /// </summary>
         private void InitializeComponent()
         {
@@ -453,83 +443,6 @@ namespace sApp.Views
                 return value;
             }
             throw new KeyNotFoundException($"StaticResource not found for key {key}");
-        }
-
-        [System.Obsolete]
-        private async void ProductCartListView_GestureRecognized(object sender, GestureResult e)
-        {
-            // The gesture view's BindingContext must be an order detail row; any other type throws
-            // here.
-            var item = (JalmeBex_T_ReturnOrderDetailEx)((GesturesContentView)sender).BindingContext;
-
-            switch (e.GestureType)
-            {
-                case GestureType.LongPress:                    
-                        // The predicate both selects and mutates: it always returns true, so only
-                        // the first cart product with a matching Id is marked, and if none matches
-                        // SelectedProduct becomes null and nothing is changed.
-                        VmJalmeBex_ReturnOrderViewModel.SelectedProduct = VmJalmeBex_ReturnOrderViewModel.CartProducts.Where(x => x.Id == item.Id).FirstOrDefault(c =>
-                        {
-                            c.IsDisplayExtra = true;
-                            // IsDisplayExtra was just set to true, so only this branch runs on a
-                            // long press; a long press never clears the selection.
-                            if (c.IsDisplayExtra == true)
-                            {
-                                if (c.Quantity == 0) c.Quantity = 1;                                
-
-                                c.ChosenCaption = IconFont.CheckboxMarkedOutline;
-                                c.ChosenColor = "Wheat";
-                            }
-                            else
-                            {
-                                c.ChosenCaption = IconFont.CheckboxBlankOutline;
-                                c.ChosenColor = "White";
-                            }
-                            return true;
-                        });                
-
-                    // The tapped line is stored before the popup opens so the note popup edits
-                    // this row.
-                    VmJalmeBex_ReturnOrderViewModel.SelectedDetailItem = item;
-
-                    var page = new JalmeBex_ReturnOrderDetailRowNoteView();
-                    page.Animation = new ScaleAnimation
-                    {
-                        PositionIn = MoveAnimationOptions.Right,
-                        PositionOut = MoveAnimationOptions.Left
-                    };
-                    await Rg.Plugins.Popup.Services.PopupNavigation.PushAsync(page);                                  
-                 
-                    break;
-                    
-                case GestureType.SingleTap:                    
-                        // Unlike the long press, this toggles the matching detail line itself; the
-                        // first match is flipped and stored as SelectedDetailItem, or null is
-                        // stored when no line has this Id.
-                        VmJalmeBex_ReturnOrderViewModel.SelectedDetailItem = VmJalmeBex_ReturnOrderViewModel.DetailItems.Where(x => x.Id == item.Id).FirstOrDefault(c =>
-                        {
-                            c.IsDisplayExtra = !c.IsDisplayExtra;
-                            if (c.IsDisplayExtra == true)
-                            {
-                                // A quantity of zero is raised to one when a line becomes
-                                // selected, but deselecting leaves the quantity as it is, so a
-                                // second tap does not reset it to zero.
-                                if (c.Quantity == 0) c.Quantity = 1;                          
-
-                                c.ChosenCaption = IconFont.CheckboxMarkedOutline;
-                                c.ChosenColor = "Wheat";
-                            }
-                            else
-                            {
-                                c.ChosenCaption = IconFont.CheckboxBlankOutline;
-                                c.ChosenColor = "White";
-                            }
-
-                            return true;
-                        });                                      
-                    break;
-
-            }
         }
     }
 }

@@ -15,7 +15,6 @@ using Rg.Plugins.Popup.Enums;
 
 namespace sApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JalmeBex_SaleOrderEditView : ContentPage
     {        
         public ViewModels.JalmeBex_ReturnOrderViewModel VmJalmeBex_ReturnOrderViewModel { get; set; }
@@ -48,7 +47,7 @@ namespace sApp.Views
         {
             // The gesture view's BindingContext must be an order detail row; any other type throws
             // here.
-            var item = (Models.JalmeBex_T_ReturnOrderDetailEx)((GesturesContentView)sender).BindingContext;
+            var item = (JalmeBex_T_ReturnOrderDetailEx)((GesturesContentView)sender).BindingContext;
 
             switch (e.GestureType)
             {
