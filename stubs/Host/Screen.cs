@@ -59,7 +59,7 @@ namespace Host
     {
         // How list-like controls show their rows: each gives the rows of a control it knows, or null.
         // A stand-in list control (SfListView, SfDataGrid ...) is added here.
-        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, SfListViewRows, SfDataGridRows, SfTabViewRows, TemplatedRows };
+        public static readonly List<Func<View, IList<ListItem>>> Lists = new List<Func<View, IList<ListItem>>> { ListViewRows, ItemsViewRows, SfListViewRows, SfDataGridRows, SfTabViewRows, SfChartRows, TemplatedRows };
 
         static readonly MethodInfo NameOf = typeof(NameScope).GetMethod("NameOf", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>> Realized = new ConditionalWeakTable<Element, Dictionary<(DataTemplate, object), View>>();
@@ -488,6 +488,23 @@ namespace Host
                 Tap = () => tabs.SelectedIndex = i,
                 Selected = i == tabs.SelectedIndex,
             }).ToList();
+        }
+
+        // SfChart (Syncfusion stand-in): one line a point of each series, "label: x = y", x and y read from the
+        // series' items through its binding paths; nothing to touch.
+        static IList<ListItem> SfChartRows(View view)
+        {
+            if (!(view is Syncfusion.SfChart.XForms.SfChart chart))
+            {
+                return null;
+            }
+            object Read(object item, string path) => (path ?? "").Split('.').Aggregate(item, (o, p) => o?.GetType().GetProperty(p)?.GetValue(o));
+            return chart.Series.SelectMany(s => (s.ItemsSource as IEnumerable)?.Cast<object>().Select(item => new ListItem
+            {
+                Item = item,
+                Text = s.Label + ": " + Convert.ToString(Read(item, s.XBindingPath), CultureInfo.InvariantCulture) + " = " + Convert.ToString(Read(item, s.YBindingPath), CultureInfo.InvariantCulture),
+                Header = true,
+            }) ?? Enumerable.Empty<ListItem>()).ToList();
         }
 
         // Any other control with an ItemsSource and an ItemTemplate: its items through the template; a touch sets

@@ -50,9 +50,8 @@ namespace sApp.Tests
             run.Order("Receive", "N2", Run.Yesterday, run.Id, ("P4", 20), ("P5", 10), ("P6", 5));
             run.Order("Return", "X1", Run.Today, run.Id, ("P1", 20), ("P2", 10));
             run.Order("Receive", "M1", Run.Today, Guid.NewGuid(), ("P6", 100));
-            run.Start().SignIn();
-            var rows = run.Vm<sStore_Client_DashboardViewModel>().InStockItems.Select(r => $"{r.Name} {r.QuantityIn} {r.QuantityOut} {r.Quantity}");
-            Assert.Equal(new[] { "Hàng P1 50 20 30", "Hàng P2 40 10 30", "Hàng P3 30 0 30", "Hàng P4 20 0 20", "Khác 15 0 15" }, rows);
+            string Series(string label, params int[] ys) => string.Concat(new[] { "Hàng P1", "Hàng P2", "Hàng P3", "Hàng P4", "Khác" }.Zip(ys, (x, y) => $"\n              -- \"{label}: {x} = {y}\""));
+            Assert.Contains("SfChart #Chart" + Series("Giao nhà giặt", 50, 40, 30, 20, 15) + Series("Nhận hàng sạch", 20, 10, 0, 0, 0) + Series("Tồn nhà giặt", 30, 30, 30, 20, 15) + "\n", run.Start().SignIn());
         }
 
         [Fact]
