@@ -98,15 +98,19 @@ namespace Host
 
         public string Text => text.ToString();
 
-        // The thing a command means: by x:Name, by its index in a list, by its text or placeholder, or by a part of
-        // its text; only among the top popup's things when a popup is shown.
+        // The thing a command means: by x:Name, by its index in a list, by its text or placeholder, an entry, editor
+        // or picker by the text of the label just before it in its layout, or by a part of its text; only among the
+        // top popup's things when a popup is shown.
         public Node Find(string key, Func<Node, bool> can, bool loose = true)
         {
             var nodes = Nodes.Skip(touchFrom).Where(can).ToList();
             bool Is(string s) => string.Equals(s?.Trim(), key, StringComparison.OrdinalIgnoreCase);
+            bool Labelled(Node n) => (n.Element is Entry || n.Element is Editor || n.Element is Picker) && n.Element.Parent is Layout<View> layout
+                && layout.Children.IndexOf((View)n.Element) is var i && i > 0 && layout.Children[i - 1] is Label label && Is(label.Text);
             return nodes.FirstOrDefault(n => n.Name == key)
                 ?? nodes.FirstOrDefault(n => n.Index != null && n.Index.ToString() == key)
                 ?? nodes.FirstOrDefault(n => Is(n.Text) || Is(n.Placeholder))
+                ?? nodes.FirstOrDefault(Labelled)
                 ?? (loose ? nodes.FirstOrDefault(n => n.Text != null && n.Text.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0) : null);
         }
 

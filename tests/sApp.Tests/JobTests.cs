@@ -100,10 +100,10 @@ namespace sApp.Tests
         {
             using var run = new Run().Start();
             run.SignIn();
-            run.Do("tap Mở rộng", "tap \uF3EA", "type Khách 1 Khách Một", "type 0901234567 0909999999", "tap Ghi nhận");
+            run.Do("tap Mở rộng", "tap \uF3EA", "type Khách 1 Khách Một", "type 0901234567 0909999999", "type Email lan@giat.vn", "type Địa chỉ 1 Lê Lợi", "tap Ghi nhận");
             Assert.IsType<sStore_Client_MainView>(run.Page);
             var saved = run.Send(HttpMethod.Get, "Customer/" + run.Id);
-            Assert.Equal(("Khách Một", "0909999999", "khach1", "123"), ((string)saved["Name"], (string)saved["Phone"], (string)saved["UserName"], (string)saved["Password"]));
+            Assert.Equal(("Khách Một", "0909999999", "lan@giat.vn", "khach1", "123"), ((string)saved["Name"], (string)saved["Phone"], (string)saved["Email"], (string)saved["UserName"], (string)saved["Password"]));
         }
 
         [Fact]
