@@ -144,7 +144,7 @@ namespace Backend
         #endregion
 
         #region Orders
-        /// <summary>Saves header and lines in one call. ReturnCode "{sourceOrderId}:{sourceTableId}" merges the source order into this one.</summary>
+        /// <summary>Saves header and lines in one call; a header without Quantity or OrderStatus gets its lines' summed Quantity and the Name of the OrderStatus row its IdOrderStatus names. ReturnCode "{sourceOrderId}:{sourceTableId}" merges the source order into this one.</summary>
         public object Make(Order m, JObject body)
         {
             if (body?.GetValue(m.Head, I) is not JObject sent)
@@ -153,6 +153,7 @@ namespace Backend
             var merge = S(body, "ReturnCode")?.Split(':');
             Fill(head, Find("Customer", S(head, "IdProductOwner") ?? S(head, "IdCustomer")), "CustomerCode=Code", "CustomerName=Name", "CustomerPhone=Phone", "CustomerAddress=Address");
             Fill(head, Find("Table", S(head, "IdProductSubOwner")), "TableCode=Code", "TableName=Name");
+            Fill(head, Find("OrderStatus", S(head, "IdOrderStatus")), "OrderStatus=Name");
             Put(m.HeadTable, head);
             var id = S(head, "Id");
             Rows(m.LineTable).RemoveAll(l => Is(l, m.Fk, id));
@@ -166,6 +167,7 @@ namespace Backend
                 Rows(m.LineTable).Add(line);
                 lines.Add(line);
             }
+            Fill(head, new JObject { ["Quantity"] = Num(lines.Sum(l => N(l, "Quantity"))) }, "Quantity");
             if (merge?.Length == 2 && !Is(head, "Id", merge[0]))
                 Delete(m.HeadTable, merge[0]);
             return new Dictionary<string, object> { ["Id"] = head["Id"], [m.Head] = head, [m.Lines] = lines, ["ReturnCode"] = Ok };

@@ -64,6 +64,8 @@ namespace sApp.Tests
             run.Order("Receive", "N0", Run.Yesterday, run.Id, ("P1", 1));
             run.Order("Receive", "M1", Run.Today, Guid.NewGuid(), ("P1", 9));
             run.Order("Return", "X1", Run.Today, run.Id, ("P1", 2));
+            run.Post("OrderStatus", new { Id = 2, Name = "Đang giao hàng" });
+            run.Status = 2;
             run.Order("Return", "X2", Run.Today.AddHours(2), run.Id, ("P2", 1));
             run.Start().SignIn();
             run.Do("tap Đơn hàng");
@@ -72,12 +74,15 @@ namespace sApp.Tests
             Assert.Equal(new[] { "X2", "X1" }, orders.ReturnItems.Select(o => o.OrderNo));
 
             Assert.EndsWith("\"P1 | Hàng P1 | cái | 5\"\n        [1] \"P2 | Hàng P2 | cái | 3\"", Lines(run.Do("hold N1", "tap Xem chi tiết")));
+            Assert.Contains("Label \"Tổng số lượng: \"\n          Label \"8,00\"", run.Do());
             run.Do("back");
             Assert.EndsWith("\"P3 | Hàng P3 | cái | 4\"", Lines(run.Do("hold N2", "tap Xem chi tiết")));
             run.Do("back", "tap Nhận hàng sạch");
+            Assert.Contains("Label \"Trạng thái\"\n                                        Label \"Đang giao hàng\"", run.Do());
             Assert.EndsWith("\"P1 | Hàng P1 | cái | 2\"", Lines(run.Do("hold X1", "tap Xem chi tiết")));
             run.Do("back");
             Assert.EndsWith("[0] \"P2 | Hàng P2 | cái | 1\"", Lines(run.Do("hold X2", "tap Xem chi tiết")));
+            Assert.Contains("Label \"Tổng số lượng: \"\n          Label \"1\"", run.Do());
         }
 
         // The detail page's lines, up to the order's status.

@@ -28,6 +28,8 @@ namespace sApp.Tests
         public readonly string Url, Dir = Path.Combine(Path.GetTempPath(), "sapp-test-" + Guid.NewGuid().ToString("N"));
         public readonly Phone Phone = new Phone();
         public readonly JObject Customer;
+        // The IdOrderStatus the orders made next are given.
+        public long? Status;
 
         public JToken Id => Customer["Id"];
 
@@ -58,7 +60,7 @@ namespace sApp.Tests
         public JObject Order(string kind, string no, DateTime date, JToken owner, params (string code, int quantity)[] lines) =>
             (JObject)Post("Make" + kind + "Order", new JObject
             {
-                [kind + "Order"] = JObject.FromObject(new { Id = Guid.Empty, OrderNo = no, OrderDate = date, OrderDateEx = date.ToString("dd-MM-yyyy HH:mm:ss"), IdProductOwner = owner, IsFinished = false }),
+                [kind + "Order"] = JObject.FromObject(new { Id = Guid.Empty, OrderNo = no, OrderDate = date, OrderDateEx = date.ToString("dd-MM-yyyy HH:mm:ss"), IdProductOwner = owner, IsFinished = false, IdOrderStatus = Status }),
                 [kind + "OrderDetailList"] = JArray.FromObject(lines.Select(l => new { IdProduct = Product(l.code), Quantity = l.quantity })),
             })[kind + "Order"];
 
