@@ -12,6 +12,7 @@ using System.Text;
 using Syncfusion.DataSource;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfDataGrid.XForms;
+using Syncfusion.XForms.ProgressBar;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -170,7 +171,7 @@ namespace Host
             var value = Describe(element, node);
             Nodes.Add(node);
             var line = element.GetType().Name + (node.Name == null ? "" : " #" + node.Name) + Quote(node.Text)
-                + (string.IsNullOrEmpty(node.Placeholder) ? "" : " (" + node.Placeholder + ")") + (value == null ? "" : " = " + value)
+                + (string.IsNullOrEmpty(node.Placeholder) ? "" : " (" + node.Placeholder + ")") + (value == null ? "" : (element is StepView ? " " : " = ") + value)
                 + (visual != null && !visual.IsEnabled ? " [disabled]" : "") + (element is View v && v.GestureRecognizers.Any() || node.Tap != null && element is Layout ? " (tap)" : "");
             Line(depth, line);
             var rows = element is View view ? Lists.Select(l => l(view)).FirstOrDefault(r => r != null) : null;
@@ -254,6 +255,10 @@ namespace Host
                     return slider.Value.ToString();
                 case ProgressBar progress:
                     return progress.Progress.ToString();
+                case StepView step:
+                    // The status, then the two texts, their line breaks and indents shown as single spaces.
+                    return step.Status + string.Concat(new[] { step.PrimaryFormattedText, step.SecondaryFormattedText }
+                        .Select(t => Quote(string.Join(" ", (t?.ToString() ?? "").Split((char[])null, StringSplitOptions.RemoveEmptyEntries)))));
                 case ActivityIndicator busy:
                     return busy.IsRunning ? "running" : "stopped";
                 case Image image:

@@ -59,7 +59,9 @@ namespace sApp.Tests
         public void OrdersTabListsTodaysOrdersAndOpensEachOnesLines()
         {
             using var run = new Run();
-            run.Order("Receive", "N1", Run.Today, run.Id, ("P1", 5), ("P2", 3));
+            var n1 = run.Order("Receive", "N1", Run.Today, run.Id, ("P1", 5), ("P2", 3));
+            n1["IdOrderStatus"] = 2;
+            run.Send(HttpMethod.Put, "ReceiveOrder/" + n1["Id"], n1);
             run.Order("Receive", "N2", Run.Today.AddHours(1), run.Id, ("P3", 4));
             run.Order("Receive", "N0", Run.Yesterday, run.Id, ("P1", 1));
             run.Order("Receive", "M1", Run.Today, Guid.NewGuid(), ("P1", 9));
@@ -71,7 +73,9 @@ namespace sApp.Tests
             Assert.Equal(new[] { "N2", "N1" }, orders.ReceiveItems.Select(o => o.OrderNo));
             Assert.Equal(new[] { "X2", "X1" }, orders.ReturnItems.Select(o => o.OrderNo));
 
-            Assert.EndsWith("\"P1 | Hàng P1 | cái | 5\"\n        [1] \"P2 | Hàng P2 | cái | 3\"", Lines(run.Do("hold N1", "tap Xem chi tiết")));
+            var detail = run.Do("hold N1", "tap Xem chi tiết");
+            Assert.EndsWith("\"P1 | Hàng P1 | cái | 5\"\n        [1] \"P2 | Hàng P2 | cái | 3\"", Lines(detail));
+            Assert.Contains($"StepView Completed \"Đã chốt đơn Nhà giặt đã thu nhận hàng\" \"{Run.Today:dd-MM-yyyy HH:mm:ss}\"\n        StepView Completed \"Nhập kho\"\n        StepView InProgress \"Đóng gói\"\n", detail);
             run.Do("back");
             Assert.EndsWith("\"P3 | Hàng P3 | cái | 4\"", Lines(run.Do("hold N2", "tap Xem chi tiết")));
             run.Do("back", "tap Nhận hàng sạch");
