@@ -12,6 +12,7 @@ using System.Text;
 using Syncfusion.DataSource;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfDataGrid.XForms;
+using Syncfusion.StandIn;
 using Syncfusion.XForms.ProgressBar;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
@@ -507,11 +508,10 @@ namespace Host
             {
                 return null;
             }
-            object Read(object item, string path) => (path ?? "").Split('.').Aggregate(item, (o, p) => o?.GetType().GetProperty(p)?.GetValue(o));
             return chart.Series.SelectMany(s => (s.ItemsSource as IEnumerable)?.Cast<object>().Select(item => new ListItem
             {
                 Item = item,
-                Text = s.Label + ": " + Convert.ToString(Read(item, s.XBindingPath), CultureInfo.InvariantCulture) + " = " + Convert.ToString(Read(item, s.YBindingPath), CultureInfo.InvariantCulture),
+                Text = s.Label + ": " + Convert.ToString(PropertyPath.GetValue(item, s.XBindingPath), CultureInfo.InvariantCulture) + " = " + Convert.ToString(PropertyPath.GetValue(item, s.YBindingPath), CultureInfo.InvariantCulture),
                 Header = true,
             }) ?? Enumerable.Empty<ListItem>()).ToList();
         }
