@@ -167,7 +167,8 @@ namespace Backend
                 Rows(m.LineTable).Add(line);
                 lines.Add(line);
             }
-            Fill(head, new JObject { ["Quantity"] = Num(lines.Sum(l => N(l, "Quantity"))) }, "Quantity");
+            if (string.IsNullOrEmpty(S(head, "Quantity")))
+                head["Quantity"] = Num(lines.Sum(l => N(l, "Quantity")));
             if (merge?.Length == 2 && !Is(head, "Id", merge[0]))
                 Delete(m.HeadTable, merge[0]);
             return new Dictionary<string, object> { ["Id"] = head["Id"], [m.Head] = head, [m.Lines] = lines, ["ReturnCode"] = Ok };
