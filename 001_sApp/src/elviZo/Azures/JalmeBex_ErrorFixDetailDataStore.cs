@@ -121,7 +121,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_ErrorFixDetail> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/ErrorFixDetail");
+            var json = await client.GetStringAsync($"/api/ErrorFixDetail/" + string.Join(@"/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ErrorFixDetail>(json));
         }
 
@@ -182,7 +182,7 @@ namespace elviZo.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ErrorFixDetail/");
+                var json = await client.GetStringAsync($"/api/ErrorFixDetail/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFixDetail>>(json));
             }
@@ -193,14 +193,14 @@ namespace elviZo.Azures
         }
 
         /// <summary>
-        /// Both dates are formatted with DateTime.ToString under the current culture, so the path
-        /// text depends on device settings. A format containing '/' splits a date across segments.
+        /// Both dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so each date
+        /// stays a single path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ErrorFixDetail>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ErrorFixDetail/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/ErrorFixDetail/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFixDetail>>(json));
             }
