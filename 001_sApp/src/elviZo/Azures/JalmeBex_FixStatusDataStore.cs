@@ -118,7 +118,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_FixStatus> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/FixStatus");
+            var json = await client.GetStringAsync($"/api/FixStatus/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_FixStatus>(json));
         }
 
@@ -175,7 +175,7 @@ namespace elviZo.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/FixStatus/");
+                var json = await client.GetStringAsync($"/api/FixStatus/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_FixStatus>>(json));
             }
@@ -186,14 +186,14 @@ namespace elviZo.Azures
         }
 
         /// <summary>
-        /// The dates use the current culture's ToString format, so the path differs between
-        /// devices. A '/' in the format splits a date into several segments.
+        /// The dates use the backend's dd-MM-yyyy HH:mm:ss format, so each date stays a single
+        /// path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_FixStatus>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/FixStatus/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/FixStatus/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_FixStatus>>(json));
             }
