@@ -119,7 +119,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_ReceiveReturnQuantity> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/ReceiveReturnQuantity");
+            var json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ReceiveReturnQuantity>(json));
         }
 
@@ -176,7 +176,7 @@ namespace elviZo.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/");
+                var json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReceiveReturnQuantity>>(json));
             }
@@ -187,14 +187,14 @@ namespace elviZo.Azures
         }
 
         /// <summary>
-        /// The dates are rendered with the current culture's default format, so the request path
-        /// depends on device settings. A '/' in that format splits a date over segments.
+        /// The dates are rendered in the backend's dd-MM-yyyy HH:mm:ss format, so each date stays
+        /// a single segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ReceiveReturnQuantity>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReceiveReturnQuantity>>(json));
             }
