@@ -114,11 +114,11 @@ namespace elviZo.Azures
         }
 
         /// <summary>
-        /// The array argument is not used in the request.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_MaintainWork> GetItemAsync(String[] sObjectArray)
         {
-            string json = await client.GetStringAsync("/api/MaintainWork");
+            string json = await client.GetStringAsync("/api/MaintainWork/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainWork>(json));
         }
@@ -178,8 +178,8 @@ namespace elviZo.Azures
         {
             try
             {
-                // The dates are inserted with DateTime's default string form.
-                string json = await client.GetStringAsync($"/api/MaintainWork/{fromDate}/{toDate}/{sObject}");
+                // The dates are inserted in the backend's dd-MM-yyyy HH:mm:ss form, each one path segment.
+                string json = await client.GetStringAsync($"/api/MaintainWork/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainWork>>(json));
             }
