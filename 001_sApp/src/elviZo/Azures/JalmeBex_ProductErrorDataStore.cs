@@ -111,12 +111,12 @@ namespace elviZo.Azures
 
         }
         /// <summary>
-        /// The array argument is not used; this always fetches the whole collection route.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_ProductError> GetItemAsync(string[] sObjectArray)
         {
 
-            var json = await client.GetStringAsync("/api/ProductError");
+            var json = await client.GetStringAsync("/api/ProductError/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return (JalmeBex_T_ProductError)JsonConvert.DeserializeObject<JalmeBex_T_ProductError>(json); });
 
         }
@@ -168,14 +168,14 @@ namespace elviZo.Azures
             }
         }
         /// <summary>
-        /// The array argument is not used; every call fetches the full list.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductError>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
 
-                var json = await client.GetStringAsync("/api/ProductError/");
+                var json = await client.GetStringAsync("/api/ProductError/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => { return (IEnumerable<JalmeBex_T_ProductError>)JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductError>>(json); });
 
             }
@@ -189,9 +189,9 @@ namespace elviZo.Azures
             try
             {
 
-                // The dates are formatted with the current culture, so the path depends on device
-                // settings, and some cultures put "/" and ":" into the path.
-                var json = await client.GetStringAsync($"/api/ProductError/{fromDate}/{toDate}/{sObject}");
+                // The dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so each
+                // stays within one segment.
+                var json = await client.GetStringAsync($"/api/ProductError/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return (IEnumerable<JalmeBex_T_ProductError>)JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductError>>(json); });
 
             }
