@@ -103,12 +103,12 @@ namespace elviZo.Azures
 
         }
         /// <summary>
-        /// The array argument is not used; this always requests the collection route.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_ProductGroup> GetItemAsync(string[] sObjectArray)
         {
 
-            var json = await client.GetStringAsync("/api/ProductGroup");
+            var json = await client.GetStringAsync("/api/ProductGroup/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return (JalmeBex_T_ProductGroup)JsonConvert.DeserializeObject<JalmeBex_T_ProductGroup>(json); });
 
         }
@@ -159,14 +159,14 @@ namespace elviZo.Azures
             }
         }
         /// <summary>
-        /// The array argument is not used.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductGroup>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
 
-                var json = await client.GetStringAsync("/api/ProductGroup/");
+                var json = await client.GetStringAsync("/api/ProductGroup/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => { return (IEnumerable<JalmeBex_T_ProductGroup>)JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductGroup>>(json); });
 
             }
@@ -180,9 +180,9 @@ namespace elviZo.Azures
             try
             {
 
-                // Dates are formatted with the current culture, so the URL varies by device
-                // settings and may contain "/" or ":".
-                var json = await client.GetStringAsync($"/api/ProductGroup/{fromDate}/{toDate}/{sObject}");
+                // Dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so the URL
+                // contains no "/" within a date.
+                var json = await client.GetStringAsync($"/api/ProductGroup/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return (IEnumerable<JalmeBex_T_ProductGroup>)JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductGroup>>(json); });
 
             }
