@@ -103,12 +103,12 @@ namespace elviZo.Azures
 
         }
         /// <summary>
-        /// The array argument is not used.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_ProductKind> GetItemAsync(string[] sObjectArray)
         {
 
-            var json = await client.GetStringAsync("/api/ProductKind");
+            var json = await client.GetStringAsync("/api/ProductKind/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return (JalmeBex_T_ProductKind)JsonConvert.DeserializeObject<JalmeBex_T_ProductKind>(json); });
 
         }
@@ -159,14 +159,14 @@ namespace elviZo.Azures
             }
         }
         /// <summary>
-        /// The array argument is not used.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductKind>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
 
-                var json = await client.GetStringAsync("/api/ProductKind/");
+                var json = await client.GetStringAsync("/api/ProductKind/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => { return (IEnumerable<JalmeBex_T_ProductKind>)JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductKind>>(json); });
 
             }
@@ -180,8 +180,8 @@ namespace elviZo.Azures
             try
             {
 
-                // Culture-dependent date text goes into the path and may contain "/" or ":".
-                var json = await client.GetStringAsync($"/api/ProductKind/{fromDate}/{toDate}/{sObject}");
+                // The dates go into the path as dd-MM-yyyy HH:mm:ss, the backend's format.
+                var json = await client.GetStringAsync($"/api/ProductKind/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return (IEnumerable<JalmeBex_T_ProductKind>)JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductKind>>(json); });
 
             }
