@@ -138,7 +138,7 @@ namespace elviZo.Azures
         public async Task<JalmeBex_T_ProductOwner> GetItemAsync (string[] sObjectArray)
         {
 
-            var json = await client.GetStringAsync ($"/api/ProductOwner");
+            var json = await client.GetStringAsync ("/api/ProductOwner/" + string.Join ("/", sObjectArray));
 
             return await Task.Run (() => JsonConvert.DeserializeObject<JalmeBex_T_ProductOwner> (json));
         }
@@ -210,14 +210,14 @@ namespace elviZo.Azures
 
 
         /// <summary>
-        /// The dates are formatted with the device's current culture, so the URL text changes with
-        /// the locale. Any '/' in that text adds extra path segments.
+        /// The dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so each date
+        /// stays one path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductOwner>> GetItemsAsync (DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync ($"/api/ProductOwner/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync ($"/api/ProductOwner/{fromDate.ToString ("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString ("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run (() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductOwner>> (json));
             }
