@@ -135,7 +135,7 @@ namespace elviZo.Azures
         public async Task<JalmeBex_T_ProductPart> GetItemAsync (string[] sObjectArray)
         {
 
-            var json = await client.GetStringAsync ($"/api/ProductPart");
+            var json = await client.GetStringAsync ($"/api/ProductPart/" + string.Join ("/", sObjectArray));
 
             return await Task.Run (() => JsonConvert.DeserializeObject<JalmeBex_T_ProductPart> (json));
         }
@@ -207,14 +207,14 @@ namespace elviZo.Azures
 
 
         /// <summary>
-        /// Interpolated DateTime values use the device's current culture format. Date separators
-        /// such as '/' become extra path segments.
+        /// DateTime values are sent as dd-MM-yyyy HH:mm:ss, the backend's format, so each date
+        /// stays a single path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductPart>> GetItemsAsync (DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync ($"/api/ProductPart/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync ($"/api/ProductPart/{fromDate.ToString ("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString ("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run (() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPart>> (json));
             }
