@@ -137,7 +137,7 @@ namespace elviZo.Azures
         public async Task<JalmeBex_T_ProductPartOnKind> GetItemAsync (string[] sObjectArray)
         {
 
-            var json = await client.GetStringAsync ($"/api/ProductPartOnKind");
+            var json = await client.GetStringAsync ($"/api/ProductPartOnKind/" + string.Join ("/", sObjectArray));
 
             return await Task.Run (() => JsonConvert.DeserializeObject<JalmeBex_T_ProductPartOnKind> (json));
         }
@@ -209,14 +209,14 @@ namespace elviZo.Azures
 
 
         /// <summary>
-        /// The dates take their text from the current culture. Locales that use '/' in dates add
-        /// path segments, so the backend receives more than three.
+        /// The dates are sent as dd-MM-yyyy HH:mm:ss, the backend's format, so each stays in a
+        /// single path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductPartOnKind>> GetItemsAsync (DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync ($"/api/ProductPartOnKind/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync ($"/api/ProductPartOnKind/{fromDate.ToString ("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString ("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run (() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPartOnKind>> (json));
             }
