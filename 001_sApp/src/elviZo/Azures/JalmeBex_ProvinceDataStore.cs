@@ -122,8 +122,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_Province> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is never used; every call requests the whole collection.
-            var response = await client.GetStringAsync($"/api/Province");
+            var response = await client.GetStringAsync($"/api/Province/" + string.Join("/", sObjectArray));
 
             var json = $"{response}";
             return await Task.Run(() =>
@@ -175,13 +174,13 @@ namespace elviZo.Azures
 
         }
         /// <summary>
-        /// The array argument is never used; the whole collection is always requested.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_Province>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
-                var response = await client.GetStringAsync($"/api/Province/");
+                var response = await client.GetStringAsync($"/api/Province/{string.Join("/", sObjectArray ?? new string[0])}");
                 var json = $"{response}";
                 return await Task.Run(() =>
                 {
@@ -196,9 +195,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The dates use the current culture's default format, so their slashes, spaces and
-                // colons go into the path as written and change with device settings.
-                var response = await client.GetStringAsync($"/api/Province/{fromDate}/{toDate}/{sObject}");
+                // The dates use the backend's dd-MM-yyyy HH:mm:ss format, so each date stays one
+                // path segment.
+                var response = await client.GetStringAsync($"/api/Province/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 var json = $"{response}";
                 return await Task.Run(() =>
                 {
