@@ -115,9 +115,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_ReceiveOrder> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is unused; the collection URL is always called and read as one
-            // order.
-            var response = await client.GetStringAsync($"/api/ReceiveOrder");
+            var response = await client.GetStringAsync($"/api/ReceiveOrder/" + string.Join("/", sObjectArray));
 
             var json = $"{response}";
             return await Task.Run(() =>
@@ -172,13 +170,13 @@ namespace elviZo.Azures
 
         }
         /// <summary>
-        /// The array argument is unused.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ReceiveOrder>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
-                var response = await client.GetStringAsync($"/api/ReceiveOrder/");
+                var response = await client.GetStringAsync($"/api/ReceiveOrder/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 var json = $"{response}";
                 return await Task.Run(() =>
@@ -194,9 +192,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The dates are formatted with the current culture, so the path segments depend on
-                // device locale.
-                var response = await client.GetStringAsync($"/api/ReceiveOrder/{fromDate}/{toDate}/{sObject}");
+                // The dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so each
+                // date stays one path segment.
+                var response = await client.GetStringAsync($"/api/ReceiveOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 var json = $"{response}";
                 return await Task.Run(() =>
