@@ -129,8 +129,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_ReceiveOrderDetailEx> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is unused.
-            var response = await client.GetStringAsync($"/api/ReceiveOrderDetailEx");
+            var response = await client.GetStringAsync($"/api/ReceiveOrderDetailEx/" + string.Join("/", sObjectArray));
 
             var json = $"{response}";
             return await Task.Run(() =>
@@ -185,13 +184,13 @@ namespace elviZo.Azures
 
         }
         /// <summary>
-        /// The array argument is unused; the collection is always requested.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ReceiveOrderDetailEx>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
-                var response = await client.GetStringAsync($"/api/ReceiveOrderDetailEx/");
+                var response = await client.GetStringAsync($"/api/ReceiveOrderDetailEx/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 var json = $"{response}";
                 return await Task.Run(() =>
