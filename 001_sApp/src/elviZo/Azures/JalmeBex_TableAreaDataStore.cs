@@ -102,12 +102,12 @@ namespace elviZo.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_TableArea>(json));
         }
         /// <summary>
-        /// The array argument is not used; the request always goes to the collection path.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_TableArea> GetItemAsync(string[] sObjectArray)
         {
             // RETURN GET
-            string json = await client.GetStringAsync($"/api/TableArea");
+            string json = await client.GetStringAsync($"/api/TableArea/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_TableArea>(json));
         }
         public class ItemList
@@ -160,7 +160,7 @@ namespace elviZo.Azures
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/TableArea/");
+                string json = await client.GetStringAsync($"/api/TableArea/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_TableArea>>(json));
             }
             catch
@@ -172,10 +172,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The dates are formatted with DateTime.ToString under the current culture, so the
-                // path segments differ by device locale; any slashes they contain add extra path
-                // segments.
-                string json = await client.GetStringAsync($"/api/TableArea/{fromDate}/{toDate}/{sObject}");
+                // The dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so each
+                // date stays a single path segment.
+                string json = await client.GetStringAsync($"/api/TableArea/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_TableArea>>(json));
             }
             catch
