@@ -107,12 +107,12 @@ namespace elviZo.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Tag>(json));
         }
         /// <summary>
-        /// The array is unused; the request always targets the collection.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_Tag> GetItemAsync(string[] sObjectArray)
         {
             // RETURN GET
-            string json = await client.GetStringAsync($"/api/Tag");
+            string json = await client.GetStringAsync($"/api/Tag/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Tag>(json));
         }
         public class ItemList
@@ -162,7 +162,7 @@ namespace elviZo.Azures
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/Tag/");
+                string json = await client.GetStringAsync($"/api/Tag/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Tag>>(json));
             }
             catch
@@ -174,9 +174,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // Dates go into the path in the current culture's format, so the same call can
-                // build different URLs on different devices.
-                string json = await client.GetStringAsync($"/api/Tag/{fromDate}/{toDate}/{sObject}");
+                // Dates go into the path in the backend's dd-MM-yyyy HH:mm:ss format, so each
+                // date stays one path segment.
+                string json = await client.GetStringAsync($"/api/Tag/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Tag>>(json));
             }
             catch
