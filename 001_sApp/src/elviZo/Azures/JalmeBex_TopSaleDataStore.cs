@@ -123,8 +123,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_TopSale> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is not used; this always requests the bare collection route.
-            var json = await client.GetStringAsync("/api/TopSale");
+            var json = await client.GetStringAsync("/api/TopSale/" + string.Join("/", sObjectArray));
 
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_TopSale>(json));
@@ -177,9 +176,8 @@ namespace elviZo.Azures
         {
             try
             {
-                // The array argument is not used; the request always targets the collection route
-                // with a trailing slash.
-                var json = await client.GetStringAsync($"/api/TopSale/");
+                // The array items become the path segments of the request.
+                var json = await client.GetStringAsync($"/api/TopSale/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_TopSale>>(json));
             }
@@ -193,9 +191,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The dates are formatted with the current culture's DateTime.ToString, so the
-                // path segments depend on the device's locale.
-                var json = await client.GetStringAsync($"/api/TopSale/{fromDate}/{toDate}/{sObject}");
+                // The dates are formatted as dd-MM-yyyy HH:mm:ss, the backend's format, so each
+                // date stays one path segment.
+                var json = await client.GetStringAsync($"/api/TopSale/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_TopSale>>(json));
             }
