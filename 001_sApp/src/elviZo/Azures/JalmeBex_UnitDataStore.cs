@@ -119,8 +119,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_Unit> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is not used; this always requests the bare collection route.
-            var json = await client.GetStringAsync("/api/Unit");
+            var json = await client.GetStringAsync("/api/Unit/" + string.Join("/", sObjectArray));
 
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Unit>(json));
@@ -173,9 +172,8 @@ namespace elviZo.Azures
         {
             try
             {
-                // The array argument is not used; the request always targets the collection route
-                // with a trailing slash.
-                var json = await client.GetStringAsync($"/api/Unit/");
+                // The array items become the path segments of the request.
+                var json = await client.GetStringAsync($"/api/Unit/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Unit>>(json));
             }
@@ -189,9 +187,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The dates use current-culture ToString, so the path text varies with the
-                // device's locale.
-                var json = await client.GetStringAsync($"/api/Unit/{fromDate}/{toDate}/{sObject}");
+                // The dates use the backend's dd-MM-yyyy HH:mm:ss format, so each date stays one
+                // path segment.
+                var json = await client.GetStringAsync($"/api/Unit/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Unit>>(json));
             }
