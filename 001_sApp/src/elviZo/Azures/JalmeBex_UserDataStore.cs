@@ -119,8 +119,7 @@ namespace elviZo.Azures
 
         public async Task<JalmeBex_T_User> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is not used; this always fetches the bare collection route.
-            var json = await client.GetStringAsync("/api/User");
+            var json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray));
 
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_User>(json));
@@ -173,9 +172,8 @@ namespace elviZo.Azures
         {
             try
             {
-                // The array argument is not used; the request always targets the collection route
-                // with a trailing slash.
-                var json = await client.GetStringAsync($"/api/User/");
+                // The array items become the path segments of the request.
+                var json = await client.GetStringAsync($"/api/User/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_User>>(json));
             }
@@ -189,9 +187,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // Dates are written with current-culture ToString, so the path segments depend on
-                // the device's locale.
-                var json = await client.GetStringAsync($"/api/User/{fromDate}/{toDate}/{sObject}");
+                // Dates are written in the backend's dd-MM-yyyy HH:mm:ss format, so each stays a
+                // single path segment.
+                var json = await client.GetStringAsync($"/api/User/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_User>>(json));
             }
