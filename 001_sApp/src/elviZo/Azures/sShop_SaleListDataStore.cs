@@ -17,8 +17,7 @@ namespace elviZo.Azures
     {
         HttpClient client;
         /// <summary>
-        /// client2 is never assigned in this class, so the string lookup that uses it always hits
-        /// the catch.
+        /// client2 is rooted at the api path and serves the string lookup.
         /// </summary>
         HttpClient client2;
         IEnumerable<sShop_T_SaleList> items;
@@ -27,6 +26,8 @@ namespace elviZo.Azures
         {
             client = new HttpClient();
             client.BaseAddress = new Uri($"{App.AzureBackendUrl}/");
+            client2 = new HttpClient();
+            client2.BaseAddress = new Uri($"{App.AzureBackendUrl}/api/");
         }
       
         /// <summary>
