@@ -141,12 +141,11 @@ namespace elviZo.Azures
         }
 
         /// <summary>
-        /// The array is not used. The request is always for the full collection, parsed as one
-        /// customer.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<sStore_T_Customer> GetItemAsync(String[] sObjectArray)
         {
-            var getdata = await client.GetStringAsync($"/api/Customer");
+            var getdata = await client.GetStringAsync($"/api/Customer/" + string.Join("/", sObjectArray));
 
             var json = getdata;
             return await Task.Run(() =>
@@ -226,10 +225,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The DateTime values format with the current culture. The default format contains
-                // "/" and ":", which add path segments, so the route shape depends on the device
-                // locale.
-                var getdata = await client.GetStringAsync($"/api/Customer/{fromDate}/{toDate}/{sObject}");
+                // The DateTime values format as dd-MM-yyyy HH:mm:ss, the backend's format, so each
+                // date stays one path segment.
+                var getdata = await client.GetStringAsync($"/api/Customer/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 var json = getdata;
                 return await Task.Run(() =>
