@@ -12,10 +12,14 @@ namespace ZXing.Net.Mobile.Forms
     {
         public event ScanResultDelegate OnScanResult;
 
+        // While false, the camera reads nothing.
+        public bool IsScanning { get; set; } = true;
+
         // Called by the device when the camera reads a code.
         public void Scan(string text, BarcodeFormat format = BarcodeFormat.QR_CODE)
         {
-            OnScanResult?.Invoke(new Result(text, null, null, format));
+            if (IsScanning)
+                OnScanResult?.Invoke(new Result(text, null, null, format));
         }
     }
 }

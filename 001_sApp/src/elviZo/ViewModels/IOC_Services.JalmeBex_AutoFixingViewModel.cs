@@ -274,10 +274,14 @@ namespace elviZo.ViewModels
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
                 // The handler is attached after the page is pushed. Scan results are applied on
                 // the main thread because they update bound properties and navigation.
+                bool scanned = false;
                 scanner.OnScanResult += (result) => // on result of scan
                 {
+                    scanner.IsScanning = false;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        if (scanned) return;
+                        scanned = true;
 
                         ScanQR = result.Text; // sets the scanned text
                         ProductName = "Sản phẩm A";
@@ -450,12 +454,13 @@ namespace elviZo.ViewModels
                     JalmeBex_T_AutoFixing result = await DataStore.AddItemAsync(Item);
 
                     // The page is closed and the record listed only when the store returned an
-                    // assigned Id. The new record is appended to the end of Items and is not added
-                    // to CurItems.
+                    // assigned Id. The new record is appended to the end of Items and of
+                    // CurItems.
                     if(result.Id != Guid.Empty)
                     {
                         await App.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -492,10 +497,14 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The record is removed from the list before the store delete runs. The store's
-                // result is not checked.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The record is removed from the lists only after the store reports the delete
+                // succeeded.
+                var toDelete = SelectedItem;
+                if (await DataStore.DeleteItemAsync(toDelete.Id))
+                {
+                    Items.Remove(toDelete);
+                    CurItems.Remove(toDelete);
+                }
             }
             catch (Exception) { }
         });
