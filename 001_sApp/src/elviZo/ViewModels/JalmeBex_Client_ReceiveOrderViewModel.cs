@@ -422,7 +422,10 @@ namespace elviZo.ViewModels
                                 Name = item.Name,
                                 Quantity = item.Quantity,
                                 UnitName = item.UnitName,
+                                IdProduct = item.IdProduct,
+                                PriceIn = item.Price,
                             };
+                            DetailItems.Add(receiveOrDetailEx);
                         }
                         // The explicit cast from Guid? throws when the order has no
                         // IdProductOwner. The catch below swallows it, and the customer fields and
@@ -737,7 +740,7 @@ namespace elviZo.ViewModels
             {
                 return new Command(async (e) =>
                 {
-                    var response = await Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, "Lưu đơn hàng", "Xóa danh sách");
+                    var response = await Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, "Lưu đơn hàng", "In phiếu và thanh toán", "Xóa danh sách");
 
                     //----------------------- Button 1 ---------------------------
                     if (response == null) { return; }
@@ -881,6 +884,12 @@ namespace elviZo.ViewModels
                         {
                             IsBusy = false;
                         }
+                    }
+
+                    //----------------------- Button 3 ---------------------------
+                    if (response.Equals("Xóa danh sách"))
+                    {
+                        DetailItems.Clear();
                     }
                 });
             }
