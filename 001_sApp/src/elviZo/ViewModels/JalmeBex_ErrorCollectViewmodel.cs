@@ -975,9 +975,8 @@ namespace elviZo.ViewModels
                         SelectedItem.ProductKindName = tagitem.ProductKindName;
                         SelectedItem.ManufactureName = tagitem.ManufactureName;
                     }
-                    // Exactly two matches open a chooser. No match, or more than two, does
-                    // nothing.
-                    if (t.Count == 2)
+                    // Two or more matches open a chooser. No match does nothing.
+                    if (t.Count >= 2)
                     {
                         var popup = new JalmeBex_ProductChoose4TaskFinishView("Tiếp nhận", SelectedItem);
                         var animation = new ScaleAnimation
@@ -1776,6 +1775,7 @@ namespace elviZo.ViewModels
                 {
                     Title = "Quét tiếp nhận lỗi"
                 };
+                bool scanHandled = false;
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
                 scanner.OnScanResult += (result) =>
                 Device.BeginInvokeOnMainThread(async () =>
@@ -1787,6 +1787,11 @@ namespace elviZo.ViewModels
                     {
                         return;
                     }
+                    if (scanHandled)
+                    {
+                        return;
+                    }
+                    scanHandled = true;
                     await Application.Current.MainPage.Navigation.PopAsync();
                     var tagItem = await DataStoreTag.GetItemAsync(sQR);
                     if (tagItem != null)
@@ -1841,6 +1846,7 @@ namespace elviZo.ViewModels
                 {
                     Title = "Quét xử lý lỗi"
                 };
+                bool scanHandled = false;
 
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
                 
@@ -1857,6 +1863,12 @@ namespace elviZo.ViewModels
                     {
                         return;
                     }
+
+                    if (scanHandled)
+                    {
+                        return;
+                    }
+                    scanHandled = true;
 
                     // The scanner is popped before the lookups, so the page closes once even if a
                     // lookup fails.
@@ -2328,7 +2340,7 @@ namespace elviZo.ViewModels
                     return;
                 }
 
-                await UploadErrorImage(_mediaFile.GetStream());
+                await UploadErrorFixDetailImage(_mediaFile.GetStream());
             }
             catch
             {
@@ -2753,7 +2765,9 @@ namespace elviZo.ViewModels
                             // A key counts as seen only once UpdateList's main-thread block has
                             // added it to tagListDict. Until then, further reads of the same key
                             // still reach UpdateList.
-                            if (!tagListDict.ContainsKey(sTag))
+                            bool seen;
+                            lock (tagListDict) { seen = tagListDict.ContainsKey(sTag); }
+                            if (!seen)
                             {
                                 UpdateList(sTag, aryTags[i].TagSeenCount);
                             }
@@ -2795,7 +2809,7 @@ namespace elviZo.ViewModels
                         tagShow.Tag = tag;
                         // Recorded before the list add. From here on TagReadEvent filters this key
                         // out.
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         InputItems.Add(tagShow);
                         // 68 units per row counted from CurItems. For example, 5 rows give 340.
                         ProductRowHeight = CurItems.Count * 68;
@@ -2806,7 +2820,7 @@ namespace elviZo.ViewModels
                     {
                         var tagShow = await DataStoreTag.GetItemAsync(tag);
                         tagShow.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         StoreMoveItems.Add(tagShow);
                         ProductRowHeight = CurItems.Count * 68;
 
@@ -2816,7 +2830,7 @@ namespace elviZo.ViewModels
                     {
                         var tagShow = await DataStoreTag.GetItemAsync(tag);
                         tagShow.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         LendItems.Add(tagShow);
                         ProductRowHeight = CurItems.Count * 68;
 
@@ -2826,7 +2840,7 @@ namespace elviZo.ViewModels
                     {
                         var tagShow = await DataStoreTag.GetItemAsync(tag);
                         tagShow.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         CurItems.Add(tagShow);
                         ProductRowHeight = CurItems.Count * 68;
                     }
