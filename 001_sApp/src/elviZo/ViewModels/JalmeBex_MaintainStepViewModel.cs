@@ -307,6 +307,7 @@ namespace elviZo.ViewModels
                     if (IsBusy)
                         return;
                     IsBusy = true;
+                    bool saved = false;
                     try
                     {
                         // An empty Id marks a step that has not been saved yet. Only new steps get
@@ -324,12 +325,14 @@ namespace elviZo.ViewModels
                             // Item.
                             if (item.Id != Guid.Empty)
                             {
+                                saved = true;
                                 // These flags are set on SelectedItem, not on the step that was
                                 // just added.
                                 SelectedItem.ChosenCaption = IconFont.CheckboxBlankOutline;
                                 SelectedItem.ChosenColor = "White";
                                 SelectedItem.IsDisplayExtra = false;
                                 Items.Add(item);
+                                CurItems.Add(item);
                             }
                         }
                         else
@@ -337,10 +340,12 @@ namespace elviZo.ViewModels
                             bool kq = await DataStore.UpdateItemAsync(Item);
                             if (kq)
                             {
+                                saved = true;
                                 // After a successful update, Item and SelectedItem are pointed at
                                 // the matching instance already in Items, so the bound list and
                                 // the selection share one object. If no match is found, both
-                                // become null, and the next line throws into the empty catch.
+                                // become null, and the next line throws into the catch, which
+                                // shows no alert because the step is already saved.
                                 JalmeBex_T_MaintainStep t = Items.Where(s => s.Id == Item.Id).FirstOrDefault();
                                 SelectedItem = Item = t;
                                 SelectedItem.ChosenCaption = IconFont.CheckboxBlankOutline;
@@ -352,7 +357,8 @@ namespace elviZo.ViewModels
                     }
                     catch (Exception)
                     {
-                        
+                        if (!saved)
+                            await Application.Current.MainPage.DisplayAlert("Lỗi", "Không lưu được bước bảo trì", "OK");
                     }
                     finally { IsBusy = false; }
                 });
@@ -367,11 +373,11 @@ namespace elviZo.ViewModels
                 {
                     try
                     {
-                        // The step is removed from the list before the store delete runs. If the
-                        // delete fails, the error is swallowed and the step stays gone from the
-                        // screen.
+                        // The step is removed from the lists only after the store delete
+                        // succeeds.
+                        if (!await DataStore.DeleteItemAsync(SelectedItem.Id)) return;
                         Items.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        CurItems.Remove(SelectedItem);
                     }
                     catch (Exception)
                     {
