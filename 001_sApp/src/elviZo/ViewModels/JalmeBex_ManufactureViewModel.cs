@@ -363,10 +363,10 @@ namespace elviZo.ViewModels
                     if (result.Id != new Guid())
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
-                        // The new entry is added at the end of Items without re-sorting and is not
-                        // added to CurItems, so the next search drops it until the list is
-                        // reloaded.
+                        // The new entry is added at the end of Items and of CurItems without
+                        // re-sorting, so the next search still finds it.
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -402,11 +402,14 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The entry is removed from the view first, then deleted from the store. A failed
-                // delete leaves it missing from the view but still in the store, and it stays in
-                // CurItems.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The entry is deleted from the store first, and only on success removed from the
+                // view and from CurItems.
+                var deleted = await DataStore.DeleteItemAsync(SelectedItem.Id);
+                if (deleted)
+                {
+                    Items.Remove(SelectedItem);
+                    CurItems.Remove(SelectedItem);
+                }
             }
             catch (Exception)
             {
