@@ -328,9 +328,10 @@ namespace elviZo.ViewModels
                     if (result.Id != new Guid())
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
-                        // The new entry is appended without sorting and is not added to CurItems,
-                        // so it disappears from search results until the next load.
+                        // The new entry is appended without sorting to Items and CurItems, so
+                        // search results still show it.
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -365,10 +366,10 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // Removal from the view happens before the store delete, so if the delete fails
-                // the view and the store no longer agree.
+                // Removal from the view happens only after the store delete succeeds.
+                if (!await DataStore.DeleteItemAsync(SelectedItem.Id)) return;
                 Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                CurItems.Remove(SelectedItem);
             }
             catch (Exception)
             {
