@@ -51,8 +51,8 @@ namespace elviZo.ViewModels
         }
 
         /// <summary>
-        /// Sets CallFrom, which decides which form receives the chosen fault; this overload does
-        /// not resolve the repair view model, so choosing from the repair form fails silently.
+        /// Sets CallFrom, which decides which form receives the chosen fault, and resolves the
+        /// sibling view models the chosen fault is written into.
         /// </summary>
         public JalmeBex_ProductErrorViewModel(string _callFrom)
         {
@@ -61,6 +61,7 @@ namespace elviZo.ViewModels
             Items = new ObservableCollection<JalmeBex_T_ProductError>();
             CurItems = new ObservableCollection<JalmeBex_T_ProductError>();
             VmJalmeBex_ErrorCollectViewModel = DependencyService.Get<JalmeBex_ErrorCollectViewModel>();
+            VmJalmeBex_ErrorFixViewModel = DependencyService.Get<JalmeBex_ErrorFixViewModel>();
             VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<JalmeBex_TransTabbedPageViewModel>();
         }
 
@@ -324,11 +325,12 @@ namespace elviZo.ViewModels
                 {
                     try
                     {
-                        // Removed from the screen list first; if the store call fails the item is
-                        // gone from view but still stored. CurItems keeps it, so a search shows it
-                        // again.
-                        Items.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // Deleted from the store first; if the store call fails the item stays
+                        // on screen. Then removed from both the screen list and CurItems.
+                        var toDelete = SelectedItem;
+                        if (!await DataStore.DeleteItemAsync(toDelete.Id)) return;
+                        Items.Remove(toDelete);
+                        CurItems.Remove(toDelete);
                     }
                     catch (Exception) { }
                 });
@@ -359,9 +361,9 @@ namespace elviZo.ViewModels
                             if (result.Id != Guid.Empty)
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
-                                // Added to Items only, not CurItems, so a new search hides it
-                                // until the next load.
+                                // Added to Items and CurItems, so a new search still finds it.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else if (await DataStore.UpdateItemAsync(SelectedItem))
