@@ -573,6 +573,7 @@ namespace elviZo.ViewModels
                 IsBusy = true;
 
                 string sQR = string.Empty;
+                bool scanHandled = false;
                 var scanner = new ZXingScannerPage();
                 scanner.Title = "Quét tiếp nhận lỗi";
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -589,6 +590,12 @@ namespace elviZo.ViewModels
                     {
                         return;
                     }
+                    if (scanHandled)
+                    {
+                        return;
+                    }
+                    scanHandled = true;
+                    scanner.IsScanning = false;
                     await Application.Current.MainPage.Navigation.PopAsync();
 
                     var item = await DataStoreTag.GetItemAsync(sQR);
@@ -604,7 +611,7 @@ namespace elviZo.ViewModels
                         ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
                         foreach (var product in items)
                         {
-                            if (product.IdShop == JalmeBexAppUserInfo.CurStore.Id && product.Tag == SelectedItem.Tag)
+                            if (product.IdShop == JalmeBexAppUserInfo.CurStore.Id && product.Tag == sQR)
                             {
                                 product.ChosenCaption = "";
                                 product.ChosenColor = "White";
@@ -662,7 +669,7 @@ namespace elviZo.ViewModels
                     ProductPartOnKindItems.Clear();
                     foreach (var product in items)
                     {
-                        if (product.IdShop == JalmeBexAppUserInfo.CurStore.Id && product.Tag==SelectedItem.Tag)
+                        if (product.IdShop == JalmeBexAppUserInfo.CurStore.Id && product.Tag==item.Tag)
                         {
                             product.ChosenCaption = "";
                             product.ChosenColor = "White";
@@ -794,6 +801,7 @@ namespace elviZo.ViewModels
                 {
                     return;
                 }
+                IsBusy = true;
 
                 // Store, branch and organisation are taken from the current store at save time,
                 // not when the form was opened.
@@ -937,7 +945,9 @@ namespace elviZo.ViewModels
                             // Tags are keyed by the value UString.Right returns for 9, so two IDs
                             // that give the same value count as one tag.
                             string newTag = sApp.Favorite.UString.Right(aryTags[index].TagID, 9);
-                            if (!tagListDict.ContainsKey(newTag))
+                            bool seen;
+                            lock (tagListDict) { seen = tagListDict.ContainsKey(newTag); }
+                            if (!seen)
                             {
                                 UpdateList(newTag, aryTags[index].TagSeenCount);
                             }
@@ -971,7 +981,7 @@ namespace elviZo.ViewModels
                         // tagListDict. The catch swallows it, so the same tag is looked up again
                         // on its next read.
                         item.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         InputItems.Add(item);
                         // Each product row is 68 units high, so five items give 340.
                         ProductRowHeight = InputItems.Count * 68;
@@ -981,7 +991,7 @@ namespace elviZo.ViewModels
                     {
                         var item = await DataStoreTag.GetItemAsync(tag);
                         item.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         StoreMoveItems.Add(item);
                         ProductRowHeight = StoreMoveItems.Count * 68;
 
@@ -990,7 +1000,7 @@ namespace elviZo.ViewModels
                     {
                         var item = await DataStoreTag.GetItemAsync(tag);
                         item.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         LendItems.Add(item);
                         ProductRowHeight = LendItems.Count * 68;
 
@@ -999,7 +1009,7 @@ namespace elviZo.ViewModels
                     {
                         var item = await DataStoreTag.GetItemAsync(tag);
                         item.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         CurItems.Add(item);
                         ProductRowHeight = CurItems.Count * 68;
 
