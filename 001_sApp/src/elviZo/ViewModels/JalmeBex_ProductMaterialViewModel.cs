@@ -461,10 +461,8 @@ namespace elviZo.ViewModels
                         var selectedOpts = Items.Where(s => s.IsSelected == true);
                         foreach (var item in Items)
                         {
-                            // IsSelected.Value throws for a null IsSelected, and the exception
-                            // ends the whole save in the empty catch. Any links already added or
-                            // deleted by that point stay added or deleted.
-                            if (item.IsSelected.Value == true)
+                            // A null IsSelected counts as not ticked and takes the else branch.
+                            if (item.IsSelected == true)
                             {
                                 var newItem = new JalmeBex_T_ProductMaterialOnKind()
                                 {
@@ -622,10 +620,10 @@ namespace elviZo.ViewModels
                             if (result.Id != Guid.Empty)
                             {
                                 // The page is popped before the list is updated. The new row is
-                                // appended unsorted and is not added to OrgItems, so a search
-                                // drops it until the next load.
+                                // appended unsorted to Items and OrgItems, so a search keeps it.
                                 await Application.Current.MainPage.Navigation.PopAsync();
                                 Items.Add(result);
+                                OrgItems.Add(result);
                             }
 
                         }
@@ -667,11 +665,13 @@ namespace elviZo.ViewModels
                 {
                     try
                     {
-                        // The row is removed locally before the delete request and is not restored
-                        // if the request fails. OrgItems still holds the row, so a search can
-                        // bring it back.
-                        Items.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The row leaves Items and OrgItems only when the store delete succeeds,
+                        // so a search does not bring it back.
+                        if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                        {
+                            OrgItems.Remove(SelectedItem);
+                            Items.Remove(SelectedItem);
+                        }
                     }
                     catch (Exception)
                     {
@@ -766,9 +766,9 @@ namespace elviZo.ViewModels
                         if (_mediaFile == null)
                             return;
 
-                        // The upload result code is not checked, so a failure looks the same to
-                        // the user as success.
-                        await UploadMaterialImage(_mediaFile.GetStream());
+                        // A failed upload is reported to the user.
+                        if (await UploadMaterialImage(_mediaFile.GetStream()) != 0)
+                            await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
                     }
                     catch { }
                     finally
@@ -1056,9 +1056,8 @@ namespace elviZo.ViewModels
                             item.ChosenColor = "White";
                             item.IsDisplayExtra = false;
 
-                            // Ticks are taken from the labelling screen's list, not from the
-                            // installation screen's.
-                            foreach (var x in VmJalmeBex_TagAsignViewModel.ProductMaterialOnKindItems)
+                            // Ticks are taken from the installation screen's list.
+                            foreach (var x in VmJalmeBex_ProductSetupViewModel.ProductMaterialOnKindItems)
                             {
                                 if (x.IdProductMaterial == item.Id)
                                 {
