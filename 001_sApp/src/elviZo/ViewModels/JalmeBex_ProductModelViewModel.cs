@@ -49,6 +49,7 @@ namespace elviZo.ViewModels
             VmJalmeBex_ReturnViewModel = DependencyService.Get<JalmeBex_ReturnOrderViewModel>();
             VmJalmeBex_TransTabbedPageViewModel = DependencyService.Get<JalmeBex_TransTabbedPageViewModel>();
             VmJalmeBex_ProductViewModel = DependencyService.Get<JalmeBex_ProductViewModel>();
+            VmJalmeBex_TagAsignViewModel = DependencyService.Get<JalmeBex_TagAsignViewModel>();
             VmJalmeBex_ProductStockViewModel = DependencyService.Get<JalmeBex_ProductStockViewModel>();
         }
         /// <summary>
@@ -478,6 +479,7 @@ namespace elviZo.ViewModels
                                 await App.Current.MainPage.Navigation.PopAsync();
                                 // The page is popped before the row is added.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -513,10 +515,13 @@ namespace elviZo.ViewModels
                 {
                     try
                     {
-                        // The row leaves Items before the store delete is awaited, and CurItems
-                        // still holds it.
-                        Items.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The row leaves Items and CurItems only when the store delete
+                        // succeeds.
+                        if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                        {
+                            CurItems.Remove(SelectedItem);
+                            Items.Remove(SelectedItem);
+                        }
                     }
                     catch (Exception ex)
                     { }
@@ -586,7 +591,8 @@ namespace elviZo.ViewModels
 
                         // Every return inside this try still runs the finally block, so IsBusy is
                         // always cleared.
-                        await UploadModelImage(_mediaFile.GetStream());
+                        if (await UploadModelImage(_mediaFile.GetStream()) != 0)
+                            await App.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
                     }
                     catch
                     {
