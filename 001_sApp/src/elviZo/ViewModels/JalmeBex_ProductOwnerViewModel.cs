@@ -301,13 +301,13 @@ namespace elviZo.ViewModels
                     Item.IdBranch = JalmeBexAppUserInfo.CurStore.IdBranch;
                     Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                     var result = await DataStore.AddItemAsync(Item);
-                    // The new owner is appended to Items only when the store returns a real Id, so
-                    // it shows at the end of the list rather than in name order, and CurItems does
-                    // not get it until the next load.
+                    // The new owner is appended to Items and CurItems only when the store returns a
+                    // real Id, so it shows at the end of the list rather than in name order.
                     if (result.Id != Guid.Empty)
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -341,11 +341,13 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The owner leaves the list before the store delete is awaited, so a failed delete
-                // still hides it until the next load. CurItems keeps it, so a later search can
-                // bring it back.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The owner leaves Items and CurItems only when the store delete succeeds, so a
+                // later search does not bring it back.
+                if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                {
+                    CurItems.Remove(SelectedItem);
+                    Items.Remove(SelectedItem);
+                }
             }
             catch (Exception)
             {
