@@ -527,7 +527,7 @@ namespace elviZo.ViewModels
                         ProductMaterialRowHeight = ProductMaterialOnKindItems.Count * ItemProductPartRowHeight + 9;
                         PageTitle = "Nhập kho sản phẩm";
                         // The list is 68 per row, so 5 items give 340 and an empty list gives 0.
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = InputItems.Count * 68;
                         return;
                     }
                     catch (Exception ex)
@@ -862,17 +862,17 @@ namespace elviZo.ViewModels
                             SelectedItem.IdProductSetupPerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                             SelectedItem.ProductSetupPersonName = JalmeBexAppUserInfo.CurUser.Staff;
                             var ProductPartOnTags = await DataStoreProductPartOnTag.GetItemsAsync();
-                            // Only this tag's stored rows are kept. These are exactly the rows
-                            // SaveSetupForSale deletes before writing the edited lists.
-                            ProductPartOnTagItems = new ObservableCollection<JalmeBex_T_ProductPartOnTag>(ProductPartOnTags.Where(s => s.Tag == SelectedItem.Tag));
+                            // Only this tag's stored rows at the current store are kept. These are
+                            // exactly the rows SaveSetupForSale deletes before writing the edited lists.
+                            ProductPartOnTagItems = new ObservableCollection<JalmeBex_T_ProductPartOnTag>(ProductPartOnTags.Where(s => s.Tag == SelectedItem.Tag && s.IdShop?.Equals(JalmeBexAppUserInfo.CurStore.Id) == true));
                             var ProductMaterialOnTags = await DataStoreProductMaterialOnTag.GetItemsAsync();
                             ProductMaterialOnTagItems = new ObservableCollection<JalmeBex_T_ProductMaterialOnTag>(ProductMaterialOnTags.Where(s => s.Tag == SelectedItem.Tag));
                             ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
                             foreach (JalmeBex_T_ProductPartOnTag item1 in ProductPartOnTagItems)
                             {
                                 // Only parts recorded at the current store are copied. A part this
-                                // tag has at another store is still in ProductPartOnTagItems, so
-                                // SaveSetupForSale deletes it without writing it back.
+                                // tag has at another store is not in ProductPartOnTagItems, so
+                                // SaveSetupForSale leaves it stored.
                                 if (item1.IdShop?.Equals(JalmeBexAppUserInfo.CurStore.Id) == true)
                                 { // Chỉ load nhận trong chi nhánh
                                     item1.ChosenCaption = "";
@@ -894,9 +894,10 @@ namespace elviZo.ViewModels
                             // When the tag has no saved materials, the kind's default materials
                             // are loaded only if no MaterialKindName appears more than once for
                             // that kind. For example, names A, B, B give the key B, so nothing is
-                            // loaded and ProductMaterialOnKindItems keeps its earlier content.
+                            // loaded and ProductMaterialOnKindItems is left empty.
                             if (ProductMaterialOnTagItems == null || ProductMaterialOnTagItems.Count() == 0)
                             {
+                                ProductMaterialOnKindItems = new ObservableCollection<JalmeBex_T_ProductMaterialOnKind>();
                                 List<string> oItems = JalmeBexAppUserInfo.ProductMaterialOnKindItems
                                                                 .Where(s => s.ProductKindCode == SelectedItem.ProductKindCode)
                                                                 .GroupBy(x => x.MaterialKindName)
@@ -1161,8 +1162,8 @@ namespace elviZo.ViewModels
                             SelectedItem.IdProductSetupPerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                             SelectedItem.ProductSetupPersonName = JalmeBexAppUserInfo.CurUser.Staff;
                             var ProductPartOnTags = await DataStoreProductPartOnTag.GetItemsAsync();
-                            // Only this tag's stored rows are kept; they are what SaveSetupForSale
-                            // deletes before saving.
+                            // Only this tag's stored rows are kept; SaveSetupForSale deletes those of
+                            // the current store before saving.
                             ProductPartOnTagItems = new ObservableCollection<JalmeBex_T_ProductPartOnTag>(ProductPartOnTags.Where(s => s.Tag == SelectedItem.Tag));
                             var ProductMaterialOnTags = await DataStoreProductMaterialOnTag.GetItemsAsync();
                             ProductMaterialOnTagItems = new ObservableCollection<JalmeBex_T_ProductMaterialOnTag>(ProductMaterialOnTags.Where(s => s.Tag == SelectedItem.Tag));
@@ -1188,10 +1189,11 @@ namespace elviZo.ViewModels
                                 }
                             }
                             // Same rule as the setup edit loader: defaults are loaded only when no
-                            // MaterialKindName repeats for the kind, otherwise the list keeps its
-                            // earlier content.
+                            // MaterialKindName repeats for the kind, otherwise the list is left
+                            // empty.
                             if (ProductMaterialOnTagItems == null || ProductMaterialOnTagItems.Count() == 0)
                             {
+                                ProductMaterialOnKindItems = new ObservableCollection<JalmeBex_T_ProductMaterialOnKind>();
                                 List<string> oItems = JalmeBexAppUserInfo.ProductMaterialOnKindItems
                                                                 .Where(s => s.ProductKindCode == SelectedItem.ProductKindCode)
                                                                 .GroupBy(x => x.MaterialKindName)
@@ -1290,7 +1292,7 @@ namespace elviZo.ViewModels
                                 ProductPartOnTagItems = new ObservableCollection<JalmeBex_T_ProductPartOnTag>(ProductPartOnTags.Where(s => s.Tag == SelectedItem.Tag));
                                 var ProductMaterialOnTags = await DataStoreProductMaterialOnTag.GetItemsAsync();
                                 // Only this tag's stored material rows are kept; SaveSetupForSale
-                                // deletes these before saving.
+                                // deletes those of the current store before saving.
                                 ProductMaterialOnTagItems = new ObservableCollection<JalmeBex_T_ProductMaterialOnTag>(ProductMaterialOnTags.Where(s => s.Tag == SelectedItem.Tag));
                                 ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
                                 foreach (JalmeBex_T_ProductPartOnTag item1 in ProductPartOnTagItems)
@@ -1639,9 +1641,10 @@ namespace elviZo.ViewModels
                         {
                             return;
                         }
-                        // If the upload fails, UploadPartImage returns -6 and the row keeps its
-                        // old ImageURI.
-                        await UploadPartImage(_mediaFile.GetStream());
+                        // If the upload fails, UploadPartImage returns -6, the row keeps its old
+                        // ImageURI and the user is told.
+                        if (await UploadPartImage(_mediaFile.GetStream()) != 0)
+                            await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
                         return;
                     }
                     catch
@@ -1668,7 +1671,7 @@ namespace elviZo.ViewModels
                             return;
                         }
                         IsBusy = true;
-                        SelectedProductPartOnKind = e as JalmeBex_T_ProductPartOnKind;
+                        SelectedProductMaterialOnKind = e as JalmeBex_T_ProductMaterialOnKind;
                         await CrossMedia.Current.Initialize();
                         if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                         {
@@ -1706,7 +1709,8 @@ namespace elviZo.ViewModels
                         {
                             return;
                         }
-                        await UploadMaterialImage(_mediaFile.GetStream());
+                        if (await UploadMaterialImage(_mediaFile.GetStream()) != 0)
+                            await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
                         return;
                     }
                     catch
@@ -1903,18 +1907,18 @@ namespace elviZo.ViewModels
                 SelectedItem.CurrentStatus = 3; //Cho mượn
                 SelectedItem.IsOutput = true;
                 // The tag is written before its part and material rows. Each store call is
-                // separate, so if one fails the earlier steps stay done and the method returns
-                // false with no message.
+                // separate, so if one fails the earlier steps stay done and the method shows the
+                // error and returns false.
                 await DataStore.UpdateItemAsync(SelectedItem);
-                // Saved rows are replaced, not updated. Every row loaded for the tag is deleted by
-                // Id, then one new row is added for each entry in the edited OnKind lists. The
-                // OnTag lists must therefore hold the rows stored for this tag, as the setup
-                // loaders fill them.
-                foreach (JalmeBex_T_ProductPartOnTag item in ProductPartOnTagItems)
+                // Saved rows are replaced, not updated. Every row loaded for the tag at the current
+                // store is deleted by Id, then one new row is added for each entry in the edited
+                // OnKind lists. The OnTag lists must therefore hold the rows stored for this tag,
+                // as the setup loaders fill them; rows of other stores stay stored.
+                foreach (JalmeBex_T_ProductPartOnTag item in ProductPartOnTagItems.Where(s => s.IdShop?.Equals(JalmeBexAppUserInfo.CurStore.Id) == true))
                 {
                     await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                 }
-                foreach (JalmeBex_T_ProductMaterialOnTag item in ProductMaterialOnTagItems)
+                foreach (JalmeBex_T_ProductMaterialOnTag item in ProductMaterialOnTagItems.Where(s => s.IdShop?.Equals(JalmeBexAppUserInfo.CurStore.Id) == true))
                 {
                     await DataStoreProductMaterialOnTag.DeleteItemAsync(item.Id);
                 }
@@ -1957,8 +1961,9 @@ namespace elviZo.ViewModels
                 _toastService.ShortAlert("Lắp đặt thành công");
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                _toastService.LongAlert(ex.Message);
                 return false;
             }
         }
@@ -1966,12 +1971,25 @@ namespace elviZo.ViewModels
         #endregion
 
         /// <summary>
-        /// This dictionary is static, so every instance of this view model and every screen mode
-        /// share it. Only UpdateList writes to it, and it only ever adds. A tag recorded once is
-        /// therefore skipped by every later read in every mode. The keys are the shortened IDs
-        /// built in TagReadEvent.
+        /// Each instance of this view model has its own dictionary. Only UpdateList writes to it,
+        /// and it only ever adds. A tag recorded once is skipped by later reads in the same screen
+        /// mode. The keys join the screen mode with the shortened IDs built in TagReadEvent.
         /// </summary>
-        static Dictionary<string, int> tagListDict = new Dictionary<string, int>();
+        Dictionary<string, int> tagListDict = new Dictionary<string, int>();
+        private bool IsTagRecorded(string mode, string tag)
+        {
+            lock (tagListDict)
+            {
+                return tagListDict.ContainsKey(mode + "|" + tag);
+            }
+        }
+        private void RecordTag(string mode, string tag, int tagSeenCount)
+        {
+            lock (tagListDict)
+            {
+                tagListDict.Add(mode + "|" + tag, tagSeenCount);
+            }
+        }
         public override void TagReadEvent(TagData[] aryTags)
         {
             // The lock serialises reader callbacks on this instance. The list changes are posted
@@ -1995,7 +2013,7 @@ namespace elviZo.ViewModels
                             // This check only filters tags whose lookup has already finished. A
                             // tag still waiting on GetItemAsync passes again and is dropped later
                             // by the Add in UpdateList.
-                            if (!tagListDict.ContainsKey(_tag))
+                            if (!IsTagRecorded(PageTitle, _tag))
                             {
                                 UpdateList(_tag, aryTags[index].TagSeenCount);
                             }
@@ -2016,6 +2034,7 @@ namespace elviZo.ViewModels
             {
                 try
                 {
+                    string _mode = PageTitle;
                     // The mode is chosen by comparing PageTitle with the exact titles set by the
                     // LoadDataFor... commands. If a title is changed in one place but not the
                     // other, reads for that mode are dropped without any message. Other titles,
@@ -2037,15 +2056,15 @@ namespace elviZo.ViewModels
                         // empty catch swallows the error, and the list keeps one entry. If
                         // GetItemAsync finds no tag, setting item.Tag throws before the Add. That
                         // tag is not recorded, so a later read tries it again.
-                        tagListDict.Add(tag, tagSeenCount);
+                        RecordTag(_mode, tag, tagSeenCount);
                         InputItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = InputItems.Count * 68;
                     }
                     else if (PageTitle == "Chuyển kho sản phẩm")
                     {
                         JalmeBex_T_Tag _Items = await DataStore.GetItemAsync(tag);
                         _Items.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        RecordTag(_mode, tag, tagSeenCount);
                         StoreMoveItems.Add(_Items);
                         // At 68 per row, 5 moved items give a list height of 340.
                         ProductRowHeight = StoreMoveItems.Count * 68;
@@ -2054,7 +2073,7 @@ namespace elviZo.ViewModels
                     {
                         JalmeBex_T_Tag _Items = await DataStore.GetItemAsync(tag);
                         _Items.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        RecordTag(_mode, tag, tagSeenCount);
                         LendItems.Add(_Items);
                         ProductRowHeight = LendItems.Count * 68;
                     }
@@ -2062,7 +2081,7 @@ namespace elviZo.ViewModels
                     {
                         JalmeBex_T_Tag item = await DataStore.GetItemAsync(tag);
                         item.Tag = tag;
-                        tagListDict.Add(tag, tagSeenCount);
+                        RecordTag(_mode, tag, tagSeenCount);
                         CurItems.Add(item);
                         ProductRowHeight = CurItems.Count * 68;
                     }
