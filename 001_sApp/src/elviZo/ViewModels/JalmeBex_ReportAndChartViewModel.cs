@@ -107,7 +107,7 @@ namespace elviZo.ViewModels
                 // The previous slice is reset before the new one is marked, so at most one slice
                 // is exploded at a time. -1 means no slice, both as the old value and as the new
                 // one.
-                if (previousExplodeIndex != -1 && StockItems != null && StockItems.Count > 0)
+                if (previousExplodeIndex != -1 && StockItems != null && previousExplodeIndex < StockItems.Count)
                 {
                     StockItems[previousExplodeIndex].IsExploded = false;
                     StockItems[previousExplodeIndex].LegendBackgroundColor = Color.Transparent;
@@ -116,12 +116,12 @@ namespace elviZo.ViewModels
                 {
                     StockItems[explodeIndex].IsExploded = true;
                     // The legend tint uses the pie colour at the same index at 40% alpha. The
-                    // index must be below both StockItems.Count and the 27 palette entries, or the
-                    // indexer throws.
-                    StockItems[explodeIndex].LegendBackgroundColor = GetPieColors()[explodeIndex].MultiplyAlpha(0.4);
+                    // index must be below StockItems.Count, or the indexer throws; the palette
+                    // repeats after its 27 entries.
+                    StockItems[explodeIndex].LegendBackgroundColor = GetPieColors()[explodeIndex % GetPieColors().Count].MultiplyAlpha(0.4);
                 }
                 // This is remembered even when StockItems is empty. A later set will then reset
-                // this index on whatever collection is current.
+                // this index on whatever collection is current, if the index is in range.
                 previousExplodeIndex = explodeIndex;
             }
         }
@@ -323,11 +323,11 @@ namespace elviZo.ViewModels
                         ErrorOnCustomers.Add(errorCustomer_ohter);
 
 
-                        // Status 3 counts as sold. The group key also holds the tag quantity, so
-                        // one kind can appear as several rows, one per distinct quantity.
+                        // Status 3 counts as sold. Each kind appears as one row with its total
+                        // quantity.
                         var salekinds = from t in tags
                                         where t.CurrentStatus == 3
-                                        group t by new { Code = t.ProductKindCode, Name = t.ProductKindName, t.Quantity } into t
+                                        group t by new { Code = t.ProductKindCode, Name = t.ProductKindName } into t
                                         select new { Code = t.Key.Code, Name = t.Key.Name, Quantity = t.Sum(d => d.Quantity) };
 
                         salekinds = salekinds.OrderByDescending(s => s.Quantity);
