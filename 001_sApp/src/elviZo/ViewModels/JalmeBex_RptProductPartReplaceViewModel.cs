@@ -40,14 +40,13 @@ namespace elviZo.ViewModels
         {
             previousExplodeIndex = -1;
 
-            // The range starts at the first day of the current month, keeping the current time of
-            // day; the FromDate setter that truncates to midnight is bypassed here. Example: on
-            // the 17th at 10:30, AddDays(-16) gives the 1st at 10:30.
-            _fromDate = DateTime.Now.AddDays(-System.DateTime.Now.Day + 1);
-            // The range ends at the last day of the current month, keeping the current time of
-            // day, so replacements later that day fall outside. Example: on 17 of a 30-day month,
-            // AddDays(13) gives the 30th.
-            _toDate = DateTime.Now.AddDays(System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) - System.DateTime.Now.Day);
+            // The range starts at midnight on the first day of the current month, matching the
+            // truncation the FromDate setter applies. Example: on the 17th at 10:30, AddDays(-16)
+            // gives the 1st, and .Date makes it 00:00.
+            _fromDate = DateTime.Now.AddDays(-System.DateTime.Now.Day + 1).Date;
+            // The range ends at 23:59:59 on the last day of the current month, matching the
+            // ToDate setter. Example: on 17 of a 30-day month, AddDays(13) gives the 30th.
+            _toDate = DateTime.Now.Date.AddDays(System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) - System.DateTime.Now.Day).Add(new TimeSpan(23, 59, 59));
 
             Tags = new ObservableCollection<JalmeBex_T_Tag>();
             ProductPartReplaceItems = new ObservableCollection<JalmeBex_T_ProductPartReplace>();
