@@ -53,11 +53,10 @@ namespace elviZo.ViewModels
         {
             previousExplodeIndex = -1;
 
-            // First day of the current month, keeping the current time of day; the setter's
-            // truncation to midnight is bypassed.
-            _fromDate = DateTime.Now.AddDays(-System.DateTime.Now.Day + 1);
-            // Last day of the current month at the current time of day, not at 23:59:59.
-            _toDate = DateTime.Now.AddDays(System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) - System.DateTime.Now.Day);
+            // First day of the current month at midnight, matching the setter's truncation.
+            _fromDate = DateTime.Now.Date.AddDays(-System.DateTime.Now.Day + 1);
+            // Last day of the current month at 23:59:59.
+            _toDate = DateTime.Now.Date.AddDays(System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) - System.DateTime.Now.Day).Add(new TimeSpan(23, 59, 59));
 
             Tags = new ObservableCollection<JalmeBex_T_Tag>();
             ErrorFixes = new ObservableCollection<JalmeBex_T_ErrorFix>();
@@ -231,7 +230,7 @@ namespace elviZo.ViewModels
             try
             {
                 // Reads CurStore.Name, so CurStore must be set before this runs; otherwise the
-                // catch below ends the load silently.
+                // catch below ends the load and shows the error.
                 PageTitle = JalmeBexAppUserInfo.CurStore.Name;
 
                 var mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
@@ -295,6 +294,7 @@ namespace elviZo.ViewModels
             catch (Exception ex)
             {
                 IsBusy = false;
+                _toastService.LongAlert(ex.Message);
             }
             finally
             {
