@@ -240,6 +240,7 @@ namespace elviZo.ViewModels {
           if(ret.Id != new Guid()) {
             await Application.Current.MainPage.Navigation.PopAsync();
             Items.Add(ret);
+            CurItems.Add(ret);
           }
         }
         else {
@@ -265,10 +266,11 @@ namespace elviZo.ViewModels {
 
     public ICommand DeleteCommand => new Command(async (e) => {
       try {
-        // The row leaves the list before the store call, so it stays hidden even if the delete
-        // fails.
-        Items.Remove(SelectedItem);
-        await DataStore.DeleteItemAsync(SelectedItem.Id);
+        // The row leaves the list and CurItems only when the store delete succeeds.
+        if(await DataStore.DeleteItemAsync(SelectedItem.Id)) {
+          CurItems.Remove(SelectedItem);
+          Items.Remove(SelectedItem);
+        }
       }
       catch(Exception ex) {
       }
@@ -307,7 +309,8 @@ namespace elviZo.ViewModels {
       // uploaded.
       if(_mediaFile == null)
         return;
-      await UploadImage(_mediaFile.GetStream());
+      if(await UploadImage(_mediaFile.GetStream()) != 0)
+        await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
     }
    );
 
@@ -356,7 +359,7 @@ namespace elviZo.ViewModels {
     #region Hàm
     /// <summary>
     /// Returns 0 when the upload succeeds or is skipped because IsBusy is set, and -6 on any
-    /// failure; the return value is not read by the caller. On success the blob address is written
+    /// failure, which the caller reports to the user. On success the blob address is written
     /// to SelectedItem.PrintImage, and it is saved only when SaveCommand runs.
     /// </summary>
     private async Task<long> UploadImage(IO.Stream stream) {
