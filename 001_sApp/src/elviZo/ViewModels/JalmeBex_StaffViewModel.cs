@@ -284,6 +284,11 @@ namespace elviZo.ViewModels
                                     // below are changed on this same object, and it is then used
                                     // to remove it from the waiting list.
                                     JalmeBex_T_ErrorFix tmpOldItem = VmJalmeBex_ErrorFixViewModel.SelectedItem;
+                                    var oldAsignPerson = tmpOldItem.IdAsignPerson;
+                                    var oldFixPerson = tmpOldItem.IdFixPerson;
+                                    var oldAsignDate = tmpOldItem.AsignDate;
+                                    var oldAsignDateEx = tmpOldItem.AsignDateEx;
+                                    var oldFixStatus = tmpOldItem.IdFixStatus;
                                     VmJalmeBex_ErrorFixViewModel.SelectedItem.IdAsignPerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                                     VmJalmeBex_ErrorFixViewModel.SelectedItem.IdFixPerson = SelectedItem.Id;
                                     VmJalmeBex_ErrorFixViewModel.SelectedItem.AsignDate = DateTime.Now;
@@ -298,11 +303,20 @@ namespace elviZo.ViewModels
                                     if (result)
                                     {
                                         // The local lists are only moved when the server update
-                                        // succeeds. The popup closes either way, and the edited
-                                        // fields stay on the object even after a failed update.
+                                        // succeeds. The popup closes either way; after a failed
+                                        // update the edited fields are put back on the object.
                                         VmJalmeBex_ErrorFixViewModel.ErrorWait2AsignItems.Remove(tmpOldItem);
                                         VmJalmeBex_ErrorFixViewModel.ErrorWait2ConfirmItems.Add(VmJalmeBex_ErrorFixViewModel.SelectedItem);
                                         _toastService.ShortAlert("Giao việc thành công");
+                                    }
+                                    else
+                                    {
+                                        tmpOldItem.IdAsignPerson = oldAsignPerson;
+                                        tmpOldItem.IdFixPerson = oldFixPerson;
+                                        tmpOldItem.AsignDate = oldAsignDate;
+                                        tmpOldItem.AsignDateEx = oldAsignDateEx;
+                                        tmpOldItem.IdFixStatus = oldFixStatus;
+                                        _toastService.ShortAlert("Giao việc không thành công");
                                     }
 
                                     await PopupNavigation.PopAllAsync();
@@ -364,10 +378,9 @@ namespace elviZo.ViewModels
                 {
                     try
                     {
-                        // The row is removed from the view before the server delete, so a failed
-                        // delete still leaves the row hidden until the next load.
-                        Items.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The row is removed from the view only when the server delete succeeds.
+                        if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                            Items.Remove(SelectedItem);
                     }
                     catch (Exception ex)
                     {
