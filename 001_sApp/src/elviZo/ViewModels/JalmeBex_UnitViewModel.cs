@@ -281,12 +281,13 @@ namespace elviZo.ViewModels
                     Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                     var result = await DataStore.AddItemAsync(Item);
                     // The page is closed and the unit listed only when the store returns a
-                    // non-empty Id. The new unit goes to the end of Items, is not sorted and is
-                    // not added to CurItems, so a search hides it until the next load.
+                    // non-empty Id. The new unit goes to the end of Items and CurItems and is not
+                    // sorted.
                     if (result.Id != Guid.Empty)
                     {
                         await App.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -318,10 +319,14 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The unit leaves the list before the store delete runs, so a failed delete still
-                // hides it until the next load.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The unit leaves the list and the search copy only when the store delete
+                // succeeds.
+                var unit = SelectedItem;
+                if (await DataStore.DeleteItemAsync(unit.Id))
+                {
+                    Items.Remove(unit);
+                    CurItems.Remove(unit);
+                }
             }
             catch (Exception ex)
             {
