@@ -234,9 +234,9 @@ namespace elviZo.ViewModels
         public ICommand DeleteItemCommand => new Command(async e =>
                 {
                     var runDeleteCommand = e as sShop_T_Product;
-                    // Uses Equals rather than Contains, so only the exact "Shop_AddSaleOrder"
-                    // works on the cart; "Shop_AddSaleOrder_Ex" removes from Products instead.
-                    if (CommandFrom.Equals("Shop_AddSaleOrder"))
+                    // Uses Contains, as Decrease, Increase and Save do, so "Shop_AddSaleOrder_Ex"
+                    // also works on the cart.
+                    if (CommandFrom.Contains("Shop_AddSaleOrder"))
                     {
                         CartProducts.Remove(runDeleteCommand);
                         TotalAmount = CartProducts.Sum(x => x.PriceOut * x.Quantity).ToString().ConvertToVNNumber();
@@ -430,7 +430,7 @@ namespace elviZo.ViewModels
                     else if (CommandFrom.Equals("Shop_EditSaleOrder"))
                     {
                         _toastService.ShortAlert("Điều chỉnh đặt hàng thành công");
-                        if (sShopAppUserInfo.CurUser.UserGroup.Equals("Nhân viên đặt món") || sShopAppUserInfo.CurUser.UserGroup.Equals("Quản trị hệ thống"))
+                        if (sShopAppUserInfo.CurUser.UserGroup.Equals("Nhân viên đặt món"))
                         {
                             await Application.Current.MainPage.Navigation.PopAsync();
                         }
@@ -438,7 +438,7 @@ namespace elviZo.ViewModels
 
                     // Where the user goes after saving depends on their group: ordering staff are
                     // moved to tab 3 of the tabbed page, system admins are popped off the page. An
-                    // admin editing an order reaches both PopAsync calls, so two pages are popped.
+                    // admin editing an order reaches only the PopAsync call below, so one page is popped.
                     if (sShopAppUserInfo.CurUser.UserGroup.Equals("Nhân viên đặt món"))
                     {
                         VmsShop_TransTabbedPageViewModel.TabIndex = 3;
