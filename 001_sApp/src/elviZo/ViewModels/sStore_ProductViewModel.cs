@@ -251,11 +251,10 @@ namespace elviZo.ViewModels
                     // holds that product, which the check below restores.
                     item.Quantity = 0;
 
-                    // These two lines read .Value. A product with a null PriceOutOld or PriceOut
-                    // throws, and the outer catch then stops the load, leaving only the products
-                    // added so far.
-                    item.PriceOutOldEx = UString.ConvertToVNNumber(item.PriceOutOld.Value.ToString(), 0);
-                    item.PriceOutEx = UString.ConvertToVNNumber(item.PriceOut.Value.ToString(), 0);
+                    // These two lines format the nullable prices the same way as above, so a
+                    // product with a null PriceOutOld or PriceOut is still loaded.
+                    item.PriceOutOldEx = UString.ConvertToVNNumber(item.PriceOutOld.ToString(), 0);
+                    item.PriceOutEx = UString.ConvertToVNNumber(item.PriceOut.ToString(), 0);
 
                     item.ChosenCaption = IconFont.CheckboxBlankOutline;
                     item.ChosenColor = "White";
@@ -372,7 +371,7 @@ namespace elviZo.ViewModels
                                 c.ChosenCaption = IconFont.CheckboxBlankOutline;
                                 c.ChosenColor = "White";
                                 c.Quantity = item.Quantity + c.Quantity;
-                                c.QuantityEx = UString.ConvertToVNNumber(item.Quantity.ToString(), 2);
+                                c.QuantityEx = UString.ConvertToVNNumber(c.Quantity.ToString(), 2);
                                 return true;
                             });
                         }
