@@ -33,14 +33,14 @@ namespace elviZo.ViewModels
             get => _name;
             // Name and Password feed CanLogin, so the command must re-check whether it can run
             // when either changes.
-            set { if (SetProperty(ref _name, value)) LoginCommand.RaiseCanExecuteChanged(); }
+            set { if (SetProperty(ref _name, value)) { LoginCommand.RaiseCanExecuteChanged(); AutoLoginCommand.RaiseCanExecuteChanged(); } }
         }
 
         private string _password;
         public string Password
         {
             get => _password;
-            set { if (SetProperty(ref _password, value)) LoginCommand.RaiseCanExecuteChanged(); }
+            set { if (SetProperty(ref _password, value)) { LoginCommand.RaiseCanExecuteChanged(); AutoLoginCommand.RaiseCanExecuteChanged(); } }
         }
 
         private string _phone;
@@ -66,6 +66,7 @@ namespace elviZo.ViewModels
                 if (SetProperty(ref _isAutoLogin, value))
                 {
                     RaisePropertyChanged(nameof(IsAutoLogin));
+                    AutoLoginCommand.RaiseCanExecuteChanged();
                     // Turning auto-login on starts a sign-in at once; the status check keeps a
                     // repeated true from starting a second attempt while one is in progress.
                     if (Status != "Đang đăng nhập" && _isAutoLogin == true)
@@ -306,6 +307,7 @@ namespace elviZo.ViewModels
 
             catch (Exception ex)
             {
+                IsBusy = false;
                 Status = ex.Message;
                 Status = "Đăng nhập không thành công";
             }
