@@ -110,6 +110,7 @@ namespace elviZo.ViewModels
                             SecureStorage.GetAsync("sTimeCurOrg")
                             ); ;
                             sTimeAppUserInfo.CurStaff = JsonConvert.DeserializeObject<sTime_V_Staff>(sTimeStaff.Result);
+                            StaffItem = sTimeAppUserInfo.CurStaff;
                             if (StaffItem != null)
                             {
                                 VmsTime_Org_AccountViewModel.ClassTeacher = sTimeAppUserInfo.CurStaff;
@@ -142,6 +143,7 @@ namespace elviZo.ViewModels
                             SecureStorage.GetAsync("sTimeCurClient")
                             ); ;
                             sTimeAppUserInfo.CurClient = JsonConvert.DeserializeObject<sTime_T_Student>(sTimeClient.Result);
+                            ClientItem = sTimeAppUserInfo.CurClient;
                             if (ClientItem != null)
                             {
                                 await SecureStorage.SetAsync("sTimeCurClient", JsonConvert.SerializeObject(sTimeAppUserInfo.CurClient));
@@ -169,6 +171,7 @@ namespace elviZo.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 this.Status = ex.Message;
                 this.Status = "Đăng nhập không thành công";
                 return false;
