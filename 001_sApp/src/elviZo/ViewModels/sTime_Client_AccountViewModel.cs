@@ -224,6 +224,7 @@ namespace elviZo.ViewModels
                     }
                     catch (Exception)
                     {
+                        await App.Current.MainPage.DisplayAlert("Lỗi", "Lưu tài khoản không thành công.", "Đồng ý");
 
                     }
                     finally
@@ -297,12 +298,14 @@ namespace elviZo.ViewModels
             {
                 return new Command(async e =>
                 {
-                    var item = (e as sTime_T_Student);
-                    item.ParentsPhone = "";
-                    item.IdDevice = "";
-                    await DataStore2.UpdateItemAsync(item);
                     try
                     {
+                        var item = (e as sTime_T_Student);
+                        if (item == null)
+                            return;
+                        item.ParentsPhone = "";
+                        item.IdDevice = "";
+                        await DataStore2.UpdateItemAsync(item);
                         this.StudentItems.Clear();
                         var items = await DataStore2.GetItemsAsync(default(Guid), sTimeAppUserInfo.CurClient.UserName);
                         foreach (var item2 in items)
