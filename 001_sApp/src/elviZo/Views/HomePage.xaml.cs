@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace elviZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         /// <summary>
