@@ -224,6 +224,7 @@ namespace elviZo.Views
             Grid.SetRow(footerGrid, 3);
             grdAll.Children.Add(footerGrid);
 
+            grdAll.LayoutChanged += grdAll_LayoutChanged;
             Content = grdAll;
         }
 
