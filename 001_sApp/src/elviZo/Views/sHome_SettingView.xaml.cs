@@ -20,8 +20,9 @@ namespace elviZo.Views
         {
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+            _wifiService = DependencyService.Get<IWifiConnector>();
         }
-        public async void ConnectTCP(string address, int port)
+        public async System.Threading.Tasks.Task ConnectTCP(string address, int port)
         {
             try
             {
@@ -58,24 +59,28 @@ namespace elviZo.Views
             while (bytesToRead > 0)
             {
                 int chunkSize = Math.Min(bufferSize, bytesToRead);
-                if (client.Available < chunkSize)
+                if (client.Available > 0 && client.Available < chunkSize)
                 {
                     chunkSize = client.Available;
                 }
-                stream.Read(result, bytesRead, chunkSize);
+                chunkSize = stream.Read(result, bytesRead, chunkSize);
+                if (chunkSize == 0)
+                {
+                    break;
+                }
                 bytesRead += chunkSize;
                 bytesToRead -= chunkSize;
             }
             return result;
         }
-        public void Connect()
+        public async void Connect()
         {
             try
             {
                 string s1 = string.Format("\"{0}\"", "S00000068");
                 if (_wifiService.IsWifiConnected(s1))
                 {
-                    ConnectTCP("192.168.4.22", 47);
+                    await ConnectTCP("192.168.4.22", 47);
                     SendData("alo");
                 }
                 else
