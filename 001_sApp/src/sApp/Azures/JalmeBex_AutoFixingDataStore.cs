@@ -117,7 +117,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_AutoFixing> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/AutoFixing");
+            var json = await client.GetStringAsync($"/api/AutoFixing/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_AutoFixing>(json));
         }
 
@@ -168,7 +168,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/AutoFixing/");
+                var json = await client.GetStringAsync($"/api/AutoFixing/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
             }
             catch
@@ -180,9 +180,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates use the current culture's format, so "/" and ":" in the formatted
-                // dates become part of the URL path.
-                var json = await client.GetStringAsync($"/api/AutoFixing/{fromDate}/{toDate}/{sObject}");
+                // The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/AutoFixing/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_AutoFixing>>(json));
             }
             catch
