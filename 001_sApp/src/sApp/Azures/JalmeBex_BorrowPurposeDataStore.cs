@@ -125,7 +125,7 @@ namespace sApp.Azures
 
 		public async Task<JalmeBex_T_BorrowPurpose> GetItemAsync(string[] sObjectArray)
 		{
-			var json = await client.GetStringAsync($"/api/BorrowPurpose");
+			var json = await client.GetStringAsync($"/api/BorrowPurpose/" + string.Join("/", sObjectArray));
 			return await Task.Run(() =>
 			{
 				return JsonConvert.DeserializeObject<JalmeBex_T_BorrowPurpose>(json);
@@ -184,7 +184,7 @@ namespace sApp.Azures
 		{
 			try
 			{
-				var json = await client.GetStringAsync($"/api/BorrowPurpose/");
+				var json = await client.GetStringAsync($"/api/BorrowPurpose/{string.Join("/", sObjectArray ?? new string[0])}");
 				return await Task.Run(() =>
 				{
 					return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_BorrowPurpose>>(json);
@@ -197,14 +197,13 @@ namespace sApp.Azures
 		}
 
 		/// <summary>
-		/// The dates are formatted with the current culture. Any "/" in that format adds extra path
-		/// segments, so the server sees a route that depends on the device's culture settings.
+		/// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
 		/// </summary>
 		public async Task<IEnumerable<JalmeBex_T_BorrowPurpose>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
 		{
 			try
 			{
-				var json = await client.GetStringAsync($"/api/BorrowPurpose/{fromDate}/{toDate}/{sObject}");
+				var json = await client.GetStringAsync($"/api/BorrowPurpose/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 				return await Task.Run(() =>
 				{
 					return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_BorrowPurpose>>(json);
