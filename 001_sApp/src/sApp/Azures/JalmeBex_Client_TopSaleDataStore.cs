@@ -116,7 +116,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_TopSale> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/TopSale");
+            var json = await client.GetStringAsync($"/api/TopSale/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_TopSale>(json));
         }
 
@@ -166,7 +166,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/TopSale/");
+                var json = await client.GetStringAsync($"/api/TopSale/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_TopSale>>(json));
             }
             catch
@@ -178,10 +178,9 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates are formatted with the current culture's DateTime.ToString(). For
-                // example, 3 Feb 2024 under en-US becomes "2/3/2024 12:00:00 AM", whose "/"
-                // characters add extra path segments.
-                var json = await client.GetStringAsync($"/api/TopSale/{fromDate}/{toDate}/{sObject}");
+                // The dates are sent as dd-MM-yyyy HH:mm:ss, for example "03-02-2024 00:00:00",
+                // so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/TopSale/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_TopSale>>(json));
             }
             catch
