@@ -113,7 +113,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_User> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/User");
+            var json = await client.GetStringAsync($"/api/User/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_User>(json));
         }
 
@@ -163,7 +163,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/User/");
+                var json = await client.GetStringAsync($"/api/User/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_User>>(json));
             }
             catch
@@ -175,10 +175,9 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates use the current culture's format, so the same dates can produce
-                // different URLs on different devices. For example, en-US gives "2/3/2024 12:00:00
-                // AM".
-                var json = await client.GetStringAsync($"/api/User/{fromDate}/{toDate}/{sObject}");
+                // The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment. For
+                // example, "03-02-2024 00:00:00".
+                var json = await client.GetStringAsync($"/api/User/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_User>>(json));
             }
             catch
