@@ -121,7 +121,7 @@ namespace sApp.Azures
 
 		public async Task<JalmeBex_T_CustomerKind> GetItemAsync(string[] sObjectArray)
 		{
-			var json = await client.GetStringAsync($"/api/CustomerKind");
+			var json = await client.GetStringAsync($"/api/CustomerKind/" + string.Join("/", sObjectArray));
 			return await Task.Run(() =>
 			{
 				return JsonConvert.DeserializeObject<JalmeBex_T_CustomerKind>(json);
@@ -184,7 +184,7 @@ namespace sApp.Azures
 		{
 			try
 			{
-				var json = await client.GetStringAsync($"/api/CustomerKind/");
+				var json = await client.GetStringAsync($"/api/CustomerKind/{string.Join("/", sObjectArray ?? new string[0])}");
 				return await Task.Run(() =>
 				{
 					return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_CustomerKind>>(json);
@@ -200,9 +200,8 @@ namespace sApp.Azures
 		{
 			try
 			{
-				// The dates are rendered with the current culture. A format that contains "/" puts
-				// more segments into the route, so the path differs between devices.
-				var json = await client.GetStringAsync($"/api/CustomerKind/{fromDate}/{toDate}/{sObject}");
+				// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+				var json = await client.GetStringAsync($"/api/CustomerKind/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 				return await Task.Run(() =>
 				{
 					return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_CustomerKind>>(json);
