@@ -156,7 +156,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_Department> GetItemAsync(string[] sObjectArray)
         {
-            string json = await client.GetStringAsync($"/api/Department");
+            string json = await client.GetStringAsync($"/api/Department/" + string.Join("/", sObjectArray));
 
 
             return await Task.Run(() =>
@@ -231,7 +231,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync("/api/Department/");
+                string json = await client.GetStringAsync("/api/Department/" + string.Join("/", sObjectArray ?? new string[0]));
 
 
                 return await Task.Run(() =>
@@ -247,14 +247,13 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The dates are put into the path with DateTime.ToString in the current culture. The route
-        /// therefore receives culture-dependent text, which may itself contain "/" separators.
+        /// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_Department>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject="")
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/Department/{fromDate}/{toDate}/{sObject}");
+                string json = await client.GetStringAsync($"/api/Department/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
                     IEnumerable<JalmeBex_T_Department> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
