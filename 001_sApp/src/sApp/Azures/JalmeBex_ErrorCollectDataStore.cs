@@ -149,7 +149,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ErrorCollect> GetItemAsync(string[] sObjectArray)
         {
-            string json = await client.GetStringAsync($"/api/ErrorCollect");
+            string json = await client.GetStringAsync($"/api/ErrorCollect/" + string.Join("/", sObjectArray));
 
 
             return await Task.Run(() =>
@@ -224,7 +224,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync("/api/ErrorCollect/");
+                string json = await client.GetStringAsync("/api/ErrorCollect/" + string.Join("/", sObjectArray ?? new string[0]));
 
                
                 return await Task.Run(() =>
@@ -243,14 +243,14 @@ namespace sApp.Azures
 
 
         /// <summary>
-        /// Both dates are formatted with the current culture. For example, under en-US the path
-        /// takes the form "/api/ErrorCollect/1/2/2020 3:04:05 PM/1/3/2020 3:04:05 PM/".
+        /// Both dates are sent as dd-MM-yyyy HH:mm:ss. For example, the path takes the form
+        /// "/api/ErrorCollect/02-01-2020 15:04:05/03-01-2020 15:04:05/".
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ErrorCollect>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/ErrorCollect/{fromDate}/{toDate}/{sObject}");
+                string json = await client.GetStringAsync($"/api/ErrorCollect/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
                     IEnumerable<JalmeBex_T_ErrorCollect> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
