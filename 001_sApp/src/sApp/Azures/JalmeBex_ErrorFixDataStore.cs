@@ -182,7 +182,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ErrorFix> GetItemAsync(string[] sObjectArray)
         {
-            string json = await client.GetStringAsync($"/api/ErrorFix");
+            string json = await client.GetStringAsync($"/api/ErrorFix/" + string.Join("/", sObjectArray));
 
 
             return await Task.Run(() =>
@@ -256,7 +256,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync("/api/ErrorFix/");
+                string json = await client.GetStringAsync("/api/ErrorFix/" + string.Join("/", sObjectArray ?? new string[0]));
 
 
                 return await Task.Run(() =>
@@ -275,8 +275,7 @@ namespace sApp.Azures
 
 
         /// <summary>
-        /// The dates become path text through the current culture's formatting. Server routes must
-        /// accept that exact text.
+        /// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ErrorFix>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
@@ -284,7 +283,7 @@ namespace sApp.Azures
 
             try
             {
-                string json = await client.GetStringAsync($"/api/ErrorFix/{fromDate}/{toDate}/{sObject}");
+                string json = await client.GetStringAsync($"/api/ErrorFix/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
                     IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
