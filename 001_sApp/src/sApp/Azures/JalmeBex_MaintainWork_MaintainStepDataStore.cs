@@ -119,12 +119,11 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainWork_MaintainStep>(json));
         }
         /// <summary>
-        /// The array argument is not used in the request; the bare collection path is always
-        /// fetched.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<JalmeBex_T_MaintainWork_MaintainStep> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/MaintainWork_MaintainStep");
+            var json = await client.GetStringAsync($"/api/MaintainWork_MaintainStep/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaintainWork_MaintainStep>(json));
         }
@@ -175,14 +174,13 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// sObjectArray does not affect the request; the collection path with a trailing slash is
-        /// always fetched.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_MaintainWork_MaintainStep>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MaintainWork_MaintainStep/");
+                var json = await client.GetStringAsync($"/api/MaintainWork_MaintainStep/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainWork_MaintainStep>>(json));
             }
@@ -194,15 +192,13 @@ namespace sApp.Azures
 
 
         /// <summary>
-        /// The dates are formatted with DateTime.ToString under the current culture, so the path
-        /// text varies with device locale and may contain spaces, colons or slashes that create
-        /// extra segments.
+        /// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_MaintainWork_MaintainStep>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MaintainWork_MaintainStep/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/MaintainWork_MaintainStep/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainWork_MaintainStep>>(json));
             }
