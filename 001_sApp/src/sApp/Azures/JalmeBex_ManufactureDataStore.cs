@@ -110,11 +110,11 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Manufacture>(json));
         }
         /// <summary>
-        /// The array is ignored and the whole collection is requested, deserialized as one record.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<JalmeBex_T_Manufacture> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/Manufacture");
+            var json = await client.GetStringAsync($"/api/Manufacture/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Manufacture>(json));
         }
@@ -165,13 +165,13 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// sObjectArray plays no part in the request.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_Manufacture>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/Manufacture/");
+                var json = await client.GetStringAsync($"/api/Manufacture/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Manufacture>>(json));
             }
@@ -183,14 +183,13 @@ namespace sApp.Azures
 
 
         /// <summary>
-        /// Culture-dependent DateTime formatting can insert characters that split or break the path
-        /// segments.
+        /// Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_Manufacture>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/Manufacture/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/Manufacture/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Manufacture>>(json));
             }
