@@ -183,8 +183,8 @@ namespace sApp.Azures
         public async Task<JalmeBex_T_Message> GetItemAsync(string[] sObjectArray)
         {
             JalmeBex_T_Message item;
-            // The array is ignored, and the whole collection route is parsed as a single message.
-            string json = await client.GetStringAsync($"/api/Message");
+            // The array items become route segments, as in the three-part overload.
+            string json = await client.GetStringAsync("/api/Message" + "/" + string.Join("/", sObjectArray));
             return await Task.Run(() =>
             {
                 item = JsonConvert.DeserializeObject<JalmeBex_T_Message>(json);
@@ -274,7 +274,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/Message/");
+                string json = await client.GetStringAsync($"/api/Message/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Message>>(json);
@@ -298,9 +298,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Dates use the current culture's default format, which can contain spaces, colons
-                // and slashes; for example, 3/1/2024 12:00:00 PM adds extra path segments.
-                var sAddress = "/api/Message" + "/" + fromDate + "/" + toDate + "/" + sObject;
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var sAddress = "/api/Message" + "/" + fromDate.ToString("dd-MM-yyyy HH:mm:ss") + "/" + toDate.ToString("dd-MM-yyyy HH:mm:ss") + "/" + sObject;
                 string json = await client.GetStringAsync(sAddress);
                 return await Task.Run(() =>
                 {
