@@ -182,8 +182,8 @@ namespace sApp.Azures
         public async Task<JalmeBex_T_ProductCarePeriod> GetItemAsync(string[] sObjectArray)
         {
             JalmeBex_T_ProductCarePeriod item;
-            // sObjectArray plays no part in the request.
-            string json = await client.GetStringAsync($"/api/ProductCarePeriod");
+            // Each element of sObjectArray becomes one path segment of the request.
+            string json = await client.GetStringAsync("/api/ProductCarePeriod/" + string.Join("/", sObjectArray ?? new string[0]));
             return await Task.Run(() =>
             {
                 item = JsonConvert.DeserializeObject<JalmeBex_T_ProductCarePeriod>(json);
@@ -272,7 +272,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/ProductCarePeriod/");
+                string json = await client.GetStringAsync("/api/ProductCarePeriod/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductCarePeriod>>(json);
@@ -296,9 +296,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the device culture, so the route text differs between
-                // locales and may contain characters that break up the path.
-                var sAddress = "/api/ProductCarePeriod" + "/" + fromDate + "/" + toDate + "/" + sObject;
+                // DateTime is sent as dd-MM-yyyy HH:mm:ss, so each date stays one path segment.
+                var sAddress = "/api/ProductCarePeriod" + "/" + fromDate.ToString("dd-MM-yyyy HH:mm:ss") + "/" + toDate.ToString("dd-MM-yyyy HH:mm:ss") + "/" + sObject;
                 string json = await client.GetStringAsync(sAddress);
                 return await Task.Run(() =>
                 {
