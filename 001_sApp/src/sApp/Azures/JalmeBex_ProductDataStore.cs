@@ -169,9 +169,8 @@ namespace sApp.Azures
         public async Task<JalmeBex_T_Product> GetItemAsync(string[] sObjectArray)
         {
             JalmeBex_T_Product item;
-            // The array argument is unused, so this always reads the collection route as a single
-            // product.
-            string json = await client.GetStringAsync($"/api/Product");
+            // The array items become the path segments of the request.
+            string json = await client.GetStringAsync($"/api/Product/" + string.Join("/", sObjectArray));
             return await Task.Run(() =>
             {
                 item = JsonConvert.DeserializeObject<JalmeBex_T_Product>(json);
@@ -259,8 +258,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The array argument is ignored, and the full product list is fetched.
-                string json = await client.GetStringAsync($"/api/Product/");
+                // The array items become the path segments of the request.
+                string json = await client.GetStringAsync($"/api/Product/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Product>>(json);
@@ -284,9 +283,9 @@ namespace sApp.Azures
         {
             try
             {
-                // Culture-dependent date text goes straight into the path, and an empty sObject
-                // leaves a trailing slash.
-                var sAddress = "/api/Product" + "/" + fromDate + "/" + toDate + "/" + sObject;
+                // The dates are sent as dd-MM-yyyy HH:mm:ss, one path segment each, and an empty
+                // sObject leaves a trailing slash.
+                var sAddress = "/api/Product" + "/" + fromDate.ToString("dd-MM-yyyy HH:mm:ss") + "/" + toDate.ToString("dd-MM-yyyy HH:mm:ss") + "/" + sObject;
                 string json = await client.GetStringAsync(sAddress);
                 return await Task.Run(() =>
                 {
