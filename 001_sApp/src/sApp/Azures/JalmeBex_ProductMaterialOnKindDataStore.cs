@@ -93,7 +93,7 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ProductMaterialOnKind>(json));
         }
         public async Task<JalmeBex_T_ProductMaterialOnKind> GetItemAsync(string[] sObjectArray) {
-            var json = await client.GetStringAsync("/api/ProductMaterialOnKind");
+            var json = await client.GetStringAsync("/api/ProductMaterialOnKind/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ProductMaterialOnKind>(json));
         }
 
@@ -127,12 +127,11 @@ namespace sApp.Azures
             }
         }
         /// <summary>
-        /// The array argument is not sent; this fetches the same full list as the parameterless
-        /// overload.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductMaterialOnKind>> GetItemsAsync(string[] sObjectArray) {
             try {
-                var json = await client.GetStringAsync("/api/ProductMaterialOnKind/");
+                var json = await client.GetStringAsync("/api/ProductMaterialOnKind/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductMaterialOnKind>>(json));
             } catch {
                 return null;
@@ -141,9 +140,8 @@ namespace sApp.Azures
 
         public async Task<IEnumerable<JalmeBex_T_ProductMaterialOnKind>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "") {
             try {
-                // The dates are formatted with the current culture's default DateTime format, so
-                // their text in the path depends on device settings.
-                var json = await client.GetStringAsync($"/api/ProductMaterialOnKind/{fromDate}/{toDate}/{sObject}");
+                // The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ProductMaterialOnKind/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductMaterialOnKind>>(json));
 			} catch {
                 return null;
