@@ -91,7 +91,7 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ProductMaterialOnTag>(json));
         }
         public async Task<JalmeBex_T_ProductMaterialOnTag> GetItemAsync(string[] sObjectArray) {
-            var json = await client.GetStringAsync("/api/ProductMaterialOnTag");
+            var json = await client.GetStringAsync("/api/ProductMaterialOnTag/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ProductMaterialOnTag>(json));
         }
 
@@ -125,11 +125,11 @@ namespace sApp.Azures
             }
         }
         /// <summary>
-        /// The array is ignored; the whole list is fetched, the same as the parameterless overload.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductMaterialOnTag>> GetItemsAsync(string[] sObjectArray) {
             try {
-                var json = await client.GetStringAsync("/api/ProductMaterialOnTag/");
+                var json = await client.GetStringAsync("/api/ProductMaterialOnTag/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductMaterialOnTag>>(json));
             } catch {
                 return null;
@@ -138,9 +138,8 @@ namespace sApp.Azures
 
         public async Task<IEnumerable<JalmeBex_T_ProductMaterialOnTag>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "") {
             try {
-                // Each DateTime becomes text in the current culture's default format, so the path
-                // varies with device settings.
-                var json = await client.GetStringAsync($"/api/ProductMaterialOnTag/{fromDate}/{toDate}/{sObject}");
+                // Each DateTime is sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ProductMaterialOnTag/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductMaterialOnTag>>(json));
 			} catch {
                 return null;
