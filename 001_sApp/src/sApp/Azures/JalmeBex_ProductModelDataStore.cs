@@ -86,7 +86,7 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ProductModel>(json));
         }
         public async Task<JalmeBex_T_ProductModel> GetItemAsync(string[] sObjectArray) {
-            var json = await client.GetStringAsync("/api/ProductModel");
+            var json = await client.GetStringAsync("/api/ProductModel/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_ProductModel>(json));
         }
 
@@ -119,11 +119,11 @@ namespace sApp.Azures
             }
         }
         /// <summary>
-        /// The array is not used; this fetches the same full list as the parameterless overload.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_ProductModel>> GetItemsAsync(string[] sObjectArray) {
             try {
-                var json = await client.GetStringAsync("/api/ProductModel/");
+                var json = await client.GetStringAsync("/api/ProductModel/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductModel>>(json));
             } catch {
                 return null;
@@ -132,9 +132,8 @@ namespace sApp.Azures
 
         public async Task<IEnumerable<JalmeBex_T_ProductModel>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "") {
             try {
-                // The dates are written in the current culture's default format, so the request
-                // path depends on device settings.
-                var json = await client.GetStringAsync($"/api/ProductModel/{fromDate}/{toDate}/{sObject}");
+                // The dates are written as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ProductModel/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductModel>>(json));
 			} catch {
                 return null;
