@@ -109,7 +109,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ProductPartOnTag> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/ProductPartOnTag");
+            var json = await client.GetStringAsync($"/api/ProductPartOnTag/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_ProductPartOnTag>(json); });
         }
 
@@ -160,7 +160,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ProductPartOnTag/");
+                var json = await client.GetStringAsync($"/api/ProductPartOnTag/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPartOnTag>>(json); });
             }
             catch
@@ -173,9 +173,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Each DateTime is written with its default ToString, so the text in the path
-                // follows the device's current culture.
-                var json = await client.GetStringAsync($"/api/ProductPartOnTag/{fromDate}/{toDate}/{sObject}");
+                // Each DateTime is written as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ProductPartOnTag/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPartOnTag>>(json); });
             }
             catch
