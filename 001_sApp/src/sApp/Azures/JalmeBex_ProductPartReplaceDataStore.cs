@@ -109,7 +109,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ProductPartReplace> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/ProductPartReplace");
+            var json = await client.GetStringAsync("/api/ProductPartReplace/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_ProductPartReplace>(json); });
         }
 
@@ -160,7 +160,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ProductPartReplace/");
+                var json = await client.GetStringAsync($"/api/ProductPartReplace/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPartReplace>>(json); });
             }
             catch
@@ -173,9 +173,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates use default DateTime formatting, so the path text depends on the
-                // current culture.
-                var json = await client.GetStringAsync($"/api/ProductPartReplace/{fromDate}/{toDate}/{sObject}");
+                // The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ProductPartReplace/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPartReplace>>(json); });
             }
             catch
