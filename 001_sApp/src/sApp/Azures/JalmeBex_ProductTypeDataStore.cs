@@ -115,7 +115,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ProductType> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/ProductType");
+            var json = await client.GetStringAsync("/api/ProductType/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_ProductType>(json); });
         }
 
@@ -165,7 +165,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ProductType/");
+                var json = await client.GetStringAsync($"/api/ProductType/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductType>>(json); });
             }
             catch
@@ -178,9 +178,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The DateTime values are formatted with the current culture, which decides the
-                // text placed in the path.
-                var json = await client.GetStringAsync($"/api/ProductType/{fromDate}/{toDate}/{sObject}");
+                // The DateTime values are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ProductType/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductType>>(json); });
             }
             catch
