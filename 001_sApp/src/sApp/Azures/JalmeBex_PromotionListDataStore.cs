@@ -125,11 +125,11 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.JalmeBex_T_PromotionList>(json));
         }
         /// <summary>
-        /// The array argument goes unused; the bare collection route is always requested.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sApp.Models.JalmeBex_T_PromotionList> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/MakePromotion");
+            var json = await client.GetStringAsync("/api/MakePromotion/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.JalmeBex_T_PromotionList>(json));
         }
         /// <summary>
@@ -179,7 +179,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/MakePromotion/");
+                var json = await client.GetStringAsync("/api/MakePromotion/" + string.Join("/", sObjectArray ?? new string[0]));
                 var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
                 return temp;
             }
@@ -189,14 +189,13 @@ namespace sApp.Azures
             }
         }
         /// <summary>
-        /// Dates are formatted with the current culture, so the path changes with device settings,
-        /// and a "/" date separator adds path segments.
+        /// Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MakePromotion/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/MakePromotion/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
                 return temp;
             }
