@@ -116,11 +116,11 @@ namespace sApp.Azures
             });
         }
         /// <summary>
-        /// The array is not used; this always requests the whole collection path.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<JalmeBex_T_ReceiveOrderList> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/MakeReceiveOrder");
+            var json = await client.GetStringAsync("/api/MakeReceiveOrder/" + string.Join("/", sObjectArray));
             return await Task.Run(() =>
             {
                 return JsonConvert.DeserializeObject<JalmeBex_T_ReceiveOrderList>(json);
@@ -181,7 +181,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/MakeReceiveOrder/");
+                var json = await client.GetStringAsync("/api/MakeReceiveOrder/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReceiveOrderList>>(json);
@@ -196,9 +196,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the current culture, so the segment text depends on
-                // device settings and may hold "/" or ":" characters that split the route.
-                var json = await client.GetStringAsync($"/api/MakeReceiveOrder/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/MakeReceiveOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReceiveOrderList>>(json);
