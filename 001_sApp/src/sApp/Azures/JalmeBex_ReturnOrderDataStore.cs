@@ -132,8 +132,8 @@ namespace sApp.Azures
         }
         public async Task<JalmeBex_T_ReturnOrder> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is ignored and the collection path is requested.
-            var json = await client.GetStringAsync("/api/ReturnOrder");
+            // The array items become the path segments of the request.
+            var json = await client.GetStringAsync("/api/ReturnOrder/" + string.Join("/", sObjectArray));
             return await Task.Run(() =>
             {
                 return JsonConvert.DeserializeObject<JalmeBex_T_ReturnOrder>(json);
@@ -194,7 +194,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/ReturnOrder/");
+                var json = await client.GetStringAsync("/api/ReturnOrder/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReturnOrder>>(json);
@@ -209,9 +209,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Dates are rendered with the current culture's default format, so the route text
-                // varies with device settings.
-                var json = await client.GetStringAsync($"/api/ReturnOrder/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ReturnOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReturnOrder>>(json);
