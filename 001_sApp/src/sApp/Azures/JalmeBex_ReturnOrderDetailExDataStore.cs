@@ -114,7 +114,7 @@ namespace sApp.Azures
         }
         public async Task<JalmeBex_T_ReturnOrderDetailEx> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/ReturnOrderDetailEx");
+            var json = await client.GetStringAsync("/api/ReturnOrderDetailEx/" + string.Join("/", sObjectArray));
             return await Task.Run(() =>
             {
                 return JsonConvert.DeserializeObject<JalmeBex_T_ReturnOrderDetailEx>(json);
@@ -173,7 +173,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/ReturnOrderDetailEx/");
+                var json = await client.GetStringAsync("/api/ReturnOrderDetailEx/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReturnOrderDetailEx>>(json);
