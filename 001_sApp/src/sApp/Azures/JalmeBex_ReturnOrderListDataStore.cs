@@ -117,7 +117,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ReturnOrderList> GetItemAsync(string[] sObjectArray)
         {
-            string sApi = $"/api/MakeReturnOrder";
+            string sApi = $"/api/MakeReturnOrder/{string.Join("/", sObjectArray)}";
             var json = await client.GetStringAsync(sApi);
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_ReturnOrderList>(json); });
         }
@@ -171,7 +171,7 @@ namespace sApp.Azures
         {
             try
             {
-                string sApi = $"/api/MakeReturnOrder/";
+                string sApi = $"/api/MakeReturnOrder/{string.Join("/", sObjectArray ?? new string[0])}";
                 var json = await client.GetStringAsync(sApi);
                 
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReturnOrderList>>(json); });
@@ -186,10 +186,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the current culture here. If that format contains
-                // '/', the date adds extra path segments, so the server must parse the same
-                // format.
-                string sApi = $"/api/MakeReturnOrder/{fromDate}/{toDate}/{sObject}";
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                string sApi = $"/api/MakeReturnOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}";
                 var json = await client.GetStringAsync(sApi);
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ReturnOrderList>>(json); });
             }
