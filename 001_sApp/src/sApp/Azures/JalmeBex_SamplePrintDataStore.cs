@@ -114,7 +114,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_SamplePrint> GetItemAsync(string[] sObjectArray)
         {
-            string sApi = $"/api/SamplePrint";
+            string sApi = $"/api/SamplePrint/{string.Join("/", sObjectArray)}";
             var json = await client.GetStringAsync(sApi);
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_SamplePrint>(json); });
         }
@@ -167,7 +167,7 @@ namespace sApp.Azures
         {
             try
             {
-                string sApi = $"/api/SamplePrint/";
+                string sApi = $"/api/SamplePrint/{string.Join("/", sObjectArray ?? new string[0])}";
                 var json = await client.GetStringAsync(sApi);
                 
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_SamplePrint>>(json); });
@@ -182,9 +182,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Both dates use the current culture's ToString. Separators in that text become
-                // extra path segments, so the client and server cultures must agree.
-                string sApi = $"/api/SamplePrint/{fromDate}/{toDate}/{sObject}";
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                string sApi = $"/api/SamplePrint/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}";
                 var json = await client.GetStringAsync(sApi);
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_SamplePrint>>(json); });
             }
