@@ -101,7 +101,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_Shop> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/Shop");
+            var json = await client.GetStringAsync("/api/Shop/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_Shop>(json); });
         }
 
@@ -143,7 +143,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Shop/");
+                var json = await client.GetStringAsync("/api/Shop/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Shop>>(json); });
             }
             catch { return null; }
@@ -153,9 +153,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the device's current culture, so the route segments
-                // depend on locale settings and may themselves contain '/' characters.
-                var json = await client.GetStringAsync($"/api/Shop/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/Shop/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Shop>>(json); });
             }
             catch { return null; }
