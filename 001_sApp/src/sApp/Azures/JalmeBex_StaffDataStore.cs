@@ -99,7 +99,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_Staff> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/Staff");
+            var json = await client.GetStringAsync("/api/Staff/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_Staff>(json); });
         }
 
@@ -141,7 +141,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Staff/");
+                var json = await client.GetStringAsync("/api/Staff/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Staff>>(json); });
             }
             catch { return null; }
@@ -151,9 +151,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Dates are formatted with the current culture, so the URL segments vary with
-                // device locale and may include extra '/' characters.
-                var json = await client.GetStringAsync($"/api/Staff/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/Staff/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Staff>>(json); });
             }
             catch { return null; }
