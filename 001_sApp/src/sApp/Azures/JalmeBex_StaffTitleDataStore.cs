@@ -100,7 +100,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_StaffTitle> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/StaffTitle");
+            var json = await client.GetStringAsync(sObjectArray == null ? "/api/StaffTitle" : "/api/StaffTitle/" + string.Join("/", sObjectArray));
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_StaffTitle>(json); });
         }
 
@@ -142,7 +142,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/StaffTitle/");
+                var json = await client.GetStringAsync("/api/StaffTitle/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_StaffTitle>>(json); });
             }
             catch { return null; }
@@ -152,9 +152,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Dates are formatted with the device's current culture, so the route depends on
-                // locale settings and may contain extra '/' separators.
-                var json = await client.GetStringAsync($"/api/StaffTitle/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/StaffTitle/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_StaffTitle>>(json); });
             }
             catch { return null; }
