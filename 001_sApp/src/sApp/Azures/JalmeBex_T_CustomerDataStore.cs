@@ -121,7 +121,7 @@ namespace sApp.Azures
 
 		public async Task<JalmeBex_T_Customer> GetItemAsync(string[] sObjectArray)
 		{
-			var json = await client.GetStringAsync($"/api/Customer");
+			var json = await client.GetStringAsync($"/api/Customer/" + string.Join("/", sObjectArray));
 			return await Task.Run(() =>
 			{
 				return JsonConvert.DeserializeObject<JalmeBex_T_Customer>(json);
@@ -184,7 +184,7 @@ namespace sApp.Azures
 		{
 			try
 			{
-				var json = await client.GetStringAsync($"/api/Customer/");
+				var json = await client.GetStringAsync($"/api/Customer/" + string.Join("/", sObjectArray));
 				return await Task.Run(() =>
 				{
 					return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Customer>>(json);
@@ -200,9 +200,8 @@ namespace sApp.Azures
 		{
 			try
 			{
-				// DateTime is formatted with the current culture. Date separators such as "/"
-				// therefore split each date into several path segments.
-				var json = await client.GetStringAsync($"/api/Customer/{fromDate}/{toDate}/{sObject}");
+				// Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+				var json = await client.GetStringAsync($"/api/Customer/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 				return await Task.Run(() =>
 				{
 					return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Customer>>(json);
