@@ -110,7 +110,7 @@ namespace sApp.Azures
 
         public async Task<JalmeBex_T_ServiceTicket> GetItemAsync(string[] sObjectArray)
         {
-            string sApi = $"/api/ServiceTicket";
+            string sApi = $"/api/ServiceTicket/{string.Join("/", sObjectArray ?? new string[0])}";
             var json = await client.GetStringAsync(sApi);
             return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_ServiceTicket>(json); });
         }
@@ -163,7 +163,7 @@ namespace sApp.Azures
         {
             try
             {
-                string sApi = $"/api/ServiceTicket/";
+                string sApi = $"/api/ServiceTicket/{string.Join("/", sObjectArray ?? new string[0])}";
                 var json = await client.GetStringAsync(sApi);
                 
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ServiceTicket>>(json); });
@@ -178,9 +178,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates are culture-formatted into the path. Slashes in that text split each
-                // date into several segments, which the server route must expect.
-                string sApi = $"/api/ServiceTicket/{fromDate}/{toDate}/{sObject}";
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                string sApi = $"/api/ServiceTicket/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}";
                 var json = await client.GetStringAsync(sApi);
                 return await Task.Run(() => { return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ServiceTicket>>(json); });
             }
