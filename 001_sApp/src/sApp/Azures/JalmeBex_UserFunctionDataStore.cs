@@ -111,11 +111,11 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The array is never used; the whole collection route is requested.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<JalmeBex_T_UserFunction> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/UserFunction");
+            var json = await client.GetStringAsync("/api/UserFunction/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_UserFunction>(json));
         }
 
@@ -171,7 +171,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/UserFunction/");
+                var json = await client.GetStringAsync("/api/UserFunction/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_UserFunction>>(json));
 
@@ -186,9 +186,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the current culture, so the segments depend on device
-                // settings and may hold "/" or ":" that split or break the route.
-                var json = await client.GetStringAsync($"/api/UserFunction/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/UserFunction/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_UserFunction>>(json));
 
