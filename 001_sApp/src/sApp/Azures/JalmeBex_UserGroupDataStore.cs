@@ -107,11 +107,11 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The array is ignored.
+        /// The array items are joined as path segments.
         /// </summary>
         public async Task<JalmeBex_T_UserGroup> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/UserGroup");
+            var json = await client.GetStringAsync("/api/UserGroup/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_UserGroup>(json));
         }
 
@@ -167,7 +167,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/UserGroup/");
+                var json = await client.GetStringAsync("/api/UserGroup/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_UserGroup>>(json));
 
@@ -182,9 +182,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Dates are written with the current culture, so "/" or ":" in them can change or
-                // break the route.
-                var json = await client.GetStringAsync($"/api/UserGroup/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/UserGroup/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_UserGroup>>(json));
 
