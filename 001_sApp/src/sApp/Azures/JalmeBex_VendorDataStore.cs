@@ -102,11 +102,11 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// sObjectArray is not used in the request.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<JalmeBex_T_Vendor> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/Vendor");
+            var json = await client.GetStringAsync("/api/Vendor/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Vendor>(json));
         }
 
@@ -162,7 +162,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Vendor/");
+                var json = await client.GetStringAsync("/api/Vendor/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Vendor>>(json));
 
@@ -177,8 +177,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Culture-formatted dates can add "/" or ":" to the route and shift or break it.
-                var json = await client.GetStringAsync($"/api/Vendor/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/Vendor/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Vendor>>(json));
 
