@@ -135,7 +135,7 @@ namespace sApp.Azures
         }
         public async Task<JalmeBex_T_Warehouse> GetItemAsync(string[] sObjectArray)
         {
-            string json = await client.GetStringAsync($"/api/Warehouse");
+            string json = await client.GetStringAsync($"/api/Warehouse/" + string.Join("/", sObjectArray));
             return await Task.Run(() =>
             {
                 return JsonConvert.DeserializeObject<JalmeBex_T_Warehouse>(json);
@@ -195,7 +195,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/Warehouse/");
+                string json = await client.GetStringAsync($"/api/Warehouse/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Warehouse>>(json);
@@ -210,9 +210,9 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates are written in the current culture's default format. Separators such
-                // as "/" in that text become extra path segments.
-                string json = await client.GetStringAsync($"/api/Warehouse/{fromDate}/{toDate}/{sObject}");
+                // The dates are written as dd-MM-yyyy HH:mm:ss, so each stays a single path
+                // segment.
+                string json = await client.GetStringAsync($"/api/Warehouse/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
                     return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Warehouse>>(json);
