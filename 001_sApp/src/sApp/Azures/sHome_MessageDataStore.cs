@@ -85,7 +85,7 @@ namespace sApp.Azures
 
         public async Task<Models.sHome_T_Message> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/Message");
+            var json = await client.GetStringAsync("/api/Message/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.sHome_T_Message>(json));
         }
@@ -136,7 +136,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Message/");
+                var json = await client.GetStringAsync("/api/Message/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.sHome_T_Message>>(json));
             }
@@ -150,7 +150,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/Message/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/Message/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.sHome_T_Message>>(json));
             }
