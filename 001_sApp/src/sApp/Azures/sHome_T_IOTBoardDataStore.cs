@@ -84,7 +84,7 @@ namespace sApp.Azures
 
         public async Task<Models.sHome_T_IOTBoard> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/IOTBoard");
+            var json = await client.GetStringAsync("/api/IOTBoard/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.sHome_T_IOTBoard>(json));
         }
@@ -135,7 +135,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/IOTBoard/");
+                var json = await client.GetStringAsync("/api/IOTBoard/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.sHome_T_IOTBoard>>(json));
             }
@@ -149,7 +149,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/IOTBoard/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/IOTBoard/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.sHome_T_IOTBoard>>(json));
             }
