@@ -86,7 +86,7 @@ namespace sApp.Azures
 
         public async Task<Models.sHome_T_User> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/User");
+            var json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.sHome_T_User>(json));
         }
@@ -137,7 +137,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/User/");
+                var json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.sHome_T_User>>(json));
             }
@@ -151,7 +151,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/User/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/User/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.sHome_T_User>>(json));
             }
