@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -29,7 +30,7 @@ namespace sApp.Azures
 
                 var content = new StringContent(serializedItem, Encoding.UTF8, "application/json");
 
-                var response = await client.PostAsync("/api/Customer", content);
+                var response = await client.PostAsync("api/Message", content);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -53,8 +54,9 @@ namespace sApp.Azures
             var serializedItem = JsonConvert.SerializeObject(item);
             var buffer = Encoding.UTF8.GetBytes(serializedItem);
             var byteContent = new ByteArrayContent(buffer);
+            byteContent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-            var response = await client.PutAsync($"api/User/{item.Id}", byteContent);
+            var response = await client.PutAsync($"api/Message/{item.Id}", byteContent);
             return response.IsSuccessStatusCode;
         }
 
@@ -63,17 +65,13 @@ namespace sApp.Azures
             if (string.IsNullOrEmpty(id.ToString()))
                 return false;
 
-            var response = await client.DeleteAsync($"api/User/{id}");
+            var response = await client.DeleteAsync($"api/Message/{id}");
             return response.IsSuccessStatusCode;
         }
 
         public async Task<sShop_T_Message> GetItemAsync(Guid id)
         {
-            var json = await client.GetStringAsync($"GetSaleUsers");
-            json = json.Replace("\"[", "[");
-            json = json.Replace("]\"", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
+            var json = await client.GetStringAsync($"api/Message/{id}");
             return await Task.Run(() => JsonConvert.DeserializeObject<sShop_T_Message>(json));
         }
 
