@@ -119,10 +119,10 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The array is not used. This always reads the collection root as one item.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sStore_T_ReceiveReturnQuantity> GetItemAsync(string[] sObjectArray) {
-            string json = await client.GetStringAsync("/api/ReceiveReturnQuantity");
+            string json = await client.GetStringAsync("/api/ReceiveReturnQuantity/" + string.Join("/", sObjectArray));
             return await Task.Run(() => {
                 return JsonConvert.DeserializeObject<sStore_T_ReceiveReturnQuantity>(json);
             });
@@ -167,11 +167,11 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The array is not used. This always reads the collection root with a trailing slash.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<sStore_T_ReceiveReturnQuantity>> GetItemsAsync(string[] sObjectArray) {
             try {
-                string json = await client.GetStringAsync("/api/ReceiveReturnQuantity/");
+                string json = await client.GetStringAsync("/api/ReceiveReturnQuantity/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => {
                     return JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveReturnQuantity>>(json);
                 });
@@ -181,12 +181,11 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The dates go into the path through default DateTime formatting. Their text therefore
-        /// follows the device's current culture.
+        /// The dates go into the path as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sStore_T_ReceiveReturnQuantity>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "") {
             try {
-                string json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/{fromDate}/{toDate}/{sObject}");
+                string json = await client.GetStringAsync($"/api/ReceiveReturnQuantity/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => {
                     return JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveReturnQuantity>>(json);
                 });
