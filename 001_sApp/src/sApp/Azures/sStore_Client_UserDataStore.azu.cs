@@ -113,10 +113,10 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The array argument is not used in the request.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sStore_T_User> GetItemAsync(string[] sObjectArray) {
-            string json = await client.GetStringAsync("/api/User");
+            string json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray));
             return await Task.Run(() => {
                 return JsonConvert.DeserializeObject<sStore_T_User>(json);
             });
@@ -161,7 +161,7 @@ namespace sApp.Azures {
 
         public async Task<IEnumerable<sStore_T_User>> GetItemsAsync(string[] sObjectArray) {
             try {
-                string json = await client.GetStringAsync("/api/User/");
+                string json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => {
                     return JsonConvert.DeserializeObject<IEnumerable<sStore_T_User>>(json);
                 });
@@ -171,12 +171,11 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The dates are formatted with the current culture's default DateTime pattern inside the
-        /// path.
+        /// The dates are formatted as dd-MM-yyyy HH:mm:ss inside the path.
         /// </summary>
         public async Task<IEnumerable<sStore_T_User>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "") {
             try {
-                string json = await client.GetStringAsync($"/api/User/{fromDate}/{toDate}/{sObject}");
+                string json = await client.GetStringAsync($"/api/User/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => {
                     return JsonConvert.DeserializeObject<IEnumerable<sStore_T_User>>(json);
                 });
