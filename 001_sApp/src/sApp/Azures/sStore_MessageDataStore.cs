@@ -122,9 +122,8 @@ namespace sApp.Azures
         }
         public async Task<sStore_T_Message> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is not used in the request, so every call fetches the whole
-            // collection.
-            var json = await client.GetStringAsync("/api/Message");
+            // The array elements become successive path segments, as in the three-part overload.
+            var json = await client.GetStringAsync("/api/Message/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => { return JsonConvert.DeserializeObject<sStore_T_Message>(json); });
         }
@@ -176,7 +175,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Message/");
+                var json = await client.GetStringAsync("/api/Message/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() =>
                 { return JsonConvert.DeserializeObject<IEnumerable<sStore_T_Message>>(json); });
@@ -190,9 +189,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Dates are formatted with the current culture, so the same dates produce
-                // different path segments on devices with different regional settings.
-                var json = await client.GetStringAsync($"/api/Message/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/Message/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() =>
                 { return JsonConvert.DeserializeObject<IEnumerable<sStore_T_Message>>(json); });
