@@ -121,8 +121,8 @@ namespace sApp.Azures
         }
         public async Task<sStore_T_Product> GetItemAsync(string[] sObjectArray)
         {
-            // The array is ignored, and the request always targets the collection root.
-            var json = await client.GetStringAsync("/api/Product");
+            // The array values become the route segments, in order.
+            var json = await client.GetStringAsync("/api/Product/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => { return JsonConvert.DeserializeObject<sStore_T_Product>(json); });
         }
@@ -173,7 +173,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Product/");
+                var json = await client.GetStringAsync("/api/Product/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() =>
                 { return JsonConvert.DeserializeObject<IEnumerable<sStore_T_Product>>(json); });
@@ -187,9 +187,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Interpolated DateTime values use the device culture, so route segments vary by
-                // locale and may contain spaces or slashes.
-                var json = await client.GetStringAsync($"/api/Product/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/Product/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() =>
                 { return JsonConvert.DeserializeObject<IEnumerable<sStore_T_Product>>(json); });
