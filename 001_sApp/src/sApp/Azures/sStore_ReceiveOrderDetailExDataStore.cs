@@ -130,8 +130,8 @@ namespace sApp.Azures
         }
         public async Task<sStore_T_ReceiveOrderDetailEx> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is not sent, so the whole collection is requested.
-            var json = await client.GetStringAsync("/api/ReceiveOrderDetailEx");
+            // The array items become the path segments of the request.
+            var json = await client.GetStringAsync("/api/ReceiveOrderDetailEx/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => { return JsonConvert.DeserializeObject<sStore_T_ReceiveOrderDetailEx>(json); });
         }
@@ -201,7 +201,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/ReceiveOrderDetailEx/");
+                var json = await client.GetStringAsync("/api/ReceiveOrderDetailEx/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() =>
                 { return JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveOrderDetailEx>>(json); });
@@ -215,9 +215,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is rendered with the current culture. Route values therefore depend on
-                // device locale, and separators in the date text can split segments.
-                var json = await client.GetStringAsync($"/api/ReceiveOrderDetailEx/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ReceiveOrderDetailEx/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() =>
                 { return JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveOrderDetailEx>>(json); });
