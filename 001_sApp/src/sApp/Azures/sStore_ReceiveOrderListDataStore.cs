@@ -118,9 +118,8 @@ namespace sApp.Azures
 
         public async Task<sStore_T_ReceiveOrderList> GetItemAsync(string[] sObjectArray)
         {
-            // The array argument is not used in the request; this always fetches the unfiltered
-            // route.
-            var response = await client.GetStringAsync($"/api/MakeReceiveOrder");
+            // The array entries become successive path segments, as in the three-string overload.
+            var response = await client.GetStringAsync($"/api/MakeReceiveOrder/" + string.Join("/", sObjectArray ?? new string[0]));
 
             string json = response;
             return await Task.Run(() => JsonConvert.DeserializeObject<sStore_T_ReceiveOrderList>(json));
@@ -177,9 +176,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The array is not used here either; this is the same request as the parameterless
-                // GetItemsAsync apart from the trailing slash.
-                var response = await client.GetStringAsync($"/api/MakeReceiveOrder/");
+                // The array entries become successive path segments, as in the three-string overload.
+                var response = await client.GetStringAsync($"/api/MakeReceiveOrder/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 string json = response;
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveOrderList>>(json));
@@ -194,10 +192,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the current culture, which can put slashes and spaces
-                // into the path, for example "1/2/2020 3:00:00 PM", splitting it into extra
-                // segments.
-                var response = await client.GetStringAsync($"/api/MakeReceiveOrder/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var response = await client.GetStringAsync($"/api/MakeReceiveOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 string json = response;
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveOrderList>>(json));
