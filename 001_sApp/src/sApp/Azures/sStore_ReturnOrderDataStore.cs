@@ -111,8 +111,8 @@ namespace sApp.Azures
 
         public async Task<sStore_T_ReturnOrder> GetItemAsync(string[] sObjectArray)
         {
-            // The array is not used in building the URL.
-            var response = await client.GetStringAsync($"/api/ReturnOrder");
+            // The array items become the path segments of the request.
+            var response = await client.GetStringAsync($"/api/ReturnOrder/" + string.Join("/", sObjectArray));
 
             string json = response;
             return await Task.Run(() => JsonConvert.DeserializeObject<sStore_T_ReturnOrder>(json));
@@ -168,8 +168,8 @@ namespace sApp.Azures
         {
             try
             {
-                // sObjectArray is ignored, so every call returns the whole list.
-                var response = await client.GetStringAsync($"/api/ReturnOrder/");
+                // The array items become the path segments of the request.
+                var response = await client.GetStringAsync($"/api/ReturnOrder/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 string json = response;
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReturnOrder>>(json));
@@ -184,8 +184,8 @@ namespace sApp.Azures
         {
             try
             {
-                // Culture-formatted dates can add slashes and spaces to the path.
-                var response = await client.GetStringAsync($"/api/ReturnOrder/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var response = await client.GetStringAsync($"/api/ReturnOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 string json = response;
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReturnOrder>>(json));
