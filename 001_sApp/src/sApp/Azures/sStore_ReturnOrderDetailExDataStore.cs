@@ -126,11 +126,11 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The array is not read; this always requests the collection root.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sStore_T_ReturnOrderDetailEx> GetItemAsync(String[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/ReturnOrderDetailEx");
+            var json = await client.GetStringAsync($"/api/ReturnOrderDetailEx/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<sStore_T_ReturnOrderDetailEx>(json));
         }
 
@@ -209,10 +209,8 @@ namespace sApp.Azures
         {
             try
             {
-                // DateTime is formatted with the current culture. The segment text therefore
-                // depends on device settings and can contain "/" or ":", which split or alter the
-                // route.
-                var json = await client.GetStringAsync($"/api/ReturnOrderDetailEx/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var json = await client.GetStringAsync($"/api/ReturnOrderDetailEx/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReturnOrderDetailEx>>(json));
             }
             catch
