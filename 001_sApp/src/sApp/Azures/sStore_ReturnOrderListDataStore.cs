@@ -109,11 +109,11 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The array argument is ignored, and the collection root is fetched.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sStore_T_ReturnOrderList> GetItemAsync(String[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/MakeReturnOrder");
+            var json = await client.GetStringAsync($"/api/MakeReturnOrder/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<sStore_T_ReturnOrderList>(json));
         }
 
@@ -172,14 +172,13 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// Dates use the current culture's ToString, so the path segments vary by device locale and
-        /// may contain "/" or ":".
+        /// Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sStore_T_ReturnOrderList>> GetItemsAsync(DateTime fromDate, DateTime toDate, String sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MakeReturnOrder/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/MakeReturnOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReturnOrderList>>(json));
             }
             catch
