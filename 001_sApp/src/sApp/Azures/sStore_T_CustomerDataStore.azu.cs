@@ -111,10 +111,10 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The array is ignored, so this reads /api/Customer.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sStore_T_Customer> GetItemAsync(string[] sObjectArray) {
-            string json = await client.GetStringAsync("/api/Customer");
+            string json = await client.GetStringAsync("/api/Customer/" + string.Join("/", sObjectArray));
             return await Task.Run(() => {
                 return JsonConvert.DeserializeObject<sStore_T_Customer>(json);
             });
@@ -159,7 +159,7 @@ namespace sApp.Azures {
 
         public async Task<IEnumerable<sStore_T_Customer>> GetItemsAsync(string[] sObjectArray) {
             try {
-                string json = await client.GetStringAsync("/api/Customer/");
+                string json = await client.GetStringAsync("/api/Customer/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => {
                     return JsonConvert.DeserializeObject<IEnumerable<sStore_T_Customer>>(json);
                 });
@@ -169,12 +169,11 @@ namespace sApp.Azures {
         }
 
         /// <summary>
-        /// The date text comes from default DateTime formatting and so depends on the current
-        /// culture.
+        /// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sStore_T_Customer>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "") {
             try {
-                string json = await client.GetStringAsync($"/api/Customer/{fromDate}/{toDate}/{sObject}");
+                string json = await client.GetStringAsync($"/api/Customer/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => {
                     return JsonConvert.DeserializeObject<IEnumerable<sStore_T_Customer>>(json);
                 });
