@@ -109,11 +109,11 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The array is unused, so this always reads the collection root.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sStore_TableArea> GetItemAsync(String[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/TableArea");
+            var json = await client.GetStringAsync($"/api/TableArea/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<sStore_TableArea>(json));
         }
 
@@ -172,14 +172,13 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// Culture-dependent date text goes into the route, so the URL can change with device
-        /// locale.
+        /// The dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sStore_TableArea>> GetItemsAsync(DateTime fromDate, DateTime toDate, String sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/TableArea/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/TableArea/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_TableArea>>(json));
             }
             catch
