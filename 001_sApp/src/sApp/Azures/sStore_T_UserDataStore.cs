@@ -135,7 +135,7 @@ namespace sApp.Azures
         public async Task<sStore_T_User> GetItemAsync(string[] sObjectArray)
         {
             
-                string json = await client.GetStringAsync("/api/User");
+                string json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray));
 
                 var result = await Task.Run(() =>
                 {
@@ -210,7 +210,7 @@ namespace sApp.Azures
 
             try
             {
-                string json = await client.GetStringAsync("/api/User/");
+                string json = await client.GetStringAsync("/api/User/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 var result = await Task.Run(() =>
                 {
@@ -232,7 +232,7 @@ namespace sApp.Azures
         {
             try
             {
-                string json = await client.GetStringAsync(string.Format("/api/User/{0}/{1}/{2}", fromDate, toDate, sObject));
+                string json = await client.GetStringAsync(string.Format("/api/User/{0}/{1}/{2}", fromDate.ToString("dd-MM-yyyy HH:mm:ss"), toDate.ToString("dd-MM-yyyy HH:mm:ss"), sObject));
 
                 var result = await Task.Run(() =>
                 {
