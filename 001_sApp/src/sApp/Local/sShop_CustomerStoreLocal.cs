@@ -60,10 +60,10 @@ namespace sApp.Local
 
         public Task<int> SaveItemAsync(sShop_T_Customer item)
         {
-            if (item.Id != null)
+            if (item.Id != null && item.Id != Guid.Empty)
                 return Database.UpdateAsync(item);
             else
-                return Database.UpdateAsync(item);
+                return Database.InsertAsync(item);
         }
 
         public Task<int> DeleteItemAsync(sShop_T_Customer item)
