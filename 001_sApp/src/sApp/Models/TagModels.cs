@@ -126,7 +126,7 @@ namespace sApp.Models
         public string LendDateEx { get { return _lenddateex; } set { if (SetProperty(ref _lenddateex, value)) { RaisePropertyChanged(nameof(LendDateEx)); } } }
 
         public DateTime? GetBackDate { get { return _getbackdate; } set { if (SetProperty(ref _getbackdate, value)) { RaisePropertyChanged(nameof(GetBackDate)); } } }
-        public string GetBackDateEx { get { return _getbackdateex; } set { if (SetProperty(ref _getbackdateex, value)) { RaisePropertyChanged(nameof(LendDateEx)); } } }
+        public string GetBackDateEx { get { return _getbackdateex; } set { if (SetProperty(ref _getbackdateex, value)) { RaisePropertyChanged(nameof(GetBackDateEx)); } } }
 
 
         public DateTime? OrgWarrantyStartDate { get { return _orgwarrantystartdate; } set { if (SetProperty(ref _orgwarrantystartdate, value)) { RaisePropertyChanged(nameof(OrgWarrantyStartDate)); } } }
