@@ -36,7 +36,7 @@ namespace sApp.Models
             {
                 if (SetProperty(ref _messageContent, value))
                 {
-                    RaisePropertyChanged(nameof(_messageContent));
+                    RaisePropertyChanged(nameof(MessageContent));
                 }
             }
         }
@@ -147,12 +147,12 @@ namespace sApp.Models
         public DateTimeOffset Timestamp { get; set; }
         /// <summary>
         /// JsonIgnore keeps MetaData out of Newtonsoft JSON because it is rebuilt from Action and
-        /// Timestamp. "hh" is a 12-hour clock with no AM/PM marker, so 14:05 and 02:05 both print
-        /// as "02:05". The time uses the timestamp's own offset and is not converted to local time.
+        /// Timestamp. "HH" is a 24-hour clock, so 14:05 and 02:05 print as "14:05" and
+        /// "02:05". The time uses the timestamp's own offset and is not converted to local time.
         /// A null Action gives a line starting " sent at".
         /// </summary>
         [Newtonsoft.Json.JsonIgnore]
-        public string MetaData => Action + " sent at " + Timestamp.ToString("hh:mm dd.MM.yyyy");
+        public string MetaData => Action + " sent at " + Timestamp.ToString("HH:mm dd.MM.yyyy");
     }
 
 
