@@ -132,9 +132,9 @@ namespace sApp.ViewModels
             var item = e as IStudy_EWordMeaning;
             if (await ((await EWordMeaningDataLocal.Instance).DeleteItemAsync(item)) > 0)
             {
-                // The item is removed only from the filtered list. It stays in
-                // OrgEWordMeaningItems, so the next search change shows the deleted word again.
+                // The item is removed from both the filtered list and OrgEWordMeaningItems.
                 EWordMeaningItems.Remove(item);
+                OrgEWordMeaningItems.Remove(item);
                 item = new IStudy_EWordMeaning();
             }
         });
@@ -156,11 +156,11 @@ namespace sApp.ViewModels
             });
         public ICommand SaveCommand => new Command(async e =>
         {
-            // A successful save is added to the visible list only, not to OrgEWordMeaningItems, so
-            // the next search hides it.
+            // A successful save is added to both the visible list and OrgEWordMeaningItems.
             if (await ((await EWordMeaningDataLocal.Instance).SaveItemAsync(EWordMeaningItem)) > 0)
             {
                 EWordMeaningItems.Add(EWordMeaningItem);
+                OrgEWordMeaningItems.Add(EWordMeaningItem);
                 // A fresh item replaces the saved one so that the next edit does not change the
                 // object already in the list.
                 EWordMeaningItem = new IStudy_EWordMeaning();
