@@ -380,14 +380,14 @@ namespace sApp.ViewModels
                     Item.IdBranch = Favorite.JalmeBexAppUserInfo.CurStore.IdBranch;
                     Item.IdOrg = Favorite.JalmeBexAppUserInfo.CurStore.IdOrg;
                     var result = await DataStore.AddItemAsync(Item);
-                    // Only a result with a non-empty Id counts as a successful insert. Note that
-                    // the new row goes into Items but not CurItems, so it drops out of the list on
-                    // the next search.
+                    // Only a result with a non-empty Id counts as a successful insert. The new row
+                    // goes into both Items and CurItems, so it stays in the list on the next search.
                     if (result.Id != new Guid())
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
 
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -427,6 +427,7 @@ namespace sApp.ViewModels
                 // The row is taken out of the list before the store delete runs. If the delete
                 // fails, the row stays hidden until the next load.
                 Items.Remove(SelectedItem);
+                CurItems.Remove(SelectedItem);
                 await DataStore.DeleteItemAsync(SelectedItem.Id);
 
 
