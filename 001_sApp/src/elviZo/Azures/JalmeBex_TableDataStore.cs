@@ -99,12 +99,12 @@ namespace elviZo.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Table>(json));
         }
         /// <summary>
-        /// The array argument is ignored and the whole collection path is requested.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<JalmeBex_T_Table> GetItemAsync(string[] sObjectArray)
         {
             // RETURN GET
-            string json = await client.GetStringAsync($"/api/Table");
+            string json = await client.GetStringAsync($"/api/Table/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_Table>(json));
         }
         public class ItemList
@@ -155,7 +155,7 @@ namespace elviZo.Azures
         {
             try
             {
-                string json = await client.GetStringAsync($"/api/Table/");
+                string json = await client.GetStringAsync($"/api/Table/{string.Join("/", sObjectArray ?? new string[0])}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Table>>(json));
             }
             catch
@@ -167,9 +167,9 @@ namespace elviZo.Azures
         {
             try
             {
-                // The DateTime values are turned into text with the current culture's format, so
-                // the URL depends on device settings.
-                string json = await client.GetStringAsync($"/api/Table/{fromDate}/{toDate}/{sObject}");
+                // The DateTime values are turned into text as dd-MM-yyyy HH:mm:ss, the backend's
+                // format, so each date stays one path segment.
+                string json = await client.GetStringAsync($"/api/Table/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Table>>(json));
             }
             catch
