@@ -109,11 +109,11 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaterialKind>(json));
         }
         /// <summary>
-        /// The array argument is ignored; the collection endpoint is read as a single record.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<JalmeBex_T_MaterialKind> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync($"/api/MaterialKind");
+            var json = await client.GetStringAsync($"/api/MaterialKind/" + string.Join("/", sObjectArray));
 
             return await Task.Run(() => JsonConvert.DeserializeObject<JalmeBex_T_MaterialKind>(json));
         }
@@ -163,13 +163,13 @@ namespace sApp.Azures
         }
 
         /// <summary>
-        /// The array argument does not change the request.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_MaterialKind>> GetItemsAsync(string[] sObjectArray)
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MaterialKind/");
+                var json = await client.GetStringAsync($"/api/MaterialKind/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaterialKind>>(json));
             }
@@ -181,14 +181,13 @@ namespace sApp.Azures
 
 
         /// <summary>
-        /// Dates use the current culture's ToString format, so separators in the text can alter the
-        /// path segments.
+        /// Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<JalmeBex_T_MaterialKind>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MaterialKind/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/MaterialKind/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaterialKind>>(json));
             }
