@@ -128,11 +128,11 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.JalmeBex_T_Promotion>(json));
         }
         /// <summary>
-        /// The array argument is not used; this always requests the bare collection route.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sApp.Models.JalmeBex_T_Promotion> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/Promotion");
+            var json = await client.GetStringAsync("/api/Promotion/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.JalmeBex_T_Promotion>(json));
         }
         /// <summary>
@@ -181,7 +181,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/Promotion/");
+                var json = await client.GetStringAsync("/api/Promotion/" + string.Join("/", sObjectArray ?? new string[0]));
                 var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
                 return temp;
             }
@@ -191,14 +191,13 @@ namespace sApp.Azures
             }
         }
         /// <summary>
-        /// Dates are formatted with the current culture, so the path text depends on device
-        /// settings, and separators such as "/" in a date add extra path segments.
+        /// Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sApp.Models.JalmeBex_T_Promotion>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/Promotion/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/Promotion/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
                 return temp;
             }
