@@ -128,11 +128,11 @@ namespace sApp.Azures
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.JalmeBex_T_PromotionDetail>(json));
         }
         /// <summary>
-        /// The array argument is ignored; the bare collection route is always requested.
+        /// The array items become the path segments of the request.
         /// </summary>
         public async Task<sApp.Models.JalmeBex_T_PromotionDetail> GetItemAsync(string[] sObjectArray)
         {
-            var json = await client.GetStringAsync("/api/PromotionDetail");
+            var json = await client.GetStringAsync("/api/PromotionDetail/" + string.Join("/", sObjectArray));
             return await Task.Run(() => JsonConvert.DeserializeObject<sApp.Models.JalmeBex_T_PromotionDetail>(json));
         }
         /// <summary>
@@ -182,7 +182,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync("/api/PromotionDetail/");
+                var json = await client.GetStringAsync("/api/PromotionDetail/" + string.Join("/", sObjectArray ?? new string[0]));
                 var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
                 return temp;
             }
@@ -192,14 +192,13 @@ namespace sApp.Azures
             }
         }
         /// <summary>
-        /// DateTime is formatted with the current culture, so the URL varies by device settings and
-        /// a "/" date separator splits the date into extra segments.
+        /// DateTime is sent as dd-MM-yyyy HH:mm:ss, so each date stays one path segment.
         /// </summary>
         public async Task<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>> GetItemsAsync(DateTime fromDate, DateTime toDate, string sObject = "")
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/PromotionDetail/{fromDate}/{toDate}/{sObject}");
+                var json = await client.GetStringAsync($"/api/PromotionDetail/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
                 return temp;
             }
