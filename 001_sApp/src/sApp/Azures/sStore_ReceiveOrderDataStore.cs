@@ -116,8 +116,8 @@ namespace sApp.Azures
 
         public async Task<sStore_T_ReceiveOrder> GetItemAsync(string[] sObjectArray)
         {
-            // sObjectArray does not affect the request.
-            var response = await client.GetStringAsync($"/api/ReceiveOrder");
+            // The array items become the path segments of the request.
+            var response = await client.GetStringAsync($"/api/ReceiveOrder/" + string.Join("/", sObjectArray));
 
             string json = response;
             return await Task.Run(() => JsonConvert.DeserializeObject<sStore_T_ReceiveOrder>(json));
@@ -173,9 +173,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The array argument is ignored; the request matches the parameterless list call
-                // apart from the trailing slash.
-                var response = await client.GetStringAsync($"/api/ReceiveOrder/");
+                // The array items become the path segments of the request.
+                var response = await client.GetStringAsync($"/api/ReceiveOrder/{string.Join("/", sObjectArray ?? new string[0])}");
 
                 string json = response;
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveOrder>>(json));
@@ -190,9 +189,8 @@ namespace sApp.Azures
         {
             try
             {
-                // The dates use culture-dependent formatting, so their slashes and spaces can
-                // break the route into unexpected segments.
-                var response = await client.GetStringAsync($"/api/ReceiveOrder/{fromDate}/{toDate}/{sObject}");
+                // Dates are sent as dd-MM-yyyy HH:mm:ss, so each stays one path segment.
+                var response = await client.GetStringAsync($"/api/ReceiveOrder/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
 
                 string json = response;
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReceiveOrder>>(json));
