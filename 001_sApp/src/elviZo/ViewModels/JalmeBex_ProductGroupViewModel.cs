@@ -283,12 +283,13 @@ namespace elviZo.ViewModels
                     Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                     JalmeBex_T_ProductGroup result = await DataStore.AddItemAsync(Item);
                     // The page is closed only when the store returns a group with an assigned Id.
-                    // The new group is added to Items but not to CurItems, so it is dropped as
-                    // soon as the search text changes.
+                    // The new group is added to Items and CurItems, so it stays when the search
+                    // text changes.
                     if (result.Id != default(Guid))
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -320,11 +321,10 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The group leaves the list before the store delete runs, and it is not put back
-                // if the delete fails. CurItems still holds it, so it reappears on the next
-                // search.
+                // The group leaves Items and CurItems only after the store delete succeeds.
+                if (!await DataStore.DeleteItemAsync(SelectedItem.Id)) return;
                 Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                CurItems.Remove(SelectedItem);
             }
             catch (Exception ex)
             {
