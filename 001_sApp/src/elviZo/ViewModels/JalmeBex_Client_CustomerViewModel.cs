@@ -273,10 +273,9 @@ namespace elviZo.ViewModels
                 {
                     try
                     {
-                        // The item is removed locally before the store delete. If the delete
-                        // fails, it stays gone from the list but remains in the store.
+                        // The item is removed locally only after the store delete succeeds.
+                        if (!await DataStore.DeleteItemAsync(SelectedItem.Id)) return;
                         Items.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception)
                     {
