@@ -1057,10 +1057,9 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The row is removed from the screen before the store call. A failed delete is
-                // swallowed, and the row stays gone from the screen.
+                // The row is removed from the screen only after the store delete succeeds.
+                if (!await DataStore.DeleteItemAsync(SelectedItem.Id)) return;
                 Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
             }
             catch (Exception ex)
             {
