@@ -323,12 +323,12 @@ namespace elviZo.ViewModels
                     Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                     var result = await DataStore.AddItemAsync(Item);
                     // A returned item with a non-empty Id counts as a successful add. It is
-                    // appended to the end of Items without re-sorting, and CurItems is not
-                    // touched.
+                    // appended to the end of Items and CurItems without re-sorting.
                     if (result.Id != new Guid())
                     {
                         await App.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else if (await DataStore.UpdateItemAsync(Item))
@@ -357,10 +357,12 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The row leaves Items before the store delete runs. If the delete fails, the
-                // exception is swallowed and the row is not put back.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The row leaves Items and CurItems only when the store delete succeeds.
+                if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                {
+                    CurItems.Remove(SelectedItem);
+                    Items.Remove(SelectedItem);
+                }
             }
             catch (Exception)
             {
