@@ -275,12 +275,12 @@ namespace elviZo.ViewModels
                     Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                     var result = await DataStore.AddItemAsync(Item);
                     // The role is listed only when the store returns a non-empty Id; it is
-                    // appended unsorted and not added to CurItems, so a search hides it until
-                    // reload.
+                    // appended unsorted to Items and CurItems.
                     if (result.Id != Guid.Empty)
                     {
                         await App.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        CurItems.Add(result);
                     }
                 }
                 else
@@ -311,10 +311,12 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // Removed from the list before the store delete, so a failed delete still hides it
-                // until the next load.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // Removed from Items and CurItems only when the store delete succeeds.
+                if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                {
+                    CurItems.Remove(SelectedItem);
+                    Items.Remove(SelectedItem);
+                }
             }
             catch (Exception ex)
             {
