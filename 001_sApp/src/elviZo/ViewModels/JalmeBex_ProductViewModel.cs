@@ -1429,10 +1429,9 @@ namespace elviZo.ViewModels
         {
             try
             {
-                // The row is removed locally before the store delete, and it stays removed whether
-                // or not the delete succeeds.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The row is removed locally only when the store delete succeeds.
+                if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                    Items.Remove(SelectedItem);
             }
             catch (Exception)
             {
