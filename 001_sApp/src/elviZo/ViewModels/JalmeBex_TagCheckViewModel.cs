@@ -938,9 +938,9 @@ namespace elviZo.ViewModels
                     else if (action.Equals("Đóng")) return;
 
                     if (_mediaFile == null) return;
-                    // The upload result is not checked, so a failed upload leaves the row's image
-                    // unchanged without a message.
-                    await UploadPartImage(_mediaFile.GetStream());
+                    // A failed upload leaves the row's image unchanged and is reported.
+                    if (await UploadPartImage(_mediaFile.GetStream()) != 0)
+                        await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
                     
 
                 }
@@ -996,7 +996,8 @@ namespace elviZo.ViewModels
 
                     // Null when the camera or picker is cancelled.
                     if (_mediaFile == null) return;
-                    await UploadMaterialImage(_mediaFile.GetStream());
+                    if (await UploadMaterialImage(_mediaFile.GetStream()) != 0)
+                        await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Không lưu được ảnh", "Đóng");
                     
                 }
                 catch { IsBusy = false; }
@@ -1447,7 +1448,7 @@ namespace elviZo.ViewModels
                     SelectedItem = new JalmeBex_T_Tag();
 
                     // Emptying the static read set lets the same physical tags be read again.
-                    tagListDict.Clear();
+                    lock (tagListDict) { tagListDict.Clear(); }
                     CurItems = new ObservableCollection<JalmeBex_T_Tag>();
                     // With the list just emptied, this is always 0.
                     ProductRowHeight = CurItems.Count * 68;
@@ -1463,7 +1464,7 @@ namespace elviZo.ViewModels
                 try
                 {
                     // Same reset as ClearTagForAsignCommand, but the current SelectedItem is kept.
-                    tagListDict.Clear();
+                    lock (tagListDict) { tagListDict.Clear(); }
                     CurItems = new ObservableCollection<JalmeBex_T_Tag>();
                     ProductRowHeight = CurItems.Count * 68;
                 }
@@ -1685,7 +1686,9 @@ namespace elviZo.ViewModels
                             // thread. A tag read again before that queued work runs is queued
                             // twice. The second Dictionary.Add then throws, and the empty catch
                             // absorbs it before the item is added a second time.
-                            if (!tagListDict.ContainsKey(tagid))
+                            bool seen;
+                            lock (tagListDict) { seen = tagListDict.ContainsKey(tagid); }
+                            if (!seen)
                             {
                                 UpdateList(tagid, aryTags[index].TagSeenCount);
                             }
@@ -1720,7 +1723,7 @@ namespace elviZo.ViewModels
                         var item = await DataStore.GetItemAsync(tag);
                         item.Tag = tag;
 
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         InputItems.Add(item);
 
                         // Each row is 68 high, e.g. 5 items give 340.
@@ -1731,7 +1734,7 @@ namespace elviZo.ViewModels
                         var item = await DataStore.GetItemAsync(tag);
                         item.Tag = tag;
 
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         StoreMoveItems.Add(item);
 
                         ProductRowHeight = CurItems.Count * 68;
@@ -1741,7 +1744,7 @@ namespace elviZo.ViewModels
                         var item = await DataStore.GetItemAsync(tag);
                         item.Tag = tag;
 
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         LendItems.Add(item);
 
                         ProductRowHeight = CurItems.Count * 68;
@@ -1751,7 +1754,7 @@ namespace elviZo.ViewModels
                         var item = await DataStore.GetItemAsync(tag);
                         item.Tag = tag;
 
-                        tagListDict.Add(tag, tagSeenCount);
+                        lock (tagListDict) { tagListDict.Add(tag, tagSeenCount); }
                         CurItems.Add(item);
 
                         ProductRowHeight = CurItems.Count * 68;
