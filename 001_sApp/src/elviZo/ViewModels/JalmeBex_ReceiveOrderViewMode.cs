@@ -45,16 +45,15 @@ namespace elviZo.ViewModels
             _isEditLoaded = false;
             // Tạo ra giá trị mặc định cho biến ngày
             var bDate_1 = System.DateTime.Now;
-            // Subtracting (Day - 1) days gives the first day of the current month while keeping
-            // the current time of day. For example, on the 17th at 10:30, 16 days are subtracted,
-            // which gives the 1st at 10:30. The field is written directly, so the property
-            // setter's midnight truncation does not apply here.
-            _fromDate = bDate_1.AddDays(-System.DateTime.Now.Day + 1);  // Ngày đầu tiên của tháng
+            // Subtracting (Day - 1) days gives the first day of the current month, taken at
+            // midnight. For example, on the 17th at 10:30, 16 days are subtracted, which gives the
+            // 1st at 00:00, as the property setter's midnight truncation would.
+            _fromDate = bDate_1.AddDays(-System.DateTime.Now.Day + 1).Date;  // Ngày đầu tiên của tháng
             var bDate_2 = System.DateTime.Now;
             // Adding (DaysInMonth - Day) days gives the last day of the month. For example, on the
-            // 17th of a 30-day month, 13 days are added, which gives the 30th. Like FromDate, this
-            // keeps the current time of day because it bypasses the setter.
-            _toDate = bDate_2.AddDays(System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) - System.DateTime.Now.Day);  // Ngày cuối tháng
+            // 17th of a 30-day month, 13 days are added, which gives the 30th, taken at 23:59:59
+            // so the whole day is in the range.
+            _toDate = bDate_2.Date.AddDays(System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) - System.DateTime.Now.Day).Add(new TimeSpan(23, 59, 59));  // Ngày cuối tháng
 
 
             // Tạo ra giá trị mặc định
