@@ -173,14 +173,14 @@ namespace elviZo.ViewModels
                     await DataStore.UpdateItemAsync(SelectedItem);
                 }
 
-                // Only reached when the save did not throw; on failure the page stays open with no
-                // message.
+                // Only reached when the save did not throw; on failure the page stays open and
+                // the user is told the save failed.
                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
             }
             catch (Exception)
             {
-
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Lỗi", "Lưu người dùng không thành công.", "Đồng ý");
             }
         });
 
