@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace elviZo.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JalmeBex_DashboardTechnicalView : ContentPage
 	{
 	}
