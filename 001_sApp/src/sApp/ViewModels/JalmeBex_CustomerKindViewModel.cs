@@ -340,12 +340,13 @@ namespace sApp.ViewModels
                             Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                             JalmeBex_T_CustomerKind result = await DataStore.AddItemAsync(Item);
                             // The edit page is closed only when the store hands back an assigned
-                            // Id. The new kind goes to Items only, not CurItems, and is not
+                            // Id. The new kind goes to both Items and CurItems, and is not
                             // re-sorted.
                             if (result.Id != default)
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -388,8 +389,9 @@ namespace sApp.ViewModels
                     {
                         // The record is removed from the screen before the store delete finishes.
                         // A failed delete is swallowed, so the kind disappears locally but stays
-                        // stored. CurItems still holds it, so it returns on the next search.
+                        // stored. It leaves CurItems too, so the next search does not bring it back.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception)
