@@ -379,6 +379,7 @@ namespace sApp.ViewModels
                 // The customer is removed from the visible list before the store call. If the
                 // delete fails, the row stays hidden until the next load.
                 Items.Remove(SelectedItem);
+                OrgItems.Remove(SelectedItem);
                 await DataStore.DeleteItemAsync(SelectedItem.Id);
             }
             catch (Exception ex)
