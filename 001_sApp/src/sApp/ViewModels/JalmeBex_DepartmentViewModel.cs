@@ -375,12 +375,13 @@ namespace sApp.ViewModels
                             Item.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
                             JalmeBex_T_Department result = await DataStore.AddItemAsync(Item);
                             // The page is closed and the row is added only when the store returns
-                            // a real Id. Because the row goes onto Items and not CurItems, it will
-                            // not show up in a later search until the next load.
+                            // a real Id. The row goes onto both Items and CurItems, so a later
+                            // search still finds it.
                             if (result.Id != System.Guid.Empty)
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -422,6 +423,7 @@ namespace sApp.ViewModels
                         // delete fails, the error is swallowed, so the row stays hidden until the
                         // next load.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (System.Exception)
