@@ -392,9 +392,9 @@ namespace sApp.ViewModels
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
                                 // The new phase is appended at the end, not in sorted order, and
-                                // it is not added to CurItems, so a later search will not find it
-                                // until the next load.
+                                // it is added to CurItems too, so a later search finds it.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -435,6 +435,7 @@ namespace sApp.ViewModels
                         // The row is removed locally before the store delete. If the delete fails,
                         // the row stays hidden until the next load.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception)
