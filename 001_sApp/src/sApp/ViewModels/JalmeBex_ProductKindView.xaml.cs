@@ -359,11 +359,11 @@ namespace sApp.ViewModels
                             if (result.Id != new Guid())
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
-                                // The new category is appended to the end of Items without
-                                // re-sorting, and it is not added to CurItems. It therefore
-                                // appears last and drops out after the next search until the data
-                                // is reloaded.
+                                // The new category is appended to the end of Items and CurItems
+                                // without re-sorting, so it appears last and stays after the next
+                                // search.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
 
                         }
@@ -408,8 +408,9 @@ namespace sApp.ViewModels
                     {
                         // The item is removed from the screen before the store delete is awaited.
                         // If the delete fails, the error is swallowed and the category is already
-                        // gone from Items.
+                        // gone from Items and CurItems.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception) { }
