@@ -576,10 +576,10 @@ namespace sApp.ViewModels
                             if (result.Id != default(Guid))
                             {
                                 await App.Current.MainPage.Navigation.PopAsync();
-                                // Added after the pop, at the end of Items and not in name order.
-                                // OrgItems does not get the new part, so it is not found by search
-                                // until the next load.
+                                // Added after the pop, at the end of Items and OrgItems and not in
+                                // name order, so search finds it.
                                 Items.Add(result);
+                                OrgItems.Add(result);
                             }
                         }
                         else
@@ -681,6 +681,7 @@ namespace sApp.ViewModels
                         // delete is not checked. If the delete fails, the part is still stored but
                         // no longer shown until the next load.
                         Items.Remove(SelectedItem);
+                        OrgItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception ex) { }
