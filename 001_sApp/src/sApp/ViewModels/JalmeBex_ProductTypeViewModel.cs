@@ -275,9 +275,10 @@ namespace sApp.ViewModels
                     if (add.Id != 0)
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
-                        // The new row is appended to Items only, so it is not in sorted order and
-                        // does not show in search results until the next load refreshes CurItems.
+                        // The new row is appended to Items and CurItems, so it is not in sorted
+                        // order but does show in search results.
                         Items.Add(add);
+                        CurItems.Add(add);
                     }
                 }
                 else
@@ -310,11 +311,14 @@ namespace sApp.ViewModels
                 {
                     var yesOrNo = await UniversalDataService.ShowAlertAsync("Xác nhận", "Bạn có chắc chắn muốn xoá chủng loại / chi nhánh đang chọn?", "Đúng", "Hủy");
                     if (!yesOrNo) return;
-                    // SelectedItem is removed only after the store confirms the delete. CurItems
-                    // still holds it until the next load.
+                    // SelectedItem is removed from Items and CurItems only after the store
+                    // confirms the delete.
                     var delete = await DataStore.DeleteItemAsync(SelectedItem.Id);
                     if (delete)
+                    {
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
+                    }
                 }
                 catch (Exception ex) { }
             });
