@@ -483,6 +483,7 @@ namespace sApp.ViewModels
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
                                 Items.Add(result);
+                                OrgItems.Add(result);
                             }
 
                         }
@@ -527,6 +528,7 @@ namespace sApp.ViewModels
                         // The item is removed from the list before the server delete runs, and the
                         // response is not checked.
                         Items.Remove(this.SelectedItem);
+                        OrgItems.Remove(this.SelectedItem);
                         var resp = await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception ex)
