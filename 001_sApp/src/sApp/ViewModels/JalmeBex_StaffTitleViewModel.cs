@@ -291,9 +291,7 @@ namespace sApp.ViewModels
                         // rebind through the property change rather than watch the old collection.
                         Items = new ObservableCollection<JalmeBex_T_StaffTitle>(Items.OrderBy(s => s.Name).ToList());
                         // CurItems is the unfiltered copy that SearchText filters from. It is a
-                        // separate collection, so later Add/Remove calls on Items do not reach it,
-                        // and a search after adding or deleting works on the list as it was at
-                        // load.
+                        // separate collection, so adding and deleting update it beside Items.
                         CurItems = new ObservableCollection<JalmeBex_T_StaffTitle>(Items);
                     }
                     catch (Exception)
@@ -392,9 +390,10 @@ namespace sApp.ViewModels
                             if (result.Id != new Guid())
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
-                                // The new title goes to the end of Items without re-sorting, and
-                                // it is not added to CurItems.
+                                // The new title goes to the end of Items and CurItems without
+                                // re-sorting.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -437,6 +436,7 @@ namespace sApp.ViewModels
                         // The entry is taken off the screen before the store delete runs, and the
                         // result of the delete is not checked.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception ex)
