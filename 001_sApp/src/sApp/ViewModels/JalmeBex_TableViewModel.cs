@@ -1034,6 +1034,7 @@ namespace sApp.ViewModels
                   // The table is removed from the screen list before the server delete, and the
                   // result of the delete is not checked.
                   Items.Remove(SelectedItem);
+                  OrgItems.Remove(SelectedItem);
                   await DataStore.DeleteItemAsync(SelectedItem.Id);
               }
               catch (Exception ex)
@@ -1064,6 +1065,7 @@ namespace sApp.ViewModels
                     {
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        OrgItems.Add(result);
                     }
                 }
                 else
