@@ -256,10 +256,10 @@ namespace sApp.ViewModels
                             if (result.Id != Guid.Empty)
                             {
                                 await Application.Current.MainPage.Navigation.PopAsync();
-                                // The new group goes to the end of Items unsorted and is not added
-                                // to CurItems, so it disappears once search text changes until the
-                                // next load.
+                                // The new group goes to the end of Items and CurItems unsorted,
+                                // so it stays when the search text changes.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -300,6 +300,7 @@ namespace sApp.ViewModels
                         // The group leaves the list before the store call, so a failed delete
                         // still hides it until the next load.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception ex) { }
