@@ -223,9 +223,10 @@ namespace sApp.ViewModels
                     try
                     {
                         // Removed from the visible list first; if the store delete then fails, the
-                        // row stays hidden until the next load. CurItems is not touched, so a
-                        // later search can show it again.
+                        // row stays hidden until the next load. It leaves CurItems too, so a
+                        // later search does not show it again.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception){ }
@@ -258,9 +259,10 @@ namespace sApp.ViewModels
                             if (result.Id != Guid.Empty)
                             {
                                 await App.Current.MainPage.Navigation.PopAsync();
-                                // Only Items gets the new vendor, not CurItems, so a later search
-                                // drops it until the next load.
+                                // Items and CurItems both get the new vendor, so a later search
+                                // keeps it.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
