@@ -275,9 +275,10 @@ namespace sApp.ViewModels
                             if (result.Id != Guid.Empty)
                             {
                                 await App.Current.MainPage.Navigation.PopAsync();
-                                // Only Items gets the new location, not CurItems, so a later
-                                // search drops it until the next load.
+                                // Items and CurItems both get the new location, so a later
+                                // search keeps it.
                                 Items.Add(result);
+                                CurItems.Add(result);
                             }
                         }
                         else
@@ -313,8 +314,9 @@ namespace sApp.ViewModels
                     try
                     {
                         // Removed from the visible list before the store delete; a failed delete
-                        // leaves the row hidden until the next load, and CurItems still holds it.
+                        // leaves the row hidden until the next load. It leaves CurItems too.
                         Items.Remove(SelectedItem);
+                        CurItems.Remove(SelectedItem);
                         await DataStore.DeleteItemAsync(SelectedItem.Id);
                     }
                     catch (Exception) { }
