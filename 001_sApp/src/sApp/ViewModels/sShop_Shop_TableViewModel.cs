@@ -362,6 +362,7 @@ namespace sApp.ViewModels
                     if (data != null)
                     {
                         Items.Add(data);
+                        CurItems.Add(data);
                         // The page is popped only when the store returns a non-null item, so a
                         // failed add keeps the editor open.
                         await Application.Current.MainPage.Navigation.PopAsync();
@@ -395,12 +396,13 @@ namespace sApp.ViewModels
 
             try
             {
-                // The row is removed from Items only when the store reports success. The removal
-                // goes by reference, so SelectedItem has to be the instance held in Items.
+                // The row is removed from Items and CurItems only when the store reports success. The
+                // removal goes by reference, so SelectedItem has to be the instance held in Items.
                 var deletedItem = await DataStore.DeleteItemAsync(SelectedItem.Id);
                 if (deletedItem == true)
                 {
                     Items.Remove(SelectedItem);
+                    CurItems.Remove(SelectedItem);
                 }
             }
             catch (Exception)
