@@ -20,11 +20,11 @@ namespace sApp.Models
         public string Action { get; set; }
         public DateTimeOffset Timestamp { get; set; }
         /// <summary>
-        /// MetaData is computed and excluded from JSON. "hh" is a 12-hour clock with no AM/PM
-        /// marker, so an action at 14:05 and one at 02:05 both show "02:05".
+        /// MetaData is computed and excluded from JSON. "HH" is a 24-hour clock, so an action at
+        /// 14:05 shows "14:05" and one at 02:05 shows "02:05".
         /// </summary>
         [JsonIgnore]
-        public string MetaData => $"{Action} sent at {Timestamp.ToString("hh:mm dd.MM.yyyy")}";
+        public string MetaData => $"{Action} sent at {Timestamp.ToString("HH:mm dd.MM.yyyy")}";
         #endregion public properties
     }
 }
