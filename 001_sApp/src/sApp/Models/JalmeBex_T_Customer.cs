@@ -314,10 +314,7 @@ namespace sApp.Models
             {
                 if (SetProperty(ref _contactnamea, value))
                 {
-                    // The notification here names the backing field rather than ContactNameA, so a
-                    // binding on ContactNameA receives only the notification that SetProperty
-                    // itself raises.
-                    RaisePropertyChanged("_contactnamea");
+                    RaisePropertyChanged("ContactNameA");
                 }
             }
         }
