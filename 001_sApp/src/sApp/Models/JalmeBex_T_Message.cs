@@ -65,7 +65,7 @@ namespace sApp.Models
             {
                 if (SetProperty(ref _messageContent, value))
                 {
-                    RaisePropertyChanged("_messageContent");
+                    RaisePropertyChanged("MessageContent");
                 }
             }
         }
