@@ -34,7 +34,7 @@ namespace sApp.Models
             {
                 if (SetProperty(ref _messageContent, value))
                 {
-                    RaisePropertyChanged(nameof( _messageContent));
+                    RaisePropertyChanged(nameof( MessageContent));
                 }
             }
         }
