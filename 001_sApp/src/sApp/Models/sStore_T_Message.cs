@@ -36,10 +36,7 @@ namespace sApp.Models{
        public string MessageContent{
            get{return _messageContent;}
            set{
-               // The second notification here uses the field name "_messageContent", not the
-               // property name, so bindings to MessageContent rely only on the one SetProperty
-               // sends.
-               if (SetProperty(ref _messageContent, value)) {RaisePropertyChanged("_messageContent");}
+               if (SetProperty(ref _messageContent, value)) {RaisePropertyChanged("MessageContent");}
            }
        }
        
