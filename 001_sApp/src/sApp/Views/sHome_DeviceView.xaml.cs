@@ -21,11 +21,12 @@ namespace sApp.Views
         {
             NavigationPage.SetHasNavigationBar(this, true);
             InitializeComponent();
+            _wifiService = DependencyService.Get<IWifiConnector>();
 
             this.BindingContext = new sHome_LoginViewModel();
         }
 
-        public async void ConnectTCP(string address, int port)
+        public async System.Threading.Tasks.Task ConnectTCP(string address, int port)
         {
             try
             {
@@ -69,14 +70,13 @@ namespace sApp.Views
                 while (length > 0)
                 {
                     int to_read = Math.Min(block_size, length);
-                    // Each read is capped at the bytes already buffered, so to_read can drop to
-                    // zero while the message is still incomplete.
-                    if (client.Available < to_read)
+                    // Each read is capped at the bytes already buffered; with none buffered it
+                    // waits for the next bytes.
+                    if (client.Available > 0 && client.Available < to_read)
                         to_read = client.Available;
                     int read = ns.Read(block, 0, to_read);
-                    // A zero-byte read counts as end of stream only when bytes were requested,
-                    // because to_read may be zero.
-                    if (read == 0 && to_read > 0)
+                    // A zero-byte read is the end of the stream before the message is complete.
+                    if (read == 0)
                         throw new EndOfStreamException();
                     data.Write(block, 0, read);
                     length -= read;
@@ -84,7 +84,7 @@ namespace sApp.Views
                 return data.ToArray();
             }
         }
-        public void Connect()
+        public async void Connect()
         {
             try
             {
@@ -94,7 +94,7 @@ namespace sApp.Views
                 bool isConnected = _wifiService.IsWifiConnected(ssid);
                 if (isConnected)
                 {
-                    ConnectTCP("192.168.4.22", 47);
+                    await ConnectTCP("192.168.4.22", 47);
                     SendData("alo");
                 }
                 else
