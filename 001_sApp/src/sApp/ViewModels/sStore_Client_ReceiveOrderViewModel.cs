@@ -401,8 +401,8 @@ namespace sApp.ViewModels
 
 
         /// <summary>
-        /// Same load as the print data, but it also switches the title to edit mode and fills the
-        /// edit customer and totals.
+        /// Same load as the print data plus product id and price; it also switches the title to
+        /// edit mode and fills the edit customer and totals.
         /// </summary>
         public ICommand LoadEditDataCommand =>
             new Command(async e =>
@@ -429,6 +429,8 @@ namespace sApp.ViewModels
                         dt.Name = item.Name;
                         dt.Quantity = item.Quantity;
                         dt.Unit = item.Unit;
+                        dt.IdProduct = item.IdProduct;
+                        dt.PriceIn = item.PriceIn;
                         DetailItems.Add(dt);
                     }
                     // CustomerForEdit must already be non-null and SelectedItem.IdProductOwner
