@@ -60,7 +60,7 @@ namespace sApp.Local
 
         public Task<int> SaveItemAsync(sShop_T_Customer item)
         {
-            if (item.Id != null && item.Id != Guid.Empty)
+            if (item.Id != Guid.Empty)
                 return Database.UpdateAsync(item);
             else
                 return Database.InsertAsync(item);
