@@ -465,16 +465,21 @@ namespace sApp.ViewModels
                     {
                         // The page title decides between insert and update, so this text must
                         // match the title the page was opened with exactly.
+                        bool saved;
                         if (PageTitle == "Thêm người dùng")
-                            await DataStore.AddItemAsync(SelectedItem);
+                            saved = await DataStore.AddItemAsync(SelectedItem) != null;
                         else
-                            await DataStore.UpdateItemAsync(SelectedItem);
-                        // The page is popped only after a save succeeds; on failure the exception
-                        // is swallowed and the page stays open.
-                        await Application.Current.MainPage.Navigation.PopAsync();
+                            saved = await DataStore.UpdateItemAsync(SelectedItem);
+                        // The page is popped only after a save succeeds; on failure an alert is
+                        // shown and the page stays open.
+                        if (saved)
+                            await Application.Current.MainPage.Navigation.PopAsync();
+                        else
+                            await Application.Current.MainPage.DisplayAlert("Lỗi", "Không lưu được dữ liệu.", "OK");
                     }
                     catch (Exception)
                     {
+                        await Application.Current.MainPage.DisplayAlert("Lỗi", "Không lưu được dữ liệu.", "OK");
                     }
                 });
             }
