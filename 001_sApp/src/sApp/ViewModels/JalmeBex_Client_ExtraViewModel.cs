@@ -157,10 +157,15 @@ namespace sApp.ViewModels
                         scanner.Title = "Xác nhận giao hàng";
                         await Application.Current.MainPage.Navigation.PushAsync(scanner);
 
-                        // OnScanResult can fire more than once per read; each call pops a page and
-                        // pushes a confirm page with the scanned text.
+                        // OnScanResult can fire more than once per read; only the first call pops the
+                        // scanner page and pushes a confirm page with the scanned text.
+                        bool handled = false;
                         scanner.OnScanResult += (result) =>
                         {
+                            if (handled)
+                                return;
+                            handled = true;
+                            scanner.IsScanning = false;
 
                             // Marshal our actions back onto the UI thread.
                             Device.BeginInvokeOnMainThread(async () =>
