@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Globalization;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
@@ -292,10 +293,10 @@ namespace sApp.ViewModels
                     // The custom format "00:00:00" has no DateTime specifiers, so it is copied as
                     // literal text. The value is rebuilt at midnight of the same day, and the
                     // parse reads the "dd-MM-yyyy" text using the current culture.
-                    _fromDate = DateTime.Parse(
+                    _fromDate = DateTime.ParseExact(
                                 _fromDate.ToString("dd-MM-yyyy")
                                 + " " +
-                                _fromDate.ToString("00:00:00"));
+                                _fromDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
                     // The field is replaced after SetProperty has run, so this notification makes
                     // bindings read the truncated value.
                     RaisePropertyChanged(nameof(FromDate));
@@ -312,10 +313,10 @@ namespace sApp.ViewModels
                 {
                     // This is the same rebuild as FromDate, so ToDate also becomes midnight at the
                     // start of its day.
-                    _toDate = DateTime.Parse(
+                    _toDate = DateTime.ParseExact(
                                 _toDate.ToString("dd-MM-yyyy")
                                 + " " +
-                                _toDate.ToString("00:00:00"));
+                                _toDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
                     RaisePropertyChanged(nameof(ToDate));
                 }
             }
@@ -432,6 +433,7 @@ namespace sApp.ViewModels
                     if (p.IdShop == JalmeBexAppUserInfo.CurStore.Id)
                     {
                         var item = new JalmeBex_T_ReturnOrderDetailEx();
+                        item.Amount = p.Amount;
                         item.Code = p.Code;
                         item.Name = p.Name;
                         item.PriceOut = p.PriceOut;
@@ -447,11 +449,9 @@ namespace sApp.ViewModels
                 }
                 TotalQuantityEx = UString.ConvertToVNNumber(
                     DetailItems.Sum(x => x.Quantity).ToString(), 0);
-                // The total is the averaged price times the summed quantity, not the sum of
-                // Amount. For example, 2 at 10 plus 1 at 40 averages to 25, and 25 × 3 = 75, while
-                // the Amount sum is 60.
+                // The total is the sum of the row amounts.
                 TotalAmountEx = UString.ConvertToVNNumber(
-                    DetailItems.Sum(x => x.PriceOut * x.Quantity).ToString(), 0);
+                    DetailItems.Sum(x => x.Amount).ToString(), 0);
             }
             catch (Exception)
             {
@@ -500,6 +500,7 @@ namespace sApp.ViewModels
                     if (p.IdShop == JalmeBexAppUserInfo.CurStore.Id)
                     {
                         var item = new JalmeBex_T_ReturnOrderDetailEx();
+                        item.Amount = p.Amount;
                         item.Code = p.Code;
                         item.Name = p.Name;
                         item.PriceOut = p.PriceOut;
@@ -516,10 +517,9 @@ namespace sApp.ViewModels
 
                 TotalQuantityEx = UString.ConvertToVNNumber(
                    DetailItems.Sum(x => x.Quantity).ToString(), 0);
-                // This uses the same average-times-quantity total as the return report, so it can
-                // differ from the sum of the row amounts whenever prices vary within a product.
+                // This uses the same sum-of-row-amounts total as the return report.
                 TotalAmountEx = UString.ConvertToVNNumber(
-                    DetailItems.Sum(x => x.PriceOut * x.Quantity).ToString(), 0);
+                    DetailItems.Sum(x => x.Amount).ToString(), 0);
             }
             catch (Exception)
             {
@@ -1111,6 +1111,10 @@ namespace sApp.ViewModels
                 {
                     IsBusy = false;
                 }
+            }
+            else if (action.Equals("Xóa danh sách"))
+            {
+                this.DetailItems.Clear();
             }
         });
 
