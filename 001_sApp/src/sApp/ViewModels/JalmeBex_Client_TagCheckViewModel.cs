@@ -454,19 +454,24 @@ namespace sApp.ViewModels
                 IsBusy = true;
 
                 string sQR = string.Empty;
+                bool scanHandled = false;
                 var scanner = new ZXingScannerPage();
                 scanner.Title = "Quét tra cứu sản phẩm";
 
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
 
-                // The handler is attached after the page is pushed, and it runs once for each
-                // result the scanner reports.
+                // The handler is attached after the page is pushed, and only the first result
+                // the scanner reports is handled.
                 scanner.OnScanResult += (result) =>
                 {
+                    scanner.IsScanning = false;
                     // Scan results are moved onto the main thread because this code navigates and
                     // replaces bound collections.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        if (scanHandled)
+                            return;
+                        scanHandled = true;
                         sQR = result.Text;
 
                         // The scanner page is popped before the lookup, so the page underneath
@@ -898,7 +903,7 @@ namespace sApp.ViewModels
 
                 IsBusy = true;
 
-                SelectedProductPartOnKind = e as JalmeBex_T_ProductPartOnKind;
+                SelectedProductMaterialOnKind = e as JalmeBex_T_ProductMaterialOnKind;
 
                 await CrossMedia.Current.Initialize();
 
@@ -1082,13 +1087,13 @@ namespace sApp.ViewModels
                 {
                     await DataStore.UpdateItemAsync(SelectedItem);
 
-                    // Loaded rows whose part code appears in the edited list are deleted before
+                    // Loaded rows of this tag whose part code appears in the edited list are deleted before
                     // every listed part is re-added, so a part is not stored twice. Rows whose
                     // code is no longer listed stay in the store.
                     foreach (JalmeBex_T_ProductPartOnTag item in ProductPartOnTagItems)
                     {
                         IEnumerable<JalmeBex_T_ProductPartOnKind> pmkz = ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode);
-                        if (pmkz.Any())
+                        if (item.Tag == SelectedItem.Tag && pmkz.Any())
                         {
                             await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                         }
@@ -1153,11 +1158,12 @@ namespace sApp.ViewModels
 
                 await DataStore.UpdateItemAsync(SelectedItem);
 
-                // Every loaded row is deleted before the current lists are re-added, so repeated
-                // saves do not duplicate rows.
+                // Every loaded part row of this tag and every loaded material row is deleted before
+                // the current lists are re-added, so repeated saves do not duplicate rows.
                 foreach (JalmeBex_T_ProductPartOnTag item in ProductPartOnTagItems)
                 {
-                    await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
+                    if (item.Tag == SelectedItem.Tag)
+                        await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                 }
                 foreach (JalmeBex_T_ProductMaterialOnTag item in ProductMaterialOnTagItems)
                 {
@@ -1210,7 +1216,7 @@ namespace sApp.ViewModels
         });
 
         /// <summary>
-        /// Builds one receive order whose lines come from CurItems, one unit per tag, stamped with
+        /// Builds one receive order whose lines come from InputItems, one unit per tag, stamped with
         /// the current store and user.
         /// </summary>
         public ICommand SaveStockInputCommand => new Command(async (e) =>
@@ -1222,7 +1228,7 @@ namespace sApp.ViewModels
                 receiveOrderList.ReceiveOrderDetailList = new List<JalmeBex_T_ReceiveOrderDetailEx>();
 
                 string sTag = "";
-                foreach (JalmeBex_T_Tag item0 in CurItems)
+                foreach (JalmeBex_T_Tag item0 in InputItems)
                 {
                     sTag = item0.Tag;
 
