@@ -468,6 +468,7 @@ namespace sApp.ViewModels
             }
             catch (Exception ex)
             {
+                _toastService.ShortAlert("Lưu khách hàng không thành công: " + ex.Message);
 
             }
         });
