@@ -1584,6 +1584,11 @@ namespace sApp.ViewModels
                         {
                             return;
                         }
+                        if (!scanner.IsScanning)
+                        {
+                            return;
+                        }
+                        scanner.IsScanning = false;
                         await Application.Current.MainPage.Navigation.PopAsync();
 
                         JalmeBex_T_Tag tagItem = await DataStoreTag.GetItemAsync(sQR);
@@ -1637,6 +1642,11 @@ namespace sApp.ViewModels
                             return;
                         }
 
+                        if (!scanner.IsScanning)
+                        {
+                            return;
+                        }
+                        scanner.IsScanning = false;
                         await Application.Current.MainPage.Navigation.PopAsync();
 
                         JalmeBex_T_Tag tagItem = await DataStoreTag.GetItemAsync(sQR);
@@ -1873,7 +1883,7 @@ namespace sApp.ViewModels
                {
                    return;
                }
-               ErrorFixDetailItems.Remove(SelectedErrorFixDetail);
+               ErrorFixDetailItems.Remove(item);
            }
            catch (Exception)
            {
