@@ -35,10 +35,10 @@ namespace sApp.ViewModels
             {
                 explodeIndex = value;
                 // The previous slice is reset before the new one is marked, so at most one slice
-                // of ErrorOnKinds is shown exploded at a time. Both indexes must lie within
-                // ErrorOnKinds, or the indexer throws. previousExplodeIndex keeps pointing into
-                // the old list after ErrorOnKinds is replaced.
-                if ((previousExplodeIndex != -1) && ErrorOnKinds != null && ErrorOnKinds.Count > 0)
+                // of ErrorOnKinds is shown exploded at a time. explodeIndex must lie within
+                // ErrorOnKinds, or the indexer throws. previousExplodeIndex may point past a
+                // shorter list after ErrorOnKinds is replaced, so it is checked against Count.
+                if ((previousExplodeIndex != -1) && ErrorOnKinds != null && ErrorOnKinds.Count > 0 && previousExplodeIndex < ErrorOnKinds.Count)
                 {
                     ErrorOnKinds[previousExplodeIndex].IsExploded = false;
                     ErrorOnKinds[previousExplodeIndex].LegendBackgroundColor = Color.Transparent;
@@ -49,9 +49,9 @@ namespace sApp.ViewModels
                 if (explodeIndex != -1 && ErrorOnKinds != null && ErrorOnKinds.Count > 0)
                 {
                     ErrorOnKinds[explodeIndex].IsExploded = true;
-                    // The legend highlight uses the slice's own pie color at 40% alpha. This
-                    // relies on explodeIndex also lying within the 27 colors GetPieColors returns.
-                    ErrorOnKinds[explodeIndex].LegendBackgroundColor = GetPieColors()[explodeIndex].MultiplyAlpha(0.4);
+                    // The legend highlight uses the slice's own pie color at 40% alpha. The index
+                    // wraps around the 27 colors GetPieColors returns when there are more slices.
+                    ErrorOnKinds[explodeIndex].LegendBackgroundColor = GetPieColors()[explodeIndex % GetPieColors().Count].MultiplyAlpha(0.4);
                 }
 
                 // This is remembered even when it is -1, so the next set knows there is nothing to
@@ -444,14 +444,13 @@ namespace sApp.ViewModels
 
                 IEnumerable<JalmeBex_T_TopSale> itemsTopSale = await DataStoreTopSale.GetItemsAsync();
 
-                // The ten rows with the highest Amount are picked before grouping. A product split
-                // over several rows outside the top ten is not counted. Amount.Value throws if the
+                // Rows are grouped per product first, and the ten products with the highest
+                // summed Amount are kept. Amount.Value throws if the
                 // sum is null, but Sum over nullable values skips nulls and returns 0 for all-null
                 // groups.
                 var grouped = itemsTopSale
                     .Where(s => s.IdShop == JalmeBexAppUserInfo.CurStore.Id)
                     .OrderByDescending(s => s.Amount)
-                    .Take(10)
                     .GroupBy(p => new { p.Code, p.Name })
                     .Select(s => new
                     {
@@ -459,7 +458,8 @@ namespace sApp.ViewModels
                         s.Key.Name,
                         Amount = s.Sum(m => m.Amount).Value
                     })
-                    .OrderByDescending(s => s.Amount);
+                    .OrderByDescending(s => s.Amount)
+                    .Take(10);
 
                 TopSaleItems = new ObservableCollection<JalmeBex_T_TopSale>();
                 foreach (var s in grouped)
