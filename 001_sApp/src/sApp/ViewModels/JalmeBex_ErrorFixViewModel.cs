@@ -2961,6 +2961,7 @@ namespace sApp.ViewModels
 
                         var scanner = new ZXingScannerPage();
                         scanner.Title = "Quét tiếp nhận lỗi";
+                        var scanHandled = false;
                         await Application.Current.MainPage.Navigation.PushAsync(scanner);
 
                         // The handler is attached after the scanner page has been pushed. It runs
@@ -2976,6 +2977,9 @@ namespace sApp.ViewModels
                                 // ignored. The scanner page stays open so the user can try another
                                 // code.
                                 if (sQR.Length != 20) return;
+
+                                if (scanHandled) return;
+                                scanHandled = true;
 
                                 // The scanner page is popped only once a code of the accepted
                                 // length arrives. The tag lookup and the copy into SelectedItem
@@ -3039,6 +3043,7 @@ namespace sApp.ViewModels
 
                         var scanner = new ZXingScannerPage();
                         scanner.Title = "Quét xử lý lỗi";
+                        var scanHandled = false;
                         await Application.Current.MainPage.Navigation.PushAsync(scanner);
 
                         scanner.OnScanResult += (result) =>
@@ -3046,6 +3051,9 @@ namespace sApp.ViewModels
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 sQR = result.Text;
+
+                                if (scanHandled) return;
+                                scanHandled = true;
 
                                 await Application.Current.MainPage.Navigation.PopAsync();
 
@@ -3467,7 +3475,7 @@ namespace sApp.ViewModels
                         {
                             // The step is removed only from the local list. Stored steps stay in
                             // the store.
-                            ErrorFixDetailItems.Remove(SelectedErrorFixDetail);
+                            ErrorFixDetailItems.Remove(e as JalmeBex_T_ErrorFixDetail);
                         }
                         catch(Exception)
                         {
