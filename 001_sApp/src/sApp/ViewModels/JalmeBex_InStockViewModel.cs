@@ -180,14 +180,15 @@ namespace sApp.ViewModels
                             TotalQuantityEx = UString.ConvertToVNNumber(totalQuantity.ToString());
 
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
                             IsBusy = false;
+                            await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", ex.Message, "Đóng");
                         }
                         finally
                         {
                             // Clearing IsBusy in finally lets the next load run even after a
-                            // failure; any exception is dropped with no message to the user.
+                            // failure; any exception is shown to the user by the catch above.
                             IsBusy = false;
                         }
                     });
