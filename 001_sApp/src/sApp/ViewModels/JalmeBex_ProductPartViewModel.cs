@@ -618,9 +618,9 @@ namespace sApp.ViewModels
                     {
                         foreach (var item in Items)
                         {
-                            // IsSelected is nullable. Value throws when it was never set, and the
-                            // empty catch then stops the whole sync partway.
-                            if (item.IsSelected.Value == true)
+                            // IsSelected is nullable. A part whose flag was never set counts as
+                            // not selected.
+                            if (item.IsSelected == true)
                             {
                                 var x = new JalmeBex_T_ProductPartOnKind();
                                 x.IdShop = JalmeBexAppUserInfo.CurStore.Id;
