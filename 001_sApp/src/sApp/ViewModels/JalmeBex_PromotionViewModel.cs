@@ -601,9 +601,9 @@ namespace sApp.ViewModels
                             promotionlist.PromotionDetails = new List<JalmeBex_T_PromotionDetail>();
                             foreach (var item in PromotionDetails)
                             {
-                                var promotiondetail = new JalmeBex_T_PromotionDetail();
-                                // Each detail is stamped with the current store's ids. No other
-                                // field of the source item is copied.
+                                var promotiondetail = item;
+                                // Each detail is stamped with the current store's ids. Its other
+                                // fields are kept as chosen.
                                 promotiondetail.IdShop = JalmeBexAppUserInfo.CurStore.Id;
                                 promotiondetail.IdBranch = JalmeBexAppUserInfo.CurStore.IdBranch;
                                 promotiondetail.IdOrg = JalmeBexAppUserInfo.CurStore.IdOrg;
