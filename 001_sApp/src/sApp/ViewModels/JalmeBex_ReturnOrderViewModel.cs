@@ -160,15 +160,24 @@ namespace sApp.ViewModels
             get => _searchText;
             set
             {
+                var wasSearching = !string.IsNullOrEmpty(_searchText);
                 if (SetProperty(ref _searchText, value))
                 {
                     RaisePropertyChanged("SearchText");
                     try
                     {
-                        // Clearing the text takes a snapshot of the current cart. The snapshot
-                        // becomes the source that later searches filter from.
+                        // Clearing the text restores the full cart after a search and takes a
+                        // snapshot of it. The snapshot becomes the source that later searches
+                        // filter from.
                         if (_searchText == string.Empty)
+                        {
+                            if (wasSearching)
+                            {
+                                CartProducts = new ObservableCollection<JalmeBex_T_Product>(OrgCartProducts);
+                                AddCartQuantity = UString.ConvertToVNNumber(CartProducts.Sum(x => x.Quantity).ToString());
+                            }
                             OrgCartProducts = new ObservableCollection<JalmeBex_T_Product>(CartProducts);
+                        }
                         else
                         {
                             // The match is case-insensitive through ToUpper on both sides. The
@@ -458,8 +467,7 @@ namespace sApp.ViewModels
                 if (SetProperty(ref _fromDate, value))
                 {
                     // ignore time
-                    _fromDate = DateTime.Parse(_fromDate.ToString("dd-MM-yyyy") + " " +
-                                               _fromDate.ToString("00:00:00"));
+                    _fromDate = _fromDate.Date;
 
                     RaisePropertyChanged("FromDate");
                 }
@@ -474,8 +482,7 @@ namespace sApp.ViewModels
                 if (SetProperty(ref _toDate, value))
                 {
                     // ignore time
-                    _toDate = DateTime.Parse(_toDate.ToString("dd-MM-yyyy") + " " +
-                                             _toDate.ToString("00:00:00"));
+                    _toDate = _toDate.Date;
                     RaisePropertyChanged("ToDate");
                 }
             }
@@ -751,6 +758,7 @@ namespace sApp.ViewModels
                         if (item.IdShop == JalmeBexAppUserInfo.CurStore.Id)
                         {
                             var detailItem = new JalmeBex_T_ReturnOrderDetailEx();
+                            detailItem.Amount = item.Amount;
                             detailItem.Code = item.Code;
                             detailItem.Name = item.Name;
                             detailItem.PriceOut = item.PriceOut;
@@ -770,11 +778,9 @@ namespace sApp.ViewModels
                     TotalQuantityEx = UString.ConvertToVNNumber(DetailItems.Sum(x =>
                         x.Quantity).ToString());
 
-                    // The total is average price times summed quantity. With the example above
-                    // that gives 15 × 4 = 60, which can differ from the summed Amount of 70 shown
-                    // per line.
+                    // The total sums the line amounts, so it matches the Amount shown per line.
                     TotalAmountEx = UString.ConvertToVNNumber(DetailItems.Sum(x =>
-                        x.PriceOut * x.Quantity).ToString());
+                        x.Amount).ToString());
                 }
                 catch (Exception exception)
                 {
@@ -821,6 +827,7 @@ namespace sApp.ViewModels
                         if (item.IdShop == JalmeBexAppUserInfo.CurStore.Id)
                         {
                             var detailItem = new JalmeBex_T_ReturnOrderDetailEx();
+                            detailItem.Amount = item.Amount;
                             detailItem.Code = item.Code;
                             detailItem.Name = item.Name;
                             detailItem.PriceOut = item.PriceOut;
@@ -841,7 +848,7 @@ namespace sApp.ViewModels
                         x.Quantity).ToString());
 
                     TotalAmountEx = UString.ConvertToVNNumber(DetailItems.Sum(x =>
-                        x.PriceOut * x.Quantity).ToString());
+                        x.Amount).ToString());
                 }
                 catch (Exception exception)
                 {
