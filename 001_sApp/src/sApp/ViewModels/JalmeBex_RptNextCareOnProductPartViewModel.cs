@@ -36,12 +36,12 @@ namespace sApp.ViewModels
         public JalmeBex_RptNextCareOnProductPartViewModel()
         {
             previousExplodeIndex = -1;
-            // Moves today back to day 1 of the month, keeping the current time of day; e.g. on the
+            // Moves today back to day 1 of the month, at midnight; e.g. on the
             // 17th, AddDays(-16) gives the 1st.
-            _fromDate = DateTime.Now.AddDays(-DateTime.Now.Day + 1);
+            _fromDate = DateTime.Today.AddDays(-DateTime.Today.Day + 1);
             // Moves today forward to the month's last day; e.g. on 17 April, 30 - 17 = 13 days
-            // ahead gives the 30th, still at the current time.
-            _toDate = DateTime.Now.AddDays(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) - DateTime.Now.Day);
+            // ahead gives the 30th, at 23:59:59.
+            _toDate = DateTime.Today.AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - DateTime.Today.Day).Add(new TimeSpan(23, 59, 59));
             Tags = new ObservableCollection<JalmeBex_T_Tag>();
 
             _toastService = DependencyService.Get<IToastService>();
@@ -142,7 +142,7 @@ namespace sApp.ViewModels
                     // Runs only after SetProperty has stored the value and reported the change, so
                     // the midnight rewrite is not compared again and the getter shows it only
                     // after this second notification.
-                    _fromDate = DateTime.Parse(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"));
+                    _fromDate = _fromDate.Date;
                     RaisePropertyChanged(nameof(FromDate));
                 }
             }
@@ -157,7 +157,7 @@ namespace sApp.ViewModels
                 {
                     // Pushes the bound to 23:59:59 so items due at any time on the last day still
                     // pass the <= test.
-                    _toDate = DateTime.Parse(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("23:59:59"));
+                    _toDate = _toDate.Date.Add(new TimeSpan(23, 59, 59));
                     RaisePropertyChanged(nameof(ToDate));
                 }
             }
