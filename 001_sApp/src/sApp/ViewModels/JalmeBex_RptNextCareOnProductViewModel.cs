@@ -36,11 +36,10 @@ namespace sApp.ViewModels
         public JalmeBex_RptNextCareOnProductViewModel()
         {
             previousExplodeIndex = -1;
-            // First day of the current month at the current time of day; see the FromDate setter
-            // for the midnight rewrite.
-            _fromDate = DateTime.Now.AddDays(-DateTime.Now.Day + 1);
+            // First day of the current month at midnight, matching the FromDate setter.
+            _fromDate = DateTime.Now.Date.AddDays(-DateTime.Now.Day + 1);
             // Last day of the current month; e.g. 28 February minus day 10 gives 18 days ahead.
-            _toDate = DateTime.Now.AddDays(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) - DateTime.Now.Day);
+            _toDate = DateTime.Now.Date.AddDays(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) - DateTime.Now.Day).AddHours(23).AddMinutes(59).AddSeconds(59);
             Tags = new ObservableCollection<JalmeBex_T_Tag>();
 
             _toastService = DependencyService.Get<IToastService>();
@@ -133,7 +132,7 @@ namespace sApp.ViewModels
                 {
                     // Cuts the lower bound to midnight so items due earlier on the first day are
                     // not dropped.
-                    _fromDate = DateTime.Parse(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"));
+                    _fromDate = _fromDate.Date;
                     RaisePropertyChanged(nameof(FromDate));
                 }
             }
@@ -147,7 +146,7 @@ namespace sApp.ViewModels
                 if (SetProperty(ref _toDate, value))
                 {
                     // Extends the upper bound to 23:59:59 so the whole last day counts.
-                    _toDate = DateTime.Parse(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("23:59:59"));
+                    _toDate = _toDate.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                     RaisePropertyChanged(nameof(ToDate));
                 }
             }
