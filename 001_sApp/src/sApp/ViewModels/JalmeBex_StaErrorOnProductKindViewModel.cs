@@ -34,13 +34,13 @@ namespace sApp.ViewModels
             previousExplodeIndex = -1;
 
 
-            // Both range ends are set on the fields directly, so they skip the setters and keep
-            // the current time of day. For example, on the 17th, 16 days are subtracted to reach
+            // Both range ends are set on the fields directly, so they skip the setters and set
+            // the time of day here. For example, on the 17th, 16 days are subtracted to reach
             // the 1st.
-            _fromDate = DateTime.Now.AddDays(-DateTime.Now.Day + 1);
+            _fromDate = DateTime.Now.Date.AddDays(-DateTime.Now.Day + 1);
             // On the 17th of a 30-day month, 13 days are added to reach the 30th, which is the
             // last day of the month.
-            _toDate = DateTime.Now.AddDays(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) - DateTime.Now.Day);
+            _toDate = DateTime.Now.Date.AddDays(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) - DateTime.Now.Day).AddHours(23).AddMinutes(59).AddSeconds(59);
 
             ErrorOnProductKinds = new ObservableCollection<JalmeBex_T_InStock>();
 
@@ -51,8 +51,8 @@ namespace sApp.ViewModels
         {
             if (colors == null)
             {
-                // A slice's index is also its index here, so the legend tint for a selected slice
-                // comes from the same position in this list.
+                // A slice's index, wrapped by the list length, is also its index here, so the legend
+                // tint for a selected slice comes from the same position in this list.
                 colors = new List<Color>(28)
                    {
                        Color.FromRgba(29, 200, 175, 255),
@@ -94,8 +94,8 @@ namespace sApp.ViewModels
             }
             set
             {
-                // The value must be -1 or a valid index into both ErrorOnProductKinds and the
-                // colour list. Any other value throws when the slice is marked below.
+                // The value must be -1 or a valid index into ErrorOnProductKinds. Any other value
+                // throws when the slice is marked below.
                 this.explodeIndex = value;
                 //Reset the exploded postion of oldnindex values
                 if (this.previousExplodeIndex != -1 && ErrorOnProductKinds != null && ErrorOnProductKinds.Count > this.previousExplodeIndex)
@@ -111,7 +111,7 @@ namespace sApp.ViewModels
                     this.ErrorOnProductKinds[this.explodeIndex].IsExploded = true;
                     // MultiplyAlpha(0.4) turns an opaque colour's alpha of 1.0 into 0.4, so the
                     // legend entry is tinted with a faded shade of its slice.
-                    this.ErrorOnProductKinds[this.explodeIndex].LegendBackgroundColor = this.GetPieColors()[this.explodeIndex].MultiplyAlpha(0.4);
+                    this.ErrorOnProductKinds[this.explodeIndex].LegendBackgroundColor = this.GetPieColors()[this.explodeIndex % this.GetPieColors().Count].MultiplyAlpha(0.4);
                 }
 
                 //Assign current exploded index to the previous explode index
@@ -160,7 +160,7 @@ namespace sApp.ViewModels
                 {
                     // The time part is forced to midnight so records from any time on the first
                     // day pass the >= filter.
-                    _fromDate = DateTime.Parse(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"));
+                    _fromDate = _fromDate.Date;
                     RaisePropertyChanged(nameof(FromDate));
                 }
             }
@@ -174,7 +174,7 @@ namespace sApp.ViewModels
                 {
                     // The time part is forced to 23:59:59 so records from any time on the last day
                     // pass the <= filter.
-                    _toDate = DateTime.Parse(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("23:59:59"));
+                    _toDate = _toDate.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                     RaisePropertyChanged(nameof(ToDate));
                 }
             }
