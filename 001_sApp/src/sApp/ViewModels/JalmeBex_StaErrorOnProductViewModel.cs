@@ -34,13 +34,13 @@ namespace sApp.ViewModels
             previousExplodeIndex = -1;
 
 
-            // Both range ends are set on the fields directly, so they skip the setters and keep
-            // the current time of day. For example, on the 17th, 16 days are subtracted to reach
+            // Both range ends are set on the fields directly, so they skip the setters and get
+            // their whole-day times here. For example, on the 17th, 16 days are subtracted to reach
             // the 1st.
-            _fromDate = DateTime.Now.AddDays(-DateTime.Now.Day + 1);
+            _fromDate = DateTime.Today.AddDays(-DateTime.Today.Day + 1);
             // On the 17th of a 31-day month, 14 days are added to reach the 31st, which is the
             // last day of the month.
-            _toDate = DateTime.Now.AddDays(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) - DateTime.Now.Day);
+            _toDate = DateTime.Today.AddDays(DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - DateTime.Today.Day).AddHours(23).AddMinutes(59).AddSeconds(59);
 
             ErrorOnProducts = new ObservableCollection<JalmeBex_T_InStock>();
 
@@ -54,8 +54,8 @@ namespace sApp.ViewModels
         {
             if (colors == null)
             {
-                // A slice's index is also its index here, so the legend tint for a selected slice
-                // comes from the same position in this list.
+                // A slice's index, wrapped to the list length, is also its index here, so the legend
+                // tint for a selected slice comes from the same position in this list.
                 colors = new List<Color>(28)
                    {
                        Color.FromRgba(29, 200, 175, 255),
@@ -97,8 +97,8 @@ namespace sApp.ViewModels
             }
             set
             {
-                // The value must be -1 or a valid index into both ErrorOnProducts and the colour
-                // list. Any other value throws when the slice is marked below.
+                // The value must be -1 or a valid index into ErrorOnProducts. Any other value
+                // throws when the slice is marked below.
                 this.explodeIndex = value;
                 //Reset the exploded postion of oldnindex values
                 if (this.previousExplodeIndex != -1 && ErrorOnProducts != null && ErrorOnProducts.Count > this.previousExplodeIndex)
@@ -114,7 +114,7 @@ namespace sApp.ViewModels
                     this.ErrorOnProducts[this.explodeIndex].IsExploded = true;
                     // MultiplyAlpha(0.4) turns an opaque colour's alpha of 1.0 into 0.4, so the
                     // legend entry is tinted with a faded shade of its slice.
-                    this.ErrorOnProducts[this.explodeIndex].LegendBackgroundColor = this.GetPieColors()[this.explodeIndex].MultiplyAlpha(0.4);
+                    this.ErrorOnProducts[this.explodeIndex].LegendBackgroundColor = this.GetPieColors()[this.explodeIndex % this.GetPieColors().Count].MultiplyAlpha(0.4);
                 }
 
                 //Assign current exploded index to the previous explode index
@@ -163,7 +163,7 @@ namespace sApp.ViewModels
                 {
                     // The time part is forced to midnight so records from any time on the first
                     // day pass the >= filter.
-                    _fromDate = DateTime.Parse(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"));
+                    _fromDate = _fromDate.Date;
                     RaisePropertyChanged(nameof(FromDate));
                 }
             }
@@ -177,7 +177,7 @@ namespace sApp.ViewModels
                 {
                     // The time part is forced to 23:59:59 so records from any time on the last day
                     // pass the <= filter.
-                    _toDate = DateTime.Parse(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("23:59:59"));
+                    _toDate = _toDate.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                     RaisePropertyChanged(nameof(ToDate));
                 }
             }
