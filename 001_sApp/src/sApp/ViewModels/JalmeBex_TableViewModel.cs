@@ -186,9 +186,14 @@ namespace sApp.ViewModels
                     RaisePropertyChanged(nameof(SearchText));
                     try
                     {
-                        // An empty or null search returns early and leaves the last filtered lists
-                        // in place. They are not reset to OrgItems.
-                        if (_searchText == string.Empty || _searchText == null) return;
+                        // An empty or null search resets both lists to OrgItems and returns early.
+                        if (_searchText == string.Empty || _searchText == null)
+                        {
+                            Items = new ObservableCollection<JalmeBex_T_Table>(OrgItems);
+                            ChoosenItems = new ObservableCollection<JalmeBex_T_Table>(OrgItems);
+                            TotalQuantity = UString.ConvertToVNNumber(Items.Count().ToString(), 0);
+                            return;
+                        }
                         // The match is case-insensitive via ToUpper and looks for the search text
                         // anywhere in Name. It needs OrgItems to be loaded and every Name to be
                         // non-null; otherwise the exception is swallowed.
@@ -280,6 +285,11 @@ namespace sApp.ViewModels
             // The popups are closed first, then the order on SelectedItem is fetched by its table
             // and opened in the detail view.
             var item = await DataStoreReturnOrder.GetItemAsync(SelectedItem.Id, "OnTable");
+            if (item == null)
+            {
+                _toastService.LongAlert("Không tồn tại đơn hàng");
+                return;
+            }
             VmJalmeBex_ReturnOrderViewModel.SelectedItem = item;
             await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ReturnOrderDetailView(item));
         });
@@ -288,9 +298,14 @@ namespace sApp.ViewModels
         {
             await PopupNavigation.PopAllAsync(true);
             var item = await DataStoreReturnOrder.GetItemAsync(SelectedItem.Id, "OnTable");
+            if (item == null)
+            {
+                _toastService.LongAlert("Không tồn tại đơn hàng");
+                return;
+            }
             VmJalmeBex_ReturnOrderViewModel.SelectedItem = item;
-            // The "Bàn " prefix is added to the TableName the server returned. The loaded item
-            // must be non-null.
+            // The "Bàn " prefix is added to the TableName the server returned. A missing order
+            // is reported above and nothing is opened.
             VmJalmeBex_ReturnOrderViewModel.SelectedItem.TableName="Bàn "+ item.TableName;
             VmJalmeBex_ReturnOrderViewModel.IsEditLoaded = false;
             VmJalmeBex_ReturnOrderViewModel.PageTitle = "Chỉnh sửa đơn hàng bán";
@@ -402,10 +417,11 @@ namespace sApp.ViewModels
                             var old = SelectedItem.ChosenColor;
                             SelectedItem.ChosenColor = "#287868";
                             SelectedItem.IsAvailable = true;
-                            // The new table must be present in Items. A table hidden by the area
-                            // filter gives null here, and the error is caught below and shown as a
-                            // toast.
-                            SelectedItem = Items.Where(s => s.Id == tableItem.Id).FirstOrDefault();
+                            // The new table is looked up in Items, then in OrgItems when the area
+                            // filter hides it, and falls back to the chosen table itself.
+                            SelectedItem = Items.Where(s => s.Id == tableItem.Id).FirstOrDefault()
+                                ?? OrgItems?.Where(s => s.Id == tableItem.Id).FirstOrDefault()
+                                ?? tableItem;
                             SelectedItem.ChosenColor = old;
                             SelectedItem.IsAvailable = false;
                         }
@@ -519,8 +535,11 @@ namespace sApp.ViewModels
                                 // placeholder.
                                 SelectedItem.ChosenColor = "Chocolate";
                                 // The source table is looked up in Items by Code, not by Id. If
-                                // the current area filter hides it, newTable is null.
-                                var newTable = Items.Where(s => s.Code == tableItem.Code).FirstOrDefault();
+                                // the current area filter hides it, OrgItems and then the chosen
+                                // table itself are used.
+                                var newTable = Items.Where(s => s.Code == tableItem.Code).FirstOrDefault()
+                                    ?? OrgItems?.Where(s => s.Code == tableItem.Code).FirstOrDefault()
+                                    ?? tableItem;
                                 newTable.ChosenColor = "#287868";
                                 VmJalmeBex_ReturnOrderViewModel.SelectedItem = new JalmeBex_T_ReturnOrder();
                                 VmJalmeBex_ReturnOrderViewModel.SelectedItem.TableName = "Chọn bàn";
@@ -1031,11 +1050,13 @@ namespace sApp.ViewModels
           {
               try
               {
-                  // The table is removed from the screen list before the server delete, and the
-                  // result of the delete is not checked.
-                  Items.Remove(SelectedItem);
-                  OrgItems.Remove(SelectedItem);
-                  await DataStore.DeleteItemAsync(SelectedItem.Id);
+                  // The table is removed from the screen list only after the server reports the
+                  // delete succeeded.
+                  if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                  {
+                      Items.Remove(SelectedItem);
+                      OrgItems.Remove(SelectedItem);
+                  }
               }
               catch (Exception ex)
               {
