@@ -920,6 +920,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
@@ -1033,6 +1038,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
@@ -1198,6 +1208,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
@@ -1307,6 +1322,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1353,6 +1373,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1399,6 +1424,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1443,6 +1473,11 @@ namespace sApp.ViewModels
                         scanner.OnScanResult += (result) =>
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            if (!scanner.IsScanning)
+                            {
+                                return;
+                            }
+                            scanner.IsScanning = false;
                             sQR = result.Text;
                             await Application.Current.MainPage.Navigation.PopAsync();
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1856,7 +1891,7 @@ namespace sApp.ViewModels
                             return;
                         }
                         IsBusy = true;
-                        SelectedProductPartOnKind = e as JalmeBex_T_ProductPartOnKind;
+                        SelectedProductMaterialOnKind = e as JalmeBex_T_ProductMaterialOnKind;
                         await CrossMedia.Current.Initialize();
                         if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                         {
@@ -2054,11 +2089,11 @@ namespace sApp.ViewModels
 
                         await DataStore.UpdateItemAsync(SelectedItem); 
 
-                        foreach (var item in ProductPartOnTagItems)
+                        foreach (var item in ProductPartOnTagItems.Where(s => s.Tag == SelectedItem.Tag))
                         {
                             await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                         }
-                        foreach (var item in ProductMaterialOnTagItems)
+                        foreach (var item in ProductMaterialOnTagItems.Where(s => s.Tag == SelectedItem.Tag))
                         {
                             await DataStoreProductMaterialOnTag.DeleteItemAsync(item.Id);
                         }
@@ -2123,7 +2158,7 @@ namespace sApp.ViewModels
                     try
                     {
                         OrderList.ReceiveOrderDetailList = new List<JalmeBex_T_ReceiveOrderDetailEx>();
-                        foreach (JalmeBex_T_Tag item in CurItems)
+                        foreach (JalmeBex_T_Tag item in InputItems)
                         {
                             JalmeBex_T_Tag tag_item = await DataStore.GetItemAsync(item.Tag);
                             JalmeBex_T_ReceiveOrderDetailEx obj = new JalmeBex_T_ReceiveOrderDetailEx();
@@ -2242,7 +2277,7 @@ namespace sApp.ViewModels
                         foreach (JalmeBex_T_Tag item in LendItems)
                         {
                             item.IdWarehouse = SelectedItem.IdWarehouse;
-                            item.CurrentStatus = 2; //feature / 1 la mo moi, 2 la da nhap kho, 3 la return
+                            item.CurrentStatus = 3; //feature / 1 la mo moi, 2 la da nhap kho, 3 la return
                             item.LendDate = DateTime.Now;
                             item.LendDateEx = item.LendDate == null ? (String)null : ((DateTime)item.LendDate).ToString("dd-MM-yyyy HH:mm:ss");
 
@@ -2662,10 +2697,10 @@ namespace sApp.ViewModels
                     await DataStore.UpdateItemAsync(SelectedItem);
                     foreach (var item in ProductPartOnTagItems)
                     {
-                        // Each stored row whose part code still appears in the edited list is
+                        // Each stored row of this tag whose part code still appears in the edited list is
                         // deleted, and the loop below then adds every listed part again. For those
                         // codes, the edited list decides what is stored.
-                        if (ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
+                        if (item.Tag == SelectedItem.Tag && ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
                         {
                             await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                         }
