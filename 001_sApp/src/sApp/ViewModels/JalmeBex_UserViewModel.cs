@@ -773,8 +773,13 @@ namespace sApp.ViewModels
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
                 // Each run of this command attaches a new handler to a new scanner page. The
                 // handler pops the scanner before reading the shop.
+                bool scanHandled = false;
                 scanner.OnScanResult += (result) => Device.BeginInvokeOnMainThread(async () =>
                 {
+                    if (scanHandled)
+                        return;
+                    scanHandled = true;
+                    scanner.IsScanning = false;
                     await Application.Current.MainPage.Navigation.PopAsync();
                     IdStore = result.Text;
                     #region Lựa chọn shop
