@@ -121,11 +121,15 @@ namespace sApp.ViewModels
             }
         });
         /// <summary>
-        /// SelectedItem must be set before this runs; with no selection the property access throws.
+        /// SelectedItem should be set before this runs; with no selection it does nothing.
         /// </summary>
         public ICommand PowerOnCommand => new Command(async (e) =>
         {
             var amt = SelectedItem;
+            if (amt == null)
+            {
+                return;
+            }
             amt.IsOn = true;
             amt.BoardEntityValue = "ON";
             await DataStore.UpdateItemAsync(amt);
@@ -137,6 +141,10 @@ namespace sApp.ViewModels
         public ICommand PowerOffCommand => new Command(async (e) =>
         {
             var amt = SelectedItem;
+            if (amt == null)
+            {
+                return;
+            }
             amt.IsOn = false;
             amt.BoardEntityValue = "OFF";
             await DataStore.UpdateItemAsync(amt);
