@@ -52,7 +52,6 @@ namespace sApp.ViewModels
 
             Items = new ObservableCollection<sHome_T_Message>();
 
-            Application.Current.MainPage.DisplayAlert("AA", "BB", "Ok");
             // The secure-storage read runs on a worker thread and the constructor blocks on Result
             // until it finishes.
             var datatask = Task.Run(() => { return SecureStorage.GetAsync("CurMessage"); });
