@@ -120,12 +120,16 @@ namespace sApp.ViewModels
             }
         });
         /// <summary>
-        /// Needs a non-null SelectedItem; the local state changes before the store write is
+        /// Does nothing without a SelectedItem; the local state changes before the store write is
         /// awaited.
         /// </summary>
         public ICommand PowerOnCommand => new Command(async (e) =>
         {
             var amt = SelectedItem;
+            if (amt == null)
+            {
+                return;
+            }
             amt.IsOn = true;
             amt.BoardEntityValue = "ON";
             await DataStore.UpdateItemAsync(amt);
@@ -136,6 +140,10 @@ namespace sApp.ViewModels
         public ICommand PowerOffCommand => new Command(async (e) =>
         {
             var amt = SelectedItem;
+            if (amt == null)
+            {
+                return;
+            }
             amt.IsOn = false;
             amt.BoardEntityValue = "OFF";
             await DataStore.UpdateItemAsync(amt);
