@@ -191,6 +191,8 @@ namespace sApp.ViewModels
             {
                 return new Command(async (e) =>
                 {
+                    try
+                    {
                     // Items is set in the constructor, so Clear is valid here; every load rebuilds
                     // the shop list from the store.
                     Items.Clear();
@@ -219,6 +221,11 @@ namespace sApp.ViewModels
                     if (CanAutoLogin())
                     {
                         AutoLogin();
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+
                     }
                 });
             }
@@ -387,9 +394,14 @@ namespace sApp.ViewModels
                                     await Application.Current.MainPage.Navigation.PushAsync(new Views.sShop_Client_MainView());
                                     Status = "";
                                 }
-                                else if (!Item.UserGroup.Contains("Khách hàng") && !itemRole.Result.Equals("Client"))
+                                else if (!Item.UserGroup.Contains("Khách hàng") && !itemRole.Result.Equals("Client") && Item.UserGroup.Equals("Quản trị hệ thống"))
                                 {
                                     await Application.Current.MainPage.Navigation.PushAsync(new Views.sShop_MainView());
+                                    Status = "";
+                                }
+                                else if (!Item.UserGroup.Contains("Khách hàng") && !itemRole.Result.Equals("Client") && Item.UserGroup.Equals("Nhân viên đặt món"))
+                                {
+                                    await Application.Current.MainPage.Navigation.PushAsync(new Views.sShop_Shop_MakeSaleOrderView());
                                     Status = "";
                                 }
                                 else
