@@ -233,7 +233,7 @@ namespace sApp.ViewModels
                                                                item.ChosenCaption = IconFont.CheckboxBlankOutline;
                                                                item.ChosenColor = "White";
                                                                item.IsDisplayExtra = false;
-                                                               if (VmsShop_Shop_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).Any())
+                                                               if (sShopAppUserInfo.CurUser.UserGroup.Equals("Khách hàng") ? VmsShop_Client_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).Any() : VmsShop_Shop_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).Any())
                                                                {
                                                                    if (sShopAppUserInfo.CurUser.UserGroup.Equals("Khách hàng"))
                                                                    {
