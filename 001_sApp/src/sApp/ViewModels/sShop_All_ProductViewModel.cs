@@ -368,7 +368,7 @@ namespace sApp.ViewModels
                 PageTitle = "CHỈNH SỬA SẢN PHẨM";
                 Item = SelectedItem;
                 // The matching group and unit are looked up by id; if none matches, the result is
-                // null and the property read in SaveCommand throws.
+                // null and SaveCommand asks the user to pick one.
                 SelectedProductGroupItem =(from x in ProductGroupItems where x.Id == Item.IdProductGroup select x).FirstOrDefault();
                 SelectedUnitItem = (from x in UnitItems where x.Id == Item.IdUnit select x).FirstOrDefault();
                 await App.Current.MainPage.Navigation.PushAsync(new sShop_ProductEditView());
@@ -388,6 +388,11 @@ namespace sApp.ViewModels
 
             try
             {
+                if (SelectedProductGroupItem == null || SelectedUnitItem == null)
+                {
+                    await App.Current.MainPage.DisplayAlert("Thông báo lỗi", "Vui lòng chọn nhóm sản phẩm và đơn vị tính", "Đóng");
+                    return;
+                }
                 Item.IdShop = sShopAppUserInfo.CurShop.Id;
                 Item.IdBranch = sShopAppUserInfo.CurShop.IdBranch;
                 Item.IdOrg = sShopAppUserInfo.CurShop.IdOrg;
