@@ -263,7 +263,7 @@ namespace sApp.ViewModels
                 // list before saving and stay there even if the save fails.
                 Item = SelectedItem;
                 // Gives null when no loaded area matches the table's area id, and SaveCommand then
-                // fails on SelectedTableAreaItem.Id and its exception is swallowed.
+                // fails on SelectedTableAreaItem.Id and shows the error to the user.
                 SelectedTableAreaItem = TableAreaItems.Where(x => x.Id == Item.IdTableArea).FirstOrDefault();
                 await Application.Current.MainPage.Navigation.PushAsync(new sShop_All_TableEditView());
             }
@@ -312,8 +312,9 @@ namespace sApp.ViewModels
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Có lỗi \"" + ex.Message + "\". Hãy thử lại", "Đóng");
             }
             finally
             {
@@ -427,7 +428,7 @@ namespace sApp.ViewModels
             catch (Exception ex)
             {
                 // Every failure in moving or merging is shown to the user with the exception
-                // message, unlike the other commands, which hide it.
+                // message, as saving does, unlike the other commands, which hide it.
                 await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Có lỗi \"" + ex.Message + "\". Hãy thử lại", "Đóng");
             }
         });
