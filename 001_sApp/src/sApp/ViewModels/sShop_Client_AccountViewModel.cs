@@ -38,7 +38,7 @@ namespace sApp.ViewModels
         {
             Items = new ObservableCollection<sShop_T_Customer>();
             LoadCommand = new DelegateCommand(Load, CanLoad);
-            SaveCommand = new DelegateCommand(Save, CanSave);
+            SaveCommand = new DelegateCommand(Save, null);
         }
         public string PageTitle
         {
@@ -177,8 +177,7 @@ namespace sApp.ViewModels
             }
         }
         /// <summary>
-        /// Shows an alert when it fails, so each time the command checks whether it can run, the
-        /// user may see a popup.
+        /// Checks silently whether the required fields are filled; the alert is shown by Save.
         /// </summary>
         private bool CanSave()
         {
@@ -188,13 +187,17 @@ namespace sApp.ViewModels
                 string.IsNullOrEmpty(Item.Address)
                 )
             {
-                Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Thông tin đăng ký chưa đủ. Hãy điền vào các trường có dấu (*)", "Đóng");
                 return false;
             }
             return true;
         }
         private async void Save()
         {
+            if (!CanSave())
+            {
+                await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Thông tin đăng ký chưa đủ. Hãy điền vào các trường có dấu (*)", "Đóng");
+                return;
+            }
             if (IsBusy)
                 return;
             IsBusy = true;
@@ -280,6 +283,7 @@ namespace sApp.ViewModels
             }
             catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", ex.Message, "Đóng");
             }
             finally
             {
