@@ -243,8 +243,9 @@ namespace sApp.ViewModels
                 // when no entry has this Id, and setting Quantity on null throws.
                 VmsShop_Client_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).FirstOrDefault().Quantity = item.Quantity;
 
-                // TotalAmount is not recomputed here. Only the item count follows the change.
+                // The item count and TotalAmount both follow the change.
                 AddCartQuantity = UString.ConvertToVNNumber(VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.Quantity).ToString(), 0);
+                VmsShop_Client_SaleOrderViewModel.TotalAmount = UString.ConvertToVNNumber(VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.PriceOut * x.Quantity).ToString(), 0);
                 VmsShop_Client_SaleOrderViewModel.AddCartQuantity = AddCartQuantity;
                 VmsShop_Client_SaleOrderViewModel.Command = "Client_AddSaleOrder";
             }
@@ -261,6 +262,7 @@ namespace sApp.ViewModels
             VmsShop_Client_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).FirstOrDefault().Quantity = item.Quantity;
 
             AddCartQuantity = UString.ConvertToVNNumber(VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.Quantity).ToString(), 0);
+            VmsShop_Client_SaleOrderViewModel.TotalAmount = UString.ConvertToVNNumber(VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.PriceOut * x.Quantity).ToString(), 0);
             VmsShop_Client_SaleOrderViewModel.AddCartQuantity = AddCartQuantity;
             VmsShop_Client_SaleOrderViewModel.Command = "Client_AddSaleOrder";
         });
