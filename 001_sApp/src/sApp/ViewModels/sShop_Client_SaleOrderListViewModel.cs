@@ -130,7 +130,10 @@ namespace sApp.ViewModels
                             // Status 1 starts as the chosen one on every load, in line with the
                             // initial filter on Items below.
                             if (status.Id == 1)
+                            {
                                 status.IsChosen = true;
+                                SelectedOrderStatus = status;
+                            }
                             status.ChosenColor = status.IsChosen == true ? "LightSalmon" : "White";
                             OrderStatusItems.Add(status);
                         }
@@ -369,10 +372,12 @@ namespace sApp.ViewModels
                     // The row is cancelled through the sale-list store by the order Id. The local
                     // row is removed only when the store reports success.
                     if (await DataStoreSaleList.DeleteItemAsync(SelectedItem.Id))
+                    {
                         Items.Remove(SelectedItem);
-                    // CurItems is rebuilt from the filtered Items, so after a cancel the status
-                    // filter can only choose among these remaining orders.
-                    CurItems = new ObservableCollection<sShop_V_SaleOrder>(Items);
+                        // The cancelled order is also removed from CurItems, so the status
+                        // filter still chooses among all other loaded orders.
+                        CurItems?.Remove(SelectedItem);
+                    }
                     TotalQuantity = UString.ConvertToVNNumber(Items.Count().ToString(), 0);
                 }
                 catch (Exception)
@@ -418,8 +423,9 @@ namespace sApp.ViewModels
         public ICommand RequestPaymentCommand =>
             new Xamarin.Forms.Command(e =>
             {
-                // .Value throws when IdCustomer or IdTable is null, so only orders with both set
-                // can request payment.
+                // Only orders with both IdCustomer and IdTable set can request payment.
+                if (SelectedItem?.IdCustomer == null || SelectedItem.IdTable == null)
+                    return;
                 var m = new AzureMakeOrderMessage()
                 {
                     IdOrder = SelectedItem.Id,
