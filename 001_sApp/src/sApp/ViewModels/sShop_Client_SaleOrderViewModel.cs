@@ -479,10 +479,9 @@ namespace sApp.ViewModels
                 return new Command(async _ =>
                 {
                     var item = _ as sShop_T_Product;
-                    // An exact match, unlike the Contains tests in the quantity commands. With
-                    // "Client_AddSaleOrder_Ex" the item is removed from Products, not
-                    // CartProducts.
-                    if (CommandFrom.Equals("Client_AddSaleOrder"))
+                    // A "Contains" test, like the quantity commands. With
+                    // "Client_AddSaleOrder_Ex" the item is removed from CartProducts.
+                    if (CommandFrom.Contains("Client_AddSaleOrder"))
                     {
                         // After removal the totals are recomputed from the list that remains, so
                         // an empty list shows zero.
@@ -600,6 +599,7 @@ namespace sApp.ViewModels
                     if (default(Guid) == Customer.Id)
                     {
                         await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Chưa chọn khách hàng", "Đóng");
+                        IsBusy = false;
                         return;
                     }
 
@@ -616,6 +616,7 @@ namespace sApp.ViewModels
                     if (productTemp.Count < 1)
                     {
                         await Application.Current.MainPage.DisplayAlert("Thông báo lỗi", "Chưa chọn mặt hàng", "Đóng");
+                        IsBusy = false;
                         return;
                     }
 
@@ -675,6 +676,9 @@ namespace sApp.ViewModels
                         if (saveResult.SaleOrder.IsFinished == false)
                         {
                             //done → thông báo phía khách hàng đặt hàng thành công 
+                            var savedIdCustomer = Customer.Id;
+                            var savedIdTable = Table.Id;
+                            var savedPartnerName = Customer.Name;
                             TotalAmount = "";
                             Command = "";
                             Customer.Id = default(Guid);
@@ -702,15 +706,15 @@ namespace sApp.ViewModels
                             }
                             var message = new AzureMakeOrderMessage
                             {
-                                IdCustomer = Customer.Id,
-                                IdTable = Table.Id,
-                                PartnerName = Customer.Name,
+                                IdCustomer = savedIdCustomer,
+                                IdTable = savedIdTable,
+                                PartnerName = savedPartnerName,
                                 TagArray = "",
                                 Action = "MakeOrder",
                                 Timestamp = DateTimeOffset.Now
                             };
-                            // The notification carries the customer and table values as they are
-                            // when the message is built.
+                            // The notification carries the customer and table values as they were
+                            // before the form was reset.
                             this.Send(message);
                         }
                     }
