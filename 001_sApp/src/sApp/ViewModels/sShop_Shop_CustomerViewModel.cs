@@ -308,12 +308,11 @@ namespace sApp.ViewModels
 
                 PageTitle = "CHỈNH SỬA KHÁCH HÀNG";
 
-                // This blank instance is replaced at once; after the next line Item and
-                // SelectedItem are the same object, so edits on the edit screen change the listed
-                // customer before it is saved.
+                // This blank instance is replaced at once; after the next line Item is a copy of
+                // SelectedItem, so the listed customer changes only after a successful save.
                 Item = new sShop_T_Customer();
 
-                Item = SelectedItem;
+                Item = CopyCustomer(SelectedItem);
 
                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new sShop_CustomerEditView());
             }
@@ -429,13 +428,20 @@ namespace sApp.ViewModels
                     {
                     }
 
-                    // Items is not refreshed here; it already holds the edited object because Item
-                    // was set to SelectedItem.
+                    // Items is refreshed after a successful save by replacing the listed customer
+                    // with the edited copy.
                     if (await DataStore.UpdateItemAsync(Item))
                     {
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                         var _Item = Items.Where((sShop_T_Customer s) => s.Id == Item.Id).FirstOrDefault();
+
+                        if (_Item != null)
+                        {
+                            Items[Items.IndexOf(_Item)] = Item;
+
+                            if (SelectedItem == _Item) SelectedItem = Item;
+                        }
 
                         Item = new sShop_T_Customer();
                     }
@@ -449,6 +455,21 @@ namespace sApp.ViewModels
                 IsBusy = false;
             }
             #endregion[]
+        }
+
+        private static sShop_T_Customer CopyCustomer(sShop_T_Customer source)
+        {
+            if (source == null) return null;
+
+            var copy = new sShop_T_Customer();
+
+            foreach (var p in typeof(sShop_T_Customer).GetProperties())
+            {
+                if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0)
+                    p.SetValue(copy, p.GetValue(source));
+            }
+
+            return copy;
         }
 
         private async void Delete()
