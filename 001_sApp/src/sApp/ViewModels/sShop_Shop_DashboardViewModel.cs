@@ -372,6 +372,7 @@ namespace sApp.ViewModels
                         this.VmsShop_Client_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).FirstOrDefault().Quantity = item.Quantity;
                         AddCartQuantity = UString.ConvertToVNNumber(this.VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.Quantity).ToString(), 0);
                         this.VmsShop_Client_SaleOrderViewModel.AddCartQuantity = AddCartQuantity;
+                        this.VmsShop_Client_SaleOrderViewModel.TotalAmount = UString.ConvertToVNNumber(this.VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.PriceOut * x.Quantity).ToString(), 0);
                         this.VmsShop_Client_SaleOrderViewModel.Command = "Client_AddSaleOrder";
                     }
                 });
@@ -390,10 +391,11 @@ namespace sApp.ViewModels
                     var item = e as sShop_T_Product;
                     item.Quantity = item.Quantity + 1;
                     item.QuantityEx = UString.ConvertToVNNumber(item.Quantity.ToString(), 0);
-                    // Quantity and count change here but TotalAmount is not recomputed.
+                    // Quantity, count and TotalAmount are all updated here.
                     this.VmsShop_Client_SaleOrderViewModel.CartProducts.Where(x => x.Id == item.Id).FirstOrDefault().Quantity = item.Quantity;
                     AddCartQuantity = UString.ConvertToVNNumber(this.VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.Quantity).ToString(), 0);
                     this.VmsShop_Client_SaleOrderViewModel.AddCartQuantity = AddCartQuantity;
+                    this.VmsShop_Client_SaleOrderViewModel.TotalAmount = UString.ConvertToVNNumber(this.VmsShop_Client_SaleOrderViewModel.CartProducts.Sum(x => x.PriceOut * x.Quantity).ToString(), 0);
                     this.VmsShop_Client_SaleOrderViewModel.Command = "Client_AddSaleOrder";
                 });
             }
