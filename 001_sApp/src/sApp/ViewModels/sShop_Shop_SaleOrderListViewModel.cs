@@ -685,9 +685,10 @@ namespace sApp.ViewModels
                         {
                             Items.Remove(SelectedItem);
                         }
-                        // CurItems is rebuilt from the shown Items, so after a delete it holds
-                        // only the currently filtered orders, not the full set.
-                        CurItems = new ObservableCollection<sShop_V_SaleOrder>(Items);
+                        // The deleted order is also dropped from CurItems, which keeps the full
+                        // set of other orders for later status choices.
+                        if (IsSuccess == true)
+                            CurItems?.Remove(SelectedItem);
                         TotalQuantity = UString.ConvertToVNNumber(Items.Count().ToString(), 0);
                     }
                     catch (Exception)
