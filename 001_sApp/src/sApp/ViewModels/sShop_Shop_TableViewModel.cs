@@ -104,7 +104,7 @@ namespace sApp.ViewModels
             }
         }
         /// <summary>
-        /// The filter always runs against CurItems, the full sorted list, never against Items, so
+        /// The filter always runs against CurItems, the full list, never against Items, so
         /// narrowing the text and then widening it brings tables back.
         /// </summary>
         string _searchText;
@@ -116,7 +116,7 @@ namespace sApp.ViewModels
                 if (SetProperty(ref _searchText, value))
                 {
                     RaisePropertyChanged(() => SearchText);
-                    // Until Load has filled CurItems, or when the text is null, this throws; the
+                    // Until a load has filled CurItems, or when the text is null, this throws; the
                     // empty catch then leaves Items as it was.
                     try
                     {
@@ -253,8 +253,9 @@ namespace sApp.ViewModels
                     Items.Add(item);
                 }
 
-                // Unlike Load, this path neither sorts the list nor fills CurItems, so search
-                // finds nothing until Load has run.
+                // Unlike Load, this path does not sort the list; it copies it into CurItems so
+                // search has a source.
+                CurItems = new ObservableCollection<sShop_T_Table>(Items);
                 IsFirstLoad = true;
             }
             catch (Exception)
