@@ -236,20 +236,23 @@ namespace sApp.ViewModels
             {
                 // Add or update is chosen by comparing the page title text. Any other title,
                 // including null, leads to an update.
+                bool saved;
                 if (PageTitle == "Thêm người dùng")
                 {
-                    await DataStore.AddItemAsync(SelectedItem);
+                    saved = await DataStore.AddItemAsync(SelectedItem) != null;
                 }
                 else
                 {
-                    await DataStore.UpdateItemAsync(SelectedItem);
+                    saved = await DataStore.UpdateItemAsync(SelectedItem);
                 }
+                if (!saved)
+                    throw new System.Exception("Không lưu được dữ liệu.");
 
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
             catch (System.Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("Lỗi", ex.Message, "OK");
             }
         });
 
