@@ -98,10 +98,13 @@ namespace sApp.ViewModels
 
                 await Application.Current.MainPage.Navigation.PushAsync(scanner);
 
-                // The handler is attached after the push completes, and it is not removed after
-                // the first result. A burst of results can therefore queue more than one
-                // pop-and-push.
+                // The handler is attached after the push completes. Only the first result is
+                // acted on; later results from continuous scanning are ignored.
+                var handled = 0;
                 scanner.OnScanResult += (result) =>
+                {
+                if (System.Threading.Interlocked.Exchange(ref handled, 1) == 1)
+                    return;
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                 {
                     // The scanner page is popped first so that the confirm page replaces it rather
@@ -111,6 +114,7 @@ namespace sApp.ViewModels
 
                     await Application.Current.MainPage.Navigation.PushAsync(new sStore_Client_ReturnOrderConfirm(result.Text));
                 });
+                };
             }
             catch (System.Exception ex)
             {
