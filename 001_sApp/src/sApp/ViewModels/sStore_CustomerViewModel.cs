@@ -238,17 +238,20 @@ namespace sApp.ViewModels
                     try
                     {
                         // Any title other than "Thêm khách hàng" updates. The page pops only after
-                        // the store call finishes without throwing.
+                        // the store confirms the save.
+                        bool saved;
                         if (this.PageTitle == "Thêm khách hàng")
-                            await DataStore.AddItemAsync(SelectedItem);
+                            saved = await DataStore.AddItemAsync(SelectedItem) != null;
                         else
-                            await DataStore.UpdateItemAsync(SelectedItem);
+                            saved = await DataStore.UpdateItemAsync(SelectedItem);
+                        if (!saved)
+                            throw new Exception("Không lưu được dữ liệu.");
 
                         await Application.Current.MainPage.Navigation.PopAsync();
                     }
                     catch (Exception ex)
                     {
-
+                        await Application.Current.MainPage.DisplayAlert("Lỗi", ex.Message, "OK");
                     }
                 });
             }
