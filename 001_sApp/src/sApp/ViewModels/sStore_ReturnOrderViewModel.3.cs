@@ -338,6 +338,8 @@ namespace sApp.ViewModels
                     }
                     catch (Exception ex)
                     {
+                        _toastService.ShortAlert(ex.Message);
+                        await Application.Current.MainPage.Navigation.PopAsync();
                         return;
                     }
                     finally
@@ -717,7 +719,7 @@ namespace sApp.ViewModels
             {
                 return new Command(async e =>
                 {
-                    var action = await Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, "Ghi nhận đơn hàng", "Xóa danh sách");
+                    var action = await Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, "Ghi nhận đơn hàng", "In phiếu và thanh toán", "Xóa danh sách");
                     if (action == null) { return; }
                     else if (action.Equals("Ghi nhận đơn hàng"))
                     {
@@ -864,6 +866,10 @@ namespace sApp.ViewModels
                         {
                             IsBusy = false;
                         }
+                    }
+                    else if (action.Equals("Xóa danh sách"))
+                    {
+                        DetailItems.Clear();
                     }
                 });
             }
