@@ -87,7 +87,7 @@ namespace sApp.Views {
                                 });
 
 
-                                VmJalmeBex_Client_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; return true; });
+                                VmJalmeBex_Client_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; c.ChosenCaption = sApp.Favorite.IconFont.CheckboxBlankOutline; return true; });
 
 
                                 VmJalmeBex_Client_ProductViewModel.SelectedItem = item;
