@@ -40,13 +40,23 @@ namespace sApp.Views
                     // All is used only to visit every item; the lambda always returns true, so no
                     // item is skipped. This clears the extra display and highlight on every
                     // product before one is picked.
-                    VmJalmeBex_ProductViewModel.Items.All(c => { c.IsDisplayExtra = false; return true; });
+                    VmJalmeBex_ProductViewModel.Items.All(c =>
+                    {
+                        if (c.IsDisplayExtra == true && c.Id != item.Id)
+                        {
+                            c.QuantityEx = "0";
+                            c.ChosenCaption = IconFont.CheckboxBlankOutline;
+                        }
+                        c.IsDisplayExtra = false;
+                        return true;
+                    });
                     VmJalmeBex_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; return true; });
                     // A long press leaves exactly one product displayed and highlighted, whatever
                     // was selected before.
                     VmJalmeBex_ProductViewModel.SelectedItem = item;
                     VmJalmeBex_ProductViewModel.Items.Where(s => s.Id == item.Id).FirstOrDefault().IsDisplayExtra = true;
                     VmJalmeBex_ProductViewModel.Items.Where(x => x.Id == item.Id).FirstOrDefault().ChosenColor = "Wheat";
+                    VmJalmeBex_ProductViewModel.AddCartQuantity = (VmJalmeBex_ProductViewModel.Items.Where(s => s.IsDisplayExtra == true).Sum(x => x.Quantity)).ToString().ConvertToVNNumber(0);
                     break;
                 case GestureType.Tap:
                     // The predicate flips the state and always returns true, so it runs only on
