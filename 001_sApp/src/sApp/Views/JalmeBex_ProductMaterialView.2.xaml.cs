@@ -194,7 +194,7 @@ namespace sApp.Views
                                                  BackgroundColor=Color.Transparent,
                                                  Orientation =StackOrientation.Horizontal,
                                                  Children={
-                                                     new RefreshView
+                                                     Bind(new RefreshView
                                                      {
                                                          Content = ProductKindListView = Bind(new CollectionView()
                                                          {
@@ -206,7 +206,8 @@ namespace sApp.Views
                                                               return CreateDataTemplateListView_CategoryOfAssetView();
                                                           }),
                                                          }, (ItemsView.ItemsSourceProperty, new Binding("ProductKindItems"))),
-                                                     }
+                                                     }, (RefreshView.CommandProperty, new Binding("LoadProductKindDataCommand")),
+                                                        (RefreshView.IsRefreshingProperty, new Binding("IsBusy",BindingMode.OneWay)))
                                                  }
                                           }
                                         }
