@@ -22,6 +22,7 @@ namespace sApp.Views
             InitializeComponent();
 
             this.productPartVM = productPartVM;
+            BindingContext = productPartVM;
             this.grdAll = grdAll;
             this.ProductPartListView = ProductPartListView;
             this.ProductKindListView = ProductKindListView;
