@@ -105,8 +105,8 @@ namespace sApp.Views
             itemFrame.SetBinding(VisualElement.BackgroundColorProperty, "ChosenColor");
             Grid.SetRow(itemFrame, 0);
 
-            // The action panel starts hidden and sits in the row below the card; nothing in this
-            // method shows it, so its visibility must be switched elsewhere.
+            // The action panel starts hidden and sits in the row below the card; its visibility
+            // follows the item's IsDisplayExtra flag.
             var actionGrid = new Grid
             {
                 RowDefinitions =
@@ -123,6 +123,7 @@ namespace sApp.Views
                 }
             };
             Grid.SetRow(actionGrid, 1);
+            actionGrid.SetBinding(VisualElement.IsVisibleProperty, "IsDisplayExtra");
 
             orderItem.Children.Add(new Grid
             {
