@@ -17,10 +17,10 @@ namespace sApp.Views
             // it.
             InitializeComponent();
             VmJalmeBex_CustomerKindViewModel = DependencyService.Get<JalmeBex_CustomerKindViewModel>();
-            // This replaces the JalmeBex_PromotionViewModel that the XAML sets as the binding
-            // context, so LoadDataCommand, Items and ChoosePromotionCommand bind to the resolved
-            // instance instead.
-            BindingContext = VmJalmeBex_CustomerKindViewModel;
+            // This keeps the JalmeBex_PromotionViewModel that the XAML sets as the binding
+            // context, so LoadDataCommand, Items and ChoosePromotionCommand bind to it; the
+            // resolved instance is used only when no binding context was set.
+            BindingContext = BindingContext ?? VmJalmeBex_CustomerKindViewModel;
         }
         private void GesturesContentView_GestureRecognized(object sender, XLabs.Forms.Behaviors.GestureResult e)
         {
