@@ -24,7 +24,7 @@ namespace sApp.Views
             // throws otherwise.
             var item = (JalmeBex_T_Table)((GesturesContentView)sender).BindingContext;
 
-            // Gesture types other than LongPress and Tap match no case and change nothing.
+            // Gesture types other than LongPress and SingleTap match no case and change nothing.
             switch (e.GestureType)
             {
                 case GestureType.LongPress:
@@ -40,7 +40,7 @@ namespace sApp.Views
                     VmJalmeBex_TableViewModel.Items.Where(s => s.Id == item.Id).FirstOrDefault().IsDisplayExtra = true;
                     VmJalmeBex_TableViewModel.Items.Where(x => x.Id == item.Id).FirstOrDefault().ChosenColor = "Wheat";
                     break;
-                case GestureType.Tap:
+                case GestureType.SingleTap:
                     // Tapping the table that is already selected clears the selection instead of
                     // setting it again.
                     if (VmJalmeBex_TableViewModel.SelectedItem != item)
