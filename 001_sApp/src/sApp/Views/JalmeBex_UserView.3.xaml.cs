@@ -92,7 +92,7 @@ namespace sApp.Views
                 #region QualityInspection_ToolsReferenceValue
                 Label label_QualityInspection_ToolsReferenceValue = new Label() { Style = (Style)FindResource("MediumBlackLabelStyle") };
                 Grid.SetColumn(label_QualityInspection_ToolsReferenceValue, 1);
-                label_QualityInspection_ToolsReferenceValue.SetBinding(Label.TextProperty, "Password");
+                label_QualityInspection_ToolsReferenceValue.Text = "••••••";
                 label_QualityInspection_ToolsReferenceValue.VerticalOptions = LayoutOptions.End;
                 label_QualityInspection_ToolsReferenceValue.HorizontalOptions = LayoutOptions.EndAndExpand;
                 label_QualityInspection_ToolsReferenceValue.HorizontalTextAlignment = TextAlignment.End;
