@@ -39,7 +39,7 @@ namespace sApp.Views
 
             grdAll = new Grid();
             grdAll.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grdAll.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0, GridUnitType.Star) });
+            grdAll.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             grdAll.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             grdAll.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             grdAll.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
