@@ -17,7 +17,7 @@ namespace sApp.Views
                 object itemsListView = root.FindByName("ItemsListView");
 
                 var tapInterest = new global::XLabs.Forms.Behaviors.GestureInterest();
-                tapInterest.SetValue(global::XLabs.Forms.Behaviors.GestureInterest.GestureTypeProperty, global::XLabs.Forms.Controls.GestureType.Tap);
+                tapInterest.SetValue(global::XLabs.Forms.Behaviors.GestureInterest.GestureTypeProperty, global::XLabs.Forms.Controls.GestureType.SingleTap);
                 var longPressInterest = new global::XLabs.Forms.Behaviors.GestureInterest();
                 longPressInterest.SetValue(global::XLabs.Forms.Behaviors.GestureInterest.GestureTypeProperty, global::XLabs.Forms.Controls.GestureType.LongPress);
                 var doubleTapInterest = new global::XLabs.Forms.Behaviors.GestureInterest();
