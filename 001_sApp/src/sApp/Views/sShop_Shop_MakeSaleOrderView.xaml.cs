@@ -28,7 +28,7 @@ namespace sApp.Views
 
         protected override void OnDisappearing()
         {
-            MessagingCenter.Unsubscribe<ViewModels.sShop_All_TransTabbedPageViewModel>(this, "SetActiveTab");
+            MessagingCenter.Unsubscribe<ViewModels.sShop_All_TransTabbedPageViewModel, int>(this, "SetActiveTab");
         }
 
     }
