@@ -39,14 +39,14 @@ namespace sApp.Views
 
             VmsShop_Shop_SaleOrderViewModel.Id = saleOrder.Id;
 
-            // IdCustomer and IdTable are nullable; .Value throws if the order has no customer or
-            // table set.
-            VmsShop_Shop_SaleOrderViewModel.Customer.Id = saleOrder.IdCustomer.Value;
+            // IdCustomer and IdTable are nullable; the default value is used if the order has no
+            // customer or table set.
+            VmsShop_Shop_SaleOrderViewModel.Customer.Id = saleOrder.IdCustomer.GetValueOrDefault();
             // An empty or null customer name shows the default label "Khách hàng" instead of a
             // blank.
             VmsShop_Shop_SaleOrderViewModel.Customer.Name = string.IsNullOrEmpty(saleOrder.Customer) ? "Khách hàng" : saleOrder.Customer;
 
-            VmsShop_Shop_SaleOrderViewModel.Table.Id = saleOrder.IdTable.Value;
+            VmsShop_Shop_SaleOrderViewModel.Table.Id = saleOrder.IdTable.GetValueOrDefault();
             VmsShop_Shop_SaleOrderViewModel.Table.Name = saleOrder.Table;
 
             NavigationPage.SetHasNavigationBar(this, false);
