@@ -49,13 +49,13 @@ namespace sApp.Views
             VmsShop_Shop_SaleOrderViewModel.PageTitle = "IN ĐƠN HÀNG";
 
             VmsShop_Shop_SaleOrderViewModel.Id = saleOrder.Id;
-            // IdCustomer and IdTable are nullable; .Value throws InvalidOperationException when
-            // the order has no customer or table, before the page is built.
-            VmsShop_Shop_SaleOrderViewModel.Customer.Id = saleOrder.IdCustomer.Value;
+            // IdCustomer and IdTable are nullable; an order with no customer or table gets the
+            // default id.
+            VmsShop_Shop_SaleOrderViewModel.Customer.Id = saleOrder.IdCustomer.GetValueOrDefault();
             VmsShop_Shop_SaleOrderViewModel.OrderDateTimeEx = saleOrder.OrderDateEx;
             // An empty or null customer name shows the generic label instead of a blank line.
             VmsShop_Shop_SaleOrderViewModel.Customer.Name = String.IsNullOrEmpty(saleOrder.Customer) ? "Khách hàng" : saleOrder.Customer;
-            VmsShop_Shop_SaleOrderViewModel.Table.Id = saleOrder.IdTable.Value;
+            VmsShop_Shop_SaleOrderViewModel.Table.Id = saleOrder.IdTable.GetValueOrDefault();
             VmsShop_Shop_SaleOrderViewModel.Table.Name = saleOrder.Table;
             // Converted with zero decimals, so a total of 125000.5 is shown rounded to a whole
             // amount.
