@@ -42,13 +42,13 @@ namespace sApp.Views
             VmsShop_Shop_SaleOrderViewModel.Command = "ViewSaleOrder";
             VmsShop_Shop_SaleOrderViewModel.PageTitle = "XEM LẠI ĐƠN HÀNG";
             VmsShop_Shop_SaleOrderViewModel.Id = saleOrder.Id;
-            // IdCustomer and IdTable are read with .Value, so an order without a customer or a
-            // table throws here, before InitializeComponent runs.
-            VmsShop_Shop_SaleOrderViewModel.Customer.Id = saleOrder.IdCustomer.Value;
+            // IdCustomer and IdTable fall back to their default value when an order has no
+            // customer or no table.
+            VmsShop_Shop_SaleOrderViewModel.Customer.Id = saleOrder.IdCustomer.GetValueOrDefault();
             // An empty customer name falls back to a generic label, but the table name is copied
             // as it is.
             VmsShop_Shop_SaleOrderViewModel.Customer.Name = string.IsNullOrEmpty(saleOrder.Customer) ? "Khách hàng" : saleOrder.Customer;
-            VmsShop_Shop_SaleOrderViewModel.Table.Id = saleOrder.IdTable.Value;
+            VmsShop_Shop_SaleOrderViewModel.Table.Id = saleOrder.IdTable.GetValueOrDefault();
             VmsShop_Shop_SaleOrderViewModel.Table.Name = saleOrder.Table;
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
