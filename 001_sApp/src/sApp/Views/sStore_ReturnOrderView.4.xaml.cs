@@ -50,9 +50,8 @@ namespace sApp.Views
             itemImage.SetBinding(VisualElement.WidthRequestProperty, new Binding("Height", source: itemStack));
 
             var cardGrid = new Grid();
-            // A zero star weight gives column 0 no share of the star space, so column 1 takes all
-            // of the remaining width.
-            cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) });
+            // Column 0 sizes to the image, so column 1 takes all of the remaining width.
+            cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             cardGrid.Children.Add(itemImage);
             cardGrid.Children.Add(itemStack);
