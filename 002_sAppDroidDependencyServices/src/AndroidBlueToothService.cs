@@ -65,7 +65,7 @@ namespace sApp.Droid.DependencyServices
                     {
                         socket?.Connect();
                         socket?.OutputStream.Write(dataArray, 0, dataArray.Length);
-                        socket.Close();
+                        socket?.Close();
                     }
                 }
                 catch (Exception ex)
