@@ -50,7 +50,7 @@ namespace sApp.Droid.DependencyServices
                 wifiManager.SetWifiEnabled(true);
 
                 int networkId;
-                WifiConfiguration network = wifiManager.ConfiguredNetworks.FirstOrDefault(cn => cn.Ssid == ssid);
+                WifiConfiguration network = wifiManager.ConfiguredNetworks.FirstOrDefault(cn => cn.Ssid == wifiConfig.Ssid);
                 if (network == null)
                 {
                     // A network not yet saved is added and the list persisted; otherwise its saved

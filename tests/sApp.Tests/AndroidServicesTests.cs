@@ -74,6 +74,12 @@ namespace sApp.Tests
 
             Assert.True(wifi.IsWifiConnected("\"S00000068\""));
             Assert.False(wifi.IsWifiConnected("\"HomeNet\""));
+
+            // Joining a network the phone has saved saves it no second time.
+            var phoneWifi = (Android.Net.Wifi.WifiManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.WifiService);
+            var saved = phoneWifi.ConfiguredNetworks.Count;
+            Assert.True(wifi.ConnectToWifi("S00000068", "secret"));
+            Assert.Equal(saved, phoneWifi.ConfiguredNetworks.Count);
         }
     }
 }
