@@ -66,7 +66,7 @@ namespace sApp.Droid.DependencyServices
         }
         public void SendDataString(string text, string deviceName)
         {
-            using (BluetoothAdapter adapter = BluetoothAdapter.DefaultAdapter)
+            BluetoothAdapter adapter = BluetoothAdapter.DefaultAdapter;
             {
                 BluetoothDevice device = adapter?.BondedDevices?.Where(bd => bd?.Name == deviceName).FirstOrDefault();
                 try
@@ -117,9 +117,9 @@ namespace sApp.Droid.DependencyServices
             int offset = 0;
             while (offset < totalLength)
             {
-                byte[] chunk = new byte[chunkSizing];
                 if (totalLength < offset + chunkSizing)
                     chunkSizing = totalLength - offset;
+                byte[] chunk = new byte[chunkSizing];
                 Array.Copy(textBytes, offset, chunk, 0, chunkSizing);
                 chunks.Add(chunk);
                 offset += chunkSizing;
