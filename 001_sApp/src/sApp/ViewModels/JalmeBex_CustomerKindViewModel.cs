@@ -387,12 +387,14 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // The record is removed from the screen before the store delete finishes.
-                        // A failed delete is swallowed, so the kind disappears locally but stays
-                        // stored. It leaves CurItems too, so the next search does not bring it back.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The record leaves Items and CurItems only when the store delete
+                        // succeeds, so a failed delete leaves the kind on screen.
+                        var item = SelectedItem;
+                        if (await DataStore.DeleteItemAsync(item.Id))
+                        {
+                            Items.Remove(item);
+                            CurItems.Remove(item);
+                        }
                     }
                     catch (Exception)
                     {
