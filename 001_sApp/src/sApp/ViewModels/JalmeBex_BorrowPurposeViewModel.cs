@@ -424,11 +424,13 @@ namespace sApp.ViewModels
             try
             {
 
-                // The row is taken out of the list before the store delete runs. If the delete
-                // fails, the row stays hidden until the next load.
-                Items.Remove(SelectedItem);
-                CurItems.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The row leaves the list only when the store delete succeeds.
+                var item = SelectedItem;
+                if (await DataStore.DeleteItemAsync(item.Id))
+                {
+                    Items.Remove(item);
+                    CurItems.Remove(item);
+                }
 
 
             }
