@@ -432,11 +432,13 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // The row is removed locally before the store delete. If the delete fails,
-                        // the row stays hidden until the next load.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The row leaves the list only when the store delete succeeds.
+                        var item = SelectedItem;
+                        if (await DataStore.DeleteItemAsync(item.Id))
+                        {
+                            Items.Remove(item);
+                            CurItems.Remove(item);
+                        }
                     }
                     catch (Exception)
                     {
