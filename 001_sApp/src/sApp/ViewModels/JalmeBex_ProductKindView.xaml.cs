@@ -406,12 +406,13 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // The item is removed from the screen before the store delete is awaited.
-                        // If the delete fails, the error is swallowed and the category is already
-                        // gone from Items and CurItems.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The item leaves Items and CurItems only when the store delete succeeds.
+                        var item = SelectedItem;
+                        if (await DataStore.DeleteItemAsync(item.Id))
+                        {
+                            Items.Remove(item);
+                            CurItems.Remove(item);
+                        }
                     }
                     catch (Exception) { }
                 });
