@@ -223,10 +223,12 @@ namespace sApp.ViewModels
         {
             try
             {
-                // Removed from the list before the store call; if the delete fails, the exception
-                // is swallowed and the area stays hidden until the next load.
-                Items.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // Removed from the list only when the store delete succeeds.
+                var item = SelectedItem;
+                if (await DataStore.DeleteItemAsync(item.Id))
+                {
+                    Items.Remove(item);
+                }
             }
             catch
             {
