@@ -297,11 +297,13 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // The group leaves the list before the store call, so a failed delete
-                        // still hides it until the next load.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The group leaves the list only when the store delete succeeds.
+                        var item = SelectedItem;
+                        if (await DataStore.DeleteItemAsync(item.Id))
+                        {
+                            Items.Remove(item);
+                            CurItems.Remove(item);
+                        }
                     }
                     catch (Exception ex) { }
                 });
