@@ -313,11 +313,14 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // Removed from the visible list before the store delete; a failed delete
-                        // leaves the row hidden until the next load. It leaves CurItems too.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // Removed from the visible list and CurItems only when the store delete
+                        // succeeds.
+                        var item = SelectedItem;
+                        if (await DataStore.DeleteItemAsync(item.Id))
+                        {
+                            Items.Remove(item);
+                            CurItems.Remove(item);
+                        }
                     }
                     catch (Exception) { }
                 });
