@@ -110,6 +110,11 @@ namespace sApp.Tests
             Assert.IsType<sStore_Client_MainView>(run.Page);
             var saved = run.Send(HttpMethod.Get, "Customer/" + run.Id);
             Assert.Equal(("Khách Một", "0909999999", "lan@giat.vn", "khach1", "123"), ((string)saved["Name"], (string)saved["Phone"], (string)saved["Email"], (string)saved["UserName"], (string)saved["Password"]));
+
+            // A save the backend refuses is told to the user, and the page stays open.
+            run.Send(HttpMethod.Delete, "Customer/" + run.Id);
+            Assert.Contains("ALERT \"Lỗi\" \"Không lưu được dữ liệu.\"", run.Do("tap \uF3EA", "tap Ghi nhận"));
+            Assert.IsNotType<sStore_Client_MainView>(run.Page);
         }
 
         [Fact]

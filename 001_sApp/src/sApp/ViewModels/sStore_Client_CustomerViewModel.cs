@@ -335,11 +335,12 @@ namespace sApp.ViewModels
         {
             try
             {
-                // The item is removed from the list before the store call, so a failed delete
-                // still disappears from the screen until the next reload.
-                Items.Remove(SelectedItem);
-
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The item leaves the list only when the store delete succeeds.
+                var item = SelectedItem;
+                if (await DataStore.DeleteItemAsync(item.Id))
+                {
+                    Items.Remove(item);
+                }
             }
             catch (System.Exception ex)
             {
