@@ -338,7 +338,7 @@ namespace elviZo.ViewModels
                     // with the same calendar day at midnight by formatting and re-parsing it. The
                     // change notice fires only when SetProperty saw a different value, so setting
                     // another time on an already stored day still raises it once.
-                    _fromDate = DateTime.Parse(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"));
+                    _fromDate = DateTime.ParseExact(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
                     RaisePropertyChanged(nameof(FromDate));            // thông báo đã thay đổi giá trị
                 }
 
@@ -357,7 +357,7 @@ namespace elviZo.ViewModels
                     // Same midnight truncation as FromDate. ToDate therefore points at the start
                     // of its day, and the report query receives that midnight value rather than
                     // the end of the day.
-                    _toDate = DateTime.Parse(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("00:00:00"));
+                    _toDate = DateTime.ParseExact(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
                     RaisePropertyChanged(nameof(ToDate));            // thông báo đã thay đổi giá trị
                 }
 
@@ -489,6 +489,7 @@ namespace elviZo.ViewModels
                         tmp1.Quantity = pro.Quantity;
                         tmp1.PriceInEx = UString.ConvertToVNNumber(pro.PriceIn.ToString());
                         tmp1.QuantityEx = UString.ConvertToVNNumber(pro.Quantity.ToString());
+                        tmp1.Amount = pro.Amount;
                         tmp1.AmountEx = UString.ConvertToVNNumber(pro.Amount.ToString());
                         tmp1.ChosenColor = "White";
                         tmp1.IsDisplayExtra = false;
@@ -499,11 +500,8 @@ namespace elviZo.ViewModels
                 // current store's rows.
                 var s_TotalQuantityEx = DetailItems.Sum(x => x.Quantity);
                 TotalQuantityEx = UString.ConvertToVNNumber(s_TotalQuantityEx.ToString());
-                // The report total is recomputed as average price times total quantity per row,
-                // not as the sum of the stored Amount values. With the example above it gives 150
-                // rather than 180, so TotalAmountEx can differ from the sum of the AmountEx
-                // column.
-                var s_TotalAmountEx = DetailItems.Sum(x => x.PriceIn * x.Quantity);
+                // The report total is the sum of the row amounts.
+                var s_TotalAmountEx = DetailItems.Sum(x => x.Amount);
                 TotalAmountEx = UString.ConvertToVNNumber(s_TotalAmountEx.ToString());
             }
             catch (Exception)
@@ -1065,6 +1063,11 @@ namespace elviZo.ViewModels
                 {
                     IsBusy = false;
                 }
+            }
+
+            if (action.Equals("Xóa danh sách"))
+            {
+                DetailItems.Clear();
             }
         });
 
