@@ -598,6 +598,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét gán nhãn";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -611,6 +612,9 @@ namespace sApp.ViewModels
                             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                             {
                                 sQR = result.Text;
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -725,6 +729,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét QR sản phẩm";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -738,6 +743,9 @@ namespace sApp.ViewModels
                                 if (sQR.Length != 20)
                                     return;
 
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -908,6 +916,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét QR";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -921,6 +930,9 @@ namespace sApp.ViewModels
                                 if (sQR.Length != 20)
                                     return;
 
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -1041,6 +1053,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét QR nhập kho sản phẩm";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -1050,6 +1063,9 @@ namespace sApp.ViewModels
                             {
                                 sQR = result.Text;
 
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -1094,6 +1110,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét QR chuyển kho sản phẩm";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -1103,6 +1120,9 @@ namespace sApp.ViewModels
                             {
                                 sQR = result.Text;
 
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -1146,6 +1166,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét QR cho mượn sản phẩm";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -1155,6 +1176,9 @@ namespace sApp.ViewModels
                             {
                                 sQR = result.Text;
 
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -1196,6 +1220,7 @@ namespace sApp.ViewModels
                         IsBusy = true;
 
                         string sQR = string.Empty;
+                        bool scanHandled = false;
                         ZXingScannerPage scanner = new ZXingScannerPage();
                         scanner.Title = "Quét QR kiểm kê sản phẩm";
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -1205,6 +1230,9 @@ namespace sApp.ViewModels
                             {
                                 sQR = result.Text;
 
+                                if (scanHandled)
+                                    return;
+                                scanHandled = true;
                                 await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                                 JalmeBex_T_Tag _tag = await DataStore.GetItemAsync(sQR);
@@ -1908,7 +1936,7 @@ namespace sApp.ViewModels
                             // rows are not removed.
                             foreach (var item in ProductPartOnTagItems)
                             {
-                                if (ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
+                                if (item.Tag == SelectedItem.Tag && ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
                                 {
                                     await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                                 }
@@ -2005,12 +2033,14 @@ namespace sApp.ViewModels
 
                         foreach (var item in ProductPartOnTagItems)
                         {
-                            await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
+                            if (item.Tag == SelectedItem.Tag)
+                                await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                         }
 
                         foreach (var item in ProductMaterialOnTagItems)
                         {
-                            await DataStoreProductMaterialOnTag.DeleteItemAsync(item.Id);
+                            if (item.Tag == SelectedItem.Tag)
+                                await DataStoreProductMaterialOnTag.DeleteItemAsync(item.Id);
                         }
 
                         foreach (var item in ProductPartOnKindItems)
@@ -2081,7 +2111,7 @@ namespace sApp.ViewModels
                     {
                         _inorderlist.ReceiveOrderDetailList = new List<JalmeBex_T_ReceiveOrderDetailEx>();
 
-                        foreach (var item in CurItems)
+                        foreach (var item in InputItems)
                         {
                             // A tag missing from the store gives null here. The next line then
                             // throws, and the catch shows the message without posting the order.
@@ -2992,7 +3022,7 @@ namespace sApp.ViewModels
                     // added.
                     foreach (var item in ProductPartOnTagItems)
                     {
-                        if (ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
+                        if (item.Tag == SelectedItem.Tag && ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
                         {
                             await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                         }
