@@ -520,6 +520,7 @@ namespace elviZo.ViewModels
 
                     IsBusy = true;
                     string sQR = string.Empty;
+                    bool scanHandled = false;
 
                     var scanner = new ZXingScannerPage { Title = "Quét tra cứu sản phẩm" };
                     await Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -535,6 +536,9 @@ namespace elviZo.ViewModels
                             // rejects tags shorter than 20.
                             if (sQR.Length != 20) return;
 
+                            if (scanHandled)
+                                return;
+                            scanHandled = true;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1146,7 +1150,7 @@ namespace elviZo.ViewModels
                         // row, linked by the Tag string.
                         foreach (var item in ProductPartOnTagItems)
                         {
-                            if (ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
+                            if (item.Tag == SelectedItem.Tag && ProductPartOnKindItems.Where(s => s.ProductPartCode == item.ProductPartCode).Any())
                             {
                                 await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                             }
@@ -1222,12 +1226,14 @@ namespace elviZo.ViewModels
                     // stored twice.
                     foreach (var item in ProductPartOnTagItems)
                     {
-                        await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
+                        if (item.Tag == SelectedItem.Tag)
+                            await DataStoreProductPartOnTag.DeleteItemAsync(item.Id);
                     }
 
                     foreach (var item in ProductMaterialOnTagItems)
                     {
-                        await DataStoreProductMaterialOnTag.DeleteItemAsync(item.Id);
+                        if (item.Tag == SelectedItem.Tag)
+                            await DataStoreProductMaterialOnTag.DeleteItemAsync(item.Id);
                     }
 
                     foreach (var elem in ProductPartOnKindItems)
@@ -1291,7 +1297,7 @@ namespace elviZo.ViewModels
                     // One detail line per scanned tag, each re-read from the store with quantity
                     // 1. A tag the store cannot find makes the next line throw, and the message is
                     // shown as a toast.
-                    foreach (var elem in CurItems)
+                    foreach (var elem in InputItems)
                     {
                         var tag = await DataStore.GetItemAsync(elem.Tag);
 
