@@ -968,6 +968,7 @@ namespace elviZo.ViewModels
                         }
                         IsBusy = true;
                         string sQR = String.Empty;
+                        bool scanHandled = false;
 
                         var scanner = new ZXingScannerPage { Title = "Quét QR" };
                         await Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -977,6 +978,9 @@ namespace elviZo.ViewModels
                         scanner.OnScanResult += result => Device.BeginInvokeOnMainThread(async () =>
                         {
                             sQR = result.Text;
+                            if (scanHandled)
+                                return;
+                            scanHandled = true;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1072,6 +1076,7 @@ namespace elviZo.ViewModels
                         }
                         IsBusy = true;
                         string sQR = String.Empty;
+                        bool scanHandled = false;
 
                         var scanner = new ZXingScannerPage { Title = "Quét QR sản phẩm" };
                         await Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -1085,6 +1090,9 @@ namespace elviZo.ViewModels
                             {
                                 return;
                             }
+                            if (scanHandled)
+                                return;
+                            scanHandled = true;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
                             var item = await DataStore.GetItemAsync(sQR);
@@ -1269,12 +1277,16 @@ namespace elviZo.ViewModels
                         IsLoadForSetup = true; //Set flag outside to stay this frame
                         IsBusy = true;
                         string sQR = String.Empty;
+                        bool scanHandled = false;
 
                         var scanner = new ZXingScannerPage { Title = "Quét lắp đặt sản phẩm" };
                         await Application.Current.MainPage.Navigation.PushAsync(scanner);
                         scanner.OnScanResult += result => Device.BeginInvokeOnMainThread(async () =>
                         {
                             sQR = result.Text;
+                            if (scanHandled)
+                                return;
+                            scanHandled = true;
                             await Application.Current.MainPage.Navigation.PopAsync();
 
                             var item = await DataStore.GetItemAsync(sQR);
