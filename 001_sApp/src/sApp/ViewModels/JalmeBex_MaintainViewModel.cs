@@ -1027,6 +1027,7 @@ namespace sApp.ViewModels
                     IsBusy = true;
 
                     string sQR = string.Empty;
+                    bool scanHandled = false;
                     var scanner = new ZXing.Net.Mobile.Forms.ZXingScannerPage();
                     scanner.Title = "Quét xử lý bảo trì";
                     await Application.Current.MainPage.Navigation.PushAsync(scanner);
@@ -1037,6 +1038,9 @@ namespace sApp.ViewModels
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             sQR = result.Text;
+                            if (scanHandled)
+                                return;
+                            scanHandled = true;
                             await Application.Current.MainPage.Navigation.PopAsync();
                             //Handle QR
                             var tag = await DataStoreTag.GetItemAsync(sQR);
