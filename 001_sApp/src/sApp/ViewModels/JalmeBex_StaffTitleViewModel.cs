@@ -433,11 +433,13 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // The entry is taken off the screen before the store delete runs, and the
-                        // result of the delete is not checked.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The entry is taken off the screen only after the store reports the
+                        // delete succeeded.
+                        if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                        {
+                            Items.Remove(SelectedItem);
+                            CurItems.Remove(SelectedItem);
+                        }
                     }
                     catch (Exception ex)
                     {
