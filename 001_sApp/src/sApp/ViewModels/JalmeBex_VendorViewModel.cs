@@ -222,12 +222,14 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // Removed from the visible list first; if the store delete then fails, the
-                        // row stays hidden until the next load. It leaves CurItems too, so a
-                        // later search does not show it again.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // Removed from the lists only after the store reports the delete
+                        // succeeded. It leaves CurItems too, so a later search does not show it
+                        // again.
+                        if (await DataStore.DeleteItemAsync(SelectedItem.Id))
+                        {
+                            Items.Remove(SelectedItem);
+                            CurItems.Remove(SelectedItem);
+                        }
                     }
                     catch (Exception){ }
                 });
