@@ -127,11 +127,15 @@ namespace sApp.ViewModels
             }
         });
         /// <summary>
-        /// SelectedItem must be non-null; the new state is set locally before the write is awaited.
+        /// Does nothing without a SelectedItem; the new state is set locally before the write is awaited.
         /// </summary>
         public ICommand PowerOnCommand => new Command(async (e) =>
         {
             var amt = SelectedItem;
+            if (amt == null)
+            {
+                return;
+            }
             amt.IsOn = true;
             amt.BoardEntityValue = "ON";
             await DataStore.UpdateItemAsync(amt);
@@ -142,6 +146,10 @@ namespace sApp.ViewModels
         public ICommand PowerOffCommand => new Command(async (e) =>
         {
             var amt = SelectedItem;
+            if (amt == null)
+            {
+                return;
+            }
             amt.IsOn = false;
             amt.BoardEntityValue = "OFF";
             await DataStore.UpdateItemAsync(amt);
