@@ -433,9 +433,10 @@ namespace sApp.ViewModels
                         dt.PriceIn = item.PriceIn;
                         DetailItems.Add(dt);
                     }
-                    // CustomerForEdit must already be non-null and SelectedItem.IdProductOwner
-                    // must have a value. Otherwise this throws, the catch swallows it, and the
-                    // totals below are not refreshed.
+                    // SelectedItem.IdProductOwner must have a value. Otherwise this throws, the
+                    // catch swallows it, and the totals below are not refreshed.
+                    if (CustomerForEdit == null)
+                        CustomerForEdit = new sStore_T_Customer();
                     CustomerForEdit.Id = SelectedItem.IdProductOwner.Value;
                     CustomerForEdit.Name = SelectedItem.CustomerName;
                     CustomerForEdit.Phone = SelectedItem.CustomerPhone;
@@ -632,7 +633,7 @@ namespace sApp.ViewModels
                                 IdProductOwner = currentId = Customer.Id,
                                 IdProduct = pr.Id,
                                 Tag = "",
-                                PriceIn = pr.PriceOut,
+                                PriceIn = pr.PriceIn,
                                 Quantity = pr.Quantity,
                                 Amount = pr.PriceIn * pr.Quantity,
 
@@ -798,6 +799,12 @@ namespace sApp.ViewModels
 
                 if (SelectedAction == null)
                     return;
+
+                if (SelectedAction.Equals("Xóa danh sách"))
+                {
+                    DetailItems.Clear();
+                    EditCartQuantity = "0";
+                }
 
                 if (SelectedAction.Equals("Ghi nhận đơn hàng"))
                 {
