@@ -352,13 +352,14 @@ namespace sApp.ViewModels
         {
             try
             {
-                await DataStore.UpdateItemAsync(SelectedItem);
+                if (!await DataStore.UpdateItemAsync(SelectedItem))
+                    throw new System.Exception("Không lưu được dữ liệu.");
 
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
             catch (System.Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("Lỗi", ex.Message, "OK");
             }
         });
 

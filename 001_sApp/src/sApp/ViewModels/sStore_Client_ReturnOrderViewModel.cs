@@ -775,6 +775,11 @@ namespace sApp.ViewModels
                     IsBusy = false;
                 }
             }
+            else if (result.Equals("Xóa danh sách"))
+            {
+                DetailItems.Clear();
+                EditCartQuantity = "0";
+            }
             #endregion
         });
         public ICommand ViewDetailCommand => new Command(async (e) =>
