@@ -430,6 +430,8 @@ namespace elviZo.ViewModels
                         // The explicit cast from Guid? throws when the order has no
                         // IdProductOwner. The catch below swallows it, and the customer fields and
                         // totals are then left as they were.
+                        if (CustomerForEdit == null)
+                            CustomerForEdit = new JalmeBex_T_Customer();
                         CustomerForEdit.Id = (Guid)SelectedItem.IdProductOwner;
                         CustomerForEdit.Name = SelectedItem.CustomerName;
                         // The total is the sum of PriceIn × Quantity over DetailItems. For
