@@ -269,7 +269,7 @@ namespace sApp.Views
                         if (VmJalmeBex_ProductViewModel.SelectedItem != item)
                         {
                             VmJalmeBex_ProductViewModel.Items.All(c => { c.IsDisplayExtra = false; return true; });
-                            VmJalmeBex_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; return true; });
+                            VmJalmeBex_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; c.ChosenCaption = IconFont.CheckboxBlankOutline; return true; });
 
                             VmJalmeBex_ProductViewModel.SelectedItem = item;
                             VmJalmeBex_ProductViewModel.Items.Where(s => s.Id == item.Id).FirstOrDefault().IsDisplayExtra = true;
