@@ -56,7 +56,14 @@ namespace sApp.Views
         {
             NetworkStream ns = client.GetStream();
             byte[] bytes = new byte[sizeof(int)];
-            ns.Read(bytes, 0, bytes.Length);
+            int got = 0;
+            while (got < bytes.Length)
+            {
+                int n = ns.Read(bytes, got, bytes.Length - got);
+                if (n == 0)
+                    throw new EndOfStreamException();
+                got += n;
+            }
             // The length prefix is a 4-byte int decoded in this platform's byte order. A length of
             // zero returns an empty array.
             int length = BitConverter.ToInt32(bytes, 0);
