@@ -77,9 +77,8 @@ namespace sApp.Views
                 itemLayout.Children.Add(statusRow);
 
                 var cardContent = new Grid();
-                // The picture column has a zero star weight, so it gets no share of spare width;
-                // with the text column at one star, the text column takes all of it.
-                cardContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Star) });
+                // The picture column sizes to the image, so the text column takes all of the rest.
+                cardContent.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
                 cardContent.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
                 cardContent.Children.Add(image);
                 cardContent.Children.Add(itemLayout);
