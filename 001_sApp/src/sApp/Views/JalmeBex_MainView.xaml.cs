@@ -49,7 +49,7 @@ namespace sApp.Views
         {
             // Paired with the subscribe in OnAppearing so handlers don't stack up across
             // appearances.
-            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel>(this, "SetActiveTab");
+            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel, int>(this, "SetActiveTab");
         }
 
         protected override void OnCurrentPageChanged()
