@@ -39,7 +39,7 @@ namespace sApp.Views
         protected override void OnDisappearing()
         {
             // Pairs with OnAppearing, so a hidden page stops switching tabs.
-            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel>(this, "SetActiveTab");
+            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel, int>(this, "SetActiveTab");
            
         }
     }
