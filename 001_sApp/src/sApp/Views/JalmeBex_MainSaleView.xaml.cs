@@ -29,7 +29,7 @@ namespace sApp.Views
         {
             // Pairs with the subscription in OnAppearing, so a hidden page ignores tab requests
             // and repeat visits don't stack handlers.
-            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel>(this, "SetActiveTab");
+            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel, int>(this, "SetActiveTab");
         }
     }
 }
