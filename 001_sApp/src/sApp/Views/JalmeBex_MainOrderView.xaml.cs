@@ -48,7 +48,7 @@ namespace sApp.Views
         {
             // Pairs with OnAppearing so repeated appearances don't stack handlers and tab switches
             // apply only while this page is shown.
-            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel>(this, "SetActiveTab");
+            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel, int>(this, "SetActiveTab");
         }
 
         protected override void OnCurrentPageChanged()
