@@ -42,7 +42,7 @@ namespace sApp.Views
         {
             // Unsubscribing keeps a hidden page from switching tabs and stops handlers stacking on
             // each reappearance.
-            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel>(this, "SetActiveTab");
+            MessagingCenter.Unsubscribe<JalmeBex_TransTabbedPageViewModel, int>(this, "SetActiveTab");
         }
     }
 }
