@@ -419,12 +419,13 @@ namespace sApp.ViewModels
                 {
                     try
                     {
-                        // The row is removed from the screen before the store delete runs. If that
-                        // delete fails, the error is swallowed, so the row stays hidden until the
-                        // next load.
-                        Items.Remove(SelectedItem);
-                        CurItems.Remove(SelectedItem);
-                        await DataStore.DeleteItemAsync(SelectedItem.Id);
+                        // The row leaves the screen only when the store delete succeeds.
+                        var item = SelectedItem;
+                        if (await DataStore.DeleteItemAsync(item.Id))
+                        {
+                            Items.Remove(item);
+                            CurItems.Remove(item);
+                        }
                     }
                     catch (System.Exception)
                     {
