@@ -376,11 +376,13 @@ namespace sApp.ViewModels
         {
             try
             {
-                // The customer is removed from the visible list before the store call. If the
-                // delete fails, the row stays hidden until the next load.
-                Items.Remove(SelectedItem);
-                OrgItems.Remove(SelectedItem);
-                await DataStore.DeleteItemAsync(SelectedItem.Id);
+                // The customer leaves the lists only when the store delete succeeds.
+                var item = SelectedItem;
+                if (await DataStore.DeleteItemAsync(item.Id))
+                {
+                    Items.Remove(item);
+                    OrgItems.Remove(item);
+                }
             }
             catch (Exception ex)
             {
