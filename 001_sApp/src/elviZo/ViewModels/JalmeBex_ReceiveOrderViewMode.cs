@@ -335,10 +335,10 @@ namespace elviZo.ViewModels
                 if (SetProperty(ref _fromDate, value))
                 {
                     // The setter stores the raw value first and then overwrites the backing field
-                    // with the same calendar day at midnight by formatting and re-parsing it. The
-                    // change notice fires only when SetProperty saw a different value, so setting
-                    // another time on an already stored day still raises it once.
-                    _fromDate = DateTime.ParseExact(_fromDate.ToString("dd-MM-yyyy") + " " + _fromDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                    // with the same calendar day at midnight. The change notice fires only when
+                    // SetProperty saw a different value, so setting another time on an already
+                    // stored day still raises it once.
+                    _fromDate = _fromDate.Date;
                     RaisePropertyChanged(nameof(FromDate));            // thông báo đã thay đổi giá trị
                 }
 
@@ -357,7 +357,7 @@ namespace elviZo.ViewModels
                     // Same midnight truncation as FromDate. ToDate therefore points at the start
                     // of its day, and the report query receives that midnight value rather than
                     // the end of the day.
-                    _toDate = DateTime.ParseExact(_toDate.ToString("dd-MM-yyyy") + " " + _toDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                    _toDate = _toDate.Date;
                     RaisePropertyChanged(nameof(ToDate));            // thông báo đã thay đổi giá trị
                 }
 

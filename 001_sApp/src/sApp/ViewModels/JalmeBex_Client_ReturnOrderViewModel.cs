@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Globalization;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
@@ -290,13 +289,8 @@ namespace sApp.ViewModels
             {
                 if (SetProperty(ref _fromDate, value))
                 {
-                    // The custom format "00:00:00" has no DateTime specifiers, so it is copied as
-                    // literal text. The value is rebuilt at midnight of the same day, and the
-                    // parse reads the "dd-MM-yyyy" text using the current culture.
-                    _fromDate = DateTime.ParseExact(
-                                _fromDate.ToString("dd-MM-yyyy")
-                                + " " +
-                                _fromDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
+                    // The value is cut to midnight of the same day.
+                    _fromDate = _fromDate.Date;
                     // The field is replaced after SetProperty has run, so this notification makes
                     // bindings read the truncated value.
                     RaisePropertyChanged(nameof(FromDate));
@@ -311,12 +305,9 @@ namespace sApp.ViewModels
             {
                 if (SetProperty(ref _toDate, value))
                 {
-                    // This is the same rebuild as FromDate, so ToDate also becomes midnight at the
+                    // This is the same cut as FromDate, so ToDate also becomes midnight at the
                     // start of its day.
-                    _toDate = DateTime.ParseExact(
-                                _toDate.ToString("dd-MM-yyyy")
-                                + " " +
-                                _toDate.ToString("00:00:00"), "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
+                    _toDate = _toDate.Date;
                     RaisePropertyChanged(nameof(ToDate));
                 }
             }
