@@ -333,7 +333,7 @@ namespace sApp.ViewModels
                         }
                         // Rows are summed per code, name and unit, then ordered by quantity
                         // received, highest first.
-                        var abc = Items.GroupBy(p => new { p.Code, p.Name, p.UnitName })
+                        var groups = Items.GroupBy(p => new { p.Code, p.Name, p.UnitName })
                                 .Select(s => new
                                 {
                                     Code = s.Key.Code,
@@ -354,7 +354,7 @@ namespace sApp.ViewModels
                         otherInStockItem.QuantityIn = 0;
                         otherInStockItem.QuantityOut = 0;
                         otherInStockItem.Quantity = 0;
-                        foreach (var item in abc)
+                        foreach (var item in groups)
                         {
                             // The first four groups get their own bars, and every later group is
                             // folded into the "Khác" bar. With 6 groups received 50, 40, 30, 20,

@@ -147,11 +147,11 @@ namespace sApp.ViewModels
                             // A new collection is assigned instead of clearing the old one, so the
                             // property change tells the view to rebind to the new list.
                             InStockItems = new ObservableCollection<JalmeBex_T_InStock>();
-                            JalmeBex_T_InStock abc = new JalmeBex_T_InStock();
-                            abc.Name = "Khác";
-                            abc.QuantityIn = 0;
-                            abc.QuantityOut = 0;
-                            abc.Quantity = 0;
+                            JalmeBex_T_InStock otherInStockItem = new JalmeBex_T_InStock();
+                            otherInStockItem.Name = "Khác";
+                            otherInStockItem.QuantityIn = 0;
+                            otherInStockItem.QuantityOut = 0;
+                            otherInStockItem.Quantity = 0;
 
                             foreach (var item in query)
                             {
