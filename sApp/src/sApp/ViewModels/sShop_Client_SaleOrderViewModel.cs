@@ -390,7 +390,7 @@ namespace sApp.ViewModels
 
                         IsFirstLoad = true;
                     }
-                    catch (Exception abc)
+                    catch (Exception)
                     {
 
                     }
