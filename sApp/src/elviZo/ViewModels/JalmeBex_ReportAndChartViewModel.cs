@@ -27,12 +27,12 @@ namespace elviZo.ViewModels
         private ObservableCollection<JalmeBex_T_InStock> _inStockItems;
         private List<Color> colors;
         private int explodeIndex, previousExplodeIndex = -1;
-        private ObservableCollection<JalmeBex_T_Stock> _stockItems;
+        private ObservableCollection<JalmeBex_T_InStock> _stockItems;
         private double? _chartheightondevice;
         private ObservableCollection<JalmeBex_T_InStock> _errorOnCustomers;
-        private ObservableCollection<JalmeBex_T_Stock> _errorOnKinds;
+        private ObservableCollection<JalmeBex_T_InStock> _errorOnKinds;
         private ObservableCollection<JalmeBex_T_InStock> _saleoncustomers;
-        private ObservableCollection<JalmeBex_T_Stock> _saleonkinds;
+        private ObservableCollection<JalmeBex_T_InStock> _saleonkinds;
         public JalmeBex_Client_ExtraViewModel VmJalmeBex_Client_ExtraViewModel { get; set; }
 
         public JalmeBex_ReportAndChartViewModel()
@@ -40,11 +40,11 @@ namespace elviZo.ViewModels
             SelectedItem = new JalmeBex_T_ReceiveReturnQuantity();
             Items = new ObservableCollection<JalmeBex_T_ReceiveReturnQuantity>();
             ErrorOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-            ErrorOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+            ErrorOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
             SaleOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-            SaleOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+            SaleOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
             InStockItems = new ObservableCollection<JalmeBex_T_InStock>();
-            StockItems = new ObservableCollection<JalmeBex_T_Stock>();
+            StockItems = new ObservableCollection<JalmeBex_T_InStock>();
             _toastService = DependencyService.Get<IToastService>();
             VmJalmeBex_Client_ExtraViewModel = DependencyService.Get<JalmeBex_Client_ExtraViewModel>();
         }
@@ -165,7 +165,7 @@ namespace elviZo.ViewModels
             get => _errorOnCustomers;
             set { if (SetProperty(ref _errorOnCustomers, value)) RaisePropertyChanged(nameof(ErrorOnCustomers)); }
         }
-        public ObservableCollection<JalmeBex_T_Stock> ErrorOnKinds
+        public ObservableCollection<JalmeBex_T_InStock> ErrorOnKinds
         {
             get => _errorOnKinds;
             set { if (SetProperty(ref _errorOnKinds, value)) RaisePropertyChanged(nameof(ErrorOnKinds)); }
@@ -175,7 +175,7 @@ namespace elviZo.ViewModels
             get => _saleoncustomers;
             set { if (SetProperty(ref _saleoncustomers, value)) RaisePropertyChanged(nameof(SaleOnCustomers)); }
         }
-        public ObservableCollection<JalmeBex_T_Stock> SaleOnKinds
+        public ObservableCollection<JalmeBex_T_InStock> SaleOnKinds
         {
             get => _saleonkinds;
             set { if (SetProperty(ref _saleonkinds, value)) RaisePropertyChanged(nameof(SaleOnKinds)); }
@@ -185,7 +185,7 @@ namespace elviZo.ViewModels
             get => _inStockItems;
             set { if (SetProperty(ref _inStockItems, value)) RaisePropertyChanged(nameof(InStockItems)); }
         }
-        public ObservableCollection<JalmeBex_T_Stock> StockItems
+        public ObservableCollection<JalmeBex_T_InStock> StockItems
         {
             get => _stockItems;
             set { if (SetProperty(ref _stockItems, value)) RaisePropertyChanged(nameof(StockItems)); }
@@ -215,10 +215,10 @@ namespace elviZo.ViewModels
                         // notification per property, and a second run never adds onto the data of
                         // the first.
                         ErrorOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-                        ErrorOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+                        ErrorOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
                         SaleOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-                        SaleOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
-                        StockItems = new ObservableCollection<JalmeBex_T_Stock>();
+                        SaleOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
+                        StockItems = new ObservableCollection<JalmeBex_T_InStock>();
                         InStockItems = new ObservableCollection<JalmeBex_T_InStock>();
 
                         var tags = await DataStoreTag.GetItemsAsync();
@@ -238,7 +238,7 @@ namespace elviZo.ViewModels
                         {
                             // Kinds are added largest first with no "other" cut, so every kind
                             // with a fault gets its own slice.
-                            var k = new JalmeBex_T_Stock(kind.Name, kind.Quantity);
+                            var k = new JalmeBex_T_InStock(kind.Name, kind.Quantity);
                             ErrorOnKinds.Add(k);
                         }
 
@@ -334,7 +334,7 @@ namespace elviZo.ViewModels
 
                         foreach (var icharttype in salekinds)
                         {
-                            var stock = new JalmeBex_T_Stock(icharttype.Name, icharttype.Quantity.Value);
+                            var stock = new JalmeBex_T_InStock(icharttype.Name, icharttype.Quantity.Value);
                             SaleOnKinds.Add(stock);
                         }
 
@@ -387,7 +387,7 @@ namespace elviZo.ViewModels
 
                         foreach (var icharttype in stockkinds)
                         {
-                            var stock = new JalmeBex_T_Stock(icharttype.Name, icharttype.Quantity.Value);
+                            var stock = new JalmeBex_T_InStock(icharttype.Name, icharttype.Quantity.Value);
                             StockItems.Add(stock);
                         }
 

@@ -231,7 +231,7 @@ namespace sApp.ViewModels
                 }
             }
         }
-        public ObservableCollection<JalmeBex_T_Stock> ErrorOnKinds
+        public ObservableCollection<JalmeBex_T_InStock> ErrorOnKinds
         {
             get => _errorOnKinds;
             set
@@ -253,7 +253,7 @@ namespace sApp.ViewModels
                 }
             }
         }
-        public ObservableCollection<JalmeBex_T_Stock> SaleOnKinds
+        public ObservableCollection<JalmeBex_T_InStock> SaleOnKinds
         {
             get => _saleonkinds;
             set
@@ -275,7 +275,7 @@ namespace sApp.ViewModels
                 }
             }
         }
-        public ObservableCollection<JalmeBex_T_Stock> StockItems
+        public ObservableCollection<JalmeBex_T_InStock> StockItems
         {
             get => _stockItems;
             set
@@ -334,11 +334,11 @@ namespace sApp.ViewModels
             Items = new ObservableCollection<JalmeBex_T_ReceiveReturnQuantity>();
             MessageItems = new ObservableCollection<JalmeBex_T_Message>();
             ErrorOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-            ErrorOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+            ErrorOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
             SaleOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-            SaleOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+            SaleOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
             InStockItems = new ObservableCollection<JalmeBex_T_InStock>();
-            StockItems = new ObservableCollection<JalmeBex_T_Stock>();
+            StockItems = new ObservableCollection<JalmeBex_T_InStock>();
             TopSaleItems = new ObservableCollection<JalmeBex_T_TopSale>();
             ReturnOrderItems = new ObservableCollection<JalmeBex_T_ReturnOrder>();
             _toastService = DependencyService.Get<IToastService>();
@@ -428,10 +428,10 @@ namespace sApp.ViewModels
                 // These collections are replaced with new, empty ones so the charts do not keep
                 // rows from a previous load.
                 ErrorOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-                ErrorOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+                ErrorOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
                 SaleOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-                SaleOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
-                StockItems = new ObservableCollection<JalmeBex_T_Stock>();
+                SaleOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
+                StockItems = new ObservableCollection<JalmeBex_T_InStock>();
                 InStockItems = new ObservableCollection<JalmeBex_T_InStock>();
 
                 IEnumerable<JalmeBex_T_Message> itemsMessage = await DataStoreMessage.GetItemsAsync();
@@ -534,10 +534,10 @@ namespace sApp.ViewModels
                 ChartHeighOnDevice = height / density * heightPercentage;
 
                 ErrorOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-                ErrorOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
+                ErrorOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
                 SaleOnCustomers = new ObservableCollection<JalmeBex_T_InStock>();
-                SaleOnKinds = new ObservableCollection<JalmeBex_T_Stock>();
-                StockItems = new ObservableCollection<JalmeBex_T_Stock>();
+                SaleOnKinds = new ObservableCollection<JalmeBex_T_InStock>();
+                StockItems = new ObservableCollection<JalmeBex_T_InStock>();
                 InStockItems = new ObservableCollection<JalmeBex_T_InStock>();
 
                 IEnumerable<JalmeBex_T_Tag> items = await DataStoreTag.GetItemsAsync();
@@ -560,7 +560,7 @@ namespace sApp.ViewModels
                 {
                     // One slice is added per product kind, in falling order of quantity.
                     // ExplodeIndex indexes into this list.
-                    JalmeBex_T_Stock stockItem = new JalmeBex_T_Stock(s.Name, s.Quantity);
+                    JalmeBex_T_InStock stockItem = new JalmeBex_T_InStock(s.Name, s.Quantity);
                     ErrorOnKinds.Add(stockItem);
                 }
 
@@ -662,7 +662,7 @@ namespace sApp.ViewModels
                 {
                     // Quantity.Value throws if the sum is null. Sum over long? returns 0 rather
                     // than null for a group with no values.
-                    JalmeBex_T_Stock stockItem = new JalmeBex_T_Stock(s.Name, s.Quantity.Value);
+                    JalmeBex_T_InStock stockItem = new JalmeBex_T_InStock(s.Name, s.Quantity.Value);
                     SaleOnKinds.Add(stockItem);
                 }
 
@@ -718,7 +718,7 @@ namespace sApp.ViewModels
 
                 foreach (var s in tagsKinds)
                 {
-                    JalmeBex_T_Stock tag = new JalmeBex_T_Stock(s.Name, s.Quantity.Value);
+                    JalmeBex_T_InStock tag = new JalmeBex_T_InStock(s.Name, s.Quantity.Value);
                     StockItems.Add(tag);
                 }
 
@@ -848,12 +848,12 @@ namespace sApp.ViewModels
         private JalmeBex_T_ReceiveReturnQuantity _selectedItem;
         private string _loginStatus;
         private ObservableCollection<JalmeBex_T_InStock> _inStockItems;
-        private ObservableCollection<JalmeBex_T_Stock> _stockItems;
+        private ObservableCollection<JalmeBex_T_InStock> _stockItems;
         private double? _chartheightondevice;
         private ObservableCollection<JalmeBex_T_InStock> _errorOnCustomers;
-        private ObservableCollection<JalmeBex_T_Stock> _errorOnKinds;
+        private ObservableCollection<JalmeBex_T_InStock> _errorOnKinds;
         private ObservableCollection<JalmeBex_T_InStock> _saleoncustomers;
-        private ObservableCollection<JalmeBex_T_Stock> _saleonkinds;
+        private ObservableCollection<JalmeBex_T_InStock> _saleonkinds;
         private string _messagecount;
         private ObservableCollection<JalmeBex_T_Message> _messageitems;
         private ObservableCollection<JalmeBex_T_TopSale> _topsaleitems;
