@@ -7,7 +7,7 @@ using sApp.Favorite;
 
 namespace sApp.Views {
 	public partial class JalmeBex_ProductSetupEditView : ContentPage {
-		private sealed partial class bmy {
+		private sealed partial class MaterialItemTemplate {
 			internal JalmeBex_ProductSetupEditView root;
 			/// <summary>
 			/// Builds one card for a list row: material card in grid row 0, delete strip in row 1.

@@ -9,7 +9,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductSetupView : ContentPage
     {
-        private sealed partial class bnd
+        private sealed partial class MaterialItemTemplate
         {
             internal JalmeBex_ProductSetupView root;
             /// <summary>

@@ -10,7 +10,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_PromotionView : ContentPage
     {
-        private sealed partial class bml
+        private sealed partial class PromotionItemTemplate
         {
             internal JalmeBex_PromotionView root;
             /// <summary>

@@ -386,7 +386,7 @@ namespace sApp.Views
             this.ProductCartListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("DetailItems"));
             this.ProductCartListView.EmptyView = "Không có sản phẩm";
             this.ProductCartListView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
-            var productTemplateLoader = new blm();
+            var productTemplateLoader = new ProductTemplateLoader();
             var productTemplate = new DataTemplate(productTemplateLoader.LoadDataTemplate);
             productTemplateLoader.parentValues = new object[]
             {

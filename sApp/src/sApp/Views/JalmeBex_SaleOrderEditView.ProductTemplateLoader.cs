@@ -5,7 +5,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_SaleOrderEditView : ContentPage
     {
-        private sealed class blm
+        private sealed class ProductTemplateLoader
         {
             internal object[] parentValues;
             internal JalmeBex_SaleOrderEditView root;

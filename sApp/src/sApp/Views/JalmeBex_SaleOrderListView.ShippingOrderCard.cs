@@ -18,7 +18,7 @@ namespace sApp.Views
 {
 	public partial class JalmeBex_SaleOrderListView : ContentPage
 	{
-        private sealed partial class blz
+        private sealed partial class ShippingOrderCardTemplate
         {
             internal JalmeBex_SaleOrderListView root;
             internal object LoadDataTemplate()

@@ -7,7 +7,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_SaleOrderListView : ContentPage
     {
-        private sealed partial class blv
+        private sealed partial class WaitForConfirmOrderCardTemplate
         {
             internal object[] parentValues;
             internal JalmeBex_SaleOrderListView root;

@@ -2,7 +2,7 @@ namespace sApp.Views {
     using Xamarin.Forms;
 
     public partial class JalmeBex_TagAsignView : global::Xamarin.Forms.ContentPage {
-        private sealed partial class bmr {
+        private sealed partial class PartItemTemplate {
             internal JalmeBex_TagAsignView root;
             /// <summary>
             /// Builds one list row per call; the row's binding context is the item, so plain

@@ -9,7 +9,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_TagCheckView : ContentPage
     {
-        private sealed partial class bpu
+        private sealed partial class MaterialItemTemplate
         {
             internal object[] parentValues;
             internal object LoadDataTemplate()

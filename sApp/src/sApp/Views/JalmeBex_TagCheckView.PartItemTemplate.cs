@@ -6,7 +6,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_TagCheckView : ContentPage
     {
-        private sealed partial class bpt
+        private sealed partial class PartItemTemplate
         {
             internal object[] parentValues;
             /// <summary>

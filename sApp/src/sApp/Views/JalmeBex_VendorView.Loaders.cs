@@ -1,15 +1,15 @@
-// The item template JalmeBex_VendorView names: the vendor card that bjs builds (.3.xaml.cs) for this page.
+// The item template JalmeBex_VendorView names: the vendor card that VendorCardTemplate builds (.3.xaml.cs) for this page.
 using Xamarin.Forms;
 
 namespace sApp.Views
 {
     public partial class JalmeBex_VendorView : ContentPage
     {
-        private sealed partial class bjs
+        private sealed partial class VendorCardTemplate
         {
             internal JalmeBex_VendorView root;
         }
 
-        private object LoadItemTemplate() => new bjs { root = this }.LoadDataTemplate();
+        private object LoadItemTemplate() => new VendorCardTemplate { root = this }.LoadDataTemplate();
     }
 }

@@ -71,7 +71,7 @@ namespace sApp.Views
 
         }
 
-		private sealed partial class bjs
+		private sealed partial class VendorCardTemplate
 		{
 			/// <summary>
 			/// Builds one supplier card per item; every binding path here resolves against that
