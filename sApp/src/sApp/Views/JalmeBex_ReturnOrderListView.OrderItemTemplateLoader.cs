@@ -1,4 +1,4 @@
-// The item-template loader JalmeBex_ReturnOrderListView creates for its list; the order card is the page's LoadItemTemplate (.3.xaml.cs).
+// The item-template loader JalmeBex_ReturnOrderListView creates for its list; the order card is the page's LoadItemTemplate (.OrderCard.cs).
 using Xamarin.Forms;
 
 namespace sApp.Views

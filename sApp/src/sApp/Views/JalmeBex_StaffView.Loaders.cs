@@ -1,4 +1,4 @@
-// The item-template loader JalmeBex_StaffView names: the staff card CreateStaffItemView builds (.3.xaml.cs).
+// The item-template loader JalmeBex_StaffView names: the staff card CreateStaffItemView builds (.StaffCard.cs).
 using Xamarin.Forms;
 
 namespace sApp.Views

@@ -1,4 +1,4 @@
-// The item template JalmeBex_VendorView names: the vendor card that VendorCardTemplate builds (.3.xaml.cs) for this page.
+// The item template JalmeBex_VendorView names: the vendor card that VendorCardTemplate builds (.VendorCard.cs) for this page.
 using Xamarin.Forms;
 
 namespace sApp.Views
