@@ -77,7 +77,7 @@ namespace sApp.Views
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("ItemsListView", ItemsListView);
             ItemsListView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
-            ItemsListView.ItemTemplate = new DataTemplate(new bff { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            ItemsListView.ItemTemplate = new DataTemplate(new PhaseItemTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
 
             refreshView.Content = ItemsListView;
             grdAll.Children.Add(refreshView);

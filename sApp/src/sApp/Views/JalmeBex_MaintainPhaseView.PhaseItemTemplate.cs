@@ -6,7 +6,7 @@ namespace sApp.Views
 {
 	public partial class JalmeBex_MaintainPhaseView : ContentPage
 	{
-		sealed partial class bff
+		sealed partial class PhaseItemTemplate
 		{
 			internal object[] parentValues;
 			internal JalmeBex_MaintainPhaseView root;

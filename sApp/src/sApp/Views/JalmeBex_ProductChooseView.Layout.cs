@@ -117,7 +117,7 @@ namespace sApp.Views
 			ItemsListView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
 
 			var itemTemplate = new DataTemplate();
-			var templateLoader = new bhn();
+			var templateLoader = new ItemTemplateLoader();
 			templateLoader.parentValues = new object[] { itemTemplate, ItemsListView, refreshView, grdAll, this };
 			templateLoader.root = this;
 			((IDataTemplate)itemTemplate).LoadTemplate = new Func<object>(templateLoader.LoadDataTemplate);

@@ -6,7 +6,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductChooseView : ContentPage
     {
-        private sealed class bhn
+        private sealed class ItemTemplateLoader
         {
             internal object[] parentValues;
             internal JalmeBex_ProductChooseView root;

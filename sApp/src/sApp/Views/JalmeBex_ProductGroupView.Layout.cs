@@ -88,7 +88,7 @@ namespace sApp.Views
             itemsView.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 };
 
             var itemTemplate = new DataTemplate();
-            var templateLoader = new bfy();
+            var templateLoader = new ItemTemplateLoader();
             templateLoader.parentValues = new object[] { itemTemplate, itemsView, refreshView, mainGrid, this };
             templateLoader.root = this;
             ((IDataTemplate)itemTemplate).LoadTemplate = templateLoader.LoadDataTemplate;

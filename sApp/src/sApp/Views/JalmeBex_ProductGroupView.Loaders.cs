@@ -5,7 +5,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductGroupView : ContentPage
     {
-        private sealed class bfy
+        private sealed class ItemTemplateLoader
         {
             internal object[] parentValues;
             internal JalmeBex_ProductGroupView root;

@@ -7,7 +7,7 @@ namespace sApp.Views
     {
         private object CreateDataTemplateListView_HubSalesView()
         {
-            return new bgj { root = this }.LoadDataTemplate();
+            return new MaterialCardTemplate { root = this }.LoadDataTemplate();
         }
 
         private object CreateDataTemplateListView_CategoryOfAssetView()
@@ -17,7 +17,7 @@ namespace sApp.Views
 
         private object CreateDataTemplateListView_ProductMaterialOnCategoryOfAssetView()
         {
-            return new bgl { root = this }.LoadDataTemplate();
+            return new MaterialOnKindCardTemplate { root = this }.LoadDataTemplate();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_ProductMaterialView : ContentPage
     {
-        private sealed partial class bgj
+        private sealed partial class MaterialCardTemplate
         {
             internal JalmeBex_ProductMaterialView root;
             /// <summary>

@@ -7,7 +7,7 @@ namespace sApp.Views
 {
 	public partial class JalmeBex_ProductMaterialView : ContentPage
 	{
-		private sealed partial class bgl
+		private sealed partial class MaterialOnKindCardTemplate
 		{
 			internal JalmeBex_ProductMaterialView root;
 			/// <summary>

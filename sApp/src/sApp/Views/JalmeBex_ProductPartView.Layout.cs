@@ -287,7 +287,7 @@ namespace sApp.Views
 
         private object LoadProductPartOnKindTemplate()
         {
-            return new bhc { root = this }.LoadDataTemplate();
+            return new PartOnKindCardTemplate { root = this }.LoadDataTemplate();
         }
     }
 

@@ -5,7 +5,7 @@ namespace sApp.Views {
     
     
     public partial class JalmeBex_ProductPartView : ContentPage {
-        private sealed partial class bhc {
+        private sealed partial class PartOnKindCardTemplate {
             internal JalmeBex_ProductPartView root;
 
             /// <summary>
