@@ -1,4 +1,4 @@
-// The item-template loader JalmeBex_ProductChooseView.2 creates for its product list; it hands
+// The item-template loader JalmeBex_ProductChooseView.Layout.cs creates for its product list; it hands
 // the row over to the page's own LoadOrderItemTemplate.
 using Xamarin.Forms;
 

@@ -1,4 +1,4 @@
-// The item-template loader JalmeBex_ProductPriceView names: the product card LoadItemTemplate builds (.3.xaml.cs).
+// The item-template loader JalmeBex_ProductPriceView names: the product card LoadItemTemplate builds (.ProductCard.cs).
 using Xamarin.Forms;
 
 namespace sApp.Views
