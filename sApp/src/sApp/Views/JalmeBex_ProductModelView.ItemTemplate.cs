@@ -31,7 +31,7 @@ namespace sApp.Views
 					new GestureInterest { GestureType = GestureType.DoubleTap }
 				});
 
-				var lc = new StackLayout();
+				var rowLayout = new StackLayout();
 
 				var mainGrid = new Grid { HorizontalOptions = LayoutOptions.EndAndExpand };
 				mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
@@ -85,49 +85,49 @@ namespace sApp.Views
 
 				// Each field grid puts the gray caption in the auto column and the bound value
 				// right-aligned in the star column.
-				var g6 = new Grid { Margin = new Thickness(3) };
-				g6.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
-				g6.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+				var codeGrid = new Grid { Margin = new Thickness(3) };
+				codeGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
+				codeGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-				g6.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Mã dòng máy", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
+				codeGrid.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Mã dòng máy", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
 				var lblCode = new Label { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End };
 				lblCode.SetBinding(Label.TextProperty, new Binding("Code"));
-				g6.Children.Add(lblCode, 1, 0);
+				codeGrid.Children.Add(lblCode, 1, 0);
 
-				stackLayout1.Children.Add(g6);
+				stackLayout1.Children.Add(codeGrid);
 
-				var g6_ = new Grid { Margin = new Thickness(3) };
-				g6_.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
-				g6_.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+				var nameGrid = new Grid { Margin = new Thickness(3) };
+				nameGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
+				nameGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-				g6_.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Tên dòng máy", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
+				nameGrid.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Tên dòng máy", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
 				var lblName = new Label { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End };
 				lblName.SetBinding(Label.TextProperty, new Binding("Name"));
-				g6_.Children.Add(lblName, 1, 0);
+				nameGrid.Children.Add(lblName, 1, 0);
 
-				stackLayout1.Children.Add(g6_);
+				stackLayout1.Children.Add(nameGrid);
 
-				var g6F = new Grid { Margin = new Thickness(3) };
-				g6F.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
-				g6F.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+				var kindGrid = new Grid { Margin = new Thickness(3) };
+				kindGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
+				kindGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-				g6F.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Chủng loại", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
+				kindGrid.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Chủng loại", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
 				var lblKind = new Label { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End };
 				lblKind.SetBinding(Label.TextProperty, new Binding("ProductKindName"));
-				g6F.Children.Add(lblKind, 1, 0);
+				kindGrid.Children.Add(lblKind, 1, 0);
 
-				stackLayout1.Children.Add(g6F);
+				stackLayout1.Children.Add(kindGrid);
 
-				var g6F_ = new Grid { Margin = new Thickness(3) };
-				g6F_.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
-				g6F_.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+				var noteGrid = new Grid { Margin = new Thickness(3) };
+				noteGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0, GridUnitType.Auto) });
+				noteGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-				g6F_.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Ghi chú", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
+				noteGrid.Children.Add(new Label { Style = (Style)Application.Current.Resources["MediumGrayLabelStyle"], Text = "Ghi chú", HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, VerticalOptions = LayoutOptions.End }, 0, 0);
 				var lblNote = new Label { Style = (Style)Application.Current.Resources["MediumBlackLabelStyle"], HorizontalOptions = LayoutOptions.EndAndExpand, HorizontalTextAlignment = TextAlignment.End, VerticalOptions = LayoutOptions.End };
 				lblNote.SetBinding(Label.TextProperty, new Binding("Note"));
-				g6F_.Children.Add(lblNote, 1, 0);
+				noteGrid.Children.Add(lblNote, 1, 0);
 
-				stackLayout1.Children.Add(g6F_);
+				stackLayout1.Children.Add(noteGrid);
 
 				// This caption uses the icon label style, so ChosenCaption is expected to be icon
 				// font text.
@@ -210,11 +210,11 @@ namespace sApp.Views
 				// The actions go into the second, auto-height row under the card.
 				mainGrid.Children.Add(mg, 0, 1);
 
-				lc.Children.Add(mainGrid);
+				rowLayout.Children.Add(mainGrid);
 				// The one-unit line separates rows, indented three units from the left.
-				lc.Children.Add(new BoxView() { HeightRequest = 1, BackgroundColor = Color.LightGray, Margin = new Thickness(3, 0, 0, 0) });
+				rowLayout.Children.Add(new BoxView() { HeightRequest = 1, BackgroundColor = Color.LightGray, Margin = new Thickness(3, 0, 0, 0) });
 
-				gcv.Content = lc;
+				gcv.Content = rowLayout;
 				return gcv;
 			});
 		}
