@@ -6,7 +6,7 @@ namespace sApp.Views
 
     public partial class sShop_Client_SaleOrderHistoryView : ContentPage
     {
-        private sealed partial class bi
+        private sealed partial class OrderCardLoader
         {
             internal sShop_Client_SaleOrderHistoryView root;
             internal object LoadDataTemplate()

@@ -138,7 +138,7 @@ namespace sApp.Views
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("ItemsListView", ItemsListView);
 
-            var orderTemplateLoader = new bl { root = this };
+            var orderTemplateLoader = new OrderTemplateLoader { root = this };
             var orderTemplate = new DataTemplate(orderTemplateLoader.LoadDataTemplate);
             orderTemplateLoader.parentValues = new object[] { orderTemplate, ItemsListView, ordersLayout, ordersScrollView, contentLayout, rootLayout, this };
             ItemsListView.ItemTemplate = orderTemplate;

@@ -8,7 +8,7 @@ namespace sApp.Views
 {
     public partial class sShop_Client_SaleOrderStatusView : ContentPage
     {
-        private sealed partial class bl
+        private sealed partial class OrderTemplateLoader
         {
             internal sShop_Client_SaleOrderStatusView root;
             internal object[] parentValues;

@@ -13,7 +13,7 @@ namespace sApp.Views
 {
     public partial class sShop_Shop_SaleOrderAddView : ContentPage
     {
-        private sealed partial class cn
+        private sealed partial class CartProductTemplateLoader
         {
             internal sShop_Shop_SaleOrderAddView root;
             internal object[] parentValues;

@@ -199,7 +199,7 @@ namespace sApp.Views
             nameScope.RegisterName("ItemsListView", ItemsListView);
 
             var cartProductTemplate = new DataTemplate();
-            var cartProductTemplateLoader = new cn
+            var cartProductTemplateLoader = new CartProductTemplateLoader
             {
                 parentValues = new object[] { cartProductTemplate, ItemsListView, SanPham, CreateToolBar, this },
                 root = this

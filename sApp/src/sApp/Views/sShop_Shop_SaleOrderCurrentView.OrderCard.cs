@@ -7,7 +7,7 @@ namespace sApp.Views {
 
     public partial class sShop_Shop_SaleOrderCurrentView : ContentPage {
 
-        private sealed partial class cs {
+        private sealed partial class OrderCardLoader {
             internal sShop_Shop_SaleOrderCurrentView root;
             internal object[] parentValues;
 

@@ -9,7 +9,7 @@ namespace sApp.Views
 {
     public partial class sStore_Client_OrderListView : ContentPage
     {
-        private sealed partial class dm
+        private sealed partial class ReturnOrderItemTemplate
         {
             internal sStore_Client_OrderListView root;
 

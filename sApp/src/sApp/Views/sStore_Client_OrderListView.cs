@@ -142,6 +142,6 @@ namespace sApp.Views
 
         private object CreateReceiveItemView() => CreateReceiveOrderItemTemplate().CreateContent();
 
-        private object CreateReturnItemView() => new dm { root = this }.LoadDataTemplate();
+        private object CreateReturnItemView() => new ReturnOrderItemTemplate { root = this }.LoadDataTemplate();
     }
 }
