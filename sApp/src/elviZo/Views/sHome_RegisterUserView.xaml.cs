@@ -15,7 +15,7 @@ namespace elviZo.Views
         }
         public sHome_RegisterUserView()
         {
-            VmsHome_UserViewModel = (sHome_UserViewModel)DependencyService.Get<sHome_UserViewModel>();
+            VmsHome_UserViewModel = DependencyService.Get<sHome_UserViewModel>();
             
             // The navigation bar is hidden here, before the page is shown.
             NavigationPage.SetHasNavigationBar(this, false);
