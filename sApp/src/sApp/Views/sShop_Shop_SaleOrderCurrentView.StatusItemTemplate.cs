@@ -12,7 +12,7 @@ namespace sApp.Views
         {
             // The factory runs once per list item, so every card gets its own Frame, recognizer
             // and label.
-            var DataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var StatusItem = new Frame();
                 if (StatusItem.StyleId == null)
@@ -48,7 +48,6 @@ namespace sApp.Views
                 StatusItem.Content = itemsCardViewStackLayout;
                 return StatusItem;
             });
-            return DataTemplate;
         }
 
         private Style FindStyle(string key)
