@@ -77,8 +77,8 @@ namespace elviZo.Views
         {
             try
             {
-                string s1 = string.Format("\"{0}\"", "S00000068");
-                if (_wifiService.IsWifiConnected(s1))
+                string quotedSsid = string.Format("\"{0}\"", "S00000068");
+                if (_wifiService.IsWifiConnected(quotedSsid))
                 {
                     await ConnectTCP("192.168.4.22", 47);
                     SendData("alo");
