@@ -10,7 +10,7 @@ using Xunit;
 
 namespace sApp.Tests
 {
-    // The Android services (002) as the app reaches them on the phone: through DependencyService.
+    // The Android services (sApp.Droid) as the app reaches them on the phone: through DependencyService.
     [Collection("phone")]
     public class AndroidServicesTests : IDisposable
     {
