@@ -32,8 +32,7 @@ namespace sApp.Droid.DependencyServices
             
             using (BluetoothAdapter adapter = BluetoothAdapter.DefaultAdapter)
             {
-                List<string> bondedDevices = adapter?.BondedDevices?.Select(i => i.Name).ToList();
-                return bondedDevices;
+                return adapter?.BondedDevices?.Select(i => i.Name).ToList();
 
             }
         }
@@ -46,8 +45,7 @@ namespace sApp.Droid.DependencyServices
 
             using (BluetoothAdapter adapter = BluetoothAdapter.DefaultAdapter)
             {
-                List<BtPrinter> bondedDevices = adapter?.BondedDevices?.Select(s => new BtPrinter { Name = s.Name, Address = s.Address }).ToList();
-                return bondedDevices;
+                return adapter?.BondedDevices?.Select(s => new BtPrinter { Name = s.Name, Address = s.Address }).ToList();
 
             }
         }
@@ -202,9 +200,7 @@ namespace sApp.Droid.DependencyServices
             bw.Write('\n');
 
             bw.Flush();
-            var buffer = ((MemoryStream)bw.BaseStream).ToArray();
-
-            return buffer;
+            return ((MemoryStream)bw.BaseStream).ToArray();
         }
         /// <summary>
         /// Leaves the socket open in a field; PrintData2 writes to it and CloseSoket closes it.
