@@ -82,9 +82,9 @@ namespace sApp.Droid.DependencyServices
             using (Bitmap bmp = BitmapFactory.DecodeByteArray(dataArr, 0, dataArr.Length))
             {
                 // Example: a 1200 x 800 picture gives scale 0.5 and a 600 x 400 bitmap.
-                double scale = (double)600 / (double)bmp.Width;
+                double scale = (double)600 / bmp.Width;
 
-                Bitmap rszBitmap = Bitmap.CreateScaledBitmap(bmp, (int)600, (int)(scale * bmp.Height), false);
+                Bitmap rszBitmap = Bitmap.CreateScaledBitmap(bmp, 600, (int)(scale * bmp.Height), false);
 
                 var iBitPos = 0;
 
