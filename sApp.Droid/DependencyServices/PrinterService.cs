@@ -36,7 +36,7 @@ namespace sApp.Droid.DependencyServices
             // unconnected with no signal to the caller.
             try
             {
-                _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb"));
+                _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString(UU_ID));
                 _socket?.Connect();
             }
             catch
@@ -72,7 +72,7 @@ namespace sApp.Droid.DependencyServices
                 try
                 {
                     // Unlike SendDataByte, this opens its own socket and closes it when done.
-                    using (BluetoothSocket socket = device?.CreateRfcommSocketToServiceRecord(Java.Util.UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
+                    using (BluetoothSocket socket = device?.CreateRfcommSocketToServiceRecord(Java.Util.UUID.FromString(UU_ID)))
                     {
                         socket?.Connect();
                         // UTF-8, so non-ASCII text takes several bytes per character.
