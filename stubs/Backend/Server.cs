@@ -11,7 +11,7 @@ namespace Backend
     public static class Server
     {
         public const string DefaultUrl = "http://127.0.0.1:5080";
-        const StringComparison I = StringComparison.OrdinalIgnoreCase;
+        const StringComparison IgnoreCase = StringComparison.OrdinalIgnoreCase;
 
         /// <summary>Args: [--urls URL | PORT] [DATAFILE.json]; else SAPP_BACKEND_URL, else the default URL.</summary>
         public static void Main(string[] args)
@@ -48,7 +48,7 @@ namespace Backend
         {
             var text = await new StreamReader(ctx.Request.Body, Encoding.UTF8).ReadToEndAsync();
             var seg = ctx.Request.Path.Value.Split('/').Skip(1).ToList();
-            if (seg.Count > 1 && seg[0].Equals("api", I))
+            if (seg.Count > 1 && seg[0].Equals("api", IgnoreCase))
                 seg.RemoveAt(0);
             if (seg.Count == 2 && seg[1] == "")
                 seg.RemoveAt(1);
@@ -77,32 +77,32 @@ namespace Backend
             status = 200;
             var id = r.Length > 0 ? r[0] : null;
             Store.Orders.TryGetValue(c, out var make);
-            var head = Store.Orders.Values.FirstOrDefault(o => o.HeadTable.Equals(c, I));
-            var lines = Store.Orders.Values.FirstOrDefault(o => o.LineTable.Equals(c, I));
+            var head = Store.Orders.Values.FirstOrDefault(o => o.HeadTable.Equals(c, IgnoreCase));
+            var lines = Store.Orders.Values.FirstOrDefault(o => o.LineTable.Equals(c, IgnoreCase));
             switch (method)
             {
                 case "GET":
-                    if (c.Equals("GetSaleUsers", I))
+                    if (c.Equals("GetSaleUsers", IgnoreCase))
                         return new Dictionary<string, object> { ["GetSaleUsersResult"] = db.Rows("User") };
-                    if (c.Equals("PushMessage", I) && r.Length >= 2)
+                    if (c.Equals("PushMessage", IgnoreCase) && r.Length >= 2)
                         return db.Put("PushMessage", new JObject { ["Id"] = null, ["Tag"] = r[0], ["MessageContent"] = string.Join("/", r.Skip(1)), ["MessageTime"] = DateTime.Now.ToString("o") });
-                    if (c.Equals("TopSale", I) && r.Length == 0)
+                    if (c.Equals("TopSale", IgnoreCase) && r.Length == 0)
                         return db.TopSale();
-                    if (c.Equals("ReceiveReturnQuantity", I) && r.Length == 0)
+                    if (c.Equals("ReceiveReturnQuantity", IgnoreCase) && r.Length == 0)
                         return db.InStock();
-                    if (c.Equals("TableSaleOrder", I) && r.Length == 1)
+                    if (c.Equals("TableSaleOrder", IgnoreCase) && r.Length == 1)
                         return db.OnTable(id, "SaleOrder");
                     if (r.Length == 0)
                         return db.Rows(c);
                     if (r.Length == 1)
                         return db.Find(c, id);
                     if (Store.Logins.ContainsKey(c) && r.Length <= 3)
-                        return r.Length == 2 ? db.Login(c, r[0], r[1]) : db.Login(c, r[1], r[2], r[0].StartsWith("Phone:", I) ? r[0].Split(':')[^1] : null);
-                    if (c.Equals("Tag", I) && r.Length == 2)
+                        return r.Length == 2 ? db.Login(c, r[0], r[1]) : db.Login(c, r[1], r[2], r[0].StartsWith("Phone:", IgnoreCase) ? r[0].Split(':')[^1] : null);
+                    if (c.Equals("Tag", IgnoreCase) && r.Length == 2)
                         return db.Rows(c).FirstOrDefault(t => Store.Is(t, "Tag", id));
-                    if (c.Equals("ErrorFix", I) && r.Length == 2)
+                    if (c.Equals("ErrorFix", IgnoreCase) && r.Length == 2)
                         return db.Rows(c).LastOrDefault(t => Store.Is(t, "Tag", id));
-                    if (head != null && r.Length == 2 && r[1].Equals("OnTable", I))
+                    if (head != null && r.Length == 2 && r[1].Equals("OnTable", IgnoreCase))
                     {
                         var order = (JObject)db.OnTable(id, c)?.DeepClone();
                         if (order != null && db.Find("Table", id) is JObject table)
@@ -111,18 +111,18 @@ namespace Backend
                     }
                     if (head != null && r.Length == 2)
                         return db.Rows(c).FirstOrDefault(o => Store.Is(o, "OrderNo", r[1]));
-                    if (c.Equals("SaleOrder", I) && r.Length == 3 && db.Find(c, id) is JObject moved)
+                    if (c.Equals("SaleOrder", IgnoreCase) && r.Length == 3 && db.Find(c, id) is JObject moved)
                     {
                         moved = (JObject)moved.DeepClone();
                         moved["IdTable"] = r[2];
                         return db.Put(c, moved);
                     }
-                    if (c.Equals("SP_T_Student", I) && r.Length == 2)
+                    if (c.Equals("SP_T_Student", IgnoreCase) && r.Length == 2)
                         return db.Rows(c).Where(s => Store.Is(s, "ParentsPhone", r[1]) && (id == Store.Empty || Store.Is(s, "IdClass", id))).ToList();
-                    if (c.Equals("SP_T_Student", I) && r.Length == 3)
+                    if (c.Equals("SP_T_Student", IgnoreCase) && r.Length == 3)
                         return db.Rows(c).FirstOrDefault(s => Store.Is(s, "Code", id) || Store.Is(s, "Tag", id));
                     if (lines != null && r.Length == 2)
-                        return r[1].Equals("group", I) ? Store.Group(db.Lines(lines, id), false) : db.Lines(lines, id);
+                        return r[1].Equals("group", IgnoreCase) ? Store.Group(db.Lines(lines, id), false) : db.Lines(lines, id);
                     if (lines != null && r.Length == 4)
                         return Store.Group(db.Lines(lines, id), true);
                     if (lines != null && r.Length == 3 && Day(r[0]) is DateTime from && Day(r[1]) is DateTime to)
@@ -139,7 +139,7 @@ namespace Backend
                 case "PUT":
                     if (body is JObject row && db.Find(c, id) is JObject old)
                     {
-                        row["Id"] = old.GetValue("Id", I).DeepClone();
+                        row["Id"] = old.GetValue("Id", IgnoreCase).DeepClone();
                         return db.Put(c, row);
                     }
                     status = body is JObject ? 404 : 400;

@@ -11,7 +11,7 @@ namespace Backend
 
     public class Store
     {
-        const StringComparison I = StringComparison.OrdinalIgnoreCase;
+        const StringComparison IgnoreCase = StringComparison.OrdinalIgnoreCase;
         public const string Ok = "Thành công";
         public static readonly string Empty = Guid.Empty.ToString();
 
@@ -55,11 +55,11 @@ namespace Backend
         #region Fields
         public static string S(JToken o, string field)
         {
-            var v = (o as JObject)?.GetValue(field, I) as JValue;
+            var v = (o as JObject)?.GetValue(field, IgnoreCase) as JValue;
             return v?.Value == null ? null : Convert.ToString(v.Value, CultureInfo.InvariantCulture);
         }
 
-        public static bool Is(JToken o, string field, string value) => !string.IsNullOrEmpty(value) && string.Equals(S(o, field), value, I);
+        public static bool Is(JToken o, string field, string value) => !string.IsNullOrEmpty(value) && string.Equals(S(o, field), value, IgnoreCase);
 
         static decimal N(JToken o, string field) => decimal.TryParse(S(o, field), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
 
@@ -74,7 +74,7 @@ namespace Backend
             foreach (var f in fields)
             {
                 var p = f.Split('=');
-                if (from?.GetValue(p[^1], I) is JValue v && v.Value != null && string.IsNullOrEmpty(S(to, p[0])))
+                if (from?.GetValue(p[^1], IgnoreCase) is JValue v && v.Value != null && string.IsNullOrEmpty(S(to, p[0])))
                     to[p[0]] = v.DeepClone();
             }
         }
@@ -94,10 +94,10 @@ namespace Backend
         public JObject Put(string table, JObject row)
         {
             var rows = Rows(table);
-            var id = row.GetValue("Id", I);
+            var id = row.GetValue("Id", IgnoreCase);
             if (id == null || id.Type == JTokenType.Null || id.Type == JTokenType.Integer && (long)id == 0 || Is(row, "Id", Empty))
                 row["Id"] = id?.Type == JTokenType.Integer
-                    ? rows.Select(r => r.GetValue("Id", I)).Where(v => v?.Type == JTokenType.Integer).Select(v => (long)v).DefaultIfEmpty(0).Max() + 1
+                    ? rows.Select(r => r.GetValue("Id", IgnoreCase)).Where(v => v?.Type == JTokenType.Integer).Select(v => (long)v).DefaultIfEmpty(0).Max() + 1
                     : Guid.NewGuid().ToString();
             var old = Find(table, S(row, "Id"));
             var at = old == null ? rows.Count : rows.IndexOf(old);
@@ -115,7 +115,7 @@ namespace Backend
             if (old == null)
                 return false;
             Rows(table).Remove(old);
-            foreach (var m in Orders.Values.Where(o => o.HeadTable.Equals(table, I)))
+            foreach (var m in Orders.Values.Where(o => o.HeadTable.Equals(table, IgnoreCase)))
                 Rows(m.LineTable).RemoveAll(l => Is(l, m.Fk, id));
             Seat(table, old, null);
             return true;
@@ -135,7 +135,7 @@ namespace Backend
         /// <summary>A table the changed order left or took is free while no open order sits on it.</summary>
         void Seat(string table, JObject old, JObject row)
         {
-            if (!table.Equals("ReturnOrder", I) && !table.Equals("SaleOrder", I))
+            if (!table.Equals("ReturnOrder", IgnoreCase) && !table.Equals("SaleOrder", IgnoreCase))
                 return;
             foreach (var id in TableIds(old).Concat(TableIds(row)).Distinct(StringComparer.OrdinalIgnoreCase).ToList())
                 if (Find("Table", id) is JObject t)
@@ -147,7 +147,7 @@ namespace Backend
         /// <summary>Saves header and lines in one call; a header without Quantity or OrderStatus gets its lines' summed Quantity and the Name of the OrderStatus row its IdOrderStatus names. ReturnCode "{sourceOrderId}:{sourceTableId}" merges the source order into this one.</summary>
         public object Make(Order m, JObject body)
         {
-            if (body?.GetValue(m.Head, I) is not JObject sent)
+            if (body?.GetValue(m.Head, IgnoreCase) is not JObject sent)
                 return null;
             var head = (JObject)sent.DeepClone();
             var merge = S(body, "ReturnCode")?.Split(':');
@@ -158,7 +158,7 @@ namespace Backend
             var id = S(head, "Id");
             Rows(m.LineTable).RemoveAll(l => Is(l, m.Fk, id));
             var lines = new List<JObject>();
-            foreach (var line in (body.GetValue(m.Lines, I) as JArray ?? new JArray()).OfType<JObject>().Select(l => (JObject)l.DeepClone()))
+            foreach (var line in (body.GetValue(m.Lines, IgnoreCase) as JArray ?? new JArray()).OfType<JObject>().Select(l => (JObject)l.DeepClone()))
             {
                 line["Id"] = Guid.NewGuid().ToString();
                 line[m.Fk] = id;
@@ -197,7 +197,7 @@ namespace Backend
         /// <summary>Lines of the orders in a header table that are not cancelled, with their header's date and customer and the product's names.</summary>
         IEnumerable<JObject> Moves(string headTable, bool input = false)
         {
-            var m = Orders.Values.First(o => o.HeadTable.Equals(headTable, I));
+            var m = Orders.Values.First(o => o.HeadTable.Equals(headTable, IgnoreCase));
             foreach (var l in Rows(m.LineTable))
                 if (Find(headTable, S(l, m.Fk)) is JObject h && N(h, "IdOrderStatus") >= 0)
                 {
