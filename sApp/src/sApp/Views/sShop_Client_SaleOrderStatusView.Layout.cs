@@ -174,7 +174,7 @@ namespace sApp.Views
 
         /// <summary>
         /// The status-strip loader the page names: each call builds one status card with
-        /// CreateStatusItem (.3.xaml.cs).
+        /// CreateStatusItem (.StatusItem.cs).
         /// </summary>
         private sealed class OrderStatusTemplateLoader
         {

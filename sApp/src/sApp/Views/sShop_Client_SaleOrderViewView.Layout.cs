@@ -270,7 +270,7 @@ namespace sApp.Views
 
         /// <summary>
         /// The item-template loader the page names: each call builds one order line from
-        /// CreateProductTemplate (.4.xaml.cs).
+        /// CreateProductTemplate (.ProductTemplate.cs).
         /// </summary>
         private sealed class ProductTemplateLoader
         {
