@@ -99,7 +99,7 @@ namespace sApp.Views
             ItemsListView = new CollectionView
             {
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1 },
-                ItemTemplate = new DataTemplate(new bdg { root = this, parentValues = new object[] { this } }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new ProductItemTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate)
             };
             Grid.SetRow(ItemsListView, 3);
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");

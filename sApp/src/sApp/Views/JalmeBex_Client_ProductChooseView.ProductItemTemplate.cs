@@ -10,7 +10,7 @@ using XLabs.Forms.Controls;
 namespace sApp.Views {
 
     public partial class JalmeBex_Client_ProductChooseView : ContentPage {
-        private sealed partial class bdg {
+        private sealed partial class ProductItemTemplate {
             internal object[] parentValues;
             internal JalmeBex_Client_ProductChooseView root;
             /// <summary>

@@ -8,7 +8,7 @@ namespace sApp.Views
 {
     public partial class JalmeBex_Client_TagCheckView : ContentPage
     {
-        private sealed partial class beg
+        private sealed partial class MaterialItemTemplate
         {
             internal object[] parentValues;
             internal JalmeBex_Client_TagCheckView root;

@@ -5,7 +5,7 @@ namespace sApp.Views
 
     public partial class JalmeBex_DashboardSaleView : ContentPage
     {
-        private sealed partial class bkf
+        private sealed partial class LegendItemTemplate
         {
             internal object[] parentValues;
             internal JalmeBex_DashboardSaleView root;
