@@ -352,7 +352,7 @@ namespace sApp.Views
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
 
             var orderTemplate = new DataTemplate();
-            var orderTemplateLoader = new bdd
+            var orderTemplateLoader = new OrderItemTemplateLoader
             {
                 parentValues = new object[] { orderTemplate, ItemsListView, ordersRefreshView, rootGrid, this },
                 root = this

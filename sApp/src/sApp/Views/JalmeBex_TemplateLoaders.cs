@@ -2,8 +2,8 @@ using Xamarin.Forms;
 
 namespace sApp.Views
 {
-    // The item-template loaders the JalmeBex list pages (A-O) name, after OrderItemTemplateLoader
-    // (sShop_Client_SaleOrderAddView.2.cs): each builds one row, and uses the page's own builder where it has one.
+    // The item-template loaders some JalmeBex list pages name, after OrderItemTemplateLoader
+    // (sShop_Client_SaleOrderAddView.OrderItemTemplate.cs): each builds one row, and uses the page's own builder where it has one.
     public partial class JalmeBex_CustomerChooseView
     {
         private sealed class ItemTemplateLoader
@@ -65,7 +65,7 @@ namespace sApp.Views
 
     public partial class JalmeBex_Client_OrderListView
     {
-        private sealed class bdd
+        private sealed class OrderItemTemplateLoader
         {
             internal object[] parentValues;
             internal JalmeBex_Client_OrderListView root;

@@ -196,7 +196,7 @@ namespace sApp.Views
             Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("ItemsListView", ItemsListView);
-            var itemTemplateLoader = new da { root = this };
+            var itemTemplateLoader = new ProductItemTemplateLoader { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, ItemsListView, productsGrid, rootGrid, this };
             ItemsListView.ItemTemplate = itemTemplate;

@@ -9,7 +9,7 @@ namespace sApp.Views
 {
 	public partial class sShop_Shop_SaleOrderViewView
 	{
-		private sealed partial class da
+		private sealed partial class ProductItemTemplateLoader
 		{
 			internal sShop_Shop_SaleOrderViewView root;
 			internal object[] parentValues;
