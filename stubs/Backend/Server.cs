@@ -72,80 +72,80 @@ namespace Backend
         static DateTime? Day(string s) =>
             DateTime.TryParseExact(s, "dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
 
-        static object Handle(Store db, string method, string c, string[] r, JToken body, out int status)
+        static object Handle(Store db, string method, string controller, string[] route, JToken body, out int status)
         {
             status = 200;
-            var id = r.Length > 0 ? r[0] : null;
-            Store.Orders.TryGetValue(c, out var make);
-            var head = Store.Orders.Values.FirstOrDefault(o => o.HeadTable.Equals(c, IgnoreCase));
-            var lines = Store.Orders.Values.FirstOrDefault(o => o.LineTable.Equals(c, IgnoreCase));
+            var id = route.Length > 0 ? route[0] : null;
+            Store.Orders.TryGetValue(controller, out var make);
+            var head = Store.Orders.Values.FirstOrDefault(o => o.HeadTable.Equals(controller, IgnoreCase));
+            var lines = Store.Orders.Values.FirstOrDefault(o => o.LineTable.Equals(controller, IgnoreCase));
             switch (method)
             {
                 case "GET":
-                    if (c.Equals("GetSaleUsers", IgnoreCase))
+                    if (controller.Equals("GetSaleUsers", IgnoreCase))
                         return new Dictionary<string, object> { ["GetSaleUsersResult"] = db.Rows("User") };
-                    if (c.Equals("PushMessage", IgnoreCase) && r.Length >= 2)
-                        return db.Put("PushMessage", new JObject { ["Id"] = null, ["Tag"] = r[0], ["MessageContent"] = string.Join("/", r.Skip(1)), ["MessageTime"] = DateTime.Now.ToString("o") });
-                    if (c.Equals("TopSale", IgnoreCase) && r.Length == 0)
+                    if (controller.Equals("PushMessage", IgnoreCase) && route.Length >= 2)
+                        return db.Put("PushMessage", new JObject { ["Id"] = null, ["Tag"] = route[0], ["MessageContent"] = string.Join("/", route.Skip(1)), ["MessageTime"] = DateTime.Now.ToString("o") });
+                    if (controller.Equals("TopSale", IgnoreCase) && route.Length == 0)
                         return db.TopSale();
-                    if (c.Equals("ReceiveReturnQuantity", IgnoreCase) && r.Length == 0)
+                    if (controller.Equals("ReceiveReturnQuantity", IgnoreCase) && route.Length == 0)
                         return db.InStock();
-                    if (c.Equals("TableSaleOrder", IgnoreCase) && r.Length == 1)
+                    if (controller.Equals("TableSaleOrder", IgnoreCase) && route.Length == 1)
                         return db.OnTable(id, "SaleOrder");
-                    if (r.Length == 0)
-                        return db.Rows(c);
-                    if (r.Length == 1)
-                        return db.Find(c, id);
-                    if (Store.Logins.ContainsKey(c) && r.Length <= 3)
-                        return r.Length == 2 ? db.Login(c, r[0], r[1]) : db.Login(c, r[1], r[2], r[0].StartsWith("Phone:", IgnoreCase) ? r[0].Split(':')[^1] : null);
-                    if (c.Equals("Tag", IgnoreCase) && r.Length == 2)
-                        return db.Rows(c).FirstOrDefault(t => Store.Is(t, "Tag", id));
-                    if (c.Equals("ErrorFix", IgnoreCase) && r.Length == 2)
-                        return db.Rows(c).LastOrDefault(t => Store.Is(t, "Tag", id));
-                    if (head != null && r.Length == 2 && r[1].Equals("OnTable", IgnoreCase))
+                    if (route.Length == 0)
+                        return db.Rows(controller);
+                    if (route.Length == 1)
+                        return db.Find(controller, id);
+                    if (Store.Logins.ContainsKey(controller) && route.Length <= 3)
+                        return route.Length == 2 ? db.Login(controller, route[0], route[1]) : db.Login(controller, route[1], route[2], route[0].StartsWith("Phone:", IgnoreCase) ? route[0].Split(':')[^1] : null);
+                    if (controller.Equals("Tag", IgnoreCase) && route.Length == 2)
+                        return db.Rows(controller).FirstOrDefault(t => Store.Is(t, "Tag", id));
+                    if (controller.Equals("ErrorFix", IgnoreCase) && route.Length == 2)
+                        return db.Rows(controller).LastOrDefault(t => Store.Is(t, "Tag", id));
+                    if (head != null && route.Length == 2 && route[1].Equals("OnTable", IgnoreCase))
                     {
-                        var order = (JObject)db.OnTable(id, c)?.DeepClone();
+                        var order = (JObject)db.OnTable(id, controller)?.DeepClone();
                         if (order != null && db.Find("Table", id) is JObject table)
-                            order["TableName"] = Store.S(table, "Name");
+                            order["TableName"] = Store.Text(table, "Name");
                         return order;
                     }
-                    if (head != null && r.Length == 2)
-                        return db.Rows(c).FirstOrDefault(o => Store.Is(o, "OrderNo", r[1]));
-                    if (c.Equals("SaleOrder", IgnoreCase) && r.Length == 3 && db.Find(c, id) is JObject moved)
+                    if (head != null && route.Length == 2)
+                        return db.Rows(controller).FirstOrDefault(o => Store.Is(o, "OrderNo", route[1]));
+                    if (controller.Equals("SaleOrder", IgnoreCase) && route.Length == 3 && db.Find(controller, id) is JObject moved)
                     {
                         moved = (JObject)moved.DeepClone();
-                        moved["IdTable"] = r[2];
-                        return db.Put(c, moved);
+                        moved["IdTable"] = route[2];
+                        return db.Put(controller, moved);
                     }
-                    if (c.Equals("SP_T_Student", IgnoreCase) && r.Length == 2)
-                        return db.Rows(c).Where(s => Store.Is(s, "ParentsPhone", r[1]) && (id == Store.Empty || Store.Is(s, "IdClass", id))).ToList();
-                    if (c.Equals("SP_T_Student", IgnoreCase) && r.Length == 3)
-                        return db.Rows(c).FirstOrDefault(s => Store.Is(s, "Code", id) || Store.Is(s, "Tag", id));
-                    if (lines != null && r.Length == 2)
-                        return r[1].Equals("group", IgnoreCase) ? Store.Group(db.Lines(lines, id), false) : db.Lines(lines, id);
-                    if (lines != null && r.Length == 4)
+                    if (controller.Equals("SP_T_Student", IgnoreCase) && route.Length == 2)
+                        return db.Rows(controller).Where(s => Store.Is(s, "ParentsPhone", route[1]) && (id == Store.Empty || Store.Is(s, "IdClass", id))).ToList();
+                    if (controller.Equals("SP_T_Student", IgnoreCase) && route.Length == 3)
+                        return db.Rows(controller).FirstOrDefault(s => Store.Is(s, "Code", id) || Store.Is(s, "Tag", id));
+                    if (lines != null && route.Length == 2)
+                        return route[1].Equals("group", IgnoreCase) ? Store.Group(db.Lines(lines, id), false) : db.Lines(lines, id);
+                    if (lines != null && route.Length == 4)
                         return Store.Group(db.Lines(lines, id), true);
-                    if (lines != null && r.Length == 3 && Day(r[0]) is DateTime from && Day(r[1]) is DateTime to)
+                    if (lines != null && route.Length == 3 && Day(route[0]) is DateTime from && Day(route[1]) is DateTime to)
                         return db.Report(lines, from, to);
                     return new JArray();
                 case "POST":
                     if (make != null || body is JObject)
                     {
-                        var saved = make != null ? db.Make(make, body as JObject) : db.Put(c, (JObject)body);
+                        var saved = make != null ? db.Make(make, body as JObject) : db.Put(controller, (JObject)body);
                         status = saved == null ? 400 : 200;
                         return saved;
                     }
                     break;
                 case "PUT":
-                    if (body is JObject row && db.Find(c, id) is JObject old)
+                    if (body is JObject row && db.Find(controller, id) is JObject old)
                     {
                         row["Id"] = old.GetValue("Id", IgnoreCase).DeepClone();
-                        return db.Put(c, row);
+                        return db.Put(controller, row);
                     }
                     status = body is JObject ? 404 : 400;
                     return null;
                 case "DELETE":
-                    if (!db.Delete(make?.HeadTable ?? c, id))
+                    if (!db.Delete(make?.HeadTable ?? controller, id))
                         status = 404;
                     return null;
             }

@@ -53,20 +53,20 @@ namespace Backend
         }
 
         #region Fields
-        public static string S(JToken o, string field)
+        public static string Text(JToken o, string field)
         {
             var v = (o as JObject)?.GetValue(field, IgnoreCase) as JValue;
             return v?.Value == null ? null : Convert.ToString(v.Value, CultureInfo.InvariantCulture);
         }
 
-        public static bool Is(JToken o, string field, string value) => !string.IsNullOrEmpty(value) && string.Equals(S(o, field), value, IgnoreCase);
+        public static bool Is(JToken o, string field, string value) => !string.IsNullOrEmpty(value) && string.Equals(Text(o, field), value, IgnoreCase);
 
-        static decimal N(JToken o, string field) => decimal.TryParse(S(o, field), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
+        static decimal Numeric(JToken o, string field) => decimal.TryParse(Text(o, field), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
 
         static JValue Num(decimal d) => d == decimal.Truncate(d) ? new JValue((long)d) : new JValue((double)d);
 
         static DateTime? Date(JToken o, string field) =>
-            DateTimeOffset.TryParse(S(o, field), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d.DateTime : null;
+            DateTimeOffset.TryParse(Text(o, field), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d.DateTime : null;
 
         /// <summary>Copies fields ("Target=Source" or "Same") that the row lacks from another row.</summary>
         static void Fill(JObject to, JObject from, params string[] fields)
@@ -74,7 +74,7 @@ namespace Backend
             foreach (var f in fields)
             {
                 var p = f.Split('=');
-                if (from?.GetValue(p[^1], IgnoreCase) is JValue v && v.Value != null && string.IsNullOrEmpty(S(to, p[0])))
+                if (from?.GetValue(p[^1], IgnoreCase) is JValue v && v.Value != null && string.IsNullOrEmpty(Text(to, p[0])))
                     to[p[0]] = v.DeepClone();
             }
         }
@@ -99,7 +99,7 @@ namespace Backend
                 row["Id"] = id?.Type == JTokenType.Integer
                     ? rows.Select(r => r.GetValue("Id", IgnoreCase)).Where(v => v?.Type == JTokenType.Integer).Select(v => (long)v).DefaultIfEmpty(0).Max() + 1
                     : Guid.NewGuid().ToString();
-            var old = Find(table, S(row, "Id"));
+            var old = Find(table, Text(row, "Id"));
             var at = old == null ? rows.Count : rows.IndexOf(old);
             if (old != null)
                 rows.RemoveAt(at);
@@ -124,9 +124,9 @@ namespace Backend
 
         #region Tables
         static IEnumerable<string> TableIds(JObject o) =>
-            new[] { S(o, "IdProductSubOwner"), S(o, "IdTable") }.Where(s => !string.IsNullOrEmpty(s) && s != Empty);
+            new[] { Text(o, "IdProductSubOwner"), Text(o, "IdTable") }.Where(s => !string.IsNullOrEmpty(s) && s != Empty);
 
-        static bool Open(JObject o) => !Is(o, "IsFinished", "True") && !Is(o, "IsFinish", "True") && N(o, "IdOrderStatus") >= 0;
+        static bool Open(JObject o) => !Is(o, "IsFinished", "True") && !Is(o, "IsFinish", "True") && Numeric(o, "IdOrderStatus") >= 0;
 
         /// <summary>The open order sitting on a table.</summary>
         public JObject OnTable(string tableId, string table) =>
@@ -150,25 +150,25 @@ namespace Backend
             if (body?.GetValue(m.Head, IgnoreCase) is not JObject sent)
                 return null;
             var head = (JObject)sent.DeepClone();
-            var merge = S(body, "ReturnCode")?.Split(':');
-            Fill(head, Find("Customer", S(head, "IdProductOwner") ?? S(head, "IdCustomer")), "CustomerCode=Code", "CustomerName=Name", "CustomerPhone=Phone", "CustomerAddress=Address");
-            Fill(head, Find("Table", S(head, "IdProductSubOwner")), "TableCode=Code", "TableName=Name");
-            Fill(head, Find("OrderStatus", S(head, "IdOrderStatus")), "OrderStatus=Name");
+            var merge = Text(body, "ReturnCode")?.Split(':');
+            Fill(head, Find("Customer", Text(head, "IdProductOwner") ?? Text(head, "IdCustomer")), "CustomerCode=Code", "CustomerName=Name", "CustomerPhone=Phone", "CustomerAddress=Address");
+            Fill(head, Find("Table", Text(head, "IdProductSubOwner")), "TableCode=Code", "TableName=Name");
+            Fill(head, Find("OrderStatus", Text(head, "IdOrderStatus")), "OrderStatus=Name");
             Put(m.HeadTable, head);
-            var id = S(head, "Id");
+            var id = Text(head, "Id");
             Rows(m.LineTable).RemoveAll(l => Is(l, m.Fk, id));
             var lines = new List<JObject>();
             foreach (var line in (body.GetValue(m.Lines, IgnoreCase) as JArray ?? new JArray()).OfType<JObject>().Select(l => (JObject)l.DeepClone()))
             {
                 line["Id"] = Guid.NewGuid().ToString();
                 line[m.Fk] = id;
-                Fill(line, Find("Product", S(line, "IdProduct")), "Code", "Name", "Unit", "UnitName", "ImageURI");
+                Fill(line, Find("Product", Text(line, "IdProduct")), "Code", "Name", "Unit", "UnitName", "ImageURI");
                 Fill(line, head, "OrderNo", "OrderDate", "OrderDateEx", "IdProductOwner", "CustomerCode", "CustomerName", "IdShop", "IdBranch", "IdOrg");
                 Rows(m.LineTable).Add(line);
                 lines.Add(line);
             }
-            if (string.IsNullOrEmpty(S(head, "Quantity")))
-                head["Quantity"] = Num(lines.Sum(l => N(l, "Quantity")));
+            if (string.IsNullOrEmpty(Text(head, "Quantity")))
+                head["Quantity"] = Num(lines.Sum(l => Numeric(l, "Quantity")));
             if (merge?.Length == 2 && !Is(head, "Id", merge[0]))
                 Delete(m.HeadTable, merge[0]);
             return new Dictionary<string, object> { ["Id"] = head["Id"], [m.Head] = head, [m.Lines] = lines, ["ReturnCode"] = Ok };
@@ -179,11 +179,11 @@ namespace Backend
         /// <summary>One row per product, quantities and amounts summed; numbered rows for the long-Id views.</summary>
         public static List<JObject> Group(IEnumerable<JObject> lines, bool numbered)
         {
-            var rows = lines.GroupBy(l => S(l, "IdProduct") ?? S(l, "Code")).Select(g =>
+            var rows = lines.GroupBy(l => Text(l, "IdProduct") ?? Text(l, "Code")).Select(g =>
             {
                 var row = (JObject)g.First().DeepClone();
-                row["Quantity"] = Num(g.Sum(l => N(l, "Quantity")));
-                row["Amount"] = Num(g.Sum(l => N(l, "Amount")));
+                row["Quantity"] = Num(g.Sum(l => Numeric(l, "Quantity")));
+                row["Amount"] = Num(g.Sum(l => Numeric(l, "Amount")));
                 return row;
             }).ToList();
             return numbered ? Number(rows) : rows;
@@ -191,7 +191,7 @@ namespace Backend
 
         /// <summary>Lines whose order date falls in [from, to].</summary>
         public List<JObject> Report(Order m, DateTime from, DateTime to) => Number(Rows(m.LineTable)
-            .Where(l => (Date(l, "OrderDate") ?? Date(Find(m.HeadTable, S(l, m.Fk)), "OrderDate")) is DateTime d && d >= from && d <= to)
+            .Where(l => (Date(l, "OrderDate") ?? Date(Find(m.HeadTable, Text(l, m.Fk)), "OrderDate")) is DateTime d && d >= from && d <= to)
             .Select(l => (JObject)l.DeepClone()).ToList());
 
         /// <summary>Lines of the orders in a header table that are not cancelled, with their header's date and customer and the product's names.</summary>
@@ -199,12 +199,12 @@ namespace Backend
         {
             var m = Orders.Values.First(o => o.HeadTable.Equals(headTable, IgnoreCase));
             foreach (var l in Rows(m.LineTable))
-                if (Find(headTable, S(l, m.Fk)) is JObject h && N(h, "IdOrderStatus") >= 0)
+                if (Find(headTable, Text(l, m.Fk)) is JObject h && Numeric(h, "IdOrderStatus") >= 0)
                 {
                     var row = (JObject)l.DeepClone();
                     Fill(row, h, "OrderDate", "OrderDateEx", "IdProductOwner", "CustomerCode", "CustomerName", "IdShop", "IdBranch", "IdOrg");
-                    Fill(row, Find("Product", S(row, "IdProduct")), "Code", "Name", "Unit", "UnitName", "ImageURI", "PriceOut");
-                    row["Order"] = S(h, "Id");
+                    Fill(row, Find("Product", Text(row, "IdProduct")), "Code", "Name", "Unit", "UnitName", "ImageURI", "PriceOut");
+                    row["Order"] = Text(h, "Id");
                     row["In"] = input;
                     yield return row;
                 }
@@ -221,33 +221,33 @@ namespace Backend
         /// <summary>Stock moves per order and product: QuantityIn from ReceiveOrder lines, QuantityOut from ReturnOrder lines; then the stored rows.</summary>
         public List<JObject> InStock()
         {
-            var rows = Moves("ReceiveOrder", true).Concat(Moves("ReturnOrder")).GroupBy(l => (S(l, "Order"), S(l, "IdProduct") ?? S(l, "Code"))).Select(g =>
+            var rows = Moves("ReceiveOrder", true).Concat(Moves("ReturnOrder")).GroupBy(l => (Text(l, "Order"), Text(l, "IdProduct") ?? Text(l, "Code"))).Select(g =>
             {
                 var row = First(g, "OrderDate", "OrderDateEx", "IdProductOwner", "IdProduct", "Code", "Name", "Unit", "UnitName", "StaffCode", "StaffName", "CustomerCode", "CustomerName", "IdShop", "IdBranch", "IdOrg");
-                decimal qin = g.Where(l => Is(l, "In", "True")).Sum(l => N(l, "Quantity")), qout = g.Where(l => !Is(l, "In", "True")).Sum(l => N(l, "Quantity"));
+                decimal qin = g.Where(l => Is(l, "In", "True")).Sum(l => Numeric(l, "Quantity")), qout = g.Where(l => !Is(l, "In", "True")).Sum(l => Numeric(l, "Quantity"));
                 row["QuantityIn"] = Num(qin);
                 row["QuantityOut"] = Num(qout);
                 row["Quantity"] = Num(qin - qout);
                 return row;
             }).ToList();
             var stored = Rows("ReceiveReturnQuantity");
-            return Number(rows, stored.Select(r => (long)N(r, "Id")).DefaultIfEmpty(0).Max()).Concat(stored).ToList();
+            return Number(rows, stored.Select(r => (long)Numeric(r, "Id")).DefaultIfEmpty(0).Max()).Concat(stored).ToList();
         }
 
         /// <summary>Sold quantity and amount per product and shop (ReturnOrder and SaleOrder lines), most sold first.</summary>
         public List<JObject> TopSale() => Moves("ReturnOrder").Concat(Moves("SaleOrder"))
-            .GroupBy(l => (S(l, "IdProduct") ?? S(l, "Code"), S(l, "IdShop"))).Select(g =>
+            .GroupBy(l => (Text(l, "IdProduct") ?? Text(l, "Code"), Text(l, "IdShop"))).Select(g =>
             {
                 var row = First(g, "IdProduct", "Code", "Name", "ImageURI", "PriceOut", "IdShop", "IdBranch", "IdOrg");
-                row["Id"] = Guid.TryParse(S(row, "IdProduct"), out var id) ? id.ToString() : Guid.NewGuid().ToString();
-                row["Quantity"] = Num(g.Sum(l => N(l, "Quantity")));
-                row["Amount"] = Num(g.Sum(l => N(l, "Amount")));
+                row["Id"] = Guid.TryParse(Text(row, "IdProduct"), out var id) ? id.ToString() : Guid.NewGuid().ToString();
+                row["Quantity"] = Num(g.Sum(l => Numeric(l, "Quantity")));
+                row["Amount"] = Num(g.Sum(l => Numeric(l, "Amount")));
                 return row;
-            }).OrderByDescending(r => N(r, "Quantity")).ToList();
+            }).OrderByDescending(r => Numeric(r, "Quantity")).ToList();
         #endregion
 
         /// <summary>The row whose login name field and Password match; shop limits it to that shop.</summary>
         public JObject Login(string table, string name, string password, string shop = null) =>
-            Rows(table).FirstOrDefault(r => Logins[table].Any(f => Is(r, f, name)) && S(r, "Password") == password && (shop == null || Is(r, "IdShop", shop)));
+            Rows(table).FirstOrDefault(r => Logins[table].Any(f => Is(r, f, name)) && Text(r, "Password") == password && (shop == null || Is(r, "IdShop", shop)));
     }
 }
