@@ -62,8 +62,7 @@ namespace sApp.Azures
                         string json = response.Content.ReadAsStringAsync().Result;
                         return await Task.Run(() =>
                         {
-                            JalmeBex_T_Department ic = JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
-                            return ic;
+                            return JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
                         });
                     }
                     else
@@ -118,8 +117,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_Department items = JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
             });
         }
 
@@ -133,8 +131,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_Department items = JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
             });
         }
 
@@ -149,8 +146,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_Department items = JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
             });
         }
 
@@ -161,8 +157,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_Department items = JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_Department>(json);
             });
         }
 
@@ -178,8 +173,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_Department> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
                 });
             }
             catch
@@ -199,8 +193,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_Department> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
                 });
             }
             catch
@@ -217,8 +210,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_Department> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
                 });
             }
             catch
@@ -236,8 +228,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_Department> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
                 });
             }
             catch
@@ -256,8 +247,7 @@ namespace sApp.Azures
                 string json = await client.GetStringAsync($"/api/Department/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_Department> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_Department>>(json);
                 });
             }
             catch

@@ -59,8 +59,7 @@ namespace sApp.Azures
                         string json = response.Content.ReadAsStringAsync().Result;
                         return await Task.Run(() =>
                         {
-                            JalmeBex_T_ErrorCollect ic = JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
-                            return ic;
+                            return JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
                         });
                     }
                     else
@@ -114,8 +113,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorCollect items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
             });
         }
 
@@ -126,8 +124,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorCollect items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
             });
         }
 
@@ -142,8 +139,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorCollect items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
             });
         }
 
@@ -154,8 +150,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorCollect items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorCollect>(json);
             });
         }
 
@@ -172,8 +167,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorCollect> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
                 });
             }
             catch
@@ -192,8 +186,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorCollect> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
                 });
             }
             catch
@@ -210,8 +203,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorCollect> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
                 });
             }
             catch
@@ -229,8 +221,7 @@ namespace sApp.Azures
                
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorCollect> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
                 });
             }
             catch
@@ -253,8 +244,7 @@ namespace sApp.Azures
                 string json = await client.GetStringAsync($"/api/ErrorCollect/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorCollect> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorCollect>>(json);
                 });
             }
             catch

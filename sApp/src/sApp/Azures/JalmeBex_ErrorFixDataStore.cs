@@ -58,8 +58,7 @@ namespace sApp.Azures
                         string json = response.Content.ReadAsStringAsync().Result;
                         return await Task.Run(() =>
                         {
-                            JalmeBex_T_ErrorFix ic = JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
-                            return ic;
+                            return JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
                         });
                     }
                     else
@@ -112,8 +111,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorFix items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
             });
         }
 
@@ -131,8 +129,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    JalmeBex_T_ErrorFix items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
                 });
             }
             catch
@@ -155,8 +152,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
                 });
             }
             catch
@@ -175,8 +171,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorFix items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
             });
         }
 
@@ -187,8 +182,7 @@ namespace sApp.Azures
 
             return await Task.Run(() =>
             {
-                JalmeBex_T_ErrorFix items = JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
-                return items;
+                return JsonConvert.DeserializeObject<JalmeBex_T_ErrorFix>(json);
             });
         }
 
@@ -204,8 +198,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
                 });
             }
             catch
@@ -224,8 +217,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
                 });
             }
             catch
@@ -242,8 +234,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
                 });
             }
             catch
@@ -261,8 +252,7 @@ namespace sApp.Azures
 
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
                 });
             }
             catch
@@ -286,8 +276,7 @@ namespace sApp.Azures
                 string json = await client.GetStringAsync($"/api/ErrorFix/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
                 return await Task.Run(() =>
                 {
-                    IEnumerable<JalmeBex_T_ErrorFix> items = JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
-                    return items;
+                    return JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ErrorFix>>(json);
                 });
             }
             catch

@@ -143,8 +143,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/Promotion");
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
             }
             catch
             {
@@ -156,8 +155,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/Promotion/" + sObject);
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
             }
             catch
             {
@@ -169,8 +167,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/Promotion/" + sObjectA +"/"+ sObjectB + "/" + sObjectC);
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
             }
             catch
             {
@@ -182,8 +179,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/Promotion/" + string.Join("/", sObjectArray ?? new string[0]));
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
             }
             catch
             {
@@ -198,8 +194,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync($"/api/Promotion/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_Promotion>>(json));
             }
             catch
             {

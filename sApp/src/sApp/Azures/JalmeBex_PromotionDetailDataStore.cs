@@ -144,8 +144,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/PromotionDetail");
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
             }
             catch
             {
@@ -157,8 +156,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/PromotionDetail/" + sObject);
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
             }
             catch
             {
@@ -170,8 +168,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/PromotionDetail/" + sObjectA +"/"+ sObjectB + "/" + sObjectC);
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
             }
             catch
             {
@@ -183,8 +180,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/PromotionDetail/" + string.Join("/", sObjectArray ?? new string[0]));
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
             }
             catch
             {
@@ -199,8 +195,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync($"/api/PromotionDetail/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionDetail>>(json));
             }
             catch
             {

@@ -141,8 +141,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/MakePromotion");
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
             }
             catch
             {
@@ -154,8 +153,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/MakePromotion/" + sObject);
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
             }
             catch
             {
@@ -167,8 +165,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/MakePromotion/" + sObjectA +"/"+ sObjectB + "/" + sObjectC);
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
             }
             catch
             {
@@ -180,8 +177,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync("/api/MakePromotion/" + string.Join("/", sObjectArray ?? new string[0]));
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
             }
             catch
             {
@@ -196,8 +192,7 @@ namespace sApp.Azures
             try
             {
                 var json = await client.GetStringAsync($"/api/MakePromotion/{fromDate.ToString("dd-MM-yyyy HH:mm:ss")}/{toDate.ToString("dd-MM-yyyy HH:mm:ss")}/{sObject}");
-                var temp = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
-                return temp;
+                return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sApp.Models.JalmeBex_T_PromotionList>>(json));
             }
             catch
             {

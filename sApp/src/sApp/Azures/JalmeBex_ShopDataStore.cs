@@ -40,8 +40,7 @@ namespace sApp.Azures
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
-                    var y = await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_Shop>(content); });
-                    return y;
+                    return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_Shop>(content); });
                 }
                 return null;
             }

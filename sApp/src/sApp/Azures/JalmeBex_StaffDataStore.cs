@@ -39,8 +39,7 @@ namespace sApp.Azures
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
-                    var y = await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_Staff>(content); });
-                    return y;
+                    return await Task.Run(() => { return JsonConvert.DeserializeObject<JalmeBex_T_Staff>(content); });
                 }
                 return null;
             }
