@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 using sApp.Views;
+using sApp.Favorite;
 [assembly: Xamarin.Forms.Dependency(typeof(sApp.ViewModels.sHome_LoginViewModel))]
 
 namespace sApp.ViewModels
@@ -18,8 +19,14 @@ namespace sApp.ViewModels
         /// sHome_T_IOTBoardDataStore.
         /// </summary>
         public sHome_IDataStore<sHome_T_IOTBoard> DataStore => DependencyService.Get<sHome_IDataStore<sHome_T_IOTBoard>>() ?? new sHome_T_IOTBoardDataStore();
+        public sHome_IDataStoreForLogin<sHome_T_User> LoginDataStore => DependencyService.Get<sHome_IDataStoreForLogin<sHome_T_User>>() ?? new sHome_LoginDataStore();
         private ObservableCollection<sHome_T_IOTBoard> _items;
         private sHome_T_IOTBoard _selectedItem;
+
+        private string _name;
+        public string Name { get { return _name; } set { SetProperty(ref _name, value); } }
+        private string _password;
+        public string Password { get { return _password; } set { SetProperty(ref _password, value); } }
 
         private string _pageTitle;
         public string PageTitle
@@ -72,11 +79,23 @@ namespace sApp.ViewModels
         }
 
         /// <summary>
-        /// Pushes the main view without checking any credentials.
+        /// Opens the main view only when the store finds a user for the entered name and password;
+        /// a failed lookup leaves the page as it is.
         /// </summary>
         public ICommand LoginCommand => new Command(async (e) =>
         {
-            await Application.Current.MainPage.Navigation.PushAsync(new sHome_MainView());
+            try
+            {
+                var user = await LoginDataStore.GetItemAsync(Name, Password);
+                if (user != null)
+                {
+                    sHomeAppUserInfo.CurUser = user;
+                    await Application.Current.MainPage.Navigation.PushAsync(new sHome_MainView());
+                }
+            }
+            catch (Exception e1)
+            {
+            }
 
         });
 
