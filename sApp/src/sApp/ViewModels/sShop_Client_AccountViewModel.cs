@@ -365,15 +365,16 @@ namespace sApp.ViewModels
         {
             get
             {
-                var cmd = new Command((e) =>
+                var cmd = new Command(async (e) =>
                 {
                     try
                     {
-                        // Logout resets only the login state text and the form; no navigation
-                        // stack is cleared, the login page is simply pushed on top.
+                        // Logout marks the session logged out, drops the current user, resets the
+                        // form and pops the signed-in main view back to the login page beneath it.
                         sShopAppUserInfo.LoginState = "Đã đăng xuất";
+                        sShopAppUserInfo.CurUser = null;
                         Item = new sShop_T_Customer();
-                        Application.Current.MainPage.Navigation.PushAsync(new sShop_Client_LoginView());
+                        await Application.Current.MainPage.Navigation.PopAsync();
                     }
                     catch (Exception ex)
                     {

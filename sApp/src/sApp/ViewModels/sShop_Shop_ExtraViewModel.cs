@@ -202,16 +202,15 @@ namespace sApp.ViewModels
         {
             get
             {
-                return new Command(e =>
+                return new Command(async e =>
                 {
                     try
                     {
-                        // Only the stored login state string is changed here; the cart and current
-                        // user are left as they were.
+                        // Marks the session logged out and drops the current user.
                         sShopAppUserInfo.LoginState = "Đã đăng xuất";
-                        // The push is not awaited, so an error raised later in the navigation is
-                        // not caught by this try, and the login page goes onto the existing stack.
-                        Application.Current.MainPage.Navigation.PushAsync(new sShop_LoginView());
+                        sShopAppUserInfo.CurUser = null;
+                        // Pops the signed-in main view back to the login page beneath it.
+                        await Application.Current.MainPage.Navigation.PopAsync();
                     }
                     catch (Exception ex)
                     {
