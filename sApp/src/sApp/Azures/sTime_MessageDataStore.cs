@@ -43,7 +43,7 @@ namespace sApp.Azures
 
                 var content = new StringContent(serializedItem, Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = await client.PostAsync("/api/Customer", content);
+                HttpResponseMessage response = await client.PostAsync("/api/Message", content);
 
                 if (response.IsSuccessStatusCode)
                 {
