@@ -19,5 +19,17 @@ namespace sApp.Tests
             run.Phone.OnMainThread(() => new sTime_MessageDataStore().AddItemAsync(new sTime_T_Message { MessageContent = "Họp phụ huynh", MessageType = "Thông báo" })).Wait();
             Assert.Equal(new[] { "Họp phụ huynh" }, run.Send(HttpMethod.Get, "Message").Select(m => (string)m["MessageContent"]));
         }
+
+        // A list query given its route as an array asks for that route: the lines of one order, not every line.
+        [Fact]
+        public void ArrayListQueryReadsTheArraysRoute()
+        {
+            using var run = new Run();
+            var first = run.Order("Return", "PT01", Run.Today, run.Id, ("SP01", 2));
+            run.Order("Return", "PT02", Run.Today, run.Id, ("SP02", 5));
+            run.Start();
+            var lines = run.Phone.OnMainThread(() => new sStore_ReturnOrderDetailExDataStore().GetItemsAsync(new[] { (string)first["Id"], "order" })).Result;
+            Assert.Equal(new double?[] { 2 }, lines.Select(l => l.Quantity));
+        }
     }
 }

@@ -168,7 +168,7 @@ namespace elviZo.Azures
         {
             try
             {
-                string json = await client.GetStringAsync("/api/MaintainPhase/");
+                string json = await client.GetStringAsync("/api/MaintainPhase/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainPhase>>(json));
             }

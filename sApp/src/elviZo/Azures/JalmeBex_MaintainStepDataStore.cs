@@ -166,7 +166,7 @@ namespace elviZo.Azures
         {
             try
             {
-                string json = await client.GetStringAsync("/api/MaintainStep/");
+                string json = await client.GetStringAsync("/api/MaintainStep/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_MaintainStep>>(json));
             }

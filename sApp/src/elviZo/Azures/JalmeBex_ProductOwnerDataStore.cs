@@ -197,7 +197,7 @@ namespace elviZo.Azures
         {
             try
             {
-                var json = await client.GetStringAsync ($"/api/ProductOwner/");
+                var json = await client.GetStringAsync ($"/api/ProductOwner/" + string.Join ("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run (() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductOwner>> (json));
             }

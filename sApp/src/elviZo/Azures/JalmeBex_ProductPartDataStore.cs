@@ -194,7 +194,7 @@ namespace elviZo.Azures
         {
             try
             {
-                var json = await client.GetStringAsync ($"/api/ProductPart/");
+                var json = await client.GetStringAsync ($"/api/ProductPart/" + string.Join ("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run (() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPart>> (json));
             }

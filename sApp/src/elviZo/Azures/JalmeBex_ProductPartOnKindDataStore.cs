@@ -196,7 +196,7 @@ namespace elviZo.Azures
         {
             try
             {
-                var json = await client.GetStringAsync ($"/api/ProductPartOnKind/");
+                var json = await client.GetStringAsync ($"/api/ProductPartOnKind/" + string.Join ("/", sObjectArray ?? new string[0]));
 
                 return await Task.Run (() => JsonConvert.DeserializeObject<IEnumerable<JalmeBex_T_ProductPartOnKind>> (json));
             }

@@ -204,13 +204,13 @@ namespace elviZo.Azures
         }
 
         /// <summary>
-        /// The array is ignored, and the unfiltered list is returned.
+        /// The array items are the path segments after the controller.
         /// </summary>
         public async Task<IEnumerable<sStore_T_Customer>> GetItemsAsync(String[] sObjectArray)
         {
             try
             {
-                var getdata = await client.GetStringAsync($"/api/Customer/");
+                var getdata = await client.GetStringAsync($"/api/Customer/" + string.Join("/", sObjectArray ?? new string[0]));
 
                 var json = getdata;
                 return await Task.Run(() =>

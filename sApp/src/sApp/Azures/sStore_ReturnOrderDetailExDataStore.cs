@@ -196,7 +196,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/ReturnOrderDetailEx/");
+                var json = await client.GetStringAsync($"/api/ReturnOrderDetailEx/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReturnOrderDetailEx>>(json));
             }
             catch

@@ -162,7 +162,7 @@ namespace sApp.Azures
         {
             try
             {
-                var json = await client.GetStringAsync($"/api/MakeReturnOrder/");
+                var json = await client.GetStringAsync($"/api/MakeReturnOrder/" + string.Join("/", sObjectArray ?? new string[0]));
                 return await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sStore_T_ReturnOrderList>>(json));
             }
             catch
