@@ -1025,7 +1025,7 @@ namespace elviZo.ViewModels
                                 SelectedItem.IdTagAsignPerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                                 SelectedItem.TagAsignPersonName = JalmeBexAppUserInfo.CurUser.Staff;
                                 SelectedItem.Tag = sQR;
-                                SelectedItem.ProductKindCode = UString.Left(sQR, 0);
+                                SelectedItem.ProductKindCode = UString.Left(sQR, 6);
                                 SelectedItem.SerialNumber = _qr;
                                 // If the kind code is missing from JalmeBexAppUserInfo.ProductKind,
                                 // IdProductKind becomes Guid.Empty and the kind name is empty.

@@ -1207,7 +1207,7 @@ namespace elviZo.ViewModels
                         return;
                     }
 
-                    if (SelectedItem.Tag.Length >= 20 && sApp.Favorite.UString.Left(SelectedItem.Tag, 0) != SelectedItem.ProductKindCode)
+                    if (SelectedItem.Tag.Length >= 20 && sApp.Favorite.UString.Left(SelectedItem.Tag, 6) != SelectedItem.ProductKindCode)
                     {
                         _toastService.ShortAlert("Nhãn không hợp lệ: nhãn không chứa mã công nghệ");
                         return;

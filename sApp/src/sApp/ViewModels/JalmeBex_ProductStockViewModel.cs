@@ -677,7 +677,7 @@ namespace sApp.ViewModels
                                     SelectedItem.TagAsignPersonName = JalmeBexAppUserInfo.CurUser.Staff;
 
                                     SelectedItem.Tag = sQR;
-                                    SelectedItem.ProductKindCode = UString.Left(sQR, 0);
+                                    SelectedItem.ProductKindCode = UString.Left(sQR, 6);
                                     SelectedItem.SerialNumber = iciarecode;
                                     // An unknown kind code gives Guid.Empty and an empty name.
                                     // ChooseProductCommand treats Guid.Empty as no kind chosen and
@@ -867,7 +867,7 @@ namespace sApp.ViewModels
                             SelectedItem.TagAsignPersonName = JalmeBexAppUserInfo.CurUser.Staff;
 
                             SelectedItem.Tag = sQR;
-                            SelectedItem.ProductKindCode = UString.Left(sQR, 0);
+                            SelectedItem.ProductKindCode = UString.Left(sQR, 6);
                             SelectedItem.SerialNumber = iciarecode;
                             // Unlike the scan path, the kind is indexed directly. An unknown kind
                             // code throws KeyNotFoundException, and the catch ends the search with
@@ -2016,7 +2016,7 @@ namespace sApp.ViewModels
                         }
 
                         if (SelectedItem.Tag.Length >= 20
-                            && UString.Left(SelectedItem.Tag, 0) != SelectedItem.ProductKindCode)
+                            && UString.Left(SelectedItem.Tag, 6) != SelectedItem.ProductKindCode)
                         {
                             _toastService.ShortAlert("Nhãn không hợp lệ: nhãn không chứa mã công nghệ");
                             return;

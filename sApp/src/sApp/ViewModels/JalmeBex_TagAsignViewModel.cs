@@ -974,14 +974,14 @@ namespace sApp.ViewModels
                             else
                             {
                                 // An unknown code starts a new assignment. The kind code comes
-                                // from UString.Left(sQR, 0) and is looked up in
+                                // from UString.Left(sQR, 6) and is looked up in
                                 // JalmeBexAppUserInfo.ProductKind. An unknown kind gives Guid.Empty
                                 // and an empty name, and ChooseProductCommand then does nothing.
                                 var tagItem = new JalmeBex_T_Tag();
                                 tagItem.IdTagAsignPerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                                 tagItem.TagAsignPersonName = JalmeBexAppUserInfo.CurUser.Staff;
                                 tagItem.Tag = sQR;
-                                tagItem.ProductKindCode = UString.Left(sQR, 0);
+                                tagItem.ProductKindCode = UString.Left(sQR, 6);
                                 tagItem.SerialNumber = "";
                                 tagItem.IdProductKind = JalmeBexAppUserInfo.ProductKind.ContainsKey(tagItem.ProductKindCode) ? JalmeBexAppUserInfo.ProductKind[tagItem.ProductKindCode].Id : System.Guid.Empty;
                                 tagItem.ProductKindName = JalmeBexAppUserInfo.ProductKind.ContainsKey(tagItem.ProductKindCode) ? JalmeBexAppUserInfo.ProductKind[tagItem.ProductKindCode].Name : "";
@@ -1153,7 +1153,7 @@ namespace sApp.ViewModels
                             tagItem.IdTagAsignPerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                             tagItem.TagAsignPersonName = JalmeBexAppUserInfo.CurUser.Staff;
                             tagItem.Tag = sQR;
-                            tagItem.ProductKindCode = UString.Left(sQR, 0);
+                            tagItem.ProductKindCode = UString.Left(sQR, 6);
                             tagItem.SerialNumber = "";
                             // The kind is indexed directly here. An unknown kind code throws, and
                             // the catch leaves SelectedItem as the new tag with only person, Tag,

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net.Http;
+using System.Windows.Input;
+using elviZo.ViewModels;
+using sApp.Favorite;
+using sApp.Models;
+using sApp.ViewModels;
+using Xunit;
+
+namespace sApp.Tests
+{
+    // The JalmeBex tag screens: scanning a tag's code, installing it.
+    [Collection("phone")]
+    public class TagTests
+    {
+        const string Code = "MAYLOCXXXXXXXX000123";
+
+        // Runs a view model's command on the phone and lets it settle.
+        static void Execute(Run run, Func<ICommand> command)
+        {
+            run.Phone.OnMainThread(() => { command().Execute(null); return 0; });
+            run.Phone.Settle();
+        }
+
+        // A scanned code is the kind code (six characters) and the serial (fourteen): a new tag takes its kind and the
+        // kind's default parts from it, and installing a stored tag whose code starts with its kind code is saved,
+        // replacing that tag's part and material rows only.
+        [Fact]
+        public void AScannedCodeGivesTheTagItsKind()
+        {
+            using var run = new Run();
+            var shop = Guid.NewGuid();
+            var tag = run.Post("Tag", new { Id = Guid.Empty, Tag = Code, ProductKindCode = "MAYLOC", IsOutput = false });
+            run.Post("ProductPartOnTag", new { Id = Guid.Empty, Tag = Code, IdShop = shop, ProductPartCode = "LOI1" });
+            run.Post("ProductPartOnTag", new { Id = Guid.Empty, Tag = "KHACXXXXXXXXXX000999", IdShop = shop, ProductPartCode = "LOI1" });
+            run.Post("ProductMaterialOnTag", new { Id = Guid.Empty, Tag = Code, IdShop = shop });
+            run.Post("ProductMaterialOnTag", new { Id = Guid.Empty, Tag = "KHACXXXXXXXXXX000999", IdShop = shop });
+            run.Start();
+            var kind = Guid.NewGuid();
+            run.Phone.OnMainThread(() =>
+            {
+                JalmeBexAppUserInfo.CurUser = new JalmeBex_T_User();
+                JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = shop };
+                JalmeBexAppUserInfo.ProductKind["MAYLOC"] = new JalmeBex_T_ProductKind { Id = kind, Code = "MAYLOC", Name = "Máy lọc" };
+                JalmeBexAppUserInfo.ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind> { new JalmeBex_T_ProductPartOnKind { ProductKindCode = "MAYLOC", ProductPartCode = "LOI1" } };
+                return 0;
+            });
+            try
+            {
+                var setup = run.Phone.OnMainThread(() => new JalmeBex_ProductSetupViewModel());
+                var asign = run.Phone.OnMainThread(() => new JalmeBex_TagAsignViewModel());
+                var stock = run.Phone.OnMainThread(() => new JalmeBex_ProductStockViewModel());
+                (string, Guid?, string, int) Scan(Func<ICommand> command, Func<JalmeBex_T_Tag> item, Func<int> parts)
+                {
+                    Execute(run, command);
+                    run.Do("scan MAYLOCXXXXXXXX000456");
+                    return run.Phone.OnMainThread(() => (item().ProductKindCode, item().IdProductKind, item().ProductKindName, parts()));
+                }
+                var expected = ("MAYLOC", (Guid?)kind, "Máy lọc", 1);
+                Assert.Equal(expected, Scan(() => setup.ScanQR2TagAsignCommand, () => setup.SelectedItem, () => setup.ProductPartOnKindItems.Count));
+                Assert.Equal(expected, Scan(() => asign.ScanQR2TagAsignCommand, () => asign.SelectedItem, () => asign.ProductPartOnKindItems.Count));
+                Assert.Equal(expected, Scan(() => stock.ScanQR2TagAsignCommand, () => stock.SelectedItem, () => stock.ProductPartOnKindItems.Count));
+
+                var check = run.Phone.OnMainThread(() => new JalmeBex_TagCheckViewModel());
+                Execute(run, () => check.ScanQR4TagCheckingCommand);
+                run.Do("scan " + Code);
+                Execute(run, () => check.SaveInstallCommand);
+                Assert.True((bool)run.Send(HttpMethod.Get, "Tag/" + tag["Id"])["IsOutput"]);
+                foreach (var rows in new[] { "ProductPartOnTag", "ProductMaterialOnTag" })
+                {
+                    Assert.Equal(new[] { "KHACXXXXXXXXXX000999", Code }, run.Send(HttpMethod.Get, rows).Select(r => (string)r["Tag"]).OrderBy(t => t));
+                }
+            }
+            finally
+            {
+                JalmeBexAppUserInfo.CurUser = null;
+                JalmeBexAppUserInfo.CurStore = null;
+                JalmeBexAppUserInfo.ProductKind.Clear();
+                JalmeBexAppUserInfo.ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
+            }
+        }
+    }
+}
