@@ -11,7 +11,7 @@ using Xunit;
 
 namespace sApp.Tests
 {
-    // The JalmeBex tag screens: scanning a tag's code, installing it.
+    // The JalmeBex tag screens: scanning a tag's code, installing it, starting its maintenance.
     [Collection("phone")]
     public class TagTests
     {
@@ -80,6 +80,29 @@ namespace sApp.Tests
                 JalmeBexAppUserInfo.ProductKind.Clear();
                 JalmeBexAppUserInfo.ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
             }
+        }
+
+        // A tag with no phase yet, scanned or typed, starts in the phase of order 1 that names a product or part, not in
+        // a later phase that names a part; its first due date counts from its assignment.
+        [Fact]
+        public void ATagWithNoPhaseStartsInTheFirstPhase()
+        {
+            using var run = new Run();
+            run.Post("MaintainPhase", new { Id = Guid.Empty, Name = "Đợt 2", PhaseOrder = 2, NextMaintainDays = 60, IdProductPart = Guid.NewGuid(), IsLastMaintainTimeInCircle = true });
+            run.Post("MaintainPhase", new { Id = Guid.Empty, Name = "Đợt 1", PhaseOrder = 1, NextMaintainDays = 30, IdProduct = Guid.NewGuid(), IsLastMaintainTimeInCircle = false });
+            run.Post("Tag", new { Id = Guid.Empty, Tag = Code, TagAsignDate = Run.Today });
+            run.Start();
+            var expected = ("Đợt 1", (DateTime?)Run.Today.AddDays(30));
+
+            var scan = run.Phone.OnMainThread(() => new JalmeBex_MaintainViewModel());
+            Execute(run, () => scan.ScanQR4MaintainCommand);
+            run.Do("scan " + Code);
+            Assert.Equal(expected, run.Phone.OnMainThread(() => (scan.SelectedTagItem.LastMaintainPhaseName, scan.SelectedTagItem.LastMaintainDate)));
+
+            var search = run.Phone.OnMainThread(() => new JalmeBex_MaintainViewModel());
+            run.Phone.OnMainThread(() => search.SelectedTagItem.Tag = Code);
+            Execute(run, () => search.SearchQR4MaintainCommand);
+            Assert.Equal(expected, run.Phone.OnMainThread(() => (search.SelectedTagItem.LastMaintainPhaseName, search.SelectedTagItem.LastMaintainDate)));
         }
     }
 }

@@ -1088,7 +1088,7 @@ namespace sApp.ViewModels
                                 }
                                 else
                                 {
-                                    var maintainphase = maintainphases.Where(s => s.PhaseOrder == 1 && (s.IdProduct != default(Guid) && s.IdProduct != null) || (s.IdProductPart != default(Guid) && s.IdProductPart != null)).FirstOrDefault();
+                                    var maintainphase = maintainphases.Where(s => s.PhaseOrder == 1 && ((s.IdProduct != default(Guid) && s.IdProduct != null) || (s.IdProductPart != default(Guid) && s.IdProductPart != null))).FirstOrDefault();
                                     if (maintainphase != null)
                                     {
                                         tag.IdLastMaintainPhase = maintainphase.Id;
@@ -1175,7 +1175,7 @@ namespace sApp.ViewModels
                         }
                         else
                         {
-                            var maintainphase = maintainphases.Where(s => s.PhaseOrder == 1 && (s.IdProduct != default(Guid) && s.IdProduct != null) || (s.IdProductPart != default(Guid) && s.IdProductPart != null)).FirstOrDefault();
+                            var maintainphase = maintainphases.Where(s => s.PhaseOrder == 1 && ((s.IdProduct != default(Guid) && s.IdProduct != null) || (s.IdProductPart != default(Guid) && s.IdProductPart != null))).FirstOrDefault();
                             if(maintainphase!=null)
                             {
                                 tag.IdLastMaintainPhase = maintainphase.Id;
