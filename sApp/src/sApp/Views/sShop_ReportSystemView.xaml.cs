@@ -12,8 +12,9 @@ namespace sApp.Views
         {
             NavigationPage.SetHasNavigationBar(this, true);
             InitializeComponent();
-            // IsBusy and the three card tap commands in the XAML all bind to this view model.
-            BindingContext = new sHome_LoginViewModel();
+            // IsBusy and the card tap commands in the XAML bind to the shop's extra-menu view model,
+            // which holds them.
+            BindingContext = new sShop_Shop_ExtraViewModel();
         }
     }
 }
