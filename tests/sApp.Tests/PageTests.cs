@@ -24,5 +24,17 @@ namespace sApp.Tests
             run.Do("tap Báo cáo kinh doanh");
             Assert.IsType<sShop_CategorySystemView>(run.Page);
         }
+
+        [Fact]
+        public void ReturnOrderEditPageFollowsTheViewModelsBusyFlag()
+        {
+            using var run = new Run().Start();
+            var page = run.Phone.OnMainThread(() => new sStore_ReturnOrderEditView());
+            Push(run, page);
+            var vm = run.Vm<sStore_ReturnOrderViewModel>();
+            Assert.False(run.Phone.OnMainThread(() => vm.IsBusy));
+            Assert.False(run.Phone.OnMainThread(() => page.IsBusy));
+            Assert.True(run.Phone.OnMainThread(() => vm.IsBusy = true) && run.Phone.OnMainThread(() => page.IsBusy));
+        }
     }
 }

@@ -25,7 +25,6 @@ namespace sApp.Views
            // Must follow InitializeComponent, which creates grdAll; before that call the field is
            // null.
            grdAll.BackgroundColor = (Color)Application.Current.Resources["PageBackgroundColor"];
-           this.IsBusy = true;
            // Replaces the title set inside InitializeComponent, so this text is what the page
            // shows.
            this.Title = "Chỉnh sửa hóa đơn";
