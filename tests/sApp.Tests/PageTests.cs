@@ -1,4 +1,8 @@
+using System;
 using System.Linq;
+using elviZo.ViewModels;
+using sApp.Favorite;
+using sApp.Models;
 using sApp.ViewModels;
 using sApp.Views;
 using Xamarin.Forms;
@@ -35,6 +39,42 @@ namespace sApp.Tests
             Assert.False(run.Phone.OnMainThread(() => vm.IsBusy));
             Assert.False(run.Phone.OnMainThread(() => page.IsBusy));
             Assert.True(run.Phone.OnMainThread(() => vm.IsBusy = true) && run.Phone.OnMainThread(() => page.IsBusy));
+        }
+
+        // A product or staff member added while a search is shown stays in the list the search reads.
+        [Fact]
+        public void AddedRowIsFoundByTheNextSearch()
+        {
+            using var run = new Run().Start();
+            JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = Guid.NewGuid(), IdBranch = Guid.NewGuid(), IdOrg = Guid.NewGuid() };
+            try
+            {
+                var product = run.Phone.OnMainThread(() => new JalmeBex_ProductViewModel { SearchText = "Hàng" });
+                Push(run, run.Phone.OnMainThread(() => new ContentPage()));
+                run.Phone.OnMainThread(() => { product.Item = new JalmeBex_T_Product { Name = "Hàng mới" }; product.SaveCommand.Execute(null); return 0; });
+                run.Phone.Settle();
+                run.Phone.OnMainThread(() => product.SearchText = "mới");
+                Assert.Equal(new[] { "Hàng mới" }, run.Phone.OnMainThread(() => product.Items.Select(p => p.Name).ToArray()));
+
+                var staff = run.Phone.OnMainThread(() => new JalmeBex_StaffViewModel());
+                run.Phone.OnMainThread(() => { staff.LoadDataCommand.Execute(null); return 0; });
+                run.Phone.Settle();
+                void AddStaff(string name)
+                {
+                    Push(run, run.Phone.OnMainThread(() => new ContentPage()));
+                    run.Phone.OnMainThread(() => { staff.Item = new JalmeBex_T_Staff { Name = name }; staff.SaveCommand.Execute(null); return 0; });
+                    run.Phone.Settle();
+                }
+                AddStaff("Bình");
+                run.Phone.OnMainThread(() => staff.SearchText = "An");
+                AddStaff("Anh");
+                run.Phone.OnMainThread(() => staff.SearchText = "");
+                Assert.Equal(new[] { "Bình", "Anh" }, run.Phone.OnMainThread(() => staff.Items.Select(p => p.Name).ToArray()));
+            }
+            finally
+            {
+                JalmeBexAppUserInfo.CurStore = null;
+            }
         }
     }
 }

@@ -1398,6 +1398,7 @@ namespace elviZo.ViewModels
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
+                        OrgItems.Add(result);
                     }
                 }
                 else

@@ -411,6 +411,8 @@ namespace elviZo.ViewModels
                             await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 
                             Items.Add(result);
+                            // Items is a filtered copy after a search; OrgItems needs the entry too.
+                            if (OrgItems != Items) OrgItems.Add(result);
                         }
                     }
                     else
