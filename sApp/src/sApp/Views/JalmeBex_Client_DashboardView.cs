@@ -158,7 +158,7 @@ namespace sApp.Views
             };
             Grid.SetRow(discountSection, 1);
             discountSection.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsAExpanded"));
-            DiscountListView = CreateProductList(new DataTemplate(LoadDiscountItemTemplate));
+            DiscountListView = CreateProductList(new DataTemplate(LoadDiscountItemTemplate), "Products");
             var discountRefresh = new RefreshView { Content = DiscountListView };
             discountSection.Children.Add(discountRefresh);
             sectionsStack.Children.Add(discountSection);
@@ -171,7 +171,7 @@ namespace sApp.Views
             };
             Grid.SetRow(topSaleSection, 3);
             topSaleSection.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsBExpanded"));
-            TopSaleListView = CreateProductList(new DataTemplate(LoadTopSaleItemTemplate));
+            TopSaleListView = CreateProductList(new DataTemplate(LoadTopSaleItemTemplate), "TopSales");
             topSaleSection.Children.Add(TopSaleListView);
             sectionsStack.Children.Add(topSaleSection);
 
@@ -183,7 +183,7 @@ namespace sApp.Views
             };
             Grid.SetRow(allProductSection, 3);
             allProductSection.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsCExpanded"));
-            AllProductListView = CreateProductList(new DataTemplate(LoadAllProductItemTemplate));
+            AllProductListView = CreateProductList(new DataTemplate(LoadAllProductItemTemplate), "Products");
             allProductSection.Children.Add(AllProductListView);
             sectionsStack.Children.Add(allProductSection);
 
@@ -259,7 +259,7 @@ namespace sApp.Views
         /// With horizontal orientation, Span = 2 gives two rows that scroll sideways. Height comes
         /// from the section's HeightRequest, not from the list.
         /// </summary>
-        private CollectionView CreateProductList(DataTemplate itemTemplate)
+        private CollectionView CreateProductList(DataTemplate itemTemplate, string itemsPath)
         {
             var productList = new CollectionView
             {
@@ -267,7 +267,7 @@ namespace sApp.Views
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal) { Span = 2 },
                 ItemTemplate = itemTemplate
             };
-            productList.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Products"));
+            productList.SetBinding(ItemsView.ItemsSourceProperty, new Binding(itemsPath));
             return productList;
         }
 
