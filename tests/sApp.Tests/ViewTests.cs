@@ -1,7 +1,12 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Host;
+using sApp.Models;
 using sApp.ViewModels;
 using sApp.Views;
 using Xamarin.Forms;
+using XLabs.Forms.Controls;
 using Xunit;
 
 namespace sApp.Tests
@@ -23,6 +28,30 @@ namespace sApp.Tests
             var screen = run.Do("show");
             Assert.Contains("Label \"Hàng P2\"\n                        Label \"Giá bán: 5.000\"\n", screen);
             Assert.DoesNotContain("Hàng P1", screen);
+        }
+
+        [Fact]
+        public void LongPressCountsARowTickedAgainWithItsQuantityInTheCartTotal()
+        {
+            using var run = new Run().Start();
+            run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_Client_ProductChooseView()));
+            run.Do("show");
+            var vm = run.Vm<elviZo.ViewModels.JalmeBex_Client_ProductViewModel>();
+            run.Phone.OnMainThread(() => vm.Items = new ObservableCollection<JalmeBex_T_Product>(new[] { "A", "B", "C" }.Select(c => new JalmeBex_T_Product { Id = Guid.NewGuid(), Code = c, Name = "Hàng " + c })));
+            run.Do("hold Hàng A", "hold Hàng B");
+            Assert.Equal("2", vm.AddCartQuantity);
+            // A double tap on C leaves it the only ticked row; A and B keep their quantity of one.
+            run.Phone.OnMainThread(() =>
+            {
+                var node = new ScreenText(run.Phone).Find("Hàng C", n => true);
+                while (!(node.Element is GesturesContentView))
+                {
+                    node = node.Parent;
+                }
+                return ((GesturesContentView)node.Element).ReportGesture(GestureType.DoubleTap, node.Element);
+            });
+            run.Do("hold Hàng A");
+            Assert.Equal("1", vm.AddCartQuantity);
         }
     }
 }

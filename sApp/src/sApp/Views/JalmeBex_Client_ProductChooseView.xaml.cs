@@ -63,10 +63,10 @@ namespace sApp.Views
                             if (c.QuantityEx == "0")
                             {
                                 c.QuantityEx = "1,00";
-                                // The cart total is summed after the toggle, so the newly ticked
-                                // item is counted.
-                                VmJalmeBex_ProductViewModel.AddCartQuantity = UString.ConvertToVNNumber((VmJalmeBex_ProductViewModel.Items.Where(s => s.IsDisplayExtra == true)).Sum(x => x.Quantity).ToString(),0);
                             }
+                            // The cart total is summed after the toggle, so the newly ticked
+                            // item is counted with whatever quantity it holds.
+                            VmJalmeBex_ProductViewModel.AddCartQuantity = UString.ConvertToVNNumber((VmJalmeBex_ProductViewModel.Items.Where(s => s.IsDisplayExtra == true)).Sum(x => x.Quantity).ToString(),0);
                             c.ChosenCaption = IconFont.CheckboxMarkedOutline;
                             c.ChosenColor = "Wheat";
                         }
