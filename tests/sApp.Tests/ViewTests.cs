@@ -53,5 +53,18 @@ namespace sApp.Tests
             run.Do("hold Hàng A");
             Assert.Equal("1", vm.AddCartQuantity);
         }
+
+        [Fact]
+        public void StockMoveRowShowsItsActionsWhileItsDisplayFlagIsSet()
+        {
+            using var run = new Run().Start();
+            run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductStockMoveView("Chuyển kho sản phẩm")));
+            run.Do("show");
+            var vm = run.Vm<JalmeBex_TagAsignViewModel>();
+            run.Phone.OnMainThread(() => vm.StoreMoveItems = new ObservableCollection<JalmeBex_T_Tag> { new JalmeBex_T_Tag { Tag = "T1", IsDisplayExtra = true }, new JalmeBex_T_Tag { Tag = "T2", IsDisplayExtra = false } });
+            var screen = run.Do("show");
+            Assert.Single(screen.Split("Label \"Cập nhật\"").Skip(1));
+            Assert.InRange(screen.IndexOf("Cập nhật"), screen.IndexOf("\"T1\""), screen.IndexOf("\"T2\""));
+        }
     }
 }

@@ -90,12 +90,11 @@ namespace sApp.Views
                 IsVisible = false
             };
             Grid.SetRow(actionGrid, 1);
+            // The actions start hidden and follow the item's IsDisplayExtra flag.
+            actionGrid.SetBinding(VisualElement.IsVisibleProperty, "IsDisplayExtra");
             actionGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             actionGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-            // Both action frames start inside a hidden grid; nothing shown here makes it visible,
-            // so the update and clear actions cannot be tapped until other code sets IsVisible on
-            // actionGrid.
             actionGrid.Children.Add(CreateActionFrame(0, "BindingContext.EditProductPartOnTagCommand", IconFont.Pen, "Cập nhật", null, orderItem));
             actionGrid.Children.Add(CreateActionFrame(1, "BindingContext.DeleteProductPartOnTagCommand", IconFont.Delete, "Xóa", Color.Red, orderItem));
 
