@@ -86,14 +86,14 @@ namespace sApp.Views
                 cardFrame.Content = cardGrid;
                 itemGrid.Children.Add(cardFrame);
 
-                // Hidden by default. Nothing in this template shows it, so the edit and delete
-                // cards stay out of view until something else sets IsVisible.
+                // Hidden by default; shown while the item's IsDisplayExtra flag is set.
                 var actionsGrid = new Grid
                 {
                     BackgroundColor = Color.Transparent,
                     IsVisible = false
                 };
                 Grid.SetRow(actionsGrid, 1);
+                actionsGrid.SetBinding(VisualElement.IsVisibleProperty, "IsDisplayExtra");
                 actionsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                 actionsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
