@@ -158,7 +158,7 @@ namespace sApp.Views
             };
             Grid.SetRow(discountSection, 1);
             discountSection.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsAExpanded"));
-            DiscountListView = CreateProductList(new DataTemplate(LoadDiscountItemTemplate), "Products");
+            DiscountListView = CreateProductList(new DataTemplate(LoadDiscountItemTemplate));
             var discountRefresh = new RefreshView { Content = DiscountListView };
             discountSection.Children.Add(discountRefresh);
             sectionsStack.Children.Add(discountSection);
@@ -171,7 +171,8 @@ namespace sApp.Views
             };
             Grid.SetRow(topSaleSection, 3);
             topSaleSection.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsBExpanded"));
-            TopSaleListView = CreateProductList(new DataTemplate(LoadTopSaleItemTemplate), "TopSales");
+            TopSaleListView = CreateProductList(new DataTemplate(LoadTopSaleItemTemplate));
+            TopSaleListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("TopSales"));
             topSaleSection.Children.Add(TopSaleListView);
             sectionsStack.Children.Add(topSaleSection);
 
@@ -183,7 +184,7 @@ namespace sApp.Views
             };
             Grid.SetRow(allProductSection, 3);
             allProductSection.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsCExpanded"));
-            AllProductListView = CreateProductList(new DataTemplate(LoadAllProductItemTemplate), "Products");
+            AllProductListView = CreateProductList(new DataTemplate(LoadAllProductItemTemplate));
             allProductSection.Children.Add(AllProductListView);
             sectionsStack.Children.Add(allProductSection);
 
@@ -259,7 +260,7 @@ namespace sApp.Views
         /// With horizontal orientation, Span = 2 gives two rows that scroll sideways. Height comes
         /// from the section's HeightRequest, not from the list.
         /// </summary>
-        private CollectionView CreateProductList(DataTemplate itemTemplate, string itemsPath)
+        private CollectionView CreateProductList(DataTemplate itemTemplate)
         {
             var productList = new CollectionView
             {
@@ -267,7 +268,7 @@ namespace sApp.Views
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal) { Span = 2 },
                 ItemTemplate = itemTemplate
             };
-            productList.SetBinding(ItemsView.ItemsSourceProperty, new Binding(itemsPath));
+            productList.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Products"));
             return productList;
         }
 
