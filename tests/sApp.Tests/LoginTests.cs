@@ -20,7 +20,7 @@ namespace sApp.Tests
             run.Post("User", new { Id = Guid.Empty, Name = "nha1", Phone = "0911111111", Password = "456" });
             run.Start();
             sHomeAppUserInfo.CurUser = null;
-            run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(new sHome_LoginView()));
+            run.Push(() => new sHome_LoginView());
             run.Do("type Số điện thoại 0911111111", "type Mật khẩu 654", "tap Đăng nhập");
             Assert.IsType<sHome_LoginView>(run.Page);
             Assert.Null(sHomeAppUserInfo.CurUser);
@@ -40,7 +40,7 @@ namespace sApp.Tests
             run.Post("User", new { Id = Guid.Empty, Name = "quanly", Phone = "0922222222", Password = "789", UserGroup = "Quản trị hệ thống" });
             run.Post("User", new { Id = Guid.Empty, Name = "khach", Phone = "0933333333", Password = "321", UserGroup = "Khách hàng", IdCustomer = run.Id, Customer = "Khách 1" });
             run.Start();
-            run.Phone.OnMainThread(() => { new sShop_All_StartupViewModel().GotoShopCommand.Execute(null); return 0; });
+            run.Execute(() => new sShop_All_StartupViewModel().GotoShopCommand);
             run.Do("show", "select Cửa hàng 0", "type Số điện thoại 0922222222", "type Mật khẩu 789", "tap Đăng nhập");
             Assert.IsType<sShop_MainView>(run.Page);
             Assert.Equal("quanly", sShopAppUserInfo.CurUser.Name);
@@ -49,7 +49,7 @@ namespace sApp.Tests
             Assert.Equal(new[] { typeof(sStore_Client_LoginView), typeof(sShop_LoginView) }, run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.NavigationStack.Select(p => p.GetType()).ToList()));
             Assert.Null(sShopAppUserInfo.CurUser);
 
-            run.Phone.OnMainThread(() => { new sShop_All_StartupViewModel().GotoClientCommand.Execute(null); return 0; });
+            run.Execute(() => new sShop_All_StartupViewModel().GotoClientCommand);
             run.Do("show", "type Số điện thoại 0933333333", "type Mật khẩu 321", "tap Đăng nhập");
             Assert.IsType<sShop_Client_MainView>(run.Page);
             Assert.Equal("khach", sShopAppUserInfo.CurUser.Name);

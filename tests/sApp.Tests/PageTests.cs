@@ -14,17 +14,11 @@ namespace sApp.Tests
     [Collection("phone")]
     public class PageTests
     {
-        static void Push(Run run, Page page)
-        {
-            run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(page));
-            run.Phone.Settle();
-        }
-
         [Fact]
         public void ReportSystemCardOpensItsPage()
         {
             using var run = new Run().Start();
-            Push(run, run.Phone.OnMainThread(() => new sShop_ReportSystemView()));
+            run.Push(() => new sShop_ReportSystemView());
             run.Do("tap Báo cáo kinh doanh");
             Assert.IsType<sShop_CategorySystemView>(run.Page);
         }
@@ -34,7 +28,7 @@ namespace sApp.Tests
         {
             using var run = new Run().Start();
             var page = run.Phone.OnMainThread(() => new sStore_ReturnOrderEditView());
-            Push(run, page);
+            run.Push(() => page);
             var vm = run.Vm<sStore_ReturnOrderViewModel>();
             Assert.False(run.Phone.OnMainThread(() => vm.IsBusy));
             Assert.False(run.Phone.OnMainThread(() => page.IsBusy));
@@ -50,20 +44,19 @@ namespace sApp.Tests
             try
             {
                 var product = run.Phone.OnMainThread(() => new JalmeBex_ProductViewModel { SearchText = "Hàng" });
-                Push(run, run.Phone.OnMainThread(() => new ContentPage()));
-                run.Phone.OnMainThread(() => { product.Item = new JalmeBex_T_Product { Name = "Hàng mới" }; product.SaveCommand.Execute(null); return 0; });
-                run.Phone.Settle();
+                run.Push(() => new ContentPage());
+                run.Phone.OnMainThread(() => product.Item = new JalmeBex_T_Product { Name = "Hàng mới" });
+                run.Execute(() => product.SaveCommand);
                 run.Phone.OnMainThread(() => product.SearchText = "mới");
                 Assert.Equal(new[] { "Hàng mới" }, run.Phone.OnMainThread(() => product.Items.Select(p => p.Name).ToArray()));
 
                 var staff = run.Phone.OnMainThread(() => new JalmeBex_StaffViewModel());
-                run.Phone.OnMainThread(() => { staff.LoadDataCommand.Execute(null); return 0; });
-                run.Phone.Settle();
+                run.Execute(() => staff.LoadDataCommand);
                 void AddStaff(string name)
                 {
-                    Push(run, run.Phone.OnMainThread(() => new ContentPage()));
-                    run.Phone.OnMainThread(() => { staff.Item = new JalmeBex_T_Staff { Name = name }; staff.SaveCommand.Execute(null); return 0; });
-                    run.Phone.Settle();
+                    run.Push(() => new ContentPage());
+                    run.Phone.OnMainThread(() => staff.Item = new JalmeBex_T_Staff { Name = name });
+                    run.Execute(() => staff.SaveCommand);
                 }
                 AddStaff("Bình");
                 run.Phone.OnMainThread(() => staff.SearchText = "An");

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Windows.Input;
 using Host;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
@@ -87,6 +88,20 @@ namespace sApp.Tests
         }
 
         public string SignIn(string name = "khach1", string password = "123") => Do("type Người dùng " + name, "type Mật khẩu " + password, "tap Đăng nhập");
+
+        // Pushes a page the start doesn't reach, made on the main thread, and lets the phone settle.
+        public void Push(Func<Page> page)
+        {
+            Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(page()));
+            Phone.Settle();
+        }
+
+        // Runs a view model's command on the main thread and lets the phone settle.
+        public void Execute(Func<ICommand> command)
+        {
+            Phone.OnMainThread(() => { command().Execute(null); return 0; });
+            Phone.Settle();
+        }
 
         // The page on top of the app's navigation stack.
         public Page Page => Phone.OnMainThread(() => Application.Current.MainPage.Navigation.NavigationStack.Last());

@@ -17,13 +17,6 @@ namespace sApp.Tests
     {
         const string Code = "MAYLOCXXXXXXXX000123";
 
-        // Runs a view model's command on the phone and lets it settle.
-        static void Execute(Run run, Func<ICommand> command)
-        {
-            run.Phone.OnMainThread(() => { command().Execute(null); return 0; });
-            run.Phone.Settle();
-        }
-
         // A scanned code is the kind code (six characters) and the serial (fourteen): a new tag takes its kind and the
         // kind's default parts from it, and installing a stored tag whose code starts with its kind code is saved,
         // replacing that tag's part and material rows only.
@@ -54,7 +47,7 @@ namespace sApp.Tests
                 var stock = run.Phone.OnMainThread(() => new JalmeBex_ProductStockViewModel());
                 (string, Guid?, string, int) Scan(Func<ICommand> command, Func<JalmeBex_T_Tag> item, Func<int> parts)
                 {
-                    Execute(run, command);
+                    run.Execute(command);
                     run.Do("scan MAYLOCXXXXXXXX000456");
                     return run.Phone.OnMainThread(() => (item().ProductKindCode, item().IdProductKind, item().ProductKindName, parts()));
                 }
@@ -64,9 +57,9 @@ namespace sApp.Tests
                 Assert.Equal(expected, Scan(() => stock.ScanQR2TagAsignCommand, () => stock.SelectedItem, () => stock.ProductPartOnKindItems.Count));
 
                 var check = run.Phone.OnMainThread(() => new JalmeBex_TagCheckViewModel());
-                Execute(run, () => check.ScanQR4TagCheckingCommand);
+                run.Execute(() => check.ScanQR4TagCheckingCommand);
                 run.Do("scan " + Code);
-                Execute(run, () => check.SaveInstallCommand);
+                run.Execute(() => check.SaveInstallCommand);
                 Assert.True((bool)run.Send(HttpMethod.Get, "Tag/" + tag["Id"])["IsOutput"]);
                 foreach (var rows in new[] { "ProductPartOnTag", "ProductMaterialOnTag" })
                 {
@@ -95,13 +88,13 @@ namespace sApp.Tests
             var expected = ("Đợt 1", (DateTime?)Run.Today.AddDays(30));
 
             var scan = run.Phone.OnMainThread(() => new JalmeBex_MaintainViewModel());
-            Execute(run, () => scan.ScanQR4MaintainCommand);
+            run.Execute(() => scan.ScanQR4MaintainCommand);
             run.Do("scan " + Code);
             Assert.Equal(expected, run.Phone.OnMainThread(() => (scan.SelectedTagItem.LastMaintainPhaseName, scan.SelectedTagItem.LastMaintainDate)));
 
             var search = run.Phone.OnMainThread(() => new JalmeBex_MaintainViewModel());
             run.Phone.OnMainThread(() => search.SelectedTagItem.Tag = Code);
-            Execute(run, () => search.SearchQR4MaintainCommand);
+            run.Execute(() => search.SearchQR4MaintainCommand);
             Assert.Equal(expected, run.Phone.OnMainThread(() => (search.SelectedTagItem.LastMaintainPhaseName, search.SelectedTagItem.LastMaintainDate)));
         }
     }

@@ -5,7 +5,6 @@ using Host;
 using sApp.Models;
 using sApp.ViewModels;
 using sApp.Views;
-using Xamarin.Forms;
 using XLabs.Forms.Controls;
 using Xunit;
 
@@ -22,7 +21,7 @@ namespace sApp.Tests
             run.Post("Product", new { Id = Guid.Empty, Code = "P1", Name = "Hàng P1", PriceOut = 9000, PriceOutOld = 10000 });
             run.Post("Product", new { Id = Guid.Empty, Code = "P2", Name = "Hàng P2", PriceOut = 5000, PriceOutOld = 6000 });
             run.Order("Return", "X1", Run.Today, run.Id, ("P2", 3));
-            run.Start().Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_Client_DashboardView()));
+            run.Start().Push(() => new JalmeBex_Client_DashboardView());
             run.Do("show");
             run.Phone.OnMainThread(() => ((ViewModelBase)run.Page.BindingContext).IsBExpanded = true);
             var screen = run.Do("show");
@@ -34,7 +33,7 @@ namespace sApp.Tests
         public void LongPressCountsARowTickedAgainWithItsQuantityInTheCartTotal()
         {
             using var run = new Run().Start();
-            run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_Client_ProductChooseView()));
+            run.Push(() => new JalmeBex_Client_ProductChooseView());
             run.Do("show");
             var vm = run.Vm<elviZo.ViewModels.JalmeBex_Client_ProductViewModel>();
             run.Phone.OnMainThread(() => vm.Items = new ObservableCollection<JalmeBex_T_Product>(new[] { "A", "B", "C" }.Select(c => new JalmeBex_T_Product { Id = Guid.NewGuid(), Code = c, Name = "Hàng " + c })));
@@ -58,7 +57,7 @@ namespace sApp.Tests
         public void StockMoveRowShowsItsActionsWhileItsDisplayFlagIsSet()
         {
             using var run = new Run().Start();
-            run.Phone.OnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(new JalmeBex_ProductStockMoveView("Chuyển kho sản phẩm")));
+            run.Push(() => new JalmeBex_ProductStockMoveView("Chuyển kho sản phẩm"));
             run.Do("show");
             var vm = run.Vm<JalmeBex_TagAsignViewModel>();
             run.Phone.OnMainThread(() => vm.StoreMoveItems = new ObservableCollection<JalmeBex_T_Tag> { new JalmeBex_T_Tag { Tag = "T1", IsDisplayExtra = true }, new JalmeBex_T_Tag { Tag = "T2", IsDisplayExtra = false } });
