@@ -76,7 +76,7 @@ namespace sApp.Azures
             var serializedItem = JsonConvert.SerializeObject(item);
             var content = new StringContent(serializedItem, Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = await client.PutAsync(new Uri(string.Format("api/User/{0}", item.Id), UriKind.Relative), content);
+            HttpResponseMessage response = await client.PutAsync(new Uri(string.Format("api/Message/{0}", item.Id), UriKind.Relative), content);
             if (response.IsSuccessStatusCode)
                 return true;
 
