@@ -88,7 +88,7 @@ namespace sApp.Azures
             if (string.IsNullOrEmpty(id.ToString()))
                 return false;
 
-            var response = await client.DeleteAsync(string.Format("api/User/{0}", id));
+            var response = await client.DeleteAsync(string.Format("api/Message/{0}", id));
             if (response.IsSuccessStatusCode)
                 return true;
 
