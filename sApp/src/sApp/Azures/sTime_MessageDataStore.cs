@@ -97,12 +97,8 @@ namespace sApp.Azures
 
         public async Task<sTime_T_Message> GetItemAsync(Guid id)
         {
-            string content = await client.GetStringAsync("GetSaleUsers");
+            string content = await client.GetStringAsync(string.Format("api/Message/{0}", id));
             string json = content;
-            json = json.Replace(@"""[", "[");
-            json = json.Replace(@"]""", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
 
             var result = await Task.Run(() =>
             {
