@@ -111,12 +111,8 @@ namespace sApp.Azures
         public async Task<sTime_T_Message> GetItemAsync(string s)
         {
 
-            string content = await client.GetStringAsync("GetSaleUsers");
+            string content = await client.GetStringAsync("api/Message/" + s);
             string json = content;
-            json = json.Replace(@"""[", "[");
-            json = json.Replace(@"]""", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
 
             var result = await Task.Run(() =>
             {
