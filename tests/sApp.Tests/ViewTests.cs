@@ -39,7 +39,7 @@ namespace sApp.Tests
             run.Phone.OnMainThread(() => vm.Items = new ObservableCollection<JalmeBex_T_Product>(new[] { "A", "B", "C" }.Select(c => new JalmeBex_T_Product { Id = Guid.NewGuid(), Code = c, Name = "Hàng " + c })));
             run.Do("hold Hàng A", "hold Hàng B");
             Assert.Equal("2", vm.AddCartQuantity);
-            // A double tap on C leaves it the only ticked row; A and B keep their quantity of one.
+            // A double tap on C leaves it the only ticked row.
             run.Phone.OnMainThread(() =>
             {
                 var node = new ScreenText(run.Phone).Find("Hàng C", n => true);

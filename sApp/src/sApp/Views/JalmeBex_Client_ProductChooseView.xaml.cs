@@ -44,11 +44,12 @@ namespace sApp.Views
                     // All with a predicate that always returns true is used only to visit every
                     // item; clearing the extra flag and colour on all items first leaves the
                     // tapped item as the only highlighted one.
-                    VmJalmeBex_ProductViewModel.Items.All(c => { c.IsDisplayExtra = false; return true; });
+                    VmJalmeBex_ProductViewModel.Items.All(c => { if (c.IsDisplayExtra == true && c.Id != item.Id) { c.QuantityEx = "0"; c.ChosenCaption = IconFont.CheckboxBlankOutline; } c.IsDisplayExtra = false; return true; });
                     VmJalmeBex_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; return true; });
                     VmJalmeBex_ProductViewModel.SelectedItem = item;
                     VmJalmeBex_ProductViewModel.Items.Where(s => s.Id == item.Id).FirstOrDefault().IsDisplayExtra = true;
                     VmJalmeBex_ProductViewModel.Items.Where(x => x.Id == item.Id).FirstOrDefault().ChosenColor = "Wheat";
+                    VmJalmeBex_ProductViewModel.AddCartQuantity = UString.ConvertToVNNumber((VmJalmeBex_ProductViewModel.Items.Where(s => s.IsDisplayExtra == true)).Sum(x => x.Quantity).ToString(),0);
                     break;
                 case GestureType.LongPress:
                     // The FirstOrDefault predicate toggles the item and returns true, so only the
