@@ -27,6 +27,19 @@ namespace sApp.Tests
             Assert.Equal("0", vm.Items[0].QuantityEx);
         }
 
+        [Fact]
+        public void DoubleTapOnTheChooseOnePageBlanksTheOtherRowsTicks()
+        {
+            using var run = new Run().Start();
+            run.Push(() => new elviZo.Views.JalmeBex_ProductChooseOneView("Mẫu in"));
+            run.Do("show");
+            var vm = run.Vm<elviZo.ViewModels.JalmeBex_ProductViewModel>();
+            run.Phone.OnMainThread(() => vm.Items = Products());
+            run.Do("hold Hàng A");
+            DoubleTap(run, "Hàng C");
+            Assert.Equal(sApp.Favorite.IconFont.CheckboxBlankOutline, vm.Items[0].ChosenCaption);
+        }
+
         static ObservableCollection<JalmeBex_T_Product> Products() =>
             new ObservableCollection<JalmeBex_T_Product>(new[] { "A", "B", "C" }.Select(c => new JalmeBex_T_Product { Id = Guid.NewGuid(), Code = c, Name = "Hàng " + c }));
 

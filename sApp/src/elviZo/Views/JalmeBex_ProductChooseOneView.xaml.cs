@@ -58,7 +58,7 @@ namespace elviZo.Views
             {               
                 case XLabs.Forms.Controls.GestureType.DoubleTap:
                     {
-                        VmJalmeBex_ProductViewModel.Items.All(c => { c.IsDisplayExtra = false; return true; });
+                        VmJalmeBex_ProductViewModel.Items.All(c => { if (c.IsDisplayExtra == true && c.Id != item.Id) { c.QuantityEx = "0"; c.ChosenCaption = IconFont.CheckboxBlankOutline; } c.IsDisplayExtra = false; return true; });
                         VmJalmeBex_ProductViewModel.Items.All(c => { c.ChosenColor = "White"; return true; });
                         VmJalmeBex_ProductViewModel.SelectedItem = item;
                         // Exactly one product is highlighted after a double tap: every item is
@@ -66,6 +66,7 @@ namespace elviZo.Views
                         // Wheat and its extras shown.
                         VmJalmeBex_ProductViewModel.Items.Where(s => s.Id == item.Id).FirstOrDefault().IsDisplayExtra = true;
                         VmJalmeBex_ProductViewModel.Items.Where(x => x.Id == item.Id).FirstOrDefault().ChosenColor = "Wheat"; 
+                        VmJalmeBex_ProductViewModel.AddCartQuantity = VmJalmeBex_ProductViewModel.Items.Where(s => s.IsDisplayExtra == true).Sum(x => x.Quantity).ToString().ConvertToVNNumber();
                         break;
                     }
                 case XLabs.Forms.Controls.GestureType.LongPress:
