@@ -1050,19 +1050,19 @@ namespace sApp.ViewModels
                                 // The phase cycle: a tag already in a phase moves to the phase
                                 // with PhaseOrder + 1. If its current phase is flagged
                                 // IsLastMaintainTimeInCircle, it wraps back to PhaseOrder 1. If
-                                // the stored phase Id is not in the list, the tag is left
-                                // unchanged.
+                                // the stored phase Id is not in the list, or its phase is not
+                                // flagged last and has no phase with the next PhaseOrder, the tag
+                                // is left unchanged.
                                 if(tag.IdLastMaintainPhase!=null && tag.IdLastMaintainPhase!=default(Guid))
                                 {
                                     if(maintainphases.Where(s=>s.Id==tag.IdLastMaintainPhase).Any())
                                     {
                                         var lastmaintainphase = maintainphases.Where(s => s.Id == tag.IdLastMaintainPhase).FirstOrDefault();
-                                        if (!lastmaintainphase.IsLastMaintainTimeInCircle.Value)
+                                        if (!lastmaintainphase.IsLastMaintainTimeInCircle.Value && maintainphases.Where(s => s.PhaseOrder == lastmaintainphase.PhaseOrder + 1).Any())
                                         {
                                             // The successor is searched among all phases, not just
-                                            // the tag's product. Every phase not flagged as last
-                                            // needs a phase with the next PhaseOrder, or
-                                            // nextmaintainphase is null and the next line throws.
+                                            // the tag's product. A phase not flagged as last with
+                                            // no phase of the next PhaseOrder leaves the tag as it is.
                                             var nextmaintainphase = maintainphases.Where(s => s.PhaseOrder == lastmaintainphase.PhaseOrder + 1).FirstOrDefault();
                                             tag.IdLastMaintainPhase = nextmaintainphase.Id;
                                             tag.LastMaintainPhaseName = nextmaintainphase.Name;
@@ -1073,7 +1073,7 @@ namespace sApp.ViewModels
                                             tag.LastMaintainDate = tag.LastMaintainDate?.AddDays((int)nextmaintainphase.NextMaintainDays);
                                             tag.LastMaintainDateEx = tag.LastMaintainDate?.ToString("dd-MM-yyyy HH:mm:ss");
                                         }
-                                        else
+                                        else if (lastmaintainphase.IsLastMaintainTimeInCircle.Value)
                                         {
                                             // A phase with PhaseOrder 1 must exist for the
                                             // wrap-around to work.
@@ -1154,7 +1154,7 @@ namespace sApp.ViewModels
                             if (maintainphases.Where(s => s.Id == tag.IdLastMaintainPhase).Any())
                             {
                                 var lastmaintainphase = maintainphases.Where(s => s.Id == tag.IdLastMaintainPhase).FirstOrDefault();
-                                if (!lastmaintainphase.IsLastMaintainTimeInCircle.Value)
+                                if (!lastmaintainphase.IsLastMaintainTimeInCircle.Value && maintainphases.Where(s => s.PhaseOrder == lastmaintainphase.PhaseOrder + 1).Any())
                                 {
                                     var nextmaintainphase = maintainphases.Where(s => s.PhaseOrder == lastmaintainphase.PhaseOrder + 1).FirstOrDefault();
                                     tag.IdLastMaintainPhase = nextmaintainphase.Id;
@@ -1162,7 +1162,7 @@ namespace sApp.ViewModels
                                     tag.LastMaintainDate = tag.LastMaintainDate?.AddDays((int)nextmaintainphase.NextMaintainDays);
                                     tag.LastMaintainDateEx = tag.LastMaintainDate?.ToString("dd-MM-yyyy HH:mm:ss");
                                 }
-                                else
+                                else if (lastmaintainphase.IsLastMaintainTimeInCircle.Value)
                                 {
                                     var firstmaintainphase = maintainphases.Where(s => s.PhaseOrder == 1).FirstOrDefault();
                                     tag.IdLastMaintainPhase = firstmaintainphase.Id;
