@@ -612,9 +612,7 @@ namespace sApp.ViewModels
                             }
 
                             DateTime datetimenow = DateTime.Now;
-                            promotionlist.Promotion = new JalmeBex_T_Promotion();
-                            // An empty Guid marks the promotion header as a new record.
-                            promotionlist.Promotion.Id = default(Guid);
+                            promotionlist.Promotion = SelectedItem;
                             promotionlist.Promotion.CreationDate = datetimenow;
                             // This is a display copy of the same instant. For example, 5 March
                             // 2024 at 14:07:09 is written as "05-03-2024 14:07:09".
