@@ -1,4 +1,5 @@
 using elviZo.ViewModels;
+using sApp.ViewModels;
 using Xunit;
 
 namespace sApp.Tests
@@ -16,5 +17,13 @@ namespace sApp.Tests
             Assert.Contains("ALERT \"Lỗi\" \"Không lưu được dữ liệu.\"", run.Do("show"));
         }
 
+        [Fact]
+        public void AFailedDuePartsLoadIsTold()
+        {
+            using var run = new Run().Start();
+            var vm = run.Phone.OnMainThread(() => new JalmeBex_RptNextCareOnProductPartViewModel());
+            run.Execute(() => vm.LoadMaintainDataCommand);
+            Assert.Single(run.Phone.Notes, n => n.StartsWith("TOAST: "));
+        }
     }
 }

@@ -178,8 +178,8 @@ namespace sApp.ViewModels
                     IsBusy = true;
                     try
                     {
-                        // Throws when no current store is set; the catch below swallows it and the
-                        // list keeps its previous content.
+                        // Throws when no current store is set; the catch below shows the error and
+                        // the list keeps its previous content.
                         PageTitle = JalmeBexAppUserInfo.CurStore.Name;
 
                         var mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
@@ -222,11 +222,12 @@ namespace sApp.ViewModels
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // Errors are dropped without a message, and only the tags added before the
-                        // failure stay in the list.
+                        // The error is shown, and only the tags added before the failure stay in
+                        // the list.
                         IsBusy = false;
+                        _toastService.LongAlert(ex.Message);
                     }
                     finally
                     {
