@@ -4433,12 +4433,12 @@ namespace sApp.ViewModels
         /// <summary>
         /// Store list of tags read in a Dictionary
         /// </summary>
-        private static Dictionary<string, int> tagListDict = new Dictionary<string, int>();
+        private Dictionary<string, int> tagListDict = new Dictionary<string, int>();
         public override void TagReadEvent(TagData[] aryTags)
         {
             // The lock serialises overlapping read callbacks, so the ContainsKey checks on the
-            // shared dictionary do not interleave. tagListDict is static, so what one instance has
-            // seen also filters reads for every other instance.
+            // dictionary do not interleave. tagListDict belongs to this instance, so a new page
+            // lists a tag again that an earlier page has seen.
             lock (tagreadlock)
             {
                 try
