@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net.Http;
 using sApp.Azures;
@@ -18,6 +19,21 @@ namespace sApp.Tests
             run.Start();
             run.Phone.OnMainThread(() => new sTime_MessageDataStore().AddItemAsync(new sTime_T_Message { MessageContent = "Họp phụ huynh", MessageType = "Thông báo" })).Wait();
             Assert.Equal(new[] { "Họp phụ huynh" }, run.Send(HttpMethod.Get, "Message").Select(m => (string)m["MessageContent"]));
+        }
+
+        // A stored message is updated, read back (by id and by its text key) and deleted at the message route.
+        [Fact]
+        public void MessageIsUpdatedReadAndDeletedAsAMessage()
+        {
+            using var run = new Run();
+            var id = (Guid)run.Post("Message", new { Id = Guid.Empty, MessageContent = "Họp phụ huynh" })["Id"];
+            run.Start();
+            var store = run.Phone.OnMainThread(() => new sTime_MessageDataStore());
+            Assert.True(run.Phone.OnMainThread(() => store.UpdateItemAsync(new sTime_T_Message { Id = id, MessageContent = "Nghỉ học" })).Result);
+            Assert.Equal("Nghỉ học", run.Phone.OnMainThread(() => store.GetItemAsync(id)).Result.MessageContent);
+            Assert.Equal("Nghỉ học", run.Phone.OnMainThread(() => store.GetItemAsync(id.ToString())).Result.MessageContent);
+            Assert.True(run.Phone.OnMainThread(() => store.DeleteItemAsync(id)).Result);
+            Assert.Empty(run.Send(HttpMethod.Get, "Message"));
         }
 
         // A list query given its route as an array asks for that route: the lines of one order, not every line.

@@ -85,8 +85,24 @@ namespace sApp.Tests
             run.Post("MaintainPhase", new { Id = Guid.Empty, Name = "Đợt 1", PhaseOrder = 1, NextMaintainDays = 30, IdProduct = Guid.NewGuid(), IsLastMaintainTimeInCircle = false });
             run.Post("Tag", new { Id = Guid.Empty, Tag = Code, TagAsignDate = Run.Today });
             run.Start();
-            var expected = ("Đợt 1", (DateTime?)Run.Today.AddDays(30));
+            ScannedAndTypedTagIsIn(run, ("Đợt 1", Run.Today.AddDays(30)));
+        }
 
+        // A tag whose phase is not flagged last but has no phase of the next order, scanned or typed, stays in its
+        // phase with its due date, as a tag whose phase is not listed does; the scan does not crash the app.
+        [Fact]
+        public void ATagWhosePhaseHasNoSuccessorStaysInIt()
+        {
+            using var run = new Run();
+            var phase = run.Post("MaintainPhase", new { Id = Guid.Empty, Name = "Đợt 1", PhaseOrder = 1, NextMaintainDays = 30, IsLastMaintainTimeInCircle = false });
+            run.Post("Tag", new { Id = Guid.Empty, Tag = Code, IdLastMaintainPhase = phase["Id"], LastMaintainPhaseName = "Đợt 1", LastMaintainDate = Run.Today });
+            run.Start();
+            ScannedAndTypedTagIsIn(run, ("Đợt 1", Run.Today));
+        }
+
+        // The maintenance screen's scan and its typed lookup each leave the tag in the expected phase with its due date.
+        static void ScannedAndTypedTagIsIn(Run run, (string, DateTime?) expected)
+        {
             var scan = run.Phone.OnMainThread(() => new JalmeBex_MaintainViewModel());
             run.Execute(() => scan.ScanQR4MaintainCommand);
             run.Do("scan " + Code);

@@ -30,27 +30,34 @@ namespace sApp.Tests
         }
 
         [Fact]
-        public void LongPressCountsARowTickedAgainWithItsQuantityInTheCartTotal()
+        public void LongPressAndDoubleTapKeepTheCartTotalWithTheTickedRows()
         {
             using var run = new Run().Start();
             run.Push(() => new JalmeBex_Client_ProductChooseView());
             run.Do("show");
             var vm = run.Vm<elviZo.ViewModels.JalmeBex_Client_ProductViewModel>();
-            run.Phone.OnMainThread(() => vm.Items = new ObservableCollection<JalmeBex_T_Product>(new[] { "A", "B", "C" }.Select(c => new JalmeBex_T_Product { Id = Guid.NewGuid(), Code = c, Name = "Hàng " + c })));
+            run.Phone.OnMainThread(() => vm.Items = Products());
             run.Do("hold Hàng A", "hold Hàng B");
             Assert.Equal("2", vm.AddCartQuantity);
-            // A double tap on C leaves it the only ticked row.
-            run.Phone.OnMainThread(() =>
-            {
-                var node = new ScreenText(run.Phone).Find("Hàng C", n => true);
-                while (!(node.Element is GesturesContentView))
-                {
-                    node = node.Parent;
-                }
-                return ((GesturesContentView)node.Element).ReportGesture(GestureType.DoubleTap, node.Element);
-            });
+            // A double tap on C leaves it the only ticked row, and A and B unticked with no quantity.
+            DoubleTap(run, "Hàng C");
+            Assert.Equal("0", vm.AddCartQuantity);
+            Assert.Equal("0", vm.Items[0].QuantityEx);
             run.Do("hold Hàng A");
             Assert.Equal("1", vm.AddCartQuantity);
+        }
+
+        [Fact]
+        public void DoubleTapOnTheChooseOnePageBlanksTheOtherRowsTicks()
+        {
+            using var run = new Run().Start();
+            run.Push(() => new elviZo.Views.JalmeBex_ProductChooseOneView("Mẫu in"));
+            run.Do("show");
+            var vm = run.Vm<elviZo.ViewModels.JalmeBex_ProductViewModel>();
+            run.Phone.OnMainThread(() => vm.Items = Products());
+            run.Do("hold Hàng A");
+            DoubleTap(run, "Hàng C");
+            Assert.Equal(sApp.Favorite.IconFont.CheckboxBlankOutline, vm.Items[0].ChosenCaption);
         }
 
         [Fact]
@@ -65,5 +72,19 @@ namespace sApp.Tests
             Assert.Single(screen.Split("Label \"Cập nhật\"").Skip(1));
             Assert.InRange(screen.IndexOf("Cập nhật"), screen.IndexOf("\"T1\""), screen.IndexOf("\"T2\""));
         }
+
+        static ObservableCollection<JalmeBex_T_Product> Products() =>
+            new ObservableCollection<JalmeBex_T_Product>(new[] { "A", "B", "C" }.Select(c => new JalmeBex_T_Product { Id = Guid.NewGuid(), Code = c, Name = "Hàng " + c }));
+
+        // The host has no double tap command: the gesture is reported by the row holding the text.
+        static void DoubleTap(Run run, string text) => run.Phone.OnMainThread(() =>
+        {
+            var node = new ScreenText(run.Phone).Find(text, n => true);
+            while (!(node.Element is GesturesContentView))
+            {
+                node = node.Parent;
+            }
+            return ((GesturesContentView)node.Element).ReportGesture(GestureType.DoubleTap, node.Element);
+        });
     }
 }
