@@ -42,33 +42,26 @@ namespace sApp.Tests
         {
             using var run = new Run().Start();
             JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = Guid.NewGuid(), IdBranch = Guid.NewGuid(), IdOrg = Guid.NewGuid() };
-            try
-            {
-                var product = run.Phone.OnMainThread(() => new JalmeBex_ProductViewModel { SearchText = "Hàng" });
-                run.Push(() => new ContentPage());
-                run.Phone.OnMainThread(() => product.Item = new JalmeBex_T_Product { Name = "Hàng mới" });
-                run.Execute(() => product.SaveCommand);
-                run.Phone.OnMainThread(() => product.SearchText = "mới");
-                Assert.Equal(new[] { "Hàng mới" }, run.Phone.OnMainThread(() => product.Items.Select(p => p.Name).ToArray()));
+            var product = run.Phone.OnMainThread(() => new JalmeBex_ProductViewModel { SearchText = "Hàng" });
+            run.Push(() => new ContentPage());
+            run.Phone.OnMainThread(() => product.Item = new JalmeBex_T_Product { Name = "Hàng mới" });
+            run.Execute(() => product.SaveCommand);
+            run.Phone.OnMainThread(() => product.SearchText = "mới");
+            Assert.Equal(new[] { "Hàng mới" }, run.Phone.OnMainThread(() => product.Items.Select(p => p.Name).ToArray()));
 
-                var staff = run.Phone.OnMainThread(() => new JalmeBex_StaffViewModel());
-                run.Execute(() => staff.LoadDataCommand);
-                void AddStaff(string name)
-                {
-                    run.Push(() => new ContentPage());
-                    run.Phone.OnMainThread(() => staff.Item = new JalmeBex_T_Staff { Name = name });
-                    run.Execute(() => staff.SaveCommand);
-                }
-                AddStaff("Bình");
-                run.Phone.OnMainThread(() => staff.SearchText = "An");
-                AddStaff("Anh");
-                run.Phone.OnMainThread(() => staff.SearchText = "");
-                Assert.Equal(new[] { "Bình", "Anh" }, run.Phone.OnMainThread(() => staff.Items.Select(p => p.Name).ToArray()));
-            }
-            finally
+            var staff = run.Phone.OnMainThread(() => new JalmeBex_StaffViewModel());
+            run.Execute(() => staff.LoadDataCommand);
+            void AddStaff(string name)
             {
-                JalmeBexAppUserInfo.CurStore = null;
+                run.Push(() => new ContentPage());
+                run.Phone.OnMainThread(() => staff.Item = new JalmeBex_T_Staff { Name = name });
+                run.Execute(() => staff.SaveCommand);
             }
+            AddStaff("Bình");
+            run.Phone.OnMainThread(() => staff.SearchText = "An");
+            AddStaff("Anh");
+            run.Phone.OnMainThread(() => staff.SearchText = "");
+            Assert.Equal(new[] { "Bình", "Anh" }, run.Phone.OnMainThread(() => staff.Items.Select(p => p.Name).ToArray()));
         }
 
         [Fact]
@@ -79,22 +72,15 @@ namespace sApp.Tests
             var promotion = run.Post("Promotion", new { Id = Guid.Empty, Name = "KM1", IdShop = shop });
             run.Start();
             JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = shop };
-            try
-            {
-                run.Push(() => new JalmeBex_PromotionView());
-                var vm = run.Vm<JalmeBex_PromotionViewModel>();
-                run.Execute(() => vm.LoadDataCommand);
-                run.Do("hold KM1");
-                run.Phone.OnMainThread(() => { vm.PromotionDetails.Add(new JalmeBex_T_PromotionDetail { IdProduct = Guid.Parse(run.Product("P1")), Quantity = 1 }); return 0; });
-                run.Execute(() => vm.ChooseActionCommand);
-                run.Do("tap Lưu chương trình");
-                Assert.Equal(new[] { (string)promotion["Id"] }, run.Send(HttpMethod.Get, "Promotion").Select(p => (string)p["Id"]));
-                Assert.Equal(new[] { (string)promotion["Id"] }, run.Send(HttpMethod.Get, "PromotionDetail").Select(p => (string)p["IdPromotion"]));
-            }
-            finally
-            {
-                JalmeBexAppUserInfo.CurStore = null;
-            }
+            run.Push(() => new JalmeBex_PromotionView());
+            var vm = run.Vm<JalmeBex_PromotionViewModel>();
+            run.Execute(() => vm.LoadDataCommand);
+            run.Do("hold KM1");
+            run.Phone.OnMainThread(() => { vm.PromotionDetails.Add(new JalmeBex_T_PromotionDetail { IdProduct = Guid.Parse(run.Product("P1")), Quantity = 1 }); return 0; });
+            run.Execute(() => vm.ChooseActionCommand);
+            run.Do("tap Lưu chương trình");
+            Assert.Equal(new[] { (string)promotion["Id"] }, run.Send(HttpMethod.Get, "Promotion").Select(p => (string)p["Id"]));
+            Assert.Equal(new[] { (string)promotion["Id"] }, run.Send(HttpMethod.Get, "PromotionDetail").Select(p => (string)p["IdPromotion"]));
         }
     }
 }

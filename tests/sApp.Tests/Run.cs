@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -8,6 +9,8 @@ using Host;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using sApp.Favorite;
+using sApp.Models;
 using Xamarin.Forms;
 using Xunit;
 
@@ -120,6 +123,11 @@ namespace sApp.Tests
             {
                 Environment.SetEnvironmentVariable(setting, null);
             }
+            // The JalmeBex user, store and kinds a test sets are statics the next start would keep.
+            JalmeBexAppUserInfo.CurUser = null;
+            JalmeBexAppUserInfo.CurStore = null;
+            JalmeBexAppUserInfo.ProductKind.Clear();
+            JalmeBexAppUserInfo.ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
         }
     }
 }

@@ -40,38 +40,28 @@ namespace sApp.Tests
                 JalmeBexAppUserInfo.ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind> { new JalmeBex_T_ProductPartOnKind { ProductKindCode = "MAYLOC", ProductPartCode = "LOI1" } };
                 return 0;
             });
-            try
+            var setup = run.Phone.OnMainThread(() => new JalmeBex_ProductSetupViewModel());
+            var asign = run.Phone.OnMainThread(() => new JalmeBex_TagAsignViewModel());
+            var stock = run.Phone.OnMainThread(() => new JalmeBex_ProductStockViewModel());
+            (string, Guid?, string, int) Scan(Func<ICommand> command, Func<JalmeBex_T_Tag> item, Func<int> parts)
             {
-                var setup = run.Phone.OnMainThread(() => new JalmeBex_ProductSetupViewModel());
-                var asign = run.Phone.OnMainThread(() => new JalmeBex_TagAsignViewModel());
-                var stock = run.Phone.OnMainThread(() => new JalmeBex_ProductStockViewModel());
-                (string, Guid?, string, int) Scan(Func<ICommand> command, Func<JalmeBex_T_Tag> item, Func<int> parts)
-                {
-                    run.Execute(command);
-                    run.Do("scan MAYLOCXXXXXXXX000456");
-                    return run.Phone.OnMainThread(() => (item().ProductKindCode, item().IdProductKind, item().ProductKindName, parts()));
-                }
-                var expected = ("MAYLOC", (Guid?)kind, "Máy lọc", 1);
-                Assert.Equal(expected, Scan(() => setup.ScanQR2TagAsignCommand, () => setup.SelectedItem, () => setup.ProductPartOnKindItems.Count));
-                Assert.Equal(expected, Scan(() => asign.ScanQR2TagAsignCommand, () => asign.SelectedItem, () => asign.ProductPartOnKindItems.Count));
-                Assert.Equal(expected, Scan(() => stock.ScanQR2TagAsignCommand, () => stock.SelectedItem, () => stock.ProductPartOnKindItems.Count));
-
-                var check = run.Phone.OnMainThread(() => new JalmeBex_TagCheckViewModel());
-                run.Execute(() => check.ScanQR4TagCheckingCommand);
-                run.Do("scan " + Code);
-                run.Execute(() => check.SaveInstallCommand);
-                Assert.True((bool)run.Send(HttpMethod.Get, "Tag/" + tag["Id"])["IsOutput"]);
-                foreach (var rows in new[] { "ProductPartOnTag", "ProductMaterialOnTag" })
-                {
-                    Assert.Equal(new[] { "KHACXXXXXXXXXX000999", Code }, run.Send(HttpMethod.Get, rows).Select(r => (string)r["Tag"]).OrderBy(t => t));
-                }
+                run.Execute(command);
+                run.Do("scan MAYLOCXXXXXXXX000456");
+                return run.Phone.OnMainThread(() => (item().ProductKindCode, item().IdProductKind, item().ProductKindName, parts()));
             }
-            finally
+            var expected = ("MAYLOC", (Guid?)kind, "Máy lọc", 1);
+            Assert.Equal(expected, Scan(() => setup.ScanQR2TagAsignCommand, () => setup.SelectedItem, () => setup.ProductPartOnKindItems.Count));
+            Assert.Equal(expected, Scan(() => asign.ScanQR2TagAsignCommand, () => asign.SelectedItem, () => asign.ProductPartOnKindItems.Count));
+            Assert.Equal(expected, Scan(() => stock.ScanQR2TagAsignCommand, () => stock.SelectedItem, () => stock.ProductPartOnKindItems.Count));
+
+            var check = run.Phone.OnMainThread(() => new JalmeBex_TagCheckViewModel());
+            run.Execute(() => check.ScanQR4TagCheckingCommand);
+            run.Do("scan " + Code);
+            run.Execute(() => check.SaveInstallCommand);
+            Assert.True((bool)run.Send(HttpMethod.Get, "Tag/" + tag["Id"])["IsOutput"]);
+            foreach (var rows in new[] { "ProductPartOnTag", "ProductMaterialOnTag" })
             {
-                JalmeBexAppUserInfo.CurUser = null;
-                JalmeBexAppUserInfo.CurStore = null;
-                JalmeBexAppUserInfo.ProductKind.Clear();
-                JalmeBexAppUserInfo.ProductPartOnKindItems = new ObservableCollection<JalmeBex_T_ProductPartOnKind>();
+                Assert.Equal(new[] { "KHACXXXXXXXXXX000999", Code }, run.Send(HttpMethod.Get, rows).Select(r => (string)r["Tag"]).OrderBy(t => t));
             }
         }
 
