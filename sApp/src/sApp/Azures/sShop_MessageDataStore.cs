@@ -77,11 +77,7 @@ namespace sApp.Azures
 
         public async Task<sShop_T_Message> GetItemAsync(string s)
         {
-            var json = await client.GetStringAsync($"GetSaleUsers");
-            json = json.Replace("\"[", "[");
-            json = json.Replace("]\"", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
+            var json = await client.GetStringAsync($"api/Message/{s}");
             return await Task.Run(() => JsonConvert.DeserializeObject<sShop_T_Message>(json));
         }
 
