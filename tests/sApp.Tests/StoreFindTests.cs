@@ -19,5 +19,19 @@ namespace sApp.Tests
             run.Start();
             Assert.Equal("Hết hàng", run.Phone.OnMainThread(() => new sShop_MessageDataStore().GetItemAsync(id)).Result.MessageContent);
         }
+
+        // The sTime and sShop message lists, given the default empty filter, list the messages, not the sale users.
+        [Fact]
+        public void FilteredMessageListsListTheMessages()
+        {
+            using var run = new Run();
+            run.Post("Message", new { Id = Guid.Empty, MessageContent = "Họp phụ huynh" });
+            run.Post("User", new { Id = Guid.Empty, UserName = "nv1" });
+            run.Start();
+            var time = run.Phone.OnMainThread(() => new sTime_MessageDataStore());
+            var shop = run.Phone.OnMainThread(() => new sShop_MessageDataStore());
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => time.GetItemsAsync("")).Result.Select(m => m.MessageContent));
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => shop.GetItemsAsync("")).Result.Select(m => m.MessageContent));
+        }
     }
 }

@@ -150,20 +150,16 @@ namespace sApp.Azures
         public async Task<IEnumerable<sTime_T_Message>> GetItemsAsync(string s = "")
         {
 
-            string content = await client.GetStringAsync("GetSaleUsers");
+            string content = await client.GetStringAsync("api/Message/" + s);
 
             string json = content;
-            json = json.Replace(@"""[", "[");
-            json = json.Replace(@"]""", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
 
             var result = await Task.Run(() =>
             {
-                return JsonConvert.DeserializeObject<ItemList>(json);
+                return JsonConvert.DeserializeObject<IEnumerable<sTime_T_Message>>(json);
             });
 
-            return result.rows;
+            return result;
 
         }
 
