@@ -20,9 +20,9 @@ namespace sApp.Tests
             Assert.Equal("Hết hàng", run.Phone.OnMainThread(() => new sShop_MessageDataStore().GetItemAsync(id)).Result.MessageContent);
         }
 
-        // The sTime and sShop message lists, given the default empty filter, list the messages, not the sale users.
+        // The sTime and sShop message lists, with the default empty filter or without one, list the messages, not the sale users.
         [Fact]
-        public void FilteredMessageListsListTheMessages()
+        public void MessageListsListTheMessages()
         {
             using var run = new Run();
             run.Post("Message", new { Id = Guid.Empty, MessageContent = "Họp phụ huynh" });
@@ -32,6 +32,8 @@ namespace sApp.Tests
             var shop = run.Phone.OnMainThread(() => new sShop_MessageDataStore());
             Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => time.GetItemsAsync("")).Result.Select(m => m.MessageContent));
             Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => shop.GetItemsAsync("")).Result.Select(m => m.MessageContent));
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => time.GetItemsAsync()).Result.Select(m => m.MessageContent));
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => shop.GetItemsAsync()).Result.Select(m => m.MessageContent));
         }
     }
 }

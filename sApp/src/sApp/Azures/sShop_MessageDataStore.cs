@@ -83,12 +83,8 @@ namespace sApp.Azures
 
         public async Task<IEnumerable<sShop_T_Message>> GetItemsAsync()
         {
-            var json = await client.GetStringAsync($"GetSaleUsers");
-            json = json.Replace("\"[", "[");
-            json = json.Replace("]\"", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
-            IEnumerable<sShop_T_Message> rows = (await Task.Run(() => JsonConvert.DeserializeObject<ItemList>(json))).rows;
+            var json = await client.GetStringAsync($"api/Message");
+            IEnumerable<sShop_T_Message> rows = await Task.Run(() => JsonConvert.DeserializeObject<IEnumerable<sShop_T_Message>>(json));
             return (rows);
         }
 

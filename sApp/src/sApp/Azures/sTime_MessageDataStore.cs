@@ -129,19 +129,15 @@ namespace sApp.Azures
         {
 
 
-            string content = await client.GetStringAsync("GetSaleUsers");
+            string content = await client.GetStringAsync("api/Message");
 
             string json = content;
-            json = json.Replace(@"""[", "[");
-            json = json.Replace(@"]""", "]");
-            json = json.Replace("\\", "");
-            json = json.Replace("GetSaleUsersResult", "rows");
 
             var result = await Task.Run(() =>
             {
-                return JsonConvert.DeserializeObject<ItemList>(json);
+                return JsonConvert.DeserializeObject<IEnumerable<sTime_T_Message>>(json);
             });
-            return result.rows;
+            return result;
 
         }
 
