@@ -35,5 +35,19 @@ namespace sApp.Tests
             Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => time.GetItemsAsync()).Result.Select(m => m.MessageContent));
             Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => shop.GetItemsAsync()).Result.Select(m => m.MessageContent));
         }
+
+        // The sHome message, board and user stores read one row by the route given as an array.
+        [Fact]
+        public void HomeItemIsReadByTheArraysRoute()
+        {
+            using var run = new Run();
+            var message = (string)run.Post("Message", new { Id = Guid.Empty, MessageContent = "Mở cửa" })["Id"];
+            var board = (string)run.Post("IOTBoard", new { Id = Guid.Empty, BoardCode = "B01" })["Id"];
+            var user = (string)run.Post("User", new { Id = Guid.Empty, Name = "chu1" })["Id"];
+            run.Start();
+            Assert.Equal("Mở cửa", run.Phone.OnMainThread(() => new sHome_MessageDataStore().GetItemAsync(new[] { message })).Result.MessageContent);
+            Assert.Equal("B01", run.Phone.OnMainThread(() => new sHome_T_IOTBoardDataStore().GetItemAsync(new[] { board })).Result.BoardCode);
+            Assert.Equal("chu1", run.Phone.OnMainThread(() => new sHome_T_UserDataStore().GetItemAsync(new[] { user })).Result.Name);
+        }
     }
 }
