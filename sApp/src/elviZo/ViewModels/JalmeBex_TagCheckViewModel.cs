@@ -1469,9 +1469,10 @@ namespace elviZo.ViewModels
             {
                 try
                 {
-                    // Same reset as ClearTagForAsignCommand, but the current SelectedItem is kept.
+                    // Empties the static read set and the input list that input-mode reads fill,
+                    // so a tag read again is listed once. The current SelectedItem is kept.
                     lock (tagListDict) { tagListDict.Clear(); }
-                    CurItems = new ObservableCollection<JalmeBex_T_Tag>();
+                    InputItems = new ObservableCollection<JalmeBex_T_Tag>();
                     ProductRowHeight = CurItems.Count * 68;
                 }
                 catch (Exception) { }
