@@ -1379,7 +1379,7 @@ namespace sApp.ViewModels
             try
             {
                 tagListDict.Clear();
-                CurItems = new ObservableCollection<JalmeBex_T_Tag>();
+                InputItems = new ObservableCollection<JalmeBex_T_Tag>();
                 this.ProductRowHeight = (CurItems.Count) * 68;
             }
             catch (Exception ex)
