@@ -248,9 +248,10 @@ namespace elviZo.ViewModels
                 // work from. The province objects are the same instances as in Items.
                 CurItems = new ObservableCollection<JalmeBex_T_Province>(Items);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 IsBusy = false;
+                await App.Current.MainPage.DisplayAlert("Lỗi", ex.Message, "OK");
             }
             finally
             {
