@@ -379,9 +379,10 @@ namespace elviZo.ViewModels
                 CurItems = new ObservableCollection<JalmeBex_T_AutoFixing>(Items);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 IsBusy = false;
+                await App.Current.MainPage.DisplayAlert("Lỗi", ex.Message, "OK");
             }
             finally
             {

@@ -150,7 +150,7 @@ namespace sApp.ViewModels
                         Items = new ObservableCollection<JalmeBex_T_Vendor>(Items.OrderBy(s => s.Name).ToList());
                         CurItems = new ObservableCollection<JalmeBex_T_Vendor>(Items);
                     }
-                    catch (Exception) { IsBusy = false; }
+                    catch (Exception ex) { IsBusy = false; await App.Current.MainPage.DisplayAlert("Lỗi", ex.Message, "OK"); }
                     finally
                     {
                         IsBusy = false;
