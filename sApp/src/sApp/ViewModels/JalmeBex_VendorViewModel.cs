@@ -283,7 +283,7 @@ namespace sApp.ViewModels
                             }
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception) { await App.Current.MainPage.DisplayAlert("Lỗi", "Không lưu được dữ liệu.", "OK"); }
                     finally
                     {
                         IsBusy = false;
