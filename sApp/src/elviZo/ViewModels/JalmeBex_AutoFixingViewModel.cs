@@ -484,6 +484,7 @@ namespace elviZo.ViewModels
             }
             catch (Exception)
             {
+                await App.Current.MainPage.DisplayAlert("Lỗi", "Không lưu được dữ liệu.", "OK");
             }
             finally
             {
