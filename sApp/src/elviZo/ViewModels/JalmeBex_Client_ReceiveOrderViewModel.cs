@@ -428,7 +428,7 @@ namespace elviZo.ViewModels
                             DetailItems.Add(receiveOrDetailEx);
                         }
                         // The explicit cast from Guid? throws when the order has no
-                        // IdProductOwner. The catch below swallows it, and the customer fields and
+                        // IdProductOwner. The catch below shows it, and the customer fields and
                         // totals are then left as they were.
                         if (CustomerForEdit == null)
                             CustomerForEdit = new JalmeBex_T_Customer();
@@ -441,10 +441,11 @@ namespace elviZo.ViewModels
                         EditCartQuantity = UString.ConvertToVNNumber(DetailItems.Sum(x => x.Quantity).ToString());
                         IsEditLoaded = true;
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         IsEditLoaded = false;
                         IsBusy = false;
+                        _toastService.ShortAlert(ex.Message);
                     }
                     finally
                     {
