@@ -851,18 +851,17 @@ namespace sApp.ViewModels
                         var currentDateTime = DateTime.Now;
 
                         // Reusing SelectedItem.Id targets the existing order. OrderNo and the
-                        // creation and order dates are regenerated from the current time on every
-                        // save.
+                        // creation and order dates are kept from that order.
                         receiveList.ReceiveOrder = new sStore_T_ReceiveOrder
                         {
                             Id = SelectedItem.Id,
-                            OrderNo = currentDateTime.ToString("SyyyyMMddHHmmss"),
+                            OrderNo = SelectedItem.OrderNo,
                             IsExpanded = false,
                             IsFinished = false,
-                            CreationDate = currentDateTime,
-                            CreationDateEx = currentDateTime.ToString("dd-MM-yyyy HH:mm:ss"),
-                            OrderDate = currentDateTime,
-                            OrderDateEx = currentDateTime.ToString("dd-MM-yyyy HH:mm:ss"),
+                            CreationDate = SelectedItem.CreationDate,
+                            CreationDateEx = SelectedItem.CreationDateEx,
+                            OrderDate = SelectedItem.OrderDate,
+                            OrderDateEx = SelectedItem.OrderDateEx,
 
                             IdReturnPerson = sStoreAppUserInfo.CurUser.IdPerson,
                             IdProductOwner = currentId
@@ -947,13 +946,13 @@ namespace sApp.ViewModels
                         receiveList.ReceiveOrder = new sStore_T_ReceiveOrder
                         {
                             Id = SelectedItem.Id,
-                            OrderNo = currentDateTime.ToString("SyyyyMMddHHmmss"),
+                            OrderNo = SelectedItem.OrderNo,
                             IsExpanded = false,
                             IsFinished = false,
-                            CreationDate = currentDateTime,
-                            CreationDateEx = currentDateTime.ToString("dd-MM-yyyy HH:mm:ss"),
-                            OrderDate = currentDateTime,
-                            OrderDateEx = currentDateTime.ToString("dd-MM-yyyy HH:mm:ss"),
+                            CreationDate = SelectedItem.CreationDate,
+                            CreationDateEx = SelectedItem.CreationDateEx,
+                            OrderDate = SelectedItem.OrderDate,
+                            OrderDateEx = SelectedItem.OrderDateEx,
 
                             IdReturnPerson = sStoreAppUserInfo.CurUser.IdPerson,
                             IdProductOwner = currentId
