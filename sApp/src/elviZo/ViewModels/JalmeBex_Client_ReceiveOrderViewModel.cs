@@ -785,13 +785,13 @@ namespace elviZo.ViewModels
                             vOrder.ReceiveOrder = new JalmeBex_T_ReceiveOrder
                             {
                                 Id = SelectedItem.Id,
-                                OrderNo = time.ToString("SyyyyMMddHHmmss"),
+                                OrderNo = SelectedItem.OrderNo,
                                 IsExpanded = false,
                                 IsFinished = false,
-                                CreationDate = time,
-                                CreationDateEx = time.ToString("dd-MM-yyyy HH:mm:ss"),
-                                OrderDate = time,
-                                OrderDateEx = time.ToString("dd-MM-yyyy HH:mm:ss"),
+                                CreationDate = SelectedItem.CreationDate,
+                                CreationDateEx = SelectedItem.CreationDateEx,
+                                OrderDate = SelectedItem.OrderDate,
+                                OrderDateEx = SelectedItem.OrderDateEx,
                                 IdReceivePerson = JalmeBexAppUserInfo.CurUser.IdPerson,
                                 IdProductOwner = txtIdOwner
                             };
@@ -858,13 +858,13 @@ namespace elviZo.ViewModels
                             vOrder.ReceiveOrder = new JalmeBex_T_ReceiveOrder
                             {
                                 Id = SelectedItem.Id,
-                                OrderNo = time.ToString("SyyyyMMddHHmmss"),
+                                OrderNo = SelectedItem.OrderNo,
                                 IsExpanded = false,
                                 IsFinished = false,
-                                CreationDate = time,
-                                CreationDateEx = time.ToString("dd-MM-yyyy HH:mm:ss"),
-                                OrderDate = time,
-                                OrderDateEx = time.ToString("dd-MM-yyyy HH:mm:ss"),
+                                CreationDate = SelectedItem.CreationDate,
+                                CreationDateEx = SelectedItem.CreationDateEx,
+                                OrderDate = SelectedItem.OrderDate,
+                                OrderDateEx = SelectedItem.OrderDateEx,
                                 IdReceivePerson = JalmeBexAppUserInfo.CurUser.IdPerson,
                                 IdProductOwner = txtIdOwner
                             };

@@ -946,16 +946,15 @@ namespace elviZo.ViewModels
                     itemList.ReceiveOrder = new JalmeBex_T_ReceiveOrder();
 
                     // An edit is sent through the same AddItemAsync as a new order, but it reuses
-                    // the selected order's id. It also stamps a fresh order number and fresh
-                    // creation and order dates from the current time.
+                    // the selected order's id, order number and creation and order dates.
                     itemList.ReceiveOrder.Id = SelectedItem.Id;
-                    itemList.ReceiveOrder.OrderNo = curDate.ToString("SyyyyMMddHHmmss");
+                    itemList.ReceiveOrder.OrderNo = SelectedItem.OrderNo;
                     itemList.ReceiveOrder.IsExpanded = false; // Mặt định đơn hàng ban, đặt hàng là false
                     itemList.ReceiveOrder.IsFinished = false; // Mặt định đơn hàng ban, đặt hàng là false
-                    itemList.ReceiveOrder.CreationDate = curDate;
-                    itemList.ReceiveOrder.CreationDateEx = curDate.ToString("dd-MM-yyyy HH:mm:ss");
-                    itemList.ReceiveOrder.OrderDate = curDate;
-                    itemList.ReceiveOrder.OrderDateEx = curDate.ToString("dd-MM-yyyy HH:mm:ss");
+                    itemList.ReceiveOrder.CreationDate = SelectedItem.CreationDate;
+                    itemList.ReceiveOrder.CreationDateEx = SelectedItem.CreationDateEx;
+                    itemList.ReceiveOrder.OrderDate = SelectedItem.OrderDate;
+                    itemList.ReceiveOrder.OrderDateEx = SelectedItem.OrderDateEx;
                     itemList.ReceiveOrder.IdReceivePerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                     itemList.ReceiveOrder.IdProductOwner = VendorId;
                     itemList.ReceiveOrder.IdShop = JalmeBexAppUserInfo.CurStore.Id;
@@ -1029,13 +1028,13 @@ namespace elviZo.ViewModels
                     itemList.ReceiveOrder = new JalmeBex_T_ReceiveOrder();
 
                     itemList.ReceiveOrder.Id = SelectedItem.Id;
-                    itemList.ReceiveOrder.OrderNo = curDate.ToString("SyyyyMMddHHmmss");
+                    itemList.ReceiveOrder.OrderNo = SelectedItem.OrderNo;
                     itemList.ReceiveOrder.IsExpanded = false; // Mặt định đơn hàng ban, đặt hàng là false
                     itemList.ReceiveOrder.IsFinished = false; // Mặt định đơn hàng ban, đặt hàng là false
-                    itemList.ReceiveOrder.CreationDate = curDate;
-                    itemList.ReceiveOrder.CreationDateEx = curDate.ToString("dd-MM-yyyy HH:mm:ss");
-                    itemList.ReceiveOrder.OrderDate = curDate;
-                    itemList.ReceiveOrder.OrderDateEx = curDate.ToString("dd-MM-yyyy HH:mm:ss");
+                    itemList.ReceiveOrder.CreationDate = SelectedItem.CreationDate;
+                    itemList.ReceiveOrder.CreationDateEx = SelectedItem.CreationDateEx;
+                    itemList.ReceiveOrder.OrderDate = SelectedItem.OrderDate;
+                    itemList.ReceiveOrder.OrderDateEx = SelectedItem.OrderDateEx;
                     itemList.ReceiveOrder.IdReceivePerson = JalmeBexAppUserInfo.CurUser.IdPerson;
                     itemList.ReceiveOrder.IdProductOwner = VendorId;
                     itemList.ReceiveOrder.IdShop = JalmeBexAppUserInfo.CurStore.Id;
