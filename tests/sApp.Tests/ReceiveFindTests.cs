@@ -38,5 +38,25 @@ namespace sApp.Tests
             var saved = run.Send(HttpMethod.Get, "ReceiveOrder/" + order["Id"]);
             Assert.Equal(("N1", Run.Yesterday.ToString("dd-MM-yyyy HH:mm:ss")), ((string)saved["OrderNo"], (string)saved["OrderDateEx"]));
         }
+
+        // The JalmeBex purchase-order edit page offers print and pay, which saves the edit under the order's own number.
+        [Fact]
+        public void EditSheetOffersPrintAndPay()
+        {
+            using var run = new Run();
+            var order = run.Order("Receive", "N1", Run.Yesterday, Guid.NewGuid(), ("P1", 5));
+            run.Start();
+            JalmeBexAppUserInfo.CurUser = new JalmeBex_T_User();
+            JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = Guid.NewGuid() };
+            var vm = run.Vm<JalmeBex_ReceiveOrderViewMode>();
+            run.Phone.OnMainThread(() => vm.SelectedItem = order.ToObject<JalmeBex_T_ReceiveOrder>());
+            run.Execute(() => vm.EditCommand);
+            run.Execute(() => vm.LoadEditDataCommand);
+            run.Execute(() => vm.ChooseEditActionCommand);
+            run.Do("tap In phiếu và thanh toán");
+            Assert.Equal("Chỉnh sửa đơn hàng mua", run.Phone.OnMainThread(() => vm.PageTitle));
+            var saved = run.Send(HttpMethod.Get, "ReceiveOrder/" + order["Id"]);
+            Assert.Equal(("N1", Run.Yesterday.ToString("dd-MM-yyyy HH:mm:ss")), ((string)saved["OrderNo"], (string)saved["OrderDateEx"]));
+        }
     }
 }

@@ -895,7 +895,7 @@ namespace elviZo.ViewModels
         // Chọn thao tác xử lý đơn hàng đang chỉnh sửa
         public ICommand ChooseEditActionCommand => new Xamarin.Forms.Command(async e =>
         {
-            var action = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, "Lưu đơn hàng", "Xóa danh sách");
+            var action = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, "Lưu đơn hàng", "In phiếu và thanh toán", "Xóa danh sách");
             if (action == null)
             {
                 return;

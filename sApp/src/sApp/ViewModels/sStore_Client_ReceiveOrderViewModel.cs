@@ -789,13 +789,12 @@ namespace sApp.ViewModels
 
         /// <summary>
         /// Edit flow. Saves DetailItems against the existing SelectedItem.Id, with CustomerForEdit
-        /// as owner. It offers only two actions, so the print branch below is never chosen from
-        /// this sheet.
+        /// as owner.
         /// </summary>
         public ICommand ChooseEditActionCommand =>
             new Command(async e =>
             {
-                var SelectedAction = await Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, new string[] { "Ghi nhận đơn hàng", "Xóa danh sách" });
+                var SelectedAction = await Application.Current.MainPage.DisplayActionSheet("Xử lý đơn hàng", "Đóng", null, new string[] { "Ghi nhận đơn hàng", "In phiếu và thanh toán", "Xóa danh sách" });
 
                 if (SelectedAction == null)
                     return;
