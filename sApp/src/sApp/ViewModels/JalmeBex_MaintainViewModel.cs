@@ -1458,7 +1458,7 @@ new Command<object>(async (e) =>
                         item.Tag = tag;
                         tagListDict.Add(tag, tagSeenCount);
                         InputItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = InputItems.Count * 68;
                     }
                     else if (PageTitle == "Chuyển kho sản phẩm")
                     {
@@ -1466,7 +1466,7 @@ new Command<object>(async (e) =>
                         item.Tag = tag;
                         tagListDict.Add(tag, tagSeenCount);
                         StoreMoveItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = StoreMoveItems.Count * 68;
                     }
                     else if (PageTitle == "Cho mượn sản phẩm")
                     {
@@ -1474,7 +1474,7 @@ new Command<object>(async (e) =>
                         item.Tag = tag;
                         tagListDict.Add(tag, tagSeenCount);
                         LendItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = LendItems.Count * 68;
                     }
                     else if (PageTitle == "Kiểm kho sản phẩm")
                     {
