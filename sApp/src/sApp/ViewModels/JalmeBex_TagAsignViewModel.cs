@@ -2826,7 +2826,7 @@ namespace sApp.ViewModels
                         // the list Add, the item is not listed twice.
                         tagListDict.Add(tag, tagSeenCount);
                         InputItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = InputItems.Count * 68;
                     }
                     else if (PageTitle == "Chuyển kho sản phẩm")
                     {
@@ -2835,7 +2835,7 @@ namespace sApp.ViewModels
                         item.Tag = tag;
                         tagListDict.Add(tag, tagSeenCount);
                         StoreMoveItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = StoreMoveItems.Count * 68;
                     }
                     else if (PageTitle == "Cho mượn sản phẩm")
                     {
@@ -2844,7 +2844,7 @@ namespace sApp.ViewModels
                         item.Tag = tag;
                         tagListDict.Add(tag, tagSeenCount);
                         LendItems.Add(item);
-                        ProductRowHeight = CurItems.Count * 68;
+                        ProductRowHeight = LendItems.Count * 68;
                     }
                     else if (PageTitle == "Kiểm kho sản phẩm")
                     {
