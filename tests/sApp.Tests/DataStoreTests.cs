@@ -47,5 +47,23 @@ namespace sApp.Tests
             var lines = run.Phone.OnMainThread(() => new sStore_ReturnOrderDetailExDataStore().GetItemsAsync(new[] { (string)first["Id"], "order" })).Result;
             Assert.Equal(new double?[] { 2 }, lines.Select(l => l.Quantity));
         }
+
+        // The shop message store reads a message by its text key, and the school and shop lists (with the default empty
+        // filter or with none) list the messages, all from the message route, not the sale users.
+        [Fact]
+        public void ShopAndSchoolMessagesAreReadAsMessages()
+        {
+            using var run = new Run();
+            var id = (string)run.Post("Message", new { Id = Guid.Empty, MessageContent = "Họp phụ huynh" })["Id"];
+            run.Post("User", new { Id = Guid.Empty, UserName = "nv1" });
+            run.Start();
+            var time = run.Phone.OnMainThread(() => new sTime_MessageDataStore());
+            var shop = run.Phone.OnMainThread(() => new sShop_MessageDataStore());
+            Assert.Equal("Họp phụ huynh", run.Phone.OnMainThread(() => shop.GetItemAsync(id)).Result.MessageContent);
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => time.GetItemsAsync("")).Result.Select(m => m.MessageContent));
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => shop.GetItemsAsync("")).Result.Select(m => m.MessageContent));
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => time.GetItemsAsync()).Result.Select(m => m.MessageContent));
+            Assert.Equal(new[] { "Họp phụ huynh" }, run.Phone.OnMainThread(() => shop.GetItemsAsync()).Result.Select(m => m.MessageContent));
+        }
     }
 }

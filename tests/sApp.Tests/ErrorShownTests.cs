@@ -1,20 +1,50 @@
+using System;
+using System.Windows.Input;
+using elviZo.Models;
 using elviZo.ViewModels;
 using sApp.ViewModels;
 using Xunit;
 
 namespace sApp.Tests
 {
-    // JalmeBex screens whose save or load fails (here: no current store) tell the user, not drop the error.
+    // JalmeBex screens whose save or load fails (here: no current store, or an order without owner) tell the user, not
+    // drop the error.
     [Collection("phone")]
     public class ErrorShownTests
     {
         [Fact]
-        public void AFailedProvinceSaveIsTold()
+        public void AFailedSaveIsTold()
         {
             using var run = new Run().Start();
-            var vm = run.Phone.OnMainThread(() => new JalmeBex_ProvinceViewModel());
-            run.Execute(() => vm.SaveCommand);
-            Assert.Contains("ALERT \"Lỗi\" \"Không lưu được dữ liệu.\"", run.Do("show"));
+            var province = run.Phone.OnMainThread(() => new JalmeBex_ProvinceViewModel());
+            var vendor = run.Phone.OnMainThread(() => new JalmeBex_VendorViewModel());
+            var job = run.Phone.OnMainThread(() => new JalmeBex_AutoFixingViewModel());
+            foreach (var save in new Func<ICommand>[] { () => province.SaveCommand, () => vendor.SaveCommand, () => job.SaveCommand })
+            {
+                run.Execute(save);
+                Assert.Contains("ALERT \"Lỗi\" \"Không lưu được dữ liệu.\"", run.Do("show"));
+                run.Do("tap OK");
+            }
+        }
+
+        // A stored row and no current store: the list is not shown empty as if there were no rows.
+        [Fact]
+        public void AFailedListLoadIsTold()
+        {
+            using var run = new Run().Start();
+            foreach (var controller in new[] { "Province", "Vendor", "AutoFixing" })
+            {
+                run.Post(controller, new { Id = Guid.Empty, Name = "Một" });
+            }
+            var province = run.Phone.OnMainThread(() => new JalmeBex_ProvinceViewModel());
+            var vendor = run.Phone.OnMainThread(() => new JalmeBex_VendorViewModel());
+            var job = run.Phone.OnMainThread(() => new JalmeBex_AutoFixingViewModel());
+            foreach (var load in new Func<ICommand>[] { () => province.LoadDataCommand, () => vendor.LoadDataCommand, () => job.LoadDataCommand })
+            {
+                run.Execute(load);
+                Assert.Contains("ALERT \"Lỗi\"", run.Do("show"));
+                run.Do("tap OK");
+            }
         }
 
         [Fact]
@@ -23,6 +53,18 @@ namespace sApp.Tests
             using var run = new Run().Start();
             var vm = run.Phone.OnMainThread(() => new JalmeBex_RptNextCareOnProductPartViewModel());
             run.Execute(() => vm.LoadMaintainDataCommand);
+            Assert.Single(run.Phone.Notes, n => n.StartsWith("TOAST: "));
+        }
+
+        // The edit load of an order that has no owner lists its lines and tells the error.
+        [Fact]
+        public void AnOrderWithoutOwnerIsToldOnEditLoad()
+        {
+            using var run = new Run().Start();
+            var order = run.Order("Receive", "S1", Run.Today, null, ("P1", 2));
+            var vm = run.Phone.OnMainThread(() => new JalmeBex_Client_ReceiveOrderViewModel { SelectedItem = new JalmeBex_T_ReceiveOrder { Id = (Guid)order["Id"] } });
+            run.Execute(() => vm.LoadEditDataCommand);
+            Assert.Single(vm.DetailItems);
             Assert.Single(run.Phone.Notes, n => n.StartsWith("TOAST: "));
         }
     }

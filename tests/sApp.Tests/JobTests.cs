@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json;
+using sApp.Favorite;
 using sApp.Models;
 using sApp.ViewModels;
 using sApp.Views;
@@ -150,6 +151,25 @@ namespace sApp.Tests
             Assert.IsType<sStore_Client_MainView>(run.Page);
             Assert.True((bool)run.Send(HttpMethod.Get, "ReturnOrder/" + order["Id"])["IsFinished"]);
             Assert.False((bool)run.Send(HttpMethod.Get, "ReturnOrder/" + other["Id"])["IsFinished"]);
+        }
+
+        // An order edited from its list is saved under its own number and date.
+        [Fact]
+        public void AnEditedOrderKeepsItsNumberAndDate()
+        {
+            using var run = new Run();
+            var order = run.Order("Receive", "N1", Run.Yesterday, run.Id, ("P1", 5));
+            run.Start().SignIn();
+            run.Do("tap Mở rộng", "tap Quản lý đơn hàng", "tap Quản lý đơn giao hàng bẩn", "hold N1");
+            var vm = run.Vm<sStore_Client_ReceiveOrderViewModel>();
+            sStoreAppUserInfo.CurUser = new sStore_T_User();
+            run.Execute(() => vm.EditCommand);
+            run.Execute(() => vm.LoadEditDataCommand);
+            run.Execute(() => vm.ChooseEditActionCommand);
+            run.Do("tap Ghi nhận đơn hàng");
+            Assert.Contains("TOAST: Ghi nhận đơn hàng thành công", run.Phone.Notes);
+            var saved = run.Send(HttpMethod.Get, "ReceiveOrder/" + order["Id"]);
+            Assert.Equal(("N1", Run.Yesterday.ToString("dd-MM-yyyy HH:mm:ss")), ((string)saved["OrderNo"], (string)saved["OrderDateEx"]));
         }
     }
 }

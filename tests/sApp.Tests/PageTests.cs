@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using elviZo.Models;
 using elviZo.ViewModels;
 using sApp.Favorite;
 using sApp.Models;
@@ -81,6 +82,26 @@ namespace sApp.Tests
             run.Do("tap Lưu chương trình");
             Assert.Equal(new[] { (string)promotion["Id"] }, run.Send(HttpMethod.Get, "Promotion").Select(p => (string)p["Id"]));
             Assert.Equal(new[] { (string)promotion["Id"] }, run.Send(HttpMethod.Get, "PromotionDetail").Select(p => (string)p["IdPromotion"]));
+        }
+
+        // The purchase-order edit sheet offers print and pay, which saves the edit under the order's own number and date.
+        [Fact]
+        public void EditedPurchaseOrderIsPrintedAndPaid()
+        {
+            using var run = new Run();
+            var order = run.Order("Receive", "N1", Run.Yesterday, Guid.NewGuid(), ("P1", 5));
+            run.Start();
+            JalmeBexAppUserInfo.CurUser = new JalmeBex_T_User();
+            JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = Guid.NewGuid() };
+            var vm = run.Vm<JalmeBex_ReceiveOrderViewMode>();
+            run.Phone.OnMainThread(() => vm.SelectedItem = order.ToObject<JalmeBex_T_ReceiveOrder>());
+            run.Execute(() => vm.EditCommand);
+            run.Execute(() => vm.LoadEditDataCommand);
+            run.Execute(() => vm.ChooseEditActionCommand);
+            run.Do("tap In phiếu và thanh toán");
+            Assert.Equal("Chỉnh sửa đơn hàng mua", run.Phone.OnMainThread(() => vm.PageTitle));
+            var saved = run.Send(HttpMethod.Get, "ReceiveOrder/" + order["Id"]);
+            Assert.Equal(("N1", Run.Yesterday.ToString("dd-MM-yyyy HH:mm:ss")), ((string)saved["OrderNo"], (string)saved["OrderDateEx"]));
         }
     }
 }

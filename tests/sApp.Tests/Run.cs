@@ -123,7 +123,8 @@ namespace sApp.Tests
             {
                 Environment.SetEnvironmentVariable(setting, null);
             }
-            // The JalmeBex user, store and kinds a test sets are statics the next start would keep.
+            // The sLaundry and JalmeBex users, the store and kinds a test sets are statics the next start would keep.
+            sStoreAppUserInfo.CurUser = null;
             JalmeBexAppUserInfo.CurUser = null;
             JalmeBexAppUserInfo.CurStore = null;
             JalmeBexAppUserInfo.ProductKind.Clear();

@@ -6,7 +6,9 @@ using System.Windows.Input;
 using elviZo.ViewModels;
 using sApp.Favorite;
 using sApp.Models;
+using sApp.Mvvm;
 using sApp.ViewModels;
+using sApp.Views;
 using Xunit;
 
 namespace sApp.Tests
@@ -102,6 +104,69 @@ namespace sApp.Tests
             run.Phone.OnMainThread(() => search.SelectedTagItem.Tag = Code);
             run.Execute(() => search.SearchQR4MaintainCommand);
             Assert.Equal(expected, run.Phone.OnMainThread(() => (search.SelectedTagItem.LastMaintainPhaseName, search.SelectedTagItem.LastMaintainDate)));
+        }
+
+        // Tags read for a stock input, the list cleared, then one of them read again: the receive order holds that tag
+        // once, on both tag-check view models, not the tags of the list before the clear nor none.
+        [Fact]
+        public void AStockInputPostsTheTagsReadSinceTheClear()
+        {
+            using var run = new Run();
+            run.Start();
+            run.Phone.OnMainThread(() =>
+            {
+                JalmeBexAppUserInfo.CurUser = new JalmeBex_T_User();
+                JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = Guid.NewGuid() };
+                return BindableBase.rfidModel ??= new sApp.Model.RfidModel();
+            });
+            var check = run.Phone.OnMainThread(() => new JalmeBex_TagCheckViewModel { PageTitle = "Nhập kho sản phẩm" });
+            var client = run.Phone.OnMainThread(() => new JalmeBex_Client_TagCheckViewModel { PageTitle = "Nhập kho sản phẩm" });
+            foreach (var (vm, clear, save) in new (ViewModelBase, Func<ICommand>, Func<ICommand>)[] {
+                (check, () => check.ClearTagForInputCommand, () => check.SaveStockInputCommand),
+                (client, () => client.ClearTagForInputCommand, () => client.SaveStockInputCommand) })
+            {
+                // Fresh tags each time: the tags already read are kept in a static.
+                var (a, b) = (Guid.NewGuid().ToString("N")[..9], Guid.NewGuid().ToString("N")[..9]);
+                run.Post("Tag", new { Id = Guid.Empty, Tag = a });
+                run.Post("Tag", new { Id = Guid.Empty, Tag = b });
+                run.Phone.OnMainThread(() => { vm.UpdateIn(); return 0; });
+                Read(run, vm, a + "," + b);
+                run.Execute(clear);
+                Read(run, vm, a);
+                run.Execute(save);
+                vm.UpdateOut();
+                var order = run.Send(HttpMethod.Get, "ReceiveOrder").Last();
+                Assert.Equal(new[] { a }, run.Send(HttpMethod.Get, "ReceiveOrderDetailEx").Where(l => (string)l["IdReceiveOrder"] == (string)order["Id"]).Select(l => (string)l["Tag"]));
+            }
+        }
+
+        // A tag read on the stock input page, then one read on the stock move page, each sizes the product list by the
+        // list it joined, not by the stock-count list.
+        [Fact]
+        public void ATagReadOnAStockPageSizesItsList()
+        {
+            using var run = new Run();
+            run.Post("Tag", new { Id = Guid.Empty, Tag = "000000123" });
+            run.Post("Tag", new { Id = Guid.Empty, Tag = "000000456" });
+            run.Start();
+            run.Phone.OnMainThread(() => JalmeBexAppUserInfo.CurUser = new JalmeBex_T_User());
+            run.Execute(() => run.Vm<JalmeBex_ExtraViewModel>().LoadDataCommand);
+            var vm = run.Vm<JalmeBex_TagAsignViewModel>();
+            run.Push(() => new JalmeBex_ProductStockInputView());
+            Read(run, vm, "E2801160600002000000123");
+            Assert.Equal((1, (double?)68), run.Phone.OnMainThread(() => (vm.InputItems.Count, vm.ProductRowHeight)));
+            run.Push(() => new JalmeBex_ProductStockMoveView());
+            Read(run, vm, "E2801160600002000000456");
+            Assert.Equal((1, (double?)68), run.Phone.OnMainThread(() => (vm.StoreMoveItems.Count, vm.ProductRowHeight)));
+        }
+
+        // The handheld reader's trigger pressed and released while it reads the given tags.
+        static void Read(Run run, ViewModelBase vm, string tags)
+        {
+            Environment.SetEnvironmentVariable("SAPP_RFID_TAGS", tags);
+            run.Phone.OnMainThread(() => { vm.HHTriggerEvent(true); vm.HHTriggerEvent(false); return 0; });
+            Environment.SetEnvironmentVariable("SAPP_RFID_TAGS", null);
+            run.Phone.Settle();
         }
     }
 }
