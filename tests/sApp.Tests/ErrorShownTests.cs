@@ -12,24 +12,10 @@ namespace sApp.Tests
     [Collection("phone")]
     public class ErrorShownTests
     {
+        // A province, vendor or repair job saved, or their list loaded with a stored row: the save tells that it failed,
+        // and the load does not show the list empty as if there were no rows.
         [Fact]
-        public void AFailedSaveIsTold()
-        {
-            using var run = new Run().Start();
-            var province = run.Phone.OnMainThread(() => new JalmeBex_ProvinceViewModel());
-            var vendor = run.Phone.OnMainThread(() => new JalmeBex_VendorViewModel());
-            var job = run.Phone.OnMainThread(() => new JalmeBex_AutoFixingViewModel());
-            foreach (var save in new Func<ICommand>[] { () => province.SaveCommand, () => vendor.SaveCommand, () => job.SaveCommand })
-            {
-                run.Execute(save);
-                Assert.Contains("ALERT \"Lỗi\" \"Không lưu được dữ liệu.\"", run.Do("show"));
-                run.Do("tap OK");
-            }
-        }
-
-        // A stored row and no current store: the list is not shown empty as if there were no rows.
-        [Fact]
-        public void AFailedListLoadIsTold()
+        public void AFailedSaveOrListLoadIsTold()
         {
             using var run = new Run().Start();
             foreach (var controller in new[] { "Province", "Vendor", "AutoFixing" })
@@ -39,8 +25,14 @@ namespace sApp.Tests
             var province = run.Phone.OnMainThread(() => new JalmeBex_ProvinceViewModel());
             var vendor = run.Phone.OnMainThread(() => new JalmeBex_VendorViewModel());
             var job = run.Phone.OnMainThread(() => new JalmeBex_AutoFixingViewModel());
-            foreach (var load in new Func<ICommand>[] { () => province.LoadDataCommand, () => vendor.LoadDataCommand, () => job.LoadDataCommand })
+            foreach (var (save, load) in new (Func<ICommand>, Func<ICommand>)[] {
+                (() => province.SaveCommand, () => province.LoadDataCommand),
+                (() => vendor.SaveCommand, () => vendor.LoadDataCommand),
+                (() => job.SaveCommand, () => job.LoadDataCommand) })
             {
+                run.Execute(save);
+                Assert.Contains("ALERT \"Lỗi\" \"Không lưu được dữ liệu.\"", run.Do("show"));
+                run.Do("tap OK");
                 run.Execute(load);
                 Assert.Contains("ALERT \"Lỗi\"", run.Do("show"));
                 run.Do("tap OK");
