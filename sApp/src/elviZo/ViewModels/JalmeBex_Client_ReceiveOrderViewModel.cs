@@ -781,7 +781,6 @@ namespace elviZo.ViewModels
                                 };
                                 vOrder.ReceiveOrderDetailList.Add(vReOrDetail);
                             }
-                            var time = DateTime.Now;
                             vOrder.ReceiveOrder = new JalmeBex_T_ReceiveOrder
                             {
                                 Id = SelectedItem.Id,
@@ -854,7 +853,6 @@ namespace elviZo.ViewModels
                                 };
                                 vOrder.ReceiveOrderDetailList.Add(vReOrDetail);
                             }
-                            var time = DateTime.Now;
                             vOrder.ReceiveOrder = new JalmeBex_T_ReceiveOrder
                             {
                                 Id = SelectedItem.Id,

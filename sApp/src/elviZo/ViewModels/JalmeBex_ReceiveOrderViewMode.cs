@@ -942,7 +942,6 @@ namespace elviZo.ViewModels
                         itemList.ReceiveOrderDetailList.Add(detail);
                     }
 
-                    var curDate = DateTime.Now;
                     itemList.ReceiveOrder = new JalmeBex_T_ReceiveOrder();
 
                     // An edit is sent through the same AddItemAsync as a new order, but it reuses
@@ -1024,7 +1023,6 @@ namespace elviZo.ViewModels
                         itemList.ReceiveOrderDetailList.Add(detail);
                     }
 
-                    var curDate = DateTime.Now;
                     itemList.ReceiveOrder = new JalmeBex_T_ReceiveOrder();
 
                     itemList.ReceiveOrder.Id = SelectedItem.Id;

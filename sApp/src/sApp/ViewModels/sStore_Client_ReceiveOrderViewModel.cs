@@ -847,8 +847,6 @@ namespace sApp.ViewModels
                             receiveList.ReceiveOrderDetailList.Add(detail);
                         }
 
-                        var currentDateTime = DateTime.Now;
-
                         // Reusing SelectedItem.Id targets the existing order. OrderNo and the
                         // creation and order dates are kept from that order.
                         receiveList.ReceiveOrder = new sStore_T_ReceiveOrder
@@ -939,8 +937,6 @@ namespace sApp.ViewModels
                             };
                             receiveList.ReceiveOrderDetailList.Add(detail);
                         }
-
-                        var currentDateTime = DateTime.Now;
 
                         receiveList.ReceiveOrder = new sStore_T_ReceiveOrder
                         {
