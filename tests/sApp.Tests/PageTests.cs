@@ -43,12 +43,21 @@ namespace sApp.Tests
         {
             using var run = new Run().Start();
             JalmeBexAppUserInfo.CurStore = new JalmeBex_T_Shop { Id = Guid.NewGuid(), IdBranch = Guid.NewGuid(), IdOrg = Guid.NewGuid() };
-            var product = run.Phone.OnMainThread(() => new JalmeBex_ProductViewModel { SearchText = "Hàng" });
-            run.Push(() => new ContentPage());
-            run.Phone.OnMainThread(() => product.Item = new JalmeBex_T_Product { Name = "Hàng mới" });
-            run.Execute(() => product.SaveCommand);
+            var product = run.Phone.OnMainThread(() => new JalmeBex_ProductViewModel());
+            run.Execute(() => product.LoadDataCommand);
+            void AddProduct(string name)
+            {
+                run.Push(() => new ContentPage());
+                run.Phone.OnMainThread(() => product.Item = new JalmeBex_T_Product { Name = name });
+                run.Execute(() => product.SaveCommand);
+            }
+            AddProduct("Hàng cũ");
+            run.Phone.OnMainThread(() => product.SearchText = "Hàng");
+            AddProduct("Hàng mới");
             run.Phone.OnMainThread(() => product.SearchText = "mới");
             Assert.Equal(new[] { "Hàng mới" }, run.Phone.OnMainThread(() => product.Items.Select(p => p.Name).ToArray()));
+            run.Phone.OnMainThread(() => product.SearchText = "Hàng");
+            Assert.Equal(new[] { "Hàng cũ", "Hàng mới" }, run.Phone.OnMainThread(() => product.Items.Select(p => p.Name).ToArray()));
 
             var staff = run.Phone.OnMainThread(() => new JalmeBex_StaffViewModel());
             run.Execute(() => staff.LoadDataCommand);

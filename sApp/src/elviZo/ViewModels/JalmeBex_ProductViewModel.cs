@@ -1398,7 +1398,7 @@ namespace elviZo.ViewModels
                     {
                         await Application.Current.MainPage.Navigation.PopAsync();
                         Items.Add(result);
-                        OrgItems.Add(result);
+                        if (OrgItems != Items) OrgItems.Add(result);
                     }
                 }
                 else
